@@ -1,0 +1,268 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+using UnityEngine;
+
+// Parses the JSON for an Ad system.
+// Here is an annotated example of what the JSON should look like:
+/*
+  "Ad System Mediation": [
+    {
+      "GlobalLimiter.Interstitial": [
+        {"Timeout":120.0},
+        {"MaxPerPeriod":[120.0, 2]}
+      ]
+    },
+    {
+      "Mediation": {
+        "ServiceType":"Interstitial",
+        "PlacementAlias":"LevelSelectBox",
+        "Limiter":
+        [
+          {"MaxPerPeriod":[10.0, 1]},
+          {"IgnoreGlobal":[]},
+          {"HasInternet":[]}
+        ],
+        "Providers": {
+          "AppLovin": {"Priority"   : 1, "PlacementID"  : null},
+          "ChartBoost": {"Priority"   : 2, "PlacementID"  : null},
+          "AdMob": {"Priority"   : 2, "PlacementID"  : "ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX"}
+        }
+      }
+    },
+    {
+      "ID": {
+        "Provider":"AdMob",
+        "BannerID":"ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX",
+        "InterstitialID":"ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX"
+      }
+    }
+  ]
+ */
+
+public class AdSystemProfileParserJSON
+{
+
+	/// <summary>
+	/// Parses the Ad System profile and returns an AdSystemProfile
+	/// </summary>
+	/// <returns>The profile.</returns>
+	/// <param name="json_profile_in">Ad System profile as JSON</param>
+	public static AdSystemProfile parse(string json_profile_in)
+    {
+        Hashtable complete_profile = JSONUtility.decode_json(json_profile_in) as Hashtable;
+        if (complete_profile.Count != 1)
+        {
+            return null;
+        }
+
+        // name of profile is at the top
+        IEnumerator complete_keys_enum = complete_profile.Keys.GetEnumerator();
+        if (complete_keys_enum.MoveNext() == false)
+        {
+            return null;
+        }
+        string profile_name = (string)complete_keys_enum.Current;
+        ArrayList profile_content = (ArrayList)complete_profile[profile_name];
+        AdSystemProfile profile = new AdSystemProfile(profile_name);
+
+        // now go through the ad system mediation items...
+		foreach (Hashtable content_item in profile_content)
+        {
+            IEnumerator content_key_enum = content_item.Keys.GetEnumerator();
+            if (content_key_enum.MoveNext() == false)
+            {
+                return null;
+            }
+
+            string curr_val = (string)content_key_enum.Current;
+            if (curr_val == "GlobalLimiter.Interstitial")
+            {
+                profile.m_limiter_interstitial = parse_limiters((ArrayList)content_item[curr_val]);
+            }
+            else if (curr_val == "GlobalLimiter.OfferWall")
+            {
+                profile.m_limiter_offerwall = parse_limiters((ArrayList)content_item[curr_val]);
+            }
+            else if (curr_val == "GlobalLimiter.Banner")
+            {
+                profile.m_limiter_banner = parse_limiters((ArrayList)content_item[curr_val]);
+            }
+            else if (curr_val == "Mediation")
+            {
+                parse_mediation(profile, (Hashtable)content_item[curr_val]);
+            }
+            else if (curr_val == "ID")
+            {
+                parse_id(profile, (Hashtable)content_item[curr_val]);
+            }
+        }
+
+        return profile;
+    }
+
+	/// <summary>
+	/// Parses the mediation portion of the profile.
+	/// </summary>
+	/// <param name="profile">Profile.</param>
+	/// <param name="data">JSON for the mediation aspect of the profile.</param>
+	static void parse_mediation(AdSystemProfile profile, Hashtable data)
+    {
+        AdMediation mediation = new AdMediation();
+        profile.add_mediation(mediation);
+
+        IEnumerator key_enum = data.Keys.GetEnumerator();
+        while (key_enum.MoveNext())
+        {
+            string curr_val = (string)key_enum.Current;
+
+            if (curr_val == "ServiceType")
+            {
+                string curr_val_string = (string)data[curr_val];
+                if (curr_val_string == "Interstitial")
+                {
+                    mediation.m_type = AdMediation.ServiceType.Interstitial;
+                }
+                else if (curr_val_string == "OfferWall")
+                {
+                    mediation.m_type = AdMediation.ServiceType.OfferWall;
+                }
+                else if (curr_val_string == "Banner")
+                {
+                    mediation.m_type = AdMediation.ServiceType.Banner;
+                }
+            }
+            else if (curr_val == "PlacementAlias")
+            {
+                mediation.m_placement_alias = (string)data[curr_val];
+            }
+            else if (curr_val == "Limiter")
+            {
+                mediation.m_limiter = parse_limiters((ArrayList)data[curr_val]);
+            }
+            else if (curr_val == "Providers")
+            {
+                parse_providers(mediation, (Hashtable)data[curr_val]);
+            }
+        }
+    }
+
+    static void parse_id(AdSystemProfile profile, Hashtable data)
+    {
+        AdProviderInfo info = new AdProviderInfo();
+        profile.add_provider_info(info);
+
+        IEnumerator key_enum = data.Keys.GetEnumerator();
+        while (key_enum.MoveNext())
+        {
+            string curr_val = (string)key_enum.Current;
+            string curr_val_string = (string)data[curr_val];
+
+            if (curr_val == "Provider")
+            {
+                info.m_name = curr_val_string;
+            }
+            else
+            {
+                info.m_ids.Add(curr_val, curr_val_string);
+            }
+        }
+    }
+
+    static void parse_providers(AdMediation mediation, Hashtable data)
+    {
+        IEnumerator key_enum = data.Keys.GetEnumerator();
+        while (key_enum.MoveNext())
+        {
+            AdProvider provider = new AdProvider();
+            mediation.add_provider(provider);
+
+            string curr_val = (string)key_enum.Current;
+            provider.m_provider = curr_val;
+
+            parse_provider_properties(provider, (Hashtable)data[curr_val]);
+        }
+    }
+
+    static void parse_provider_properties(AdProvider provider, Hashtable data)
+    {
+        IEnumerator key_enum = data.Keys.GetEnumerator();
+        while (key_enum.MoveNext())
+        {
+            string curr_val = (string)key_enum.Current;
+
+            if (curr_val == "Priority")
+            {
+                provider.m_priority = Convert.ToInt32((double)data[curr_val]);
+            }
+            else if (curr_val == "PlacementID")
+            {
+                provider.m_placement_id = (string)data[curr_val];
+            }
+            else if (curr_val == "Params")
+            {
+                provider.m_params = (string)data[curr_val];
+            }
+        }
+    }
+
+    static AdLimiterSet parse_limiters(ArrayList data)
+    {
+        AdLimiterSet set = new AdLimiterSet();
+
+        foreach (Hashtable curr_item in data)
+        {
+            IEnumerator key_enum = curr_item.Keys.GetEnumerator();
+            if (key_enum.MoveNext() == false)
+            {
+                return null;
+            }
+
+            string limiter_name = key_enum.Current as string;
+            AdLimiter limiter = null;
+
+            switch (limiter_name)
+            {
+                case "Skip":
+                    {
+                        limiter = new AdLimiterSkip();
+                        break;
+                    }
+                case "Timeout":
+                    {
+                        limiter = new AdLimiterTimeout();
+                        break;
+                    }
+                case "MaxPerPeriod":
+                    {
+                        limiter = new AdLimiterMaxPerPeriod();
+                        break;
+                    }
+                case "IgnoreGlobal":
+                    {
+                        limiter = new AdLimiterIgnoreGlobal();
+                        break;
+                    }
+                case "HasInternet":
+                    {
+                        limiter = new AdLimiterHasInternet();
+                        break;
+                    }
+                default:
+                    {
+                        break;
+                    }
+            }
+
+			if (limiter != null)
+			{			
+				limiter.parse_parameters(curr_item[limiter_name] as Hashtable);
+                set.add_limiter(limiter);
+            }
+        }
+
+        return set;
+    }
+
+}

@@ -1,0 +1,6 @@
+public class GCMillennialTrackingEditor
+{
+	public static void init(string appId)
+	{
+	}
+}

@@ -1,0 +1,5 @@
+public enum TTSQueueMode
+{
+    Flush,
+    Add
+}

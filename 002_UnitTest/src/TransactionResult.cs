@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum TransactionResult
+{
+	Ongoing,
+	Successful,
+	Failed
+}

@@ -1,0 +1,30 @@
+/*
+ * Pairs one aspect ratio setting with the resize items to apply for it, both exposed through
+ * getters; the ratio is returned as its enum's integer value.
+ */
+using UnityEngine;
+using System;
+using UnityEngine;
+
+[Serializable]
+public class AndroidResize : MonoBehaviour
+{
+    [SerializeField]
+    private AndroidAspectRatio m_aspect_ratio;
+    [SerializeField]
+    private AndroidResizeItem[] m_resize_item_list;
+    
+    public virtual AndroidResizeItem[] gett_resize_item_list()
+    {
+        return m_resize_item_list;
+    }
+    
+    public virtual int gett_aspect_ratio()
+    {
+        return (int)(m_aspect_ratio);
+    }
+    
+    public virtual void  Main()
+    {
+    }
+}

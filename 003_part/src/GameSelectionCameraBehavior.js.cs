@@ -1,0 +1,85 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GameSelectionCameraBehavior : MonoBehaviour
+{
+	[SerializeField]
+	GameObject chinaMapIcon;
+	[SerializeField]
+	GameObject japanMapIcon;
+	[SerializeField]
+	GameObject europeMapIcon;
+	[SerializeField]
+	GameObject gameSelectionGUI;
+	GameObject comingFromIcon;
+	GameObject goingToIcon;
+	GameObject m_down_button;
+	bool m_original_button_cancelled = false;
+	public GameSelectionCameraBehavior () {}
+	public virtual void  Start (){ AdSystem.show_banner(); }
+	public virtual void  Update (){
+		GameSelectionCameraBehavior _this = this;
+		_this.CheckInput();
+	}
+	
+	
+	private void  CheckInput (){
+		GameSelectionCameraBehavior _this = this;
+		if(InputTools.Get_Touch_Count() > 0){
+			Touch touch = default(Touch);
+			if(!GameState.testing_in_editor){
+				touch = Input.GetTouch(0);
+			}
+			Ray r = Camera.main.ScreenPointToRay(InputTools.Get_Position(touch));
+			RaycastHit rh = default(RaycastHit);
+			if(InputTools.Phase_is_Began(touch)){
+				if(InputTools.Raycast_Hit_Something(touch)){
+					_this.m_down_button = InputTools.hit_object;
+				}
+			}
+			else if(InputTools.Phase_is_Ended(touch)){
+				if(InputTools.Raycast_Hit_Something(touch)){
+					if(InputTools.hit_object == _this.m_down_button)
+						_this.Button_Up(InputTools.hit_object);
+					else _this.Button_Cancel(_this.m_down_button);
+				}
+			}
+			//Method for checking the button while it is being held.
+			else {
+				if(InputTools.Raycast_Hit_Something(touch)){
+					if(InputTools.hit_object != _this.m_down_button){
+						if(!_this.m_original_button_cancelled)
+							_this.Button_Cancel(_this.m_down_button);
+					}
+					else if(_this.m_original_button_cancelled)
+						_this.Button_Down(InputTools.hit_object);
+				}
+			}
+		}
+	}
+	
+	
+	private void  Button_Down ( GameObject touched_object  ){
+		m_original_button_cancelled = false;
+	}
+	
+	private void  Button_Up ( GameObject touched_object  ){
+		if(GameState.paused)
+			return ;
+		GameSelectionGUIBehavior _GameSelectionGUIBehavior = gameSelectionGUI.GetComponent(typeof(GameSelectionGUIBehavior)) as GameSelectionGUIBehavior;
+		if(touched_object == chinaMapIcon){
+			_GameSelectionGUIBehavior.ChangeSelectedGame("China");
+		}
+		else if(touched_object == japanMapIcon){
+			_GameSelectionGUIBehavior.ChangeSelectedGame("Japan");
+		}
+		else if(touched_object == europeMapIcon){
+			_GameSelectionGUIBehavior.ChangeSelectedGame("Europe");
+		}
+	}
+	
+	private void  Button_Cancel ( GameObject touched_object  ){
+	}
+	
+	public virtual void  Main (){}
+}

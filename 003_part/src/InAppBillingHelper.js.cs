@@ -1,0 +1,29 @@
+/*
+ * On Start, asks the IABAndroidManager object, if present, to connect_references; show_tapjoy_wall
+ * opens the Tapjoy offer wall.
+ */
+using UnityEngine;
+using System;
+using System;
+using UnityEngine;
+
+[Serializable]
+public class InAppBillingHelper : MonoBehaviour
+{
+    
+    public virtual void  Start()
+    {
+        var iabAndriodManager = GameObject.Find("IABAndroidManager");
+        if (iabAndriodManager)
+            iabAndriodManager.SendMessage("connect_references");
+    }
+    
+    public virtual void  show_tapjoy_wall()
+    {
+        TapjoyAndroid.showOffers();
+    }
+    
+    public virtual void  Main()
+    {
+    }
+}

@@ -1,0 +1,457 @@
+using UnityEngine;
+using System.Collections;
+using System;
+using Boo.Lang.Runtime;
+using UnityScript.Lang;
+using Boo.Lang;
+
+[System.Serializable]
+public class InGameUserInterfaceBehavior : MonoBehaviour
+{
+	private string m_facebook_url = "http://www.facebook.com/pages/Example-Studio/100000000000000";
+	public GameObject OBJ_B_FACEBOOK;
+	public GameObject OBJ_B_TERMS_OF_SERVICE;
+	public GameObject OBJ_B_PRIVACY_POLICY;
+
+	public GameObject OBJ_B_SOUND;
+	
+	public GameObject OBJ_B_MG_COIN_DOZER;
+	public GameObject OBJ_B_MG_COOKIE_DOZER;
+	public GameObject OBJ_B_MG_PRIZE_CLAW;
+	public GameObject OBJ_B_MG_COIN_DOZER_SEASONS;
+	public GameObject OBJ_B_MG_HORSE_FRENZY;
+	public GameObject OBJ_B_MG_DALRATEC;
+	
+	[SerializeField] private GameObject OBJ_B_MORE_GAMES;
+	[SerializeField] private GameObject OBJ_B_MORE_GAMES_BACK;
+	
+	[SerializeField] private GameObject OBJ_B_QUIT_YES;
+	[SerializeField] private GameObject OBJ_B_QUIT_NO;
+	
+	public GameObject BUTTON_MENU;
+	public GameObject BUTTON_MENU_RESUME_GAME;
+	
+	[SerializeField] private GameObject COLLECTIONS_MANAGER;
+
+	public GameObject OBJ_FREE_COINS;
+	
+	public GameObject OBJ_B_IAP_OPEN_SHOP;
+	
+	public GameObject OBJ_B_IAP_GET_COINS_LVL_1;
+	public GameObject OBJ_B_IAP_GET_COINS_LVL_2;
+	public GameObject OBJ_B_IAP_GET_COINS_LVL_3;
+	public GameObject OBJ_B_IAP_GET_COINS_LVL_4;
+	public Vector3 m_original_iap_scale;
+	public Vector3 m_pressed_iap_scale;
+	
+	public GameObject OBJ_B_IAP_BACK;
+	public GameObject OBJ_B_PRIZES;
+	
+	public GameObject PRIZE_COLLECTION_BACK_BUTTON;
+	public Transform TRANS_CAMERA;
+	public Camera OBJ_UI_CAMERA;
+	public GameObject OBJ_T_COMMUNICATING;
+	public TextMesh TEXT_COMMUNICATING;
+	public GameObject OBJ_INTERNET_STATE_MESSAGE;
+	
+
+
+	
+	private bool m_original_button_cancelled = false;
+	private GameObject m_down_button;
+	private bool m_showing_more_games_button = false;
+	
+	private bool was_new_player = false;
+	
+	[SerializeField] private float MORE_GAMES_ENTRANCE_SPEED;
+	[SerializeField] private float MORE_GAMES_FINAL_POSITION;
+	
+	private float m_exit_or_tapjoy_last_pressed_time = -6;
+	
+	public Vector3 CAMERA_POS_MACHINE;
+	public Vector3 CAMERA_ANGLE_MACHINE;
+	
+	public Vector3 CAMERA_POS_MENU;
+	public Vector3 CAMERA_ANGLE_MENU;
+	
+	public int game_type;
+	
+	private float m_time_of_last_check;
+	
+	public virtual void Awake()
+	{
+		var self_ = this;
+		GameState.ingameui_script = self_;
+	}
+	
+	public virtual void More_Games_Enabled_Setup()
+	{
+		var self_ = this;
+		if (self_.OBJ_B_MORE_GAMES) {
+			var time_played = System.DateTime.Now.Subtract(TimeUtility.get_install_datetime("install_time", System.DateTime.Now));
+			if (!(time_played.TotalHours >= ABVariables.HOURS_UNTIL_MORE_GAMES.Value)) {
+				float by;
+				Vector3 t;
+				var new_more_games_position = self_.OBJ_B_MORE_GAMES.transform.localPosition.y + 20;
+				t = self_.OBJ_B_MORE_GAMES.transform.localPosition;
+				var top = t;
+				top.y = new_more_games_position;
+				self_.OBJ_B_MORE_GAMES.transform.localPosition = top;
+			}
+		}
+	}
+	
+	public virtual void override_camera_transition(Vector3 machine_position)
+	{
+		var self_ = this;
+		self_.CAMERA_POS_MACHINE = machine_position;
+	}
+	
+	public virtual void override_more_games_transition(float final_position)
+	{
+		var self_ = this;
+		self_.MORE_GAMES_FINAL_POSITION = final_position;
+		self_.More_Games_Enabled_Setup();
+	}
+
+	public virtual IEnumerator Start()
+	{
+		var self_ = this;
+		if (GameState.game_type == "China") self_.game_type = 0; else if ((GameState.game_type == "Japan") || (GameState.game_type == "Europe")) self_.game_type = 1; else {
+			Debug.Log("Unknown game type.");
+			self_.game_type = -1;
+		}
+		self_.More_Games_Enabled_Setup();
+		yield return new WaitForSeconds(0.50f);
+		var ChildrenCombiner = GameObject.Find("CombineChildrenObject");
+		if (Boo.Lang.Runtime.RuntimeServices.ToBool(ChildrenCombiner)) ChildrenCombiner.SendMessage("ActivateCombineChildren", SendMessageOptions.RequireReceiver);
+		AdSystem.show_banner();
+	}
+	
+	public static bool internet_available()
+	{
+		if (NetworkStateManager.isConnected) return true;
+		PopupMessage.show(PopupMessage.PopupType.Message, "Internet Connection \n Required");
+		return false;
+	}
+	
+	public virtual void Set_Position_To_Collections_Active()
+	{
+		var self_ = this;
+		MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "CollectionsScreen"));
+		self_.Reset_Camera_To_Menu();
+		int ad;
+		Vector3 t;
+		var top = self_.TRANS_CAMERA.position;
+		top.x = ad = 5;
+		self_.TRANS_CAMERA.position = top;
+	}
+	
+	public virtual void Set_Position_To_Options_Menu()
+	{
+		var self_ = this;
+		MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "Options"));
+		if (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.TRANS_CAMERA)) {
+			self_.Reset_Camera_To_Menu();
+			int ac;
+			Vector3 t;
+			var top = self_.TRANS_CAMERA.position;
+			top.x = ac = 10;
+			self_.TRANS_CAMERA.position = top;
+		}
+	}
+	
+	public virtual void Reset_Camera_To_Menu()
+	{
+		var self_ = this;
+		int ab;
+		Vector3 t;
+		var top = self_.TRANS_CAMERA.position;
+		top.x = ab = -5;
+		self_.TRANS_CAMERA.position = top;
+	}
+	
+	public virtual void Reset_Camera_To_Machine()
+	{
+		var self_ = this;
+		MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "Machine"));
+		int aa;
+		Vector3 t;
+		var top = self_.TRANS_CAMERA.position;
+		top.x = aa = 0;
+		self_.TRANS_CAMERA.position = top;
+	}
+
+	public virtual void OnApplicationPause(bool paused)
+	{
+		var self_ = this;
+		if (!paused) {
+			if (self_.was_new_player) self_.was_new_player = false;
+			self_.Check_Liked_On_Facebook();
+		}
+	}
+
+	public virtual IEnumerator Offline_Multasking_Coin_Regeneration()
+	{
+		var self_ = this;
+		float minutes_passed;
+		int coins_gained;
+		int regen_limit;
+		while (true) {
+			if (!((Time.realtimeSinceStartup - self_.m_time_of_last_check) <= 4)) {
+				minutes_passed = ((float)GameState.time_script.Get_Minutes_Passed());
+				coins_gained = ((int)(minutes_passed / CollectionBonus.Get_Offline_Coin_Regen_Rate()));
+				regen_limit = GameState.Get_Coin_Regen_Limit();
+				if (((coins_gained > 0) && (GameState.player_coins < regen_limit))) if (((GameState.player_coins + coins_gained) > regen_limit)) self_.StartCoroutine_Auto(GameState.pan_player_script.Add_Coin_To_Player(regen_limit - GameState.player_coins, true)); else self_.StartCoroutine_Auto(GameState.pan_player_script.Add_Coin_To_Player(coins_gained, true));
+				if (coins_gained > 0) GameState.welcome_screen_script.Show_Welcome_Screen(coins_gained);
+			}
+			self_.m_time_of_last_check = Time.realtimeSinceStartup;
+			if (Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.welcome_screen_script.regen_coins_added)) GameState.time_script.Set_Logoff_Date_And_Time(); else Debug.LogWarning("Warning: tried to save Logoff Time before award regened coins in InGameUserInterface");
+			yield return new WaitForSeconds(1);
+		}
+	}
+
+	public virtual void Update()
+	{
+		var self_ = this;
+		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(typeof(GameState), null) == false) {
+			if (Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.game_script)) GameState.game_script.Game_Script_Tapping();
+		}
+		if ((InputTools.Get_Touch_Count() > 0)) {
+			Touch touch;
+			touch = new Touch();
+			if (!GameState.testing_in_editor) touch = Input.GetTouch(0);
+			var iptr = Camera.main.ScreenPointToRay(InputTools.Get_Position(touch));
+			RaycastHit raycast_data;
+			raycast_data = new RaycastHit();
+			if (InputTools.Phase_is_Began(touch)) {
+				if (InputTools.Raycast_Hit_Something(touch)) {
+					self_.m_down_button = InputTools.hit_object;
+					self_.Button_Down(InputTools.hit_object);
+				}
+			} else if (InputTools.Phase_is_Ended(touch)) {
+				if (InputTools.Raycast_Hit_Something(touch)) if (InputTools.hit_object == self_.m_down_button) self_.Button_Up(InputTools.hit_object); else self_.Button_Cancel(self_.m_down_button);
+			} else if (InputTools.Raycast_Hit_Something(touch)) if (InputTools.hit_object != self_.m_down_button) {
+				if (!self_.m_original_button_cancelled) self_.Button_Cancel(self_.m_down_button);
+			} else if (self_.m_original_button_cancelled) self_.Button_Down(InputTools.hit_object);
+		}
+	}
+
+	public virtual void Button_Down(GameObject touched_object)
+	{
+		var self_ = this;
+		if (!(IAPManager.Instance.ReadyForPurchases && !(IAPManager.Instance.PurchaseInProgress))) return;
+		if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_1) touched_object.transform.localScale = self_.m_pressed_iap_scale; else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_2) touched_object.transform.localScale = self_.m_pressed_iap_scale; else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_3) touched_object.transform.localScale = self_.m_pressed_iap_scale; else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_4) touched_object.transform.localScale = self_.m_pressed_iap_scale;
+	}
+	
+	public virtual void Button_Up(GameObject touched_object)
+	{
+		var self_ = this;
+		var valid_ui_touch = true;
+		if (!Boo.Lang.Runtime.RuntimeServices.ToBool(touched_object)) return;
+		self_.Button_Cancel(touched_object);
+		if (GameState.paused) return;
+		if (AdSystem.is_interstitial_active()) if (ABTestFunctions.dont_disable_UI_while_interstitial_is_active == valid_ui_touch) {
+			if (!((Time.time - self_.m_exit_or_tapjoy_last_pressed_time) >= 5)) return;
+		} else return;
+		var ok = true;
+		int _ak;
+		if (touched_object == self_.OBJ_B_PRIZES) {
+			if (!Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.collections_manager_script)) return;
+			GameState.collections_manager_script.enabled = true;
+			GameState.collections_manager_script.Set_Collectable_Counts_Display();
+			self_.Set_Position_To_Collections_Active();
+			if (((GameState.game_type == "China") && (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.COLLECTIONS_MANAGER)))) self_.COLLECTIONS_MANAGER.SendMessage("Update_Unlocking_Display_Values");
+		} else if (touched_object == self_.PRIZE_COLLECTION_BACK_BUTTON) {
+			if (!Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.collections_manager_script)) return;
+			GameState.collections_manager_script.Exit_Collections_Screen();
+			self_.Reset_Camera_To_Machine();
+		} else if (touched_object == self_.BUTTON_MENU) self_.Set_Position_To_Options_Menu(); else if (touched_object == self_.BUTTON_MENU_RESUME_GAME) self_.Reset_Camera_To_Machine(); else if (touched_object == self_.OBJ_FREE_COINS) {
+			if (!Boo.Lang.Runtime.RuntimeServices.ToBool(InGameUserInterfaceBehavior.internet_available())) return;
+			AdSystem.show_interstitial("default_incentivized");
+			self_.m_exit_or_tapjoy_last_pressed_time = Time.time;
+		} else {
+			int _bf;
+			Vector3 t;
+			int _bj;
+			Vector3 t_1;
+			float t_2;
+			Vector3 t_3;
+			float t_4;
+			Vector3 t_5;
+			float t_6;
+			Vector3 t_7;
+			float t_8;
+			Vector3 t_9;
+			if (touched_object == self_.OBJ_B_IAP_OPEN_SHOP) {
+				self_.Reset_Camera_To_Menu();
+				if (!Boo.Lang.Runtime.RuntimeServices.ToBool(self_.TRANS_CAMERA)) return;
+				MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "CoinShop"));
+				_bf = -10;
+				t = self_.TRANS_CAMERA.localPosition;
+				float _bg;
+				t.x = _bg = _bf;
+				self_.TRANS_CAMERA.localPosition = t;
+			} else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_1) {
+				if ((InGameUserInterfaceBehavior.internet_available())) GameState.IAB_script.purchase_product(InAppBilling.IAB_Level_1_Coins_Free);
+			} else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_2) {
+				if ((InGameUserInterfaceBehavior.internet_available())) GameState.IAB_script.purchase_product(InAppBilling.IAB_Level_2_Coins_Free);
+			} else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_3) {
+				if ((InGameUserInterfaceBehavior.internet_available())) GameState.IAB_script.purchase_product(InAppBilling.IAB_Level_3_Coins_Free);
+			} else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_4) {
+				if ((InGameUserInterfaceBehavior.internet_available())) GameState.IAB_script.purchase_product(InAppBilling.IAB_Level_4_Coins_Free);
+			} else if (touched_object == self_.OBJ_B_IAP_BACK) self_.Reset_Camera_To_Machine(); else if (touched_object == self_.OBJ_B_MORE_GAMES_BACK) self_.Reset_Camera_To_Machine(); else if (touched_object == self_.OBJ_B_MORE_GAMES) {
+				AdSystem.show_interstitial("more_games_main");
+				MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "MoreGames"));
+				_bj = -15;
+				t_1 = self_.TRANS_CAMERA.position;
+				float _bk;
+				t_1.x = _bk = _bj;
+				self_.TRANS_CAMERA.position = t_1;
+			} else if (touched_object == self_.OBJ_B_QUIT_YES) {
+				AdSystem.quit_game();
+				self_.m_exit_or_tapjoy_last_pressed_time = Time.time;
+			} else if (touched_object == self_.OBJ_B_QUIT_NO) self_.Reset_Camera_To_Machine(); else if (touched_object == self_.OBJ_B_MG_COIN_DOZER) {
+				if ((InGameUserInterfaceBehavior.internet_available())) UtilityToolsAndroid.openMarket(URLData.CoinDozerMarketplaceURL, Platforms.IsAmazon);
+			} else if (touched_object == self_.OBJ_B_MG_COOKIE_DOZER) {
+				if ((InGameUserInterfaceBehavior.internet_available())) UtilityToolsAndroid.openMarket(URLData.CookieDozerURL, Platforms.IsAmazon);
+			} else if (touched_object == self_.OBJ_B_MG_PRIZE_CLAW) {
+				if ((InGameUserInterfaceBehavior.internet_available())) UtilityToolsAndroid.openMarket(URLData.PrizeClawURL, Platforms.IsAmazon);
+			} else if (touched_object == self_.OBJ_B_MG_COIN_DOZER_SEASONS) {
+				if ((InGameUserInterfaceBehavior.internet_available())) UtilityToolsAndroid.openMarket(URLData.CoinDozerSeasonsURL, Platforms.IsAmazon);
+			} else if (touched_object == self_.OBJ_B_MG_HORSE_FRENZY) {
+				if ((InGameUserInterfaceBehavior.internet_available())) UtilityToolsAndroid.openMarket(URLData.HorseFrenzyURL, Platforms.IsAmazon);
+			} else if (touched_object == self_.OBJ_B_MG_DALRATEC) {
+				if ((InGameUserInterfaceBehavior.internet_available())) Application.OpenURL("http://studio.example/");
+			} else if (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.OBJ_B_FACEBOOK) && (touched_object == self_.OBJ_B_FACEBOOK)) {
+				if ((InGameUserInterfaceBehavior.internet_available())) {
+					var game_type_value = 1;
+					int j;
+					for (j = 0; j < UnityScript.Lang.Extensions.get_length(((System.Array)(GameState.game_types))); j++) if (GameState.game_type == GameState.game_types[j]) game_type_value = j + 1;
+					PlayerPrefs.SetInt("liked_on_facebook", game_type_value);
+					UnityEngine.MonoBehaviour.Destroy(self_.OBJ_B_FACEBOOK);
+					if (!(self_.OBJ_B_TERMS_OF_SERVICE == null)) {
+						float _bl;
+						Vector3 t_10;
+						var new_x = 0.2528508f;
+						t_10 = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
+						t_10.x = _bl = new_x;
+						self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = t_10;
+						float _bm;
+						Vector3 t_11;
+						var new_y = -0.5419107f;
+						t_11 = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
+						t_11.y = _bm = new_y;
+						self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = t_11;
+					}
+					if (!(self_.OBJ_B_PRIVACY_POLICY == null)) {
+						float _bn;
+						Vector3 t_12;
+						var new_x_1 = -0.2528508f;
+						t_12 = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
+						t_12.x = _bn = new_x_1;
+						self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = t_12;
+						float _bo;
+						Vector3 t_13;
+						var new_y_1 = -0.5419107f;
+						t_13 = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
+						t_13.y = _bo = new_y_1;
+						self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = t_13;
+					}
+					Application.OpenURL(self_.m_facebook_url);
+				}
+			} else if (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.OBJ_B_TERMS_OF_SERVICE) && (touched_object == self_.OBJ_B_TERMS_OF_SERVICE)) {
+				if ((InGameUserInterfaceBehavior.internet_available())) Application.OpenURL(URLData.TermsOfServiceURL);
+			} else if (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.OBJ_B_PRIVACY_POLICY) && (touched_object == self_.OBJ_B_PRIVACY_POLICY)) {
+				if ((InGameUserInterfaceBehavior.internet_available())) Application.OpenURL(URLData.PrivacyPolicyURL);
+			} else if (((Application.loadedLevelName == "China") || (Application.loadedLevelName == "Japan"))) {
+				if (!Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.unlock_machine_collection_script)) return;
+				if ((touched_object == GameState.unlock_machine_collection_script.OBJ_B_TICKET) || (touched_object == GameState.unlock_machine_collection_script.OBJ_SMALL_TICKET)) GameState.unlock_machine_collection_script.Ticket_Display(); else if ((touched_object == GameState.unlock_machine_collection_script.OBJ_B_LUGGAGE) || (touched_object == GameState.unlock_machine_collection_script.OBJ_SMALL_LUGGAGE)) GameState.unlock_machine_collection_script.Luggage_Display(); else if ((touched_object == GameState.unlock_machine_collection_script.OBJ_B_PASSPORT) || (touched_object == GameState.unlock_machine_collection_script.OBJ_SMALL_PASSPORT)) GameState.unlock_machine_collection_script.Passport_Display(); else if (touched_object == GameState.unlock_machine_collection_script.OBJ_B_BUY_NOW) {
+					if ((InGameUserInterfaceBehavior.internet_available())) GameState.unlock_machine_collection_script.Buy_Now_Button_Pressed();
+				} else if (touched_object == GameState.unlock_machine_collection_script.OBJ_B_AIRPLANE) GameState.unlock_machine_collection_script.Airplane_Display(); else ok = false;
+			} else ok = false;
+		}
+		if (ok) {
+			var event_data = new MetricsJavascriptInformationConverter();
+			event_data.add_param("Machine", Application.loadedLevelName);
+			event_data.add_param("Button", touched_object.name);
+			event_data.track_event("ButtonPressed", "Monetization", "UI", "HUD");
+		}
+	}
+	
+	public virtual void Button_Cancel(GameObject touched_object)
+	{
+		var self_ = this;
+		if (!Boo.Lang.Runtime.RuntimeServices.ToBool(touched_object)) return;
+		self_.m_original_button_cancelled = true;
+		if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_1) touched_object.transform.localScale = self_.m_original_iap_scale; else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_2) touched_object.transform.localScale = self_.m_original_iap_scale; else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_3) touched_object.transform.localScale = self_.m_original_iap_scale; else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_4) touched_object.transform.localScale = self_.m_original_iap_scale;
+	}
+	
+	public virtual void hardware_button_pressed(float pos)
+	{
+		var self_ = this;
+		self_.Reset_Camera_To_Menu();
+		if (pos == 0) {
+			MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "QuitScreen"));
+			int an;
+			Vector3 t;
+			var top = self_.TRANS_CAMERA.localPosition;
+			top.x = an = -20;
+			self_.TRANS_CAMERA.localPosition = top;
+		} else if (pos == 5) {
+			GameState.collections_manager_script.Exit_Collections_Screen();
+			self_.Reset_Camera_To_Machine();
+		} else self_.Reset_Camera_To_Machine();
+	}
+	
+	public virtual float current_position()
+	{
+		var self_ = this;
+		return ((float)self_.TRANS_CAMERA.position.x);
+	}
+
+	public virtual void Check_Liked_On_Facebook()
+	{
+		var self_ = this;
+		var liked_on_facebook = PlayerPrefs.GetInt("liked_on_facebook", 0);
+		if (((liked_on_facebook != 0) || (GameState.m_machine_is_locked || (Application.internetReachability == NetworkReachability.NotReachable)))) {
+			float _bp;
+			Vector3 t;
+			if (!(self_.OBJ_B_TERMS_OF_SERVICE == null)) {
+				var new_x = 0.2528508f;
+				t = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
+				t.x = _bp = new_x;
+				self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = t;
+				float _bq;
+				Vector3 t_1;
+				var new_y = -0.5419107f;
+				t_1 = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
+				t_1.y = _bq = new_y;
+				self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = t_1;
+			}
+			if (!(self_.OBJ_B_PRIVACY_POLICY == null)) {
+				float _br;
+				Vector3 t_2;
+				var new_x_1 = -0.2528508f;
+				t_2 = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
+				t_2.x = _br = new_x_1;
+				self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = t_2;
+				float _bs;
+				Vector3 t_3;
+				var new_y_1 = -0.5419107f;
+				t_3 = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
+				t_3.y = _bs = new_y_1;
+				self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = t_3;
+			}
+			UnityEngine.MonoBehaviour.Destroy(self_.OBJ_B_FACEBOOK);
+		}
+		if (((liked_on_facebook > 0) && (GameState.game_types[liked_on_facebook - 1] == GameState.game_type) && !(CoreTechJavascriptProxy.get_instance() == null))) {
+			CoreTechJavascriptProxy.get_instance().purchase_coins(10);
+			PlayerPrefs.SetInt("liked_on_facebook", -1);
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,1650 @@
+using System;
+using System.Collections;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityScript.Lang;
+using Array = UnityScript.Lang.Array;
+using Random = UnityEngine.Random;
+
+[Serializable]
+public class Spawner : MonoBehaviour
+{
+    public GameObject PREFAB_GOLD_COIN;
+
+    public GameObject PREFAB_GOLD_COIN_W_BOX;
+
+    public GameObject PREFAB_GOLD_COIN_3G;
+
+    public GameObject PREFAB_GOLD_COIN_W_BOX_3G;
+
+    public GameObject[] SPECIAL_COIN_PREFABS;
+
+    public int COIN_PREFAB_INDEX_GOLD;
+
+    public int COIN_PREFAB_INDEX_BLUE = 1;
+
+    public int COIN_PREFAB_INDEX_RED = 2;
+
+    public int COIN_PREFAB_INDEX_TEAL = 3;
+
+    public int COIN_PREFAB_INDEX_SILVER = 4;
+
+    public int COIN_PREFAB_INDEX_ORANGE = 5;
+
+    public int COIN_PREFAB_INDEX_GC = 6;
+
+    public int COIN_PREFAB_INDEX_15XP = 7;
+
+    public int COIN_PREFAB_INDEX_30XP = 8;
+
+    public int COIN_PREFAB_INDEX_50XP = 9;
+
+    public int COIN_PREFAB_INDEX_75XP = 10;
+
+    public int COIN_PREFAB_INDEX_100XP = 11;
+
+    public int COIN_PREFAB_INDEX_GIANT = 12;
+
+    public int COIN_PREFAB_INDEX_PURPLE = 13;
+
+    public int COIN_PREFAB_INDEX_BRONZE = 14;
+
+    public Transform TRANS_GIANT_COIN_SPAWN;
+
+    public Transform TRANS_MACHINE;
+
+    public Transform TRANS_COIN_SPAWN;
+
+    public Transform STARTUP_LOCATION_OF_SPECIAL_COIN_01;
+
+    public Transform STARTUP_LOCATION_OF_SPECIAL_COIN_02;
+
+    public Transform STARTUP_LOCATION_OF_SPECIAL_COIN_03;
+
+    public Transform STARTUP_LOCATION_OF_SPECIAL_COIN_04;
+
+    public int STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB;
+
+    public int STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB;
+
+    public int STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB_02;
+
+    public int STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB_02;
+
+    public Transform STARTUP_LOCATION_OF_GIFT;
+
+    public Transform STARTUP_LOCATION_OF_GIFT_02;
+
+    private Transform TRANS_CAMERA;
+
+    private float INCREMENTAL_SPECIAL_SCALE = 1.08f;
+
+    private float SPECIAL_COIN_FINAL_SCALE = 1.25f;
+
+    private Vector3 STARTING_CAMERA_ANGLES;
+
+    public Array m_gold_coins_in_game = new Array();
+
+    public Array m_gold_coins_using_box_in_game = new Array();
+
+    [SerializeField]
+    private GameObject StaticDragon;
+
+    [SerializeField]
+    private GiantCoinAnimationController giantCoinAnimationComponent;
+
+    public Array m_special_coins_in_game = new Array();
+
+    public GameObject NINJA_COIN_POOF_PARTICLE_FX;
+
+    private Vector2[] SCE_Offsets = new Vector2[4]
+    {
+        new Vector2(-1f, 1.123872f),
+        new Vector2(-0.35f, 0.7238717f),
+        new Vector2(0.35f, 0.7238717f),
+        new Vector2(1f, 1.123872f)
+    };
+
+    private Vector3 EARTH_QUAKE_VELOCITY = new Vector3(0f, 1.2f, -0.95f);
+
+    private float MIN_Z_FOR_QUAKE = -2.1f;
+
+    private float MAX_Z_FOR_QUAKE = 0.3f;
+
+    private float QUAKE_YIELD_MULTIPLIER = 1f;
+
+    private int COIN_ROWS_PER_SHOWER = 3;
+
+    private int COINS_PER_SHOWER_ROW = 3;
+
+    private int m_friction_level;
+
+    private int[] m_friction_levels = new int[5]
+    {
+        55,
+        65,
+        75,
+        85,
+        100
+    };
+
+    private float[] m_friction_values = new float[5]
+    {
+        0.2f,
+        0.15f,
+        0.1f,
+        0.04f,
+        0.01f
+    };
+
+    private bool m_loaded_special_coins;
+
+    private float SPECIAL_COIN_LOADING_SPAWN_POS_Y = 0.1f;
+
+    private float LOAD_MIN_X = -1.3f;
+
+    private float LOAD_MAX_X = 1.3f;
+
+    private float LOAD_MIN_Y = -0.5f;
+
+    private float LOAD_MAX_Y = 1.5f;
+
+    private float LOAD_MIN_Z = -2.4f;
+
+    private float LOAD_MAX_Z = 1.6f;
+
+    [NonSerialized]
+    public static string TOTAL_COINS_PLAYER_PREF_KEY = "total_coins";
+
+    [NonSerialized]
+    public static string SAVED_ALL_COINS_PLAYER_PREF_KEY = "saved_all_coins";
+
+    [NonSerialized]
+    public static string SP_COINS_SAVED_PLAYER_PREF_KEY = "sp_coins_saved";
+
+    public virtual GameObject GetCoinPrefab(string coinName)
+    {
+        int indexOfSpecialCoinPrefabFromCoinName = GetIndexOfSpecialCoinPrefabFromCoinName(coinName);
+        if (indexOfSpecialCoinPrefabFromCoinName == -1)
+        {
+            Debug.Log(RuntimeServices.op_Addition("Could not retrieve prefab: ", coinName));
+            return null;
+        }
+        return SPECIAL_COIN_PREFABS[indexOfSpecialCoinPrefabFromCoinName];
+    }
+
+    public virtual int GetIndexOfSpecialCoinPrefabFromCoinName(string coinName)
+    {
+        int num = 0;
+        while (num < SPECIAL_COIN_PREFABS.Length)
+        {
+            if (SPECIAL_COIN_PREFABS[num].name == coinName)
+            {
+                return num;
+            }
+            num++;
+        }
+        Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Could not find coin type: ", coinName), " in the list of prefabs."));
+        return -1;
+    }
+
+    public virtual int Get_Total_Coins()
+    {
+        return m_gold_coins_in_game.length + m_gold_coins_using_box_in_game.length + m_special_coins_in_game.length;
+    }
+
+    public virtual void Awake()
+    {
+        GameState.spawner_script = this;
+        TRANS_CAMERA = transform;
+        STARTING_CAMERA_ANGLES = TRANS_CAMERA.eulerAngles;
+    }
+
+    public virtual void Start_Spawner()
+    {
+        bool flag = false;
+        if (sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_"), SAVED_ALL_COINS_PLAYER_PREF_KEY), 0) == 1)
+        {
+            Load_All_Coins();
+            if (m_gold_coins_using_box_in_game.length + m_gold_coins_in_game.length <= 5)
+            {
+                flag = true;
+            }
+        }
+        else
+        {
+            flag = true;
+        }
+        if (flag)
+        {
+            Spawn_Coins();
+        }
+        GameState.collections_manager_script.Load_Trinkets_In_Game();
+        if (GameState.m_machine_is_locked)
+        {
+            if (GameState.game_type == "Japan")
+            {
+                GameState gameState = Camera.main.GetComponent(typeof(GameState)) as GameState;
+                if ((bool)gameState)
+                {
+                    if (!GameState.m_machine_is_locked)
+                    {
+                        return;
+                    }
+                    float z = gameState.HOLE_FILLERS_ACTIVE_POSITION_Z;
+                    Vector3 localPosition = gameState.TRANS_HOLE_FILLERS.localPosition;
+                    localPosition.z = z;
+                    gameState.TRANS_HOLE_FILLERS.localPosition = localPosition;
+                    gameState.leftWall.SetActiveRecursively(true);
+                    gameState.rightWall.SetActiveRecursively(true);
+                    (gameState.leftWall.GetComponent(typeof(ManekiNekoBehavior)) as ManekiNekoBehavior).StartAnimation();
+                    (gameState.rightWall.GetComponent(typeof(ManekiNekoBehavior)) as ManekiNekoBehavior).StartAnimation();
+                }
+            }
+            else if (GameState.game_type == "Europe")
+            {
+                GameState gameState2 = Camera.main.GetComponent(typeof(GameState)) as GameState;
+                if ((bool)gameState2)
+                {
+                    if (!GameState.m_machine_is_locked)
+                    {
+                        return;
+                    }
+                    float z2 = gameState2.HOLE_FILLERS_ACTIVE_POSITION_Z;
+                    Vector3 localPosition2 = gameState2.TRANS_HOLE_FILLERS.localPosition;
+                    localPosition2.x = z2;
+                    gameState2.TRANS_HOLE_FILLERS.localPosition = localPosition2;
+                    gameState2.leftWall.SetActiveRecursively(true);
+                    (gameState2.leftWall.GetComponent(typeof(GondolaBehavior)) as GondolaBehavior).StartAnimation();
+                }
+            }
+        }
+        if (1 == sTools.Get_Pref(RuntimeServices.op_Addition(GameState.game_type, "_not_a_fresh_install"), 0))
+        {
+            return;
+        }
+        sTools.Set_Pref(RuntimeServices.op_Addition(GameState.game_type, "_not_a_fresh_install"), 1);
+        if (GameState.game_type == "China")
+        {
+            SpawnStartupObjectsForChina();
+        }
+        else if (GameState.game_type == "Japan")
+        {
+            SpawnStartupObjectsForJapan();
+        }
+        else if (GameState.game_type == "Europe")
+        {
+            SpawnStartupObjectsForEurope();
+        }
+        else
+        {
+            Debug.Log(RuntimeServices.op_Addition("Unknown game type: ", GameState.game_type));
+        }
+    }
+
+    private void SpawnStartupObjectsForEurope()
+    {
+        GameObject gameObject = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[14], STARTUP_LOCATION_OF_SPECIAL_COIN_01.position, Quaternion.Euler(-90f, 90f, 0f));
+        Vector3 localScale = gameObject.transform.localScale;
+        localScale.x = gameObject.transform.localScale.x * SPECIAL_COIN_FINAL_SCALE;
+        gameObject.transform.localScale = localScale;
+        Vector3 localScale2 = gameObject.transform.localScale;
+        localScale2.y = gameObject.transform.localScale.y * SPECIAL_COIN_FINAL_SCALE;
+        gameObject.transform.localScale = localScale2;
+        GameState.spawner_script.Add_New_Special_Coin(gameObject);
+        gameObject = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[2], STARTUP_LOCATION_OF_SPECIAL_COIN_02.position, Quaternion.Euler(-90f, 80f, 0f));
+        Vector3 localScale3 = gameObject.transform.localScale;
+        localScale3.x = gameObject.transform.localScale.x * SPECIAL_COIN_FINAL_SCALE;
+        gameObject.transform.localScale = localScale3;
+        Vector3 localScale4 = gameObject.transform.localScale;
+        localScale4.y = gameObject.transform.localScale.y * SPECIAL_COIN_FINAL_SCALE;
+        gameObject.transform.localScale = localScale4;
+        GameState.spawner_script.Add_New_Special_Coin(gameObject);
+        gameObject = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[1], STARTUP_LOCATION_OF_SPECIAL_COIN_03.position, Quaternion.Euler(-90f, 90f, 0f));
+        Vector3 localScale5 = gameObject.transform.localScale;
+        localScale5.x = gameObject.transform.localScale.x * SPECIAL_COIN_FINAL_SCALE;
+        gameObject.transform.localScale = localScale5;
+        Vector3 localScale6 = gameObject.transform.localScale;
+        localScale6.y = gameObject.transform.localScale.y * SPECIAL_COIN_FINAL_SCALE;
+        gameObject.transform.localScale = localScale6;
+        GameState.spawner_script.Add_New_Special_Coin(gameObject);
+        gameObject = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[3], STARTUP_LOCATION_OF_SPECIAL_COIN_04.position, Quaternion.Euler(-90f, 100f, 0f));
+        Vector3 localScale7 = gameObject.transform.localScale;
+        localScale7.x = gameObject.transform.localScale.x * SPECIAL_COIN_FINAL_SCALE;
+        gameObject.transform.localScale = localScale7;
+        Vector3 localScale8 = gameObject.transform.localScale;
+        localScale8.y = gameObject.transform.localScale.y * SPECIAL_COIN_FINAL_SCALE;
+        gameObject.transform.localScale = localScale8;
+        GameState.spawner_script.Add_New_Special_Coin(gameObject);
+        m_loaded_special_coins = true;
+        GameState.spawner_script.Save_Special_Coins_In_Game();
+        GameObject gameObject2 = GameState.collections_manager_script.COLLECTIONS_ARRAY[STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB].A_TRINKET_PREFABS[STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB];
+        GameObject gameObject3 = (GameObject)Instantiate(gameObject2, STARTUP_LOCATION_OF_GIFT.position, STARTUP_LOCATION_OF_GIFT.rotation);
+        gameObject3.rigidbody.mass = 0.05f;
+        gameObject3.rigidbody.drag = 3f;
+        GameState.collections_manager_script.a_obj_trinkets_in_play_area.Push(gameObject3);
+        GameState.collections_manager_script.a_indices_trinkets_in_play_area.Push(new Vector2(STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB, STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB));
+        gameObject2 = GameState.collections_manager_script.COLLECTIONS_ARRAY[STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB_02].A_TRINKET_PREFABS[STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB_02];
+        gameObject3 = (GameObject)Instantiate(gameObject2, STARTUP_LOCATION_OF_GIFT_02.position, STARTUP_LOCATION_OF_GIFT_02.rotation);
+        gameObject3.rigidbody.mass = 0.05f;
+        gameObject3.rigidbody.drag = 3f;
+        GameState.collections_manager_script.a_obj_trinkets_in_play_area.Push(gameObject3);
+        GameState.collections_manager_script.a_indices_trinkets_in_play_area.Push(new Vector2(STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB_02, STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB_02));
+        GameState.collections_manager_script.m_loaded_saved_trinkets = true;
+        GameState.collections_manager_script.Save_Trinkets_In_Game();
+        Save_All_Coins();
+    }
+
+    private void SpawnStartupObjectsForJapan()
+    {
+        GameObject gameObject = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[13], STARTUP_LOCATION_OF_SPECIAL_COIN_01.position, Quaternion.Euler(-90f, 90f, 0f));
+        Vector3 localScale = gameObject.transform.localScale;
+        localScale.x = gameObject.transform.localScale.x * SPECIAL_COIN_FINAL_SCALE;
+        gameObject.transform.localScale = localScale;
+        Vector3 localScale2 = gameObject.transform.localScale;
+        localScale2.y = gameObject.transform.localScale.y * SPECIAL_COIN_FINAL_SCALE;
+        gameObject.transform.localScale = localScale2;
+        GameState.spawner_script.Add_New_Special_Coin(gameObject);
+        gameObject = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[2], STARTUP_LOCATION_OF_SPECIAL_COIN_02.position, Quaternion.Euler(-90f, 80f, 0f));
+        Vector3 localScale3 = gameObject.transform.localScale;
+        localScale3.x = gameObject.transform.localScale.x * SPECIAL_COIN_FINAL_SCALE;
+        gameObject.transform.localScale = localScale3;
+        Vector3 localScale4 = gameObject.transform.localScale;
+        localScale4.y = gameObject.transform.localScale.y * SPECIAL_COIN_FINAL_SCALE;
+        gameObject.transform.localScale = localScale4;
+        GameState.spawner_script.Add_New_Special_Coin(gameObject);
+        gameObject = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[1], STARTUP_LOCATION_OF_SPECIAL_COIN_03.position, Quaternion.Euler(-90f, 90f, 0f));
+        Vector3 localScale5 = gameObject.transform.localScale;
+        localScale5.x = gameObject.transform.localScale.x * SPECIAL_COIN_FINAL_SCALE;
+        gameObject.transform.localScale = localScale5;
+        Vector3 localScale6 = gameObject.transform.localScale;
+        localScale6.y = gameObject.transform.localScale.y * SPECIAL_COIN_FINAL_SCALE;
+        gameObject.transform.localScale = localScale6;
+        GameState.spawner_script.Add_New_Special_Coin(gameObject);
+        gameObject = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[3], STARTUP_LOCATION_OF_SPECIAL_COIN_04.position, Quaternion.Euler(-90f, 100f, 0f));
+        Vector3 localScale7 = gameObject.transform.localScale;
+        localScale7.x = gameObject.transform.localScale.x * SPECIAL_COIN_FINAL_SCALE;
+        gameObject.transform.localScale = localScale7;
+        Vector3 localScale8 = gameObject.transform.localScale;
+        localScale8.y = gameObject.transform.localScale.y * SPECIAL_COIN_FINAL_SCALE;
+        gameObject.transform.localScale = localScale8;
+        GameState.spawner_script.Add_New_Special_Coin(gameObject);
+        m_loaded_special_coins = true;
+        GameState.spawner_script.Save_Special_Coins_In_Game();
+        GameObject gameObject2 = GameState.collections_manager_script.COLLECTIONS_ARRAY[STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB].A_TRINKET_PREFABS[STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB];
+        GameObject gameObject3 = (GameObject)Instantiate(gameObject2, STARTUP_LOCATION_OF_GIFT.position, STARTUP_LOCATION_OF_GIFT.rotation);
+        gameObject3.rigidbody.mass = 0.05f;
+        gameObject3.rigidbody.drag = 3f;
+        GameState.collections_manager_script.a_obj_trinkets_in_play_area.Push(gameObject3);
+        GameState.collections_manager_script.a_indices_trinkets_in_play_area.Push(new Vector2(STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB, STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB));
+        gameObject2 = GameState.collections_manager_script.COLLECTIONS_ARRAY[STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB_02].A_TRINKET_PREFABS[STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB_02];
+        gameObject3 = (GameObject)Instantiate(gameObject2, STARTUP_LOCATION_OF_GIFT_02.position, STARTUP_LOCATION_OF_GIFT_02.rotation);
+        gameObject3.rigidbody.mass = 0.05f;
+        gameObject3.rigidbody.drag = 3f;
+        GameState.collections_manager_script.a_obj_trinkets_in_play_area.Push(gameObject3);
+        GameState.collections_manager_script.a_indices_trinkets_in_play_area.Push(new Vector2(STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB_02, STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB_02));
+        GameState.collections_manager_script.m_loaded_saved_trinkets = true;
+        GameState.collections_manager_script.Save_Trinkets_In_Game();
+        Save_All_Coins();
+    }
+
+    private void SpawnStartupObjectsForChina()
+    {
+        GameObject gameObject = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[5], STARTUP_LOCATION_OF_SPECIAL_COIN_01.position, Quaternion.Euler(-90f, 0f, 0f));
+        Vector3 localScale = gameObject.transform.localScale;
+        localScale.x = gameObject.transform.localScale.x * SPECIAL_COIN_FINAL_SCALE;
+        gameObject.transform.localScale = localScale;
+        Vector3 localScale2 = gameObject.transform.localScale;
+        localScale2.y = gameObject.transform.localScale.y * SPECIAL_COIN_FINAL_SCALE;
+        gameObject.transform.localScale = localScale2;
+        GameState.spawner_script.Add_New_Special_Coin(gameObject);
+        gameObject = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[2], STARTUP_LOCATION_OF_SPECIAL_COIN_02.position, Quaternion.Euler(-90f, 0f, 0f));
+        Vector3 localScale3 = gameObject.transform.localScale;
+        localScale3.x = gameObject.transform.localScale.x * SPECIAL_COIN_FINAL_SCALE;
+        gameObject.transform.localScale = localScale3;
+        Vector3 localScale4 = gameObject.transform.localScale;
+        localScale4.y = gameObject.transform.localScale.y * SPECIAL_COIN_FINAL_SCALE;
+        gameObject.transform.localScale = localScale4;
+        GameState.spawner_script.Add_New_Special_Coin(gameObject);
+        m_loaded_special_coins = true;
+        GameState.spawner_script.Save_Special_Coins_In_Game();
+        GameObject gameObject2 = GameState.collections_manager_script.COLLECTIONS_ARRAY[STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB].A_TRINKET_PREFABS[STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB];
+        GameObject gameObject3 = (GameObject)Instantiate(gameObject2, STARTUP_LOCATION_OF_GIFT.position, STARTUP_LOCATION_OF_GIFT.rotation);
+        gameObject3.rigidbody.mass = 0.05f;
+        gameObject3.rigidbody.drag = 3f;
+        GameState.collections_manager_script.a_obj_trinkets_in_play_area.Push(gameObject3);
+        GameState.collections_manager_script.a_indices_trinkets_in_play_area.Push(new Vector2(STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB, STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB));
+        GameState.collections_manager_script.m_loaded_saved_trinkets = true;
+        GameState.collections_manager_script.Save_Trinkets_In_Game();
+        Save_All_Coins();
+    }
+
+    public virtual void Coin_Gift()
+    {
+        int num = 4;
+        for (int i = 0; i < num; i++)
+        {
+            int num2 = Random.Range(1, COIN_PREFAB_INDEX_75XP);
+            while (num2 == COIN_PREFAB_INDEX_GC)
+            {
+                num2 = Random.Range(1, COIN_PREFAB_INDEX_75XP);
+            }
+            if (num2 == COIN_PREFAB_INDEX_TEAL)
+            {
+                num2 = COIN_PREFAB_INDEX_SILVER;
+            }
+            num2 = Convert_XP_Coin_Index_Based_On_Level(num2);
+            GameObject gameObject = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[num2], TRANS_GIANT_COIN_SPAWN.position, TRANS_COIN_SPAWN.rotation);
+            float x = SCE_Offsets[i].x;
+            Vector3 position = gameObject.transform.position;
+            position.x = x;
+            gameObject.transform.position = position;
+            float y = SCE_Offsets[i].y;
+            Vector3 position2 = gameObject.transform.position;
+            position2.z = y;
+            gameObject.transform.position = position2;
+            Vector3 localScale = gameObject.transform.localScale;
+            localScale.x = gameObject.transform.localScale.x * SPECIAL_COIN_FINAL_SCALE;
+            gameObject.transform.localScale = localScale;
+            Vector3 localScale2 = gameObject.transform.localScale;
+            localScale2.y = gameObject.transform.localScale.y * SPECIAL_COIN_FINAL_SCALE;
+            gameObject.transform.localScale = localScale2;
+            Vector3 localScale3 = gameObject.transform.localScale;
+            localScale3.z = gameObject.transform.localScale.z * SPECIAL_COIN_FINAL_SCALE;
+            gameObject.transform.localScale = localScale3;
+            Add_New_Special_Coin(gameObject);
+            Coin coin = (Coin)gameObject.GetComponent(typeof(Coin));
+            coin.Set_Coin_Type(num2);
+            StartCoroutine_Auto(coin.Sparkle());
+            coin.touched_down = 0;
+        }
+    }
+
+    public virtual IEnumerator Spawn_Giant_Coin()
+    {
+        bool flag = true;
+        int giant_coin_drop_count_for_dragon_fall = sTools.Get_Pref(RuntimeServices.op_Addition(GameState.game_type, "_giant_coin_drop_count_for_dragon_fall"), 0);
+        giant_coin_drop_count_for_dragon_fall++;
+        sTools.Set_Pref(RuntimeServices.op_Addition(GameState.game_type, "_giant_coin_drop_count_for_dragon_fall"), giant_coin_drop_count_for_dragon_fall);
+        if ((bool)StaticDragon)
+        {
+            DragonStaticBehavior dsb = (DragonStaticBehavior)StaticDragon.GetComponent(typeof(DragonStaticBehavior));
+            if (GameState.game_type == "China" && StaticDragon.active == flag && (bool)dsb && Mathf.Approximately(dsb.my_alpha(), 1f) && (giant_coin_drop_count_for_dragon_fall - 2) % ABTestFunctions.m_giant_coin_dragon_frequency == 0)
+            {
+                giantCoinAnimationComponent.StartAnimation();
+                yield break;
+            }
+        }
+        GameState.sound_script.play_character_sfx("giant_coin_falling");
+        yield return new WaitForSeconds(1.8f);
+        GameObject giant_coin = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[COIN_PREFAB_INDEX_GIANT], TRANS_GIANT_COIN_SPAWN.position, TRANS_GIANT_COIN_SPAWN.rotation);
+        float z = 1.1f;
+        Vector3 velocity = giant_coin.rigidbody.velocity;
+        velocity.z = z;
+        giant_coin.rigidbody.velocity = velocity;
+        Add_New_Special_Coin(giant_coin);
+    }
+
+    public virtual IEnumerator Earthquake()
+    {
+        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(m_gold_coins_in_game);
+        while (enumerator.MoveNext())
+        {
+            object obj = enumerator.Current;
+            GameObject coin = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+            StartCoroutine_Auto(Apply_Earthquake_Velocity(coin));
+            UnityRuntimeServices.Update(enumerator, coin);
+        }
+        IEnumerator enumerator2 = UnityRuntimeServices.GetEnumerator(m_gold_coins_using_box_in_game);
+        while (enumerator2.MoveNext())
+        {
+            object obj = enumerator2.Current;
+            GameObject coin2 = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+            StartCoroutine_Auto(Apply_Earthquake_Velocity(coin2));
+            UnityRuntimeServices.Update(enumerator2, coin2);
+        }
+        IEnumerator enumerator3 = UnityRuntimeServices.GetEnumerator(m_special_coins_in_game);
+        while (enumerator3.MoveNext())
+        {
+            object obj = enumerator3.Current;
+            GameObject coin3 = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+            StartCoroutine_Auto(Apply_Earthquake_Velocity(coin3));
+            UnityRuntimeServices.Update(enumerator3, coin3);
+        }
+        IEnumerator enumerator4 = UnityRuntimeServices.GetEnumerator(GameState.collections_manager_script.a_obj_trinkets_in_play_area);
+        while (enumerator4.MoveNext())
+        {
+            object obj = enumerator4.Current;
+            GameObject prize = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+            StartCoroutine_Auto(Apply_Earthquake_Velocity(prize));
+            UnityRuntimeServices.Update(enumerator4, prize);
+        }
+        Handheld.Vibrate();
+        if (TRANS_CAMERA.localPosition.x == 0f)
+        {
+            TRANS_CAMERA.Rotate(1f, 1f, 0f);
+            yield return new WaitForSeconds(0.01f);
+            TRANS_CAMERA.Rotate(-2f, 0f, 0f);
+            yield return new WaitForSeconds(0.01f);
+            TRANS_CAMERA.Rotate(2f, -2f, 0f);
+            yield return new WaitForSeconds(0.01f);
+            TRANS_CAMERA.Rotate(-2f, 0f, 0f);
+            yield return new WaitForSeconds(0.01f);
+            TRANS_CAMERA.eulerAngles = STARTING_CAMERA_ANGLES;
+        }
+        yield return new WaitForSeconds(1f);
+        Vector3 spawn_loc = new Vector3(-1f, 1.5f, 1.4f);
+        GameObject new_coin = Spawn_Coin(spawn_loc, TRANS_COIN_SPAWN.rotation);
+        Coin coin_script = (Coin)new_coin.GetComponent(typeof(Coin));
+        StartCoroutine_Auto(coin_script.Arrive_From_Shower(false));
+        spawn_loc.x = 1f;
+        new_coin = Spawn_Coin(spawn_loc, TRANS_COIN_SPAWN.rotation);
+        coin_script = (Coin)new_coin.GetComponent(typeof(Coin));
+        StartCoroutine_Auto(coin_script.Arrive_From_Shower(false));
+        yield return new WaitForSeconds(1f);
+        for (int i = 0; (float)i < CollectionBonus.Get_Current_Giant_Coin_Bonus_Coins_Value(); i++)
+        {
+            yield return new WaitForSeconds(0.25f);
+            spawn_loc.x = Random.Range(-1f, 1f);
+            new_coin = Spawn_Coin(spawn_loc, TRANS_COIN_SPAWN.rotation);
+            coin_script = (Coin)new_coin.GetComponent(typeof(Coin));
+            StartCoroutine_Auto(coin_script.Arrive_From_Shower(false));
+        }
+    }
+
+    public virtual IEnumerator Coin_Shower()
+    {
+        Transform spawn_trans = TRANS_COIN_SPAWN;
+        Vector3 offset_location = default(Vector3);
+        offset_location.x = spawn_trans.position.x + 0.36f;
+        offset_location.y = spawn_trans.position.y + 1.4f;
+        offset_location.z = spawn_trans.position.z + 2.6f;
+        int coins_rows = COIN_ROWS_PER_SHOWER;
+        for (int i = 0; i < COINS_PER_SHOWER_ROW; i++)
+        {
+            for (int j = 0; j < coins_rows; j++)
+            {
+                if (i == 1 && j == 1)
+                {
+                    continue;
+                }
+                GameObject new_coin = Spawn_Coin(offset_location, spawn_trans.rotation);
+                Coin coin_script = (Coin)new_coin.GetComponent(typeof(Coin));
+                StartCoroutine_Auto(coin_script.Arrive_From_Shower(false));
+                float z = new_coin.rigidbody.velocity.z + 0.1f;
+                Vector3 velocity = new_coin.rigidbody.velocity;
+                velocity.z = z;
+                new_coin.rigidbody.velocity = velocity;
+                Transform coin_trans = new_coin.transform;
+                float x = coin_trans.position.x + (float)j * 0.46f;
+                Vector3 position = coin_trans.position;
+                position.x = x;
+                coin_trans.position = position;
+                if (i == 1)
+                {
+                    if (j == 0)
+                    {
+                        float x2 = coin_trans.position.x + 0.25f;
+                        Vector3 position2 = coin_trans.position;
+                        position2.x = x2;
+                        coin_trans.position = position2;
+                    }
+                    else if (j == 2)
+                    {
+                        float x3 = coin_trans.position.x - 0.25f;
+                        Vector3 position3 = coin_trans.position;
+                        position3.x = x3;
+                        coin_trans.position = position3;
+                    }
+                }
+                float z2 = coin_trans.position.z + (float)i * 0.25f;
+                Vector3 position4 = coin_trans.position;
+                position4.z = z2;
+                coin_trans.position = position4;
+                yield return new WaitForSeconds(0.1f);
+            }
+        }
+        int coin_shower_amount = CollectionBonus.Get_Current_Coin_Shower_Bonus_Amount();
+        for (int i = 0; i < coin_shower_amount; i++)
+        {
+            yield return new WaitForSeconds(0.2f);
+            GameObject new_coin = Spawn_Coin(offset_location, spawn_trans.rotation);
+            Coin coin_script = (Coin)new_coin.GetComponent(typeof(Coin));
+            StartCoroutine_Auto(coin_script.Arrive_From_Shower(true));
+            Transform coin_trans = new_coin.transform;
+            float x3 = coin_trans.position.x + Random.Range(0f, 0.92f);
+            Vector3 position5 = coin_trans.position;
+            position5.x = x3;
+            coin_trans.position = position5;
+            float z3 = coin_trans.position.z + Random.Range(0f, 0.5f);
+            Vector3 position6 = coin_trans.position;
+            position6.z = z3;
+            coin_trans.position = position6;
+        }
+    }
+
+    public virtual void Spawn_Random_Trinket()
+    {
+        GameState.collections_manager_script.Spawn_Random_Trinket();
+    }
+
+    public virtual GameObject Spawn_Coin(Vector3 location, Quaternion rotation_to_use)
+    {
+        GameObject gameObject = null;
+        int lowerBoundInclusive = Random.Range(-1, GameState.device_generation);
+        gameObject = ((lowerBoundInclusive != -1) ? PREFAB_GOLD_COIN : PREFAB_GOLD_COIN_W_BOX);
+        GameObject gameObject2 = (GameObject)Instantiate(gameObject, location, rotation_to_use);
+        Add_New_Gold_Coin(gameObject2, lowerBoundInclusive == -1);
+        return gameObject2;
+    }
+
+    public virtual IEnumerator Apply_Earthquake_Velocity(GameObject coin)
+    {
+        if (!coin)
+        {
+            yield break;
+        }
+        float distance_from_coin_drop_area = MAX_Z_FOR_QUAKE - coin.transform.position.z;
+        if (!(coin.transform.position.z - MIN_Z_FOR_QUAKE <= 0f))
+        {
+            yield return new WaitForSeconds(distance_from_coin_drop_area * 0.15f);
+            if ((bool)coin && !(coin.transform.position.z - MIN_Z_FOR_QUAKE <= 0f))
+            {
+                coin.rigidbody.velocity = coin.rigidbody.velocity + EARTH_QUAKE_VELOCITY;
+            }
+        }
+    }
+
+    public virtual void Add_New_Gold_Coin(GameObject coin, bool using_box_collider)
+    {
+        Rigidbody rigidbody = coin.rigidbody;
+        if (rigidbody != null)
+        {
+            rigidbody.mass = ABVariables.GOLD_COIN_MASS.Value;
+            rigidbody.drag = ABVariables.GOLD_COIN_DRAG.Value;
+            rigidbody.angularDrag = ABVariables.GOLD_COIN_ANGULAR_DRAG.Value;
+        }
+        if (using_box_collider)
+        {
+            m_gold_coins_using_box_in_game.Push(coin);
+        }
+        else
+        {
+            m_gold_coins_in_game.Push(coin);
+        }
+    }
+
+    public virtual void Add_New_Special_Coin(GameObject coin)
+    {
+        m_special_coins_in_game.Push(coin);
+    }
+
+    public virtual void Remove_Coin(GameObject coin)
+    {
+        Coin coin2 = (Coin)coin.GetComponent(typeof(Coin));
+        int num;
+        if (coin2.m_coin_type == 0)
+        {
+            if ((bool)(BoxCollider)coin.GetComponent(typeof(BoxCollider)))
+            {
+                num = 0;
+                while (num < m_gold_coins_using_box_in_game.length)
+                {
+                    if (RuntimeServices.EqualityOperator(m_gold_coins_using_box_in_game[num], coin))
+                    {
+                        m_gold_coins_using_box_in_game.RemoveAt(num);
+                        Destroy(coin);
+                        return;
+                    }
+                    num++;
+                }
+            }
+            else
+            {
+                num = 0;
+                while (num < m_gold_coins_in_game.length)
+                {
+                    if (RuntimeServices.EqualityOperator(m_gold_coins_in_game[num], coin))
+                    {
+                        m_gold_coins_in_game.RemoveAt(num);
+                        Destroy(coin);
+                        return;
+                    }
+                    num++;
+                }
+            }
+        }
+        else
+        {
+            num = 0;
+            while (num < m_special_coins_in_game.length)
+            {
+                if (RuntimeServices.EqualityOperator(m_special_coins_in_game[num], coin))
+                {
+                    m_special_coins_in_game.RemoveAt(num);
+                    Destroy(coin);
+                    return;
+                }
+                num++;
+            }
+        }
+        Destroy(coin);
+        Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Warning: Could not find ", coin.name), " in m_coins_in_game"));
+    }
+
+    public virtual void Setup_Gold_Coin_Friction()
+    {
+        int num = 0;
+        if (GameState.device_generation == 2)
+        {
+            num = 10;
+        }
+        if (GameState.device_generation == 1)
+        {
+            num = 16;
+        }
+        int num2 = GameState.spawner_script.Get_Total_Coins() + num;
+        for (int i = 0; i < m_friction_levels.Length; i++)
+        {
+            if (num2 < m_friction_levels[i])
+            {
+                if (i == m_friction_level)
+                {
+                    break;
+                }
+                if (i != m_friction_level)
+                {
+                    Coin coin = null;
+                    IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(m_gold_coins_using_box_in_game);
+                    while (enumerator.MoveNext())
+                    {
+                        object obj = enumerator.Current;
+                        GameObject gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+                        if (!gameObject)
+                        {
+                            continue;
+                        }
+                        coin = (Coin)gameObject.GetComponent(typeof(Coin));
+                        UnityRuntimeServices.Update(enumerator, gameObject);
+                        coin.Set_Coin_Dynamic_Friction(m_friction_values[i]);
+                    }
+                    IEnumerator enumerator2 = UnityRuntimeServices.GetEnumerator(m_gold_coins_in_game);
+                    while (enumerator2.MoveNext())
+                    {
+                        object obj2 = enumerator2.Current;
+                        GameObject gameObject2 = (GameObject)((!(obj2 is GameObject)) ? RuntimeServices.Coerce(obj2, typeof(GameObject)) : obj2);
+                        if (!gameObject2)
+                        {
+                            continue;
+                        }
+                        coin = (Coin)gameObject2.GetComponent(typeof(Coin));
+                        UnityRuntimeServices.Update(enumerator2, gameObject2);
+                        coin.Set_Coin_Dynamic_Friction(m_friction_values[i]);
+                    }
+                    m_friction_level = i;
+                    break;
+                }
+            }
+        }
+    }
+
+    public virtual int Convert_XP_Coin_Index_Based_On_Level(int coin_prefab_index)
+    {
+        if (Progression.current_level >= Progression.min_level_100_xp_coin)
+        {
+            if (coin_prefab_index == COIN_PREFAB_INDEX_15XP)
+            {
+                coin_prefab_index = COIN_PREFAB_INDEX_75XP;
+            }
+            else if (coin_prefab_index == COIN_PREFAB_INDEX_30XP)
+            {
+                coin_prefab_index = COIN_PREFAB_INDEX_100XP;
+            }
+        }
+        else if (Progression.current_level >= Progression.min_level_75_xp_coin && coin_prefab_index == COIN_PREFAB_INDEX_15XP)
+        {
+            coin_prefab_index = COIN_PREFAB_INDEX_75XP;
+        }
+        if (Progression.current_level <= Progression.min_level_75_xp_coin)
+        {
+            if (coin_prefab_index == COIN_PREFAB_INDEX_100XP)
+            {
+                coin_prefab_index = COIN_PREFAB_INDEX_30XP;
+            }
+            else if (coin_prefab_index == COIN_PREFAB_INDEX_75XP)
+            {
+                coin_prefab_index = COIN_PREFAB_INDEX_15XP;
+            }
+        }
+        else if (Progression.current_level <= Progression.min_level_100_xp_coin && coin_prefab_index == COIN_PREFAB_INDEX_100XP)
+        {
+            coin_prefab_index = COIN_PREFAB_INDEX_30XP;
+        }
+        return coin_prefab_index;
+    }
+
+    public virtual GameObject Get_Random_Coin_To_Convert()
+    {
+        GameObject gameObject = null;
+        if (m_gold_coins_in_game.length > 0)
+        {
+            int lowerBoundInclusive = Random.Range(0, m_gold_coins_in_game.length);
+            object obj = m_gold_coins_in_game[lowerBoundInclusive];
+            gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+            if (Mathf.Abs(gameObject.transform.position.x) > 0.75f)
+            {
+                object obj2 = Find_Coin_Not_On_Edge(lowerBoundInclusive, false);
+                gameObject = (GameObject)((!(obj2 is GameObject)) ? RuntimeServices.Coerce(obj2, typeof(GameObject)) : obj2);
+            }
+        }
+        else if (m_gold_coins_using_box_in_game.length > 0)
+        {
+            int lowerBoundInclusive2 = Random.Range(0, m_gold_coins_using_box_in_game.length);
+            object obj3 = m_gold_coins_using_box_in_game[lowerBoundInclusive2];
+            gameObject = (GameObject)((!(obj3 is GameObject)) ? RuntimeServices.Coerce(obj3, typeof(GameObject)) : obj3);
+            if (Mathf.Abs(gameObject.transform.position.x) > 0.75f)
+            {
+                object obj4 = Find_Coin_Not_On_Edge(lowerBoundInclusive2, false);
+                gameObject = (GameObject)((!(obj4 is GameObject)) ? RuntimeServices.Coerce(obj4, typeof(GameObject)) : obj4);
+            }
+        }
+        return gameObject;
+    }
+
+    public virtual IEnumerator Convert_Coin_To_Special(GameObject coin_to_convert, int coin_type, bool play_SFX)
+    {
+        GameObject new_special_coin = null;
+        new_special_coin = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[coin_type], coin_to_convert.transform.position, coin_to_convert.transform.rotation);
+        Remove_Coin(coin_to_convert);
+        Add_New_Special_Coin(new_special_coin);
+        Coin coin_script = (Coin)new_special_coin.GetComponent(typeof(Coin));
+        coin_script.Set_Coin_Type(coin_type);
+        StartCoroutine_Auto(coin_script.Sparkle());
+        if (play_SFX)
+        {
+            if (coin_type != 13)
+            {
+                GameState.sound_script.play_character_sfx("create_special_coin");
+            }
+            else
+            {
+                GameState.sound_script.play_character_sfx("create_ninja_coin");
+            }
+        }
+        float scale_multiplier = 1.08f;
+        if (GameState.using_large_coins)
+        {
+            scale_multiplier = 1.12f;
+        }
+        for (int i = 0; i < 3; i++)
+        {
+            if ((bool)new_special_coin)
+            {
+                float x = new_special_coin.transform.localScale.x * scale_multiplier;
+                Vector3 localScale = new_special_coin.transform.localScale;
+                localScale.x = x;
+                new_special_coin.transform.localScale = localScale;
+                float y = new_special_coin.transform.localScale.y * scale_multiplier;
+                Vector3 localScale2 = new_special_coin.transform.localScale;
+                localScale2.y = y;
+                new_special_coin.transform.localScale = localScale2;
+                yield return new WaitForSeconds(0.01f);
+            }
+        }
+        m_loaded_special_coins = true;
+        Save_Special_Coins_In_Game();
+    }
+
+    public virtual void Convert_Random_Coin_To_Random_Special()
+    {
+        int num = COIN_PREFAB_INDEX_GC;
+        if (Progression.current_level >= Progression.min_level_50_xp_coin)
+        {
+            num += 4;
+        }
+        else if (Progression.current_level >= Progression.min_level_30_xp_coin)
+        {
+            num += 3;
+        }
+        else if (Progression.current_level >= Progression.min_level_15_xp_coin)
+        {
+            num += 2;
+        }
+        Array array;
+        if (GameState.game_type == "Europe")
+        {
+            array = new Array(num + 1);
+            for (int i = 0; i < num; i++)
+            {
+                array[i] = (object)(i + 1);
+            }
+            array[num] = (object)COIN_PREFAB_INDEX_BRONZE;
+        }
+        else
+        {
+            array = new Array(num);
+            for (int j = 0; j < num; j++)
+            {
+                array[j] = (object)(j + 1);
+            }
+        }
+        int indexToSpawnSpecialCoin = Random.Range(0, array.length);
+        indexToSpawnSpecialCoin = Get_New_Index_To_Reduce_Coin_Wall_Stacking(indexToSpawnSpecialCoin);
+        while (indexToSpawnSpecialCoin == COIN_PREFAB_INDEX_GC - 1)
+        {
+            indexToSpawnSpecialCoin = Random.Range(0, array.length);
+            indexToSpawnSpecialCoin = Get_New_Index_To_Reduce_Coin_Wall_Stacking(indexToSpawnSpecialCoin);
+        }
+        indexToSpawnSpecialCoin = Convert_XP_Coin_Index_Based_On_Level(RuntimeServices.UnboxInt32(array[indexToSpawnSpecialCoin]));
+        GameObject gameObject = Get_Random_Coin_To_Convert();
+        if (!gameObject)
+        {
+            return;
+        }
+        StartCoroutine_Auto(Convert_Coin_To_Special(gameObject, indexToSpawnSpecialCoin, true));
+    }
+
+    public virtual int Get_New_Index_To_Reduce_Coin_Wall_Stacking(int coin_prefab_index)
+    {
+        if (coin_prefab_index == COIN_PREFAB_INDEX_TEAL - 1)
+        {
+            bool flag = false;
+            for (int i = 0; i < m_special_coins_in_game.length; i++)
+            {
+                object obj = m_special_coins_in_game[i];
+                GameObject gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+                if ((bool)gameObject)
+                {
+                    Coin coin = (Coin)gameObject.GetComponent(typeof(Coin));
+                    if ((bool)coin && coin.m_coin_type == COIN_PREFAB_INDEX_TEAL)
+                    {
+                        flag = true;
+                    }
+                }
+            }
+            if (GameState.game_script.Get_Are_Coin_Walls_Up() || flag)
+            {
+                coin_prefab_index = ((Random.Range(0, 2) != 1) ? (COIN_PREFAB_INDEX_ORANGE - 1) : (COIN_PREFAB_INDEX_BLUE - 1));
+            }
+        }
+        return coin_prefab_index;
+    }
+
+    public virtual void Convert_Random_Coin_To_Specific_Special(int coin_type)
+    {
+        Convert_Random_Coin_To_Specific_Special(coin_type, true);
+    }
+
+    public virtual void Convert_Random_Coin_To_Specific_Special(int coin_type, bool play_SFX)
+    {
+        GameObject gameObject = Get_Random_Coin_To_Convert();
+        if (!gameObject)
+        {
+            return;
+        }
+        StartCoroutine_Auto(Convert_Coin_To_Special(gameObject, coin_type, play_SFX));
+    }
+
+    public virtual object Find_Coin_Not_On_Edge(int original_index, bool pentagon_list)
+    {
+        int num = original_index;
+        int num2 = 0;
+        if (pentagon_list)
+        {
+            while (num2 < 20)
+            {
+                num2++;
+                num++;
+                if (num >= m_gold_coins_in_game.length)
+                {
+                    num = 0;
+                }
+                if (num == original_index)
+                {
+                    break;
+                }
+                object obj = m_gold_coins_in_game[num];
+                GameObject gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+                if (!(Mathf.Abs(gameObject.transform.position.x) <= 0.75f))
+                {
+                    continue;
+                }
+                return m_gold_coins_in_game[num];
+            }
+        }
+        num2 = 0;
+        if (m_gold_coins_using_box_in_game.length > 0)
+        {
+            num = original_index;
+            while (num2 < 20)
+            {
+                num2++;
+                num++;
+                if (num >= m_gold_coins_using_box_in_game.length)
+                {
+                    num = 0;
+                }
+                if (m_gold_coins_using_box_in_game.length == 0)
+                {
+                    break;
+                }
+                if (num == original_index)
+                {
+                    break;
+                }
+                object obj2 = m_gold_coins_using_box_in_game[num];
+                GameObject gameObject2 = (GameObject)((!(obj2 is GameObject)) ? RuntimeServices.Coerce(obj2, typeof(GameObject)) : obj2);
+                if (!(Mathf.Abs(gameObject2.transform.position.x) <= 0.75f))
+                {
+                    continue;
+                }
+                return m_gold_coins_using_box_in_game[num];
+            }
+        }
+        return null;
+    }
+
+    public virtual GameObject Get_Random_Gold_Coin_Index()
+    {
+        int lowerBoundInclusive = Random.Range(0, m_gold_coins_in_game.length);
+        object obj = m_gold_coins_in_game[lowerBoundInclusive];
+        return (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+    }
+
+    public virtual void Spawn_Coins()
+    {
+        Transform trans_COIN_SPAWN = TRANS_COIN_SPAWN;
+        int num = 45;
+        if (GameState.game_type == "Japan" || GameState.game_type == "Europe")
+        {
+            num = 42;
+        }
+        for (int i = 0; i < num; i++)
+        {
+            GameObject gameObject = null;
+            bool flag = false;
+            if ((i + i / 6 % 2) % 2 == 0)
+            {
+                gameObject = PREFAB_GOLD_COIN_W_BOX;
+                flag = true;
+            }
+            else
+            {
+                gameObject = PREFAB_GOLD_COIN;
+            }
+            GameObject gameObject2 = (GameObject)Instantiate(gameObject, trans_COIN_SPAWN.position, trans_COIN_SPAWN.rotation);
+            Add_New_Gold_Coin(gameObject2, flag);
+            Transform coin_trans = gameObject2.transform;
+            float num2 = -0.2f;
+            float num3 = -0.05f;
+            float num4 = 0.35f;
+            if (GameState.game_type == "China")
+            {
+                if (i < 36)
+                {
+                    float x = coin_trans.position.x + ((float)(i % 6) * num4 + num3);
+                    Vector3 position = coin_trans.position;
+                    position.x = x;
+                    coin_trans.position = position;
+                    float z = coin_trans.position.z + ((float)(i / 6) * num4 + num2);
+                    Vector3 position2 = coin_trans.position;
+                    position2.z = z;
+                    coin_trans.position = position2;
+                }
+                else if (i < 41)
+                {
+                    int num5 = i - 36;
+                    float x2 = coin_trans.position.x + ((float)(num5 % 6) * num4 + 0.5f * num4 + num3);
+                    Vector3 position3 = coin_trans.position;
+                    position3.x = x2;
+                    coin_trans.position = position3;
+                    float z2 = coin_trans.position.z + (6f * num4 - num4 * 0.2f + num2);
+                    Vector3 position4 = coin_trans.position;
+                    position4.z = z2;
+                    coin_trans.position = position4;
+                }
+                else if (i < 45)
+                {
+                    int num6 = i - 41;
+                    float x3 = coin_trans.position.x + ((float)(num6 % 5) * num4 + num4 + num3);
+                    Vector3 position5 = coin_trans.position;
+                    position5.x = x3;
+                    coin_trans.position = position5;
+                    float z3 = coin_trans.position.z + (7f * num4 - num4 * 0.2f + num2);
+                    Vector3 position6 = coin_trans.position;
+                    position6.z = z3;
+                    coin_trans.position = position6;
+                }
+            }
+            else if (i < 30)
+            {
+                float x4 = coin_trans.position.x + ((float)(i % 6) * num4 + num3);
+                Vector3 position7 = coin_trans.position;
+                position7.x = x4;
+                coin_trans.position = position7;
+                float z4 = coin_trans.position.z + ((float)(i / 6) * num4 + num2);
+                Vector3 position8 = coin_trans.position;
+                position8.z = z4;
+                coin_trans.position = position8;
+            }
+            else if (i < 35)
+            {
+                int num7 = i - 30;
+                float x5 = coin_trans.position.x + ((float)(num7 % 5) * num4 + 0.5f * num4 + num3);
+                Vector3 position9 = coin_trans.position;
+                position9.x = x5;
+                coin_trans.position = position9;
+                float z5 = coin_trans.position.z + (5f * num4 - num4 * 0.2f + num2);
+                Vector3 position10 = coin_trans.position;
+                position10.z = z5;
+                coin_trans.position = position10;
+            }
+            else if (i < 39)
+            {
+                int num8 = i - 35;
+                float x6 = coin_trans.position.x + ((float)(num8 % 4) * num4 + num4 + num3);
+                Vector3 position11 = coin_trans.position;
+                position11.x = x6;
+                coin_trans.position = position11;
+                float z6 = coin_trans.position.z + (6f * num4 - num4 * 0.3f + num2);
+                Vector3 position12 = coin_trans.position;
+                position12.z = z6;
+                coin_trans.position = position12;
+            }
+            else if (i < 42)
+            {
+                int num9 = i - 39;
+                float x7 = coin_trans.position.x + ((float)(num9 % 3) * num4 + 1.5f * num4 + num3);
+                Vector3 position13 = coin_trans.position;
+                position13.x = x7;
+                coin_trans.position = position13;
+                float z7 = coin_trans.position.z + (7f * num4 - num4 * 0.4f + num2);
+                Vector3 position14 = coin_trans.position;
+                position14.z = z7;
+                coin_trans.position = position14;
+            }
+            int lowerBoundInclusive2 = Random.Range(0, 360);
+            Vector3 eulerAngles = coin_trans.eulerAngles;
+            eulerAngles.z = lowerBoundInclusive2;
+            coin_trans.eulerAngles = eulerAngles;
+            Coin coin = (Coin)gameObject2.GetComponent(typeof(Coin));
+            StartCoroutine_Auto(coin.Temporary_Drag_Increase());
+            coin.touched_down = 1;
+        }
+    }
+
+    public virtual void Spawn_Coins_For_3G()
+    {
+        Transform trans_COIN_SPAWN = TRANS_COIN_SPAWN;
+        int num = 25;
+        trans_COIN_SPAWN.position = trans_COIN_SPAWN.position + Vector3.up * 0.02f;
+        for (int i = 0; i < 32; i++)
+        {
+            GameObject gameObject = null;
+            bool flag = false;
+            if (i < num)
+            {
+                gameObject = PREFAB_GOLD_COIN_W_BOX;
+                flag = true;
+            }
+            else
+            {
+                gameObject = PREFAB_GOLD_COIN;
+            }
+            GameObject gameObject2 = (GameObject)Instantiate(gameObject, trans_COIN_SPAWN.position, trans_COIN_SPAWN.rotation);
+            Add_New_Gold_Coin(gameObject2, flag);
+            Transform coin_trans = gameObject2.transform;
+            float num2 = 0.41f;
+            float num3 = 0.4f;
+            float num4 = -0.1f;
+            if (i < 20)
+            {
+                float x = coin_trans.position.x + (float)(i % 5) * num2;
+                Vector3 position = coin_trans.position;
+                position.x = x;
+                coin_trans.position = position;
+                float z = coin_trans.position.z + ((float)(i / 5) * num2 + num4);
+                Vector3 position2 = coin_trans.position;
+                position2.z = z;
+                coin_trans.position = position2;
+                int lowerBoundInclusive2 = Random.Range(0, 360);
+                Vector3 eulerAngles = coin_trans.eulerAngles;
+                eulerAngles.z = lowerBoundInclusive2;
+                coin_trans.eulerAngles = eulerAngles;
+            }
+            else if (i < num)
+            {
+                float x2 = coin_trans.position.x + (float)(i % 5) * num2;
+                Vector3 position3 = coin_trans.position;
+                position3.x = x2;
+                coin_trans.position = position3;
+                float z2 = coin_trans.position.z + ((float)(i / 5) * num3 + num4);
+                Vector3 position4 = coin_trans.position;
+                position4.z = z2;
+                coin_trans.position = position4;
+                int lowerBoundInclusive3 = Random.Range(0, 360);
+                Vector3 eulerAngles2 = coin_trans.eulerAngles;
+                eulerAngles2.z = lowerBoundInclusive3;
+                coin_trans.eulerAngles = eulerAngles2;
+                float x3 = coin_trans.localScale.x * 0.94f;
+                Vector3 localScale = coin_trans.localScale;
+                localScale.x = x3;
+                coin_trans.localScale = localScale;
+                float y = coin_trans.localScale.y * 0.94f;
+                Vector3 localScale2 = coin_trans.localScale;
+                localScale2.y = y;
+                coin_trans.localScale = localScale2;
+            }
+            else if (i < 29)
+            {
+                int num5 = i - num;
+                float x4 = coin_trans.position.x + ((float)(num5 % 5) * num2 + 0.5f * num2);
+                Vector3 position5 = coin_trans.position;
+                position5.x = x4;
+                coin_trans.position = position5;
+                float z3 = coin_trans.position.z + (5f * num3 - num3 * 0.2f + num4);
+                Vector3 position6 = coin_trans.position;
+                position6.z = z3;
+                coin_trans.position = position6;
+                int lowerBoundInclusive4 = Random.Range(0, 360);
+                Vector3 eulerAngles3 = coin_trans.eulerAngles;
+                eulerAngles3.z = lowerBoundInclusive4;
+                coin_trans.eulerAngles = eulerAngles3;
+                float x5 = coin_trans.localScale.x * 0.94f;
+                Vector3 localScale3 = coin_trans.localScale;
+                localScale3.x = x5;
+                coin_trans.localScale = localScale3;
+                float y2 = coin_trans.localScale.y * 0.94f;
+                Vector3 localScale4 = coin_trans.localScale;
+                localScale4.y = y2;
+                coin_trans.localScale = localScale4;
+            }
+            else if (i < 32)
+            {
+                int num6 = i - 29;
+                float x6 = coin_trans.position.x + ((float)(num6 % 4) * num2 + num2);
+                Vector3 position7 = coin_trans.position;
+                position7.x = x6;
+                coin_trans.position = position7;
+                float z4 = coin_trans.position.z + (6f * num3 - num3 * 0.4f + num4);
+                Vector3 position8 = coin_trans.position;
+                position8.z = z4;
+                coin_trans.position = position8;
+                int lowerBoundInclusive5 = Random.Range(0, 360);
+                Vector3 eulerAngles4 = coin_trans.eulerAngles;
+                eulerAngles4.z = lowerBoundInclusive5;
+                coin_trans.eulerAngles = eulerAngles4;
+                float x7 = coin_trans.localScale.x * 0.94f;
+                Vector3 localScale5 = coin_trans.localScale;
+                localScale5.x = x7;
+                coin_trans.localScale = localScale5;
+                float y3 = coin_trans.localScale.y * 0.94f;
+                Vector3 localScale6 = coin_trans.localScale;
+                localScale6.y = y3;
+                coin_trans.localScale = localScale6;
+            }
+            Coin coin = (Coin)gameObject2.GetComponent(typeof(Coin));
+            coin.touched_down = 1;
+        }
+    }
+
+    public virtual void Save_All_Coins()
+    {
+        if (GameState.device_generation <= 2)
+        {
+            return;
+        }
+        PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_"), SAVED_ALL_COINS_PLAYER_PREF_KEY), 1);
+        int num = 0;
+        for (int i = 0; i < m_gold_coins_in_game.length; i++)
+        {
+            object obj = m_gold_coins_in_game[i];
+            GameObject gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+            if (!gameObject)
+            {
+                continue;
+            }
+            num++;
+            float value = gameObject.transform.position.x;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinx"), i), value);
+            float value2 = gameObject.transform.position.y;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoiny"), i), value2);
+            float value3 = gameObject.transform.position.z;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinz"), i), value3);
+            float value4 = gameObject.transform.eulerAngles.x;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinax"), i), value4);
+            float value5 = gameObject.transform.eulerAngles.y;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinay"), i), value5);
+            float value6 = gameObject.transform.eulerAngles.z;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinaz"), i), value6);
+        }
+        PlayerPrefs.SetInt(RuntimeServices.op_Addition(GameState.game_type, "_s_nb_coins_saved"), num);
+        num = 0;
+        for (int i = 0; i < m_gold_coins_using_box_in_game.length; i++)
+        {
+            object obj = m_gold_coins_using_box_in_game[i];
+            GameObject gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+            if (!gameObject)
+            {
+                continue;
+            }
+            num++;
+            float value = gameObject.transform.position.x;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinx"), i), value);
+            float value2 = gameObject.transform.position.y;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoiny"), i), value2);
+            float value3 = gameObject.transform.position.z;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinz"), i), value3);
+            float value4 = gameObject.transform.eulerAngles.x;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinax"), i), value4);
+            float value5 = gameObject.transform.eulerAngles.y;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinay"), i), value5);
+            float value6 = gameObject.transform.eulerAngles.z;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinaz"), i), value6);
+        }
+        PlayerPrefs.SetInt(RuntimeServices.op_Addition(GameState.game_type, "_s_b_coins_saved"), num);
+        if (!m_loaded_special_coins)
+        {
+            return;
+        }
+        num = 0;
+        for (int i = 0; i < m_special_coins_in_game.length; i++)
+        {
+            object obj = m_special_coins_in_game[i];
+            GameObject gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+            if (!gameObject)
+            {
+                continue;
+            }
+            num++;
+            Coin coin = (Coin)gameObject.GetComponent(typeof(Coin));
+            PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_type"), i), coin.m_coin_type);
+            float value7 = gameObject.transform.position.x;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_x"), i), value7);
+            float value8 = gameObject.transform.position.y;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_y"), i), value8);
+            float value9 = gameObject.transform.position.z;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_z"), i), value9);
+            float value10 = gameObject.transform.eulerAngles.x;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_ax"), i), value10);
+            float value11 = gameObject.transform.eulerAngles.y;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_ay"), i), value11);
+            float value12 = gameObject.transform.eulerAngles.z;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_az"), i), value12);
+        }
+        PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_"), SP_COINS_SAVED_PLAYER_PREF_KEY), num);
+    }
+
+    public virtual void Save_Special_Coins_In_Game()
+    {
+        if (!m_loaded_special_coins)
+        {
+            return;
+        }
+        int num = 0;
+        for (int i = 0; i < m_special_coins_in_game.length; i++)
+        {
+            object obj = m_special_coins_in_game[i];
+            GameObject gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+            if (!gameObject)
+            {
+                continue;
+            }
+            num++;
+            Coin coin = (Coin)gameObject.GetComponent(typeof(Coin));
+            Transform coin_trans = gameObject.transform;
+            PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_type"), i), coin.m_coin_type);
+            float value = coin_trans.position.x;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_x"), i), value);
+            float value2 = coin_trans.position.y;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_y"), i), value2);
+            float value3 = coin_trans.position.z;
+            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_z"), i), value3);
+        }
+        PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_"), SP_COINS_SAVED_PLAYER_PREF_KEY), num);
+    }
+
+    public virtual void OnApplicationPause(bool paused)
+    {
+        if (paused)
+        {
+            PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_"), TOTAL_COINS_PLAYER_PREF_KEY), GameState.player_coins);
+            Save_All_Coins();
+        }
+    }
+
+    public virtual void OnApplicationQuit()
+    {
+        Save_All_Coins();
+    }
+
+    public virtual void Load_All_Coins()
+    {
+        int num = sTools.Get_Pref(RuntimeServices.op_Addition(GameState.game_type, "_s_nb_coins_saved"), 0);
+        for (int i = 0; i < num; i++)
+        {
+            GameObject gameObject = (GameObject)Instantiate(PREFAB_GOLD_COIN, TRANS_COIN_SPAWN.position, TRANS_COIN_SPAWN.rotation);
+            Coin coin = (Coin)gameObject.GetComponent(typeof(Coin));
+            coin.touched_down = 1;
+            Transform coin_trans = gameObject.transform;
+            float pref = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinx"), i), 0f);
+            Vector3 position = coin_trans.position;
+            position.x = pref;
+            coin_trans.position = position;
+            float pref2 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoiny"), i), 0f);
+            Vector3 position2 = coin_trans.position;
+            position2.y = pref2;
+            coin_trans.position = position2;
+            float pref3 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinz"), i), 0f);
+            Vector3 position3 = coin_trans.position;
+            position3.z = pref3;
+            coin_trans.position = position3;
+            float pref4 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinax"), i), 0f);
+            Vector3 eulerAngles = coin_trans.eulerAngles;
+            eulerAngles.x = pref4;
+            coin_trans.eulerAngles = eulerAngles;
+            float pref5 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinay"), i), 0f);
+            Vector3 eulerAngles2 = coin_trans.eulerAngles;
+            eulerAngles2.y = pref5;
+            coin_trans.eulerAngles = eulerAngles2;
+            float pref6 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinaz"), i), 0f);
+            Vector3 eulerAngles3 = coin_trans.eulerAngles;
+            eulerAngles3.z = pref6;
+            coin_trans.eulerAngles = eulerAngles3;
+            Add_New_Gold_Coin(gameObject, false);
+            Destroy_If_Out_Of_Bounds(coin_trans);
+        }
+        int num2 = sTools.Get_Pref(RuntimeServices.op_Addition(GameState.game_type, "_s_b_coins_saved"), 0);
+        for (int i = 0; i < num2; i++)
+        {
+            GameObject gameObject = (GameObject)Instantiate(PREFAB_GOLD_COIN_W_BOX, TRANS_COIN_SPAWN.position, TRANS_COIN_SPAWN.rotation);
+            Coin coin = (Coin)gameObject.GetComponent(typeof(Coin));
+            coin.touched_down = 1;
+            Transform coin_trans = gameObject.transform;
+            float pref7 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinx"), i), 0f);
+            Vector3 position4 = coin_trans.position;
+            position4.x = pref7;
+            coin_trans.position = position4;
+            float pref8 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoiny"), i), 0f);
+            Vector3 position5 = coin_trans.position;
+            position5.y = pref8;
+            coin_trans.position = position5;
+            float pref9 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinz"), i), 0f);
+            Vector3 position6 = coin_trans.position;
+            position6.z = pref9;
+            coin_trans.position = position6;
+            float pref10 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinax"), i), 0f);
+            Vector3 eulerAngles4 = coin_trans.eulerAngles;
+            eulerAngles4.x = pref10;
+            coin_trans.eulerAngles = eulerAngles4;
+            float pref11 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinay"), i), 0f);
+            Vector3 eulerAngles5 = coin_trans.eulerAngles;
+            eulerAngles5.y = pref11;
+            coin_trans.eulerAngles = eulerAngles5;
+            float pref12 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinaz"), i), 0f);
+            Vector3 eulerAngles6 = coin_trans.eulerAngles;
+            eulerAngles6.z = pref12;
+            coin_trans.eulerAngles = eulerAngles6;
+            Add_New_Gold_Coin(gameObject, true);
+            Destroy_If_Out_Of_Bounds(coin_trans);
+        }
+        int pref13 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_"), SP_COINS_SAVED_PLAYER_PREF_KEY), 0);
+        if (pref13 > 10)
+        {
+            pref13 = 10;
+        }
+        for (int i = 0; i < pref13; i++)
+        {
+            int pref14 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_type"), i), 1);
+            GameObject gameObject2 = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[pref14], TRANS_COIN_SPAWN.position, TRANS_COIN_SPAWN.rotation);
+            Transform transform2 = gameObject2.transform;
+            Coin coin = (Coin)gameObject2.GetComponent(typeof(Coin));
+            coin.Set_Coin_Type(pref14);
+            Add_New_Special_Coin(gameObject2);
+            if (coin.Is_Giant_Coin())
+            {
+                coin.touched_down = 1;
+            }
+            else
+            {
+                float x = transform2.localScale.x * SPECIAL_COIN_FINAL_SCALE;
+                Vector3 localScale = transform2.localScale;
+                localScale.x = x;
+                transform2.localScale = localScale;
+                float y = transform2.localScale.y * SPECIAL_COIN_FINAL_SCALE;
+                Vector3 localScale2 = transform2.localScale;
+                localScale2.y = y;
+                transform2.localScale = localScale2;
+            }
+            float pref15 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_x"), i), 0f);
+            Vector3 position7 = transform2.position;
+            position7.x = pref15;
+            transform2.position = position7;
+            float pref16 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_y"), i), 0f);
+            Vector3 position8 = transform2.position;
+            position8.y = pref16;
+            transform2.position = position8;
+            float pref17 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_z"), i), 0f);
+            Vector3 position9 = transform2.position;
+            position9.z = pref17;
+            transform2.position = position9;
+            float pref18 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_ax"), i), 0f);
+            Vector3 eulerAngles7 = transform2.eulerAngles;
+            eulerAngles7.x = pref18;
+            transform2.eulerAngles = eulerAngles7;
+            float pref19 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_ay"), i), 0f);
+            Vector3 eulerAngles8 = transform2.eulerAngles;
+            eulerAngles8.y = pref19;
+            transform2.eulerAngles = eulerAngles8;
+            float pref20 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_az"), i), 0f);
+            Vector3 eulerAngles9 = transform2.eulerAngles;
+            eulerAngles9.z = pref20;
+            transform2.eulerAngles = eulerAngles9;
+            Destroy_If_Out_Of_Bounds(transform2);
+        }
+        m_loaded_special_coins = true;
+    }
+
+    public virtual void Destroy_If_Out_Of_Bounds(Transform coin_transform)
+    {
+        bool flag = false;
+        if (coin_transform.position.x < LOAD_MIN_X || !(coin_transform.position.x <= LOAD_MAX_X))
+        {
+            flag = true;
+        }
+        if (coin_transform.position.y < LOAD_MIN_Y || !(coin_transform.position.y <= LOAD_MAX_Y))
+        {
+            flag = true;
+        }
+        if (coin_transform.position.z < LOAD_MIN_Z || !(coin_transform.position.z <= LOAD_MAX_Z))
+        {
+            flag = true;
+        }
+        if (flag)
+        {
+            Remove_Coin(((Component)coin_transform).gameObject);
+        }
+    }
+
+    public virtual GameObject SpawnSpecialCoin(int coinType, float posXWorld, float posYWorld, float posZWorld, float rotationX, float rotationY, float rotationZ, bool play_SFX, bool play_sparkle)
+    {
+        GameObject gameObject = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[coinType], new Vector3(posXWorld, posYWorld, posZWorld), Quaternion.Euler(rotationX, rotationY, rotationZ));
+        Add_New_Special_Coin(gameObject);
+        Coin coin = (Coin)gameObject.GetComponent(typeof(Coin));
+        coin.Set_Coin_Type(coinType);
+        if (play_sparkle)
+        {
+            StartCoroutine_Auto(coin.Sparkle());
+        }
+        if (play_SFX)
+        {
+            if (coinType != 13)
+            {
+                GameState.sound_script.play_character_sfx("create_special_coin");
+            }
+            else
+            {
+                GameState.sound_script.play_character_sfx("create_ninja_coin");
+            }
+        }
+        StartCoroutine_Auto(scale_special_coin(gameObject));
+        Save_Special_Coins_In_Game();
+        return gameObject;
+    }
+
+    public virtual IEnumerator scale_special_coin(GameObject coin)
+    {
+        float scale_multiplier = 1.08f;
+        if (GameState.using_large_coins)
+        {
+            scale_multiplier = 1.12f;
+        }
+        for (int i = 0; i < 3; i++)
+        {
+            if ((bool)coin)
+            {
+                float x = coin.transform.localScale.x * scale_multiplier;
+                Vector3 localScale = coin.transform.localScale;
+                localScale.x = x;
+                coin.transform.localScale = localScale;
+                float y = coin.transform.localScale.y * scale_multiplier;
+                Vector3 localScale2 = coin.transform.localScale;
+                localScale2.y = y;
+                coin.transform.localScale = localScale2;
+                yield return new WaitForSeconds(0.01f);
+            }
+        }
+    }
+
+    public virtual void SpawnNinjaCoin()
+    {
+        float num = Random.Range(-0.4f, 0.4f);
+        SpawnSpecialCoin(COIN_PREFAB_INDEX_PURPLE, num, 0.3f, 0.6f, 90f, 0f, 0f, true, true);
+        if (!NINJA_COIN_POOF_PARTICLE_FX)
+        {
+            return;
+        }
+        GameObject gameObject = (GameObject)Instantiate(NINJA_COIN_POOF_PARTICLE_FX, new Vector3(num, 0f, 0.6f), Quaternion.identity);
+        if ((bool)gameObject)
+        {
+            ParticleEmitter particleEmitter = gameObject.GetComponent(typeof(ParticleEmitter)) as ParticleEmitter;
+            if ((bool)particleEmitter)
+            {
+                particleEmitter.emit = true;
+            }
+        }
+    }
+
+    public virtual void spawn_trap_reward_coins(float height)
+    {
+        GameObject gameObject = GameObject.Find("Trap_Door");
+        GameObject gameObject2 = null;
+        height += 1.26f;
+        gameObject2 = SpawnSpecialCoin(COIN_PREFAB_INDEX_SILVER, 0.25f, height, -1.2f, 90f, 0f, 0f, false, false);
+        gameObject2.transform.parent = gameObject.transform;
+        gameObject2 = SpawnSpecialCoin(COIN_PREFAB_INDEX_SILVER, -0.25f, height, -1.2f, 90f, 0f, 0f, false, false);
+        gameObject2.transform.parent = gameObject.transform;
+        gameObject2 = SpawnSpecialCoin(COIN_PREFAB_INDEX_SILVER, 0f, height, -0.8f, 90f, 0f, 0f, false, false);
+        gameObject2.transform.parent = gameObject.transform;
+    }
+}
