@@ -109,7 +109,7 @@ public sealed class IAPOffer : MonoBehaviour
     {
         // Checked once per end of frame; any final status other than Successful is treated as a
         // failure.
-        while (info.Status == TransactionResult.Running)
+        while (info.Status == TransactionResult.Ongoing)
         {
             yield return new WaitForEndOfFrame();
         }

@@ -7,6 +7,26 @@ using System.Collections.Generic;
 public interface IIAPPlatform
 {
 	/// <summary>
+	/// Raised when the platform is ready for use.
+	/// </summary>
+	event System.Action on_initialized_event;
+
+	/// <summary>
+	/// Raised when a purchase's receipt has been validated.
+	/// </summary>
+	event System.Action<IAPReceiptValidator> on_purchase_complete_event;
+
+	/// <summary>
+	/// Raised with the reason when a purchase does not succeed.
+	/// </summary>
+	event System.Action<string> on_purchase_failed_event;
+
+	/// <summary>
+	/// Raised with the offer id when a purchase has been handed to the store.
+	/// </summary>
+	event System.Action<string> on_purchase_initiated_event;
+
+	/// <summary>
 	/// Initializes the IIAPPlatform object.
 	/// </summary>
 	void init();

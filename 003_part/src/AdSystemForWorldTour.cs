@@ -18,7 +18,7 @@ public class AdSystemForWorldTour : MonoBehaviour
 	{
 		if (Debug.isDebugBuild)
 		{
-			DebugManager.LogLevel = LogLevel.kLogLevelDebug;
+			DebugManager.LogLevel = LogLevel.LogDebug;
 		}
 		refresh_ad_profile();
 		SessionManager.OnApplicationResumeEvent += new Action<bool>(on_application_resume);
@@ -75,7 +75,7 @@ public class AdSystemForWorldTour : MonoBehaviour
 	{
 		if (!NetworkStateManager.isConnected)
 		{
-			PopupMessage.show(PopupMessage.PopupType.toast, "Internet Connection \n Required");
+			PopupMessage.show(PopupMessage.PopupType.SimpleText, "Internet Connection \n Required");
 		}
 	}
 }

@@ -19,23 +19,23 @@ public class CoreTechJavascriptProxy : MonoBehaviour {
 	public void unlock_machine_item (string item_type) {
 		if(item_type == "luggage") {
 			GameState.machine_unlocking_manager_script.ObtainLuggage();
-			PopupMessage.show(PopupMessage.PopupType.NONINTERFERENCE,"Received\nLuggage!");
+			PopupMessage.show(PopupMessage.PopupType.SimpleText,"Received\nLuggage!");
 		}
 		else if(item_type == "backpack") {
 			GameState.machine_unlocking_manager_script.ObtainBackpack();
-			PopupMessage.show(PopupMessage.PopupType.NONINTERFERENCE,"Received\nBackpack!");
+			PopupMessage.show(PopupMessage.PopupType.SimpleText,"Received\nBackpack!");
 		}
 		else if(item_type == "ticket") {
 			GameState.machine_unlocking_manager_script.ObtainTicket();
-			PopupMessage.show(PopupMessage.PopupType.NONINTERFERENCE,"Received Ticket\nto Japan!");
+			PopupMessage.show(PopupMessage.PopupType.SimpleText,"Received Ticket\nto Japan!");
 		}
 		else if(item_type == "ticket_europe") {
 			GameState.machine_unlocking_manager_script.ObtainTicketEurope();
-			PopupMessage.show(PopupMessage.PopupType.NONINTERFERENCE,"Received Ticket\nto Europe!");
+			PopupMessage.show(PopupMessage.PopupType.SimpleText,"Received Ticket\nto Europe!");
 		}
 		else if(item_type == "passport") {
 			GameState.machine_unlocking_manager_script.ObtainPassport();
-			PopupMessage.show(PopupMessage.PopupType.NONINTERFERENCE,"Received\nPassport!");
+			PopupMessage.show(PopupMessage.PopupType.SimpleText,"Received\nPassport!");
 		}
 		
 		GameState.sound_script.play_menu_sfx( "sell" );
@@ -46,7 +46,7 @@ public class CoreTechJavascriptProxy : MonoBehaviour {
 		// if we are in the same world
 		if(Application.loadedLevelName == current_game)
 		{
-			PopupMessage.show(PopupMessage.PopupType.COIN_PICK_UP, "+" + number_of_coins + "\nCoins!", 5);
+			PopupMessage.show(PopupMessage.PopupType.CoinsGained, "+" + number_of_coins + "\nCoins!", 5);
 			
 			GameState.pan_player_script.StartCoroutine(GameState.pan_player_script.Add_Coin_To_Player(number_of_coins, true));
 			GameState.sound_script.play_menu_sfx("sell");
@@ -54,7 +54,7 @@ public class CoreTechJavascriptProxy : MonoBehaviour {
 		// otherwise add to PlayerPrefs
 		else if(PlayerPrefs.HasKey(current_game + "_total_coins"))
 		{
-			PopupMessage.show(PopupMessage.PopupType.NONINTERFERENCE, "+" + number_of_coins + " Coins! in " + current_game , 5);
+			PopupMessage.show(PopupMessage.PopupType.SimpleText, "+" + number_of_coins + " Coins! in " + current_game , 5);
 			int coins = PlayerPrefs.GetInt(current_game + "_total_coins");
 			coins += number_of_coins;
 			PlayerPrefs.SetInt(current_game + "_total_coins", coins);

@@ -138,7 +138,7 @@ public class GameSelectionGUIBehavior : MonoBehaviour
             ref_gameObject = (GameObject)UnityEngine.Object.Instantiate(ANDROID_HELPER_PREFAB);
             UnityEngine.Object.DontDestroyOnLoad(ref_gameObject);
         }
-        if (UnityHelper.IsOSVersionIsGreaterOrEqualToThisVersion("2.2"))
+        if (SystemInfoHelper.OSVersionIsGreaterOrEqualToThisVersion("2.2"))
             GameState.playhaven_supported = true;
         timeSinceUserLastSwiped = Time.time;
         ChangeColorOfAllTextOnUI(Color.black);
@@ -164,7 +164,7 @@ public class GameSelectionGUIBehavior : MonoBehaviour
         metric_converter.add_param("Machine", persistentGameSelectedObj.game_selected);
         metric_converter.track_event("MachineOpened", "Stats", "Machine", string.Empty);
 
-        MetricsJavascriptInformationConverter.machine_name = selectedGame;
+        MetricsJavascriptInformationConverter.set_machine_name(selectedGame);
 
         SceneUnloadNotifier.on_scene_unload();
 
@@ -188,7 +188,7 @@ public class GameSelectionGUIBehavior : MonoBehaviour
             metric_converter.add_param("Machine", persistentGameSelectedObj.game_selected);
             metric_converter.track_event("MachineOpened", "Stats", "Machine", string.Empty);
 
-            MetricsJavascriptInformationConverter.machine_name = selectedGame;
+            MetricsJavascriptInformationConverter.set_machine_name(selectedGame);
 
             SceneUnloadNotifier.on_scene_unload();
             Application.LoadLevel("Loading");
@@ -323,7 +323,7 @@ public class GameSelectionGUIBehavior : MonoBehaviour
             metric_converter.add_param("Machine", selectedGame);
             metric_converter.track_event("MachineOpened", "Stats", "Machine", string.Empty);
 
-            MetricsJavascriptInformationConverter.machine_name = selectedGame;
+            MetricsJavascriptInformationConverter.set_machine_name(selectedGame);
             
             SceneUnloadNotifier.on_scene_unload();
             Application.LoadLevel("Loading");

@@ -467,7 +467,7 @@ public class GameState : MonoBehaviour
 		}
 		
 		player_coins = sTools.Get_Pref(game_type + "_total_coins", Get_Coin_Regen_Limit()); // default up to new coin regen limit
-		MetricsJavascriptInformationConverter.coin_balance = player_coins;
+		MetricsJavascriptInformationConverter.set_coin_balance(player_coins);
 		CollectionBonus.Set_All_Bonus_Indexes();
 		Progression.current_xp = sTools.Get_Pref(game_type + "_current_xp", 0);
 	}
@@ -666,7 +666,7 @@ public class GameState : MonoBehaviour
 
 	public static  bool should_show_game_launch()
 	{
-		if (SessionManager.num_sessions_played < 3) return false;
+		if (SessionManager.get_num_sessions_played() < 3) return false;
 		System.TimeSpan difference = (System.DateTime.Now.Subtract(TimeUtility.get_date_from_key("logoff_time", System.DateTime.Now)));
 		if (difference.TotalSeconds > LAUNCH_INTERSTITIAL_PAUSE_TIME) return true;
 		else return false; 

@@ -52,7 +52,7 @@ public class InAppBilling : MonoBehaviour {
 		if(!NetworkStateManager.isConnected)
 			PopupMessage.show_no_internet_message();
 		else if(!IAPManager.Instance.ReadyForPurchases)
-			PopupMessage.show(PopupMessage.PopupType.NONINTERFERENCE,"Billing is not currently supported\non this device");
+			PopupMessage.show(PopupMessage.PopupType.SimpleText,"Billing is not currently supported\non this device");
 		else if(IAPManager.Instance.PurchaseInProgress)
 			return;
 		else {
@@ -69,6 +69,23 @@ public class InAppBilling : MonoBehaviour {
 		}
 	}
 	
+	// Sent by InAppBillingHelper when a scene starts: points the game back at this billing script
+	public void connect_references() {
+		GameState.IAB_script = this;
+	}
+	
+	// True when billing is ready and no purchase is in progress
+	public bool can_purchase() {
+		return IAPManager.Instance.ReadyForPurchases && !IAPManager.Instance.PurchaseInProgress;
+	}
+	
+	// Credits coins in the current machine, as CoreTechJavascriptProxy.purchase_coins does
+	public void Apply_Purchase(string message, int number_of_coins) {
+		PopupMessage.show(PopupMessage.PopupType.CoinsGained, message, 5);
+		GameState.pan_player_script.StartCoroutine(GameState.pan_player_script.Add_Coin_To_Player(number_of_coins, true));
+		GameState.sound_script.play_menu_sfx("sell");
+	}
+	
 	public void purchase_complete(IAPOffer purchase) {
 		m_allow_purchase_button_press = true;
 	}
@@ -83,7 +100,7 @@ public class InAppBilling : MonoBehaviour {
 		
 		// Only show purchase is cancelled if we are still connected. otherwise show the No Internet Connection message
 		if(NetworkStateManager.isConnected)
-			PopupMessage.show(PopupMessage.PopupType.NONINTERFERENCE,MSG_PURCHASE_CANCELLED, 3.0f);
+			PopupMessage.show(PopupMessage.PopupType.SimpleText,MSG_PURCHASE_CANCELLED, 3.0f);
 		else
 			PopupMessage.show_no_internet_message();
 		
@@ -98,7 +115,7 @@ public class InAppBilling : MonoBehaviour {
 		
 		m_allow_purchase_button_press = false;
 		
-		PopupMessage.show(PopupMessage.PopupType.NONINTERFERENCE,msg_output);
+		PopupMessage.show(PopupMessage.PopupType.SimpleText,msg_output);
 		
 		yield return new WaitForSeconds(0.2f);
 		
@@ -108,7 +125,7 @@ public class InAppBilling : MonoBehaviour {
 			if(msg_output.Length < MSG_OUTPUT_MAX_LENGTH) msg_output += ".";
 			else msg_output = MSG_COMMUNICATING_WITH_ITUNES;
 			
-			PopupMessage.show(PopupMessage.PopupType.NONINTERFERENCE,msg_output);
+			PopupMessage.show(PopupMessage.PopupType.SimpleText,msg_output);
 			
 			yield return new WaitForSeconds(0.2f);
 		}

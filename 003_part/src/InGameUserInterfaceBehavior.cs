@@ -131,7 +131,7 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 	public static bool internet_available()
 	{
 		if (NetworkStateManager.isConnected) return true;
-		PopupMessage.show(PopupMessage.PopupType.Message, "Internet Connection \n Required");
+		PopupMessage.show(PopupMessage.PopupType.SimpleText, "Internet Connection \n Required");
 		return false;
 	}
 	

@@ -27,7 +27,7 @@ public class IncentivizedRewardListener : MonoBehaviour {
 			}
 			
 			// show popups and play feedback sounds
-			PopupMessage.show(PopupMessage.PopupType.COIN_PICK_UP, "+" + points + "\nCoins!", 5);
+			PopupMessage.show(PopupMessage.PopupType.CoinsGained, "+" + points + "\nCoins!", 5);
 			if(GameState.sound_script != null) GameState.sound_script.play_menu_sfx("sell");
 		}
 	}

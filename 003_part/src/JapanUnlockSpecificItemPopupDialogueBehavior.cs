@@ -168,7 +168,7 @@ public class JapanUnlockSpecificItemPopupDialogueBehavior : MonoBehaviour
                 }
                     else if (touched_object == purchaseTicketButton)
                 {
-                    IABAndroid.purchaseProduct(InAppBilling.IAB_Get_Ticket);
+                    IABAndroid.purchaseProduct(InAppBilling.IAB_Get_Ticket_Japan);
                 }
                     else if (touched_object == purchasePassportButton)
                 {

@@ -30,7 +30,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 	[System.NonSerialized]
 	public static string[] item_names = new string[] {"luggage", "passport", "ticket", "backpack", "ticket_europe"};
 	
-	public override void Awake () {
+	public virtual void Awake () {
 		GameState.machine_unlocking_manager_script = this;
 		obtainedLuggage = sTools.Get_Pref("obtained_luggage",0);
 		obtainedPassport = sTools.Get_Pref("obtained_passport",0);
@@ -42,13 +42,13 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 		CheckIfMachineShouldBeUnlocked(null);
 	}
 	
-	public override void Update() {
+	public virtual void Update() {
 		if (animatePopup && GameState.progression_script && GameState.progression_script.m_level_up_animation_on_screen == false && !GameState.progression_script.m_regen_up_animation_on_screen) {
 			AnimatePopup();
 		}
 	}
 	
-	public override void update_gui() {
+	public virtual void update_gui() {
 		UnityEngine.GameObject unlockMatchingItemPopupGeneric = UnityEngine.GameObject.Find("UnlockGeneralPopup");
 		if (unlockMatchingItemPopupGeneric) {
 			unlockMatchingItemPopupGeneric.SendMessage("UpdateUIStatsOnDialogue");
@@ -67,7 +67,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 	
 	/// <summary>checks to see if the machine is unlocked</summary>
 	/// <param name="game_type">sets if we are China or Japan</param>
-	public override bool MachineIsUnlocked (string game_type) {
+	public virtual bool MachineIsUnlocked (string game_type) {
 		if (game_type == "China") {
 			return true;
 		} else if (game_type == "Japan") {
@@ -80,7 +80,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 		}
 	}
 		
-	public override void CheckIfMachineShouldBeUnlocked (string game_type) {
+	public virtual void CheckIfMachineShouldBeUnlocked (string game_type) {
 		if (game_type == "Japan") {
 			if (obtainedLuggage == 1 && obtainedTicket == 1 && obtainedPassport == 1) {
 				japanMachineUnlocked = 1;
@@ -104,7 +104,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 		}//end if
 	}//end func
 		
-	public override void ObtainLuggage () {		
+	public virtual void ObtainLuggage () {		
 		if (obtainedLuggage == 1) {
 			UnityEngine.Debug.Log("Already have luggage.");
 			return;
@@ -184,7 +184,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 		update_gui();
 	}
 	
-	public override void ObtainBackpack () {		
+	public virtual void ObtainBackpack () {		
 		if (obtainedBackpack == 1) {
 			UnityEngine.Debug.Log("Already have backpack.");
 			return;
@@ -265,7 +265,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 		update_gui();
 	}
 	
-	public override void ObtainTicket () {		
+	public virtual void ObtainTicket () {		
 		if (obtainedTicket == 1) {
 			return;
 		}		
@@ -342,7 +342,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 		update_gui();
 	}
 	
-	public override void ObtainTicketEurope () {		
+	public virtual void ObtainTicketEurope () {		
 		if (obtainedTicketEurope == 1) {
 			return;
 		}		
@@ -419,7 +419,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 		update_gui();
 	}
 	
-	public override void ObtainPassport () {		
+	public virtual void ObtainPassport () {		
 		if (obtainedPassport == 1) {
 			return;
 		}		
@@ -512,7 +512,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 	}
 
 	/// <summary>checks to see if the user has not yet obtained a ticket, has progressed far enough and still misses a background collectable</summary>
-	public override bool MeetsCritieraToSpawnPrizeForTicket () {
+	public virtual bool MeetsCritieraToSpawnPrizeForTicket () {
 		int i;
 
 		// first check if the player has obtained the ticket.
@@ -555,7 +555,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 	}
 
 	/// <summary>checks to see if there's room on screen for the prize.</summary>
-	public override bool MeetsCriteriaToSpawnLuggagePrize () {
+	public virtual bool MeetsCriteriaToSpawnLuggagePrize () {
 		if (GameState.game_type == "China") {
 			if (obtainedLuggage != 0) {
 				return false;
@@ -601,7 +601,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 	}
 
 	/// <summary>grows the machine unlocked popup in, keeps it on screen for a while, then hides it</summary>
-	public override void AnimatePopup () {
+	public virtual void AnimatePopup () {
 		if (!machineUnlockedPopup) {
 			UnityEngine.Debug.Log("Machine unlocked popup is not hooked up.");
 			animatePopup = false;
@@ -676,6 +676,6 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 		return;
 	}
 
-	public override void Main() {
+	public virtual void Main() {
 	}
 }

@@ -7,14 +7,14 @@ public class ObjectMassChanger : UnityEngine.MonoBehaviour {
 	[UnityEngine.SerializeField]
 	private bool m_is_first_cube;
 	
-	public override void Start() {
+	public virtual void Start() {
 		// at this time we use this generic logic to ensure we didn't forget to set the mass.
 		if (m_new_mass_of_objects_entering_cube == 0) {
 			UnityEngine.Debug.LogError(Boo.Lang.Runtime.RuntimeServices.op_Addition("m_new_mass_of_objects_entering_cube not set on ", this.gameObject.name));
 		}
 	}
 	
-	public override void OnTriggerEnter(UnityEngine.Collider other) {		
+	public virtual void OnTriggerEnter(UnityEngine.Collider other) {		
 		if (other.rigidbody) {
 			if (m_is_first_cube == true) {			
 				if (other.rigidbody.mass != m_new_mass_of_objects_entering_cube) {
@@ -30,6 +30,6 @@ public class ObjectMassChanger : UnityEngine.MonoBehaviour {
 		}//if something has a rigidbody
 	}
 	
-	public override void Main() {
+	public virtual void Main() {
 	}
 }

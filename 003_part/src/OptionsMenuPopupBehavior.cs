@@ -15,7 +15,7 @@ public class OptionsMenuPopupBehavior : UnityEngine.MonoBehaviour {
 	private float timeSinceLastActivateClick = 0;
 	private float DEBOUNCE_BUTTON_PRESS_DELTA = .25f;
 	
-	public override void Start () {	
+	public virtual void Start () {	
 		UnityEngine.GameObject persistentObj = UnityEngine.GameObject.Find("PersistentGameSelected(Clone)");
 		if (persistentObj) {
 			persistentGameSelected = (PersistentGameSelected)persistentObj.GetComponent("PersistentGameSelected");
@@ -25,7 +25,7 @@ public class OptionsMenuPopupBehavior : UnityEngine.MonoBehaviour {
 		SetButtonImage();
 	}
 	
-	public override void ActivatePopup (bool fFlag) {
+	public virtual void ActivatePopup (bool fFlag) {
 		float timeDelta = UnityEngine.Mathf.Abs( timeSinceLastActivateClick - UnityEngine.Time.time );
 		if (timeDelta < DEBOUNCE_BUTTON_PRESS_DELTA) {
 			return;
@@ -35,7 +35,7 @@ public class OptionsMenuPopupBehavior : UnityEngine.MonoBehaviour {
 		this.gameObject.SetActiveRecursively(fFlag);		
 	}
 	
-	public override void Update () {
+	public virtual void Update () {
 		CheckForButtonPresses();
 	}
 	
@@ -120,6 +120,6 @@ public class OptionsMenuPopupBehavior : UnityEngine.MonoBehaviour {
 		}
 	}
 	
-	public override void Main() {		
+	public virtual void Main() {		
 	}
 }

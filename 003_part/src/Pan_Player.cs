@@ -224,7 +224,7 @@ public class Pan_Player : MonoBehaviour {
 			amt_coins+= amount;
 			PlayerPrefs.SetInt(last_game_played + "_total_coins", amt_coins);
 		}
-		MetricsJavascriptInformationConverter.coin_balance = GameState.player_coins;
+		MetricsJavascriptInformationConverter.set_coin_balance(GameState.player_coins);
 	}
 	
 	private bool m_updating_coins_pref ;

@@ -2,10 +2,10 @@
 public class PersistentGameSelected : UnityEngine.MonoBehaviour {
 	public string game_selected = "None";	
 	
-	public override void Start () {
+	public virtual void Start () {
 		UnityEngine.Object.DontDestroyOnLoad(this);
 	}
 	
-	public override void Main() {
+	public virtual void Main() {
 	}
 }

@@ -203,7 +203,7 @@ public class Progression : MonoBehaviour
 		{
 			extra_limit_increase++;
 		}
-		MetricsJavascriptInformationConverter.player_level = current_level;
+		MetricsJavascriptInformationConverter.set_player_level(current_level);
 	}
 
 	public void Display_Current_Progress()
@@ -301,7 +301,7 @@ public class Progression : MonoBehaviour
 		Display_Current_Progress();
 		Set_Level_Req_When_Leveling_Up();
 		StartCoroutine_Auto(GameState.game_script.Fireworks());
-		MetricsJavascriptInformationConverter.player_level = current_level;
+		MetricsJavascriptInformationConverter.set_player_level(current_level);
 		MetricsJavascriptInformationConverter metrics = new MetricsJavascriptInformationConverter();
 		metrics.add_param("Machine", Application.loadedLevelName, false);
 		metrics.track_event("Level_Up", "Stats", "Level", string.Empty);

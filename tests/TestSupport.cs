@@ -1,0 +1,17 @@
+/*
+ * What the tests share: they run one at a time, since the engine stand-in is one player with
+ * static state, and each begins with a fresh player.
+ */
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class TestSupport {
+  /// <summary>Sets a private static field, to reset a singleton between tests.</summary>
+  public static void SetStatic(Type type, string field, object value) {
+    type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, value);
+  }
+}
