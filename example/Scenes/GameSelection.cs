@@ -1,0 +1,13 @@
+/*
+ * The GameSelection and Loading levels, as their scenes hold them.
+ */
+using System;
+using UnityEngine;
+
+public static partial class Scenes {
+  public static void GameSelection() {
+  }
+
+  public static void Loading() {
+  }
+}

@@ -1,0 +1,10 @@
+/*
+ * The machine levels (China, Japan, Europe), as their scenes hold them.
+ */
+using System;
+using UnityEngine;
+
+public static partial class Scenes {
+  public static void Machine(string level) {
+  }
+}
