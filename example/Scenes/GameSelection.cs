@@ -6,8 +6,11 @@ using UnityEngine;
 
 public static partial class Scenes {
   public static void GameSelection() {
+    GameSelectionMenus();
   }
 
   public static void Loading() {
   }
+
+  static partial void GameSelectionMenus();
 }

@@ -6,5 +6,10 @@ using UnityEngine;
 
 public static partial class Scenes {
   public static void Machine(string level) {
+    MachineMenus(level);
+    MachineShop(level);
   }
+
+  static partial void MachineMenus(string level);
+  static partial void MachineShop(string level);
 }
