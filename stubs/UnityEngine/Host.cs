@@ -253,21 +253,15 @@ namespace UnityEngine {
 
     /// <summary>Calls a message on a behaviour if it has one; an IEnumerator result runs as a coroutine.</summary>
     internal static bool send(MonoBehaviour mb, string name, object arg = null) {
-      MethodInfo m = find_method(mb.GetType(), name, 1);
-      object[] args;
-      if (m != null && (arg != null || !name.StartsWith("On") || name == "OnApplicationPause")) {
-        args = new[] { convert(arg, m.GetParameters()[0].ParameterType) };
-      } else {
-        m = find_method(mb.GetType(), name, 0);
-        if (m == null) {
-          m = find_method(mb.GetType(), name, 1);
-          if (m == null) {
-            return false;
-          }
-          args = new[] { convert(arg, m.GetParameters()[0].ParameterType) };
-        } else {
-          args = m.GetParameters().Length == 1 ? new object[] { Type.Missing } : null;
-        }
+      MethodInfo m = arg == null ? find_method(mb.GetType(), name, 0) ?? find_method(mb.GetType(), name, 1)
+        : find_method(mb.GetType(), name, 1) ?? find_method(mb.GetType(), name, 0);
+      if (m == null) {
+        return false;
+      }
+      object[] args = null;
+      if (m.GetParameters().Length == 1) {
+        ParameterInfo p = m.GetParameters()[0];
+        args = new[] { arg == null && p.IsOptional ? Type.Missing : convert(arg, p.ParameterType) };
       }
       try {
         object r = m.Invoke(m.IsStatic ? null : mb, args);
