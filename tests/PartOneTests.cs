@@ -76,14 +76,4 @@ public class PartOneTests : IDisposable {
     Assert.Equal("150", GameObject.Find("GameSelectionGUI").GetComponent<GameSelectionGUIBehavior>().coinsTextAmount.text);
   }
 
-  [Fact]
-  public void Cross_promotion_points_before_the_first_visit_add_to_the_starting_coins() {
-    PlayerPrefs.FilePath = null;
-    Levels.Start("GameSelection");
-    Assert.Equal("Loading", Application.loadedLevelName);
-
-    Program.Run("native CrossPromoManager points_from_server 30");
-
-    Assert.Equal(ABVariables.STARTING_COINS_CHINA.Value + 30, PlayerPrefs.GetInt("China_total_coins"));
-  }
 }

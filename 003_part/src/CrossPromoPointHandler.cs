@@ -49,7 +49,7 @@ public class CrossPromoPointHandler : MonoBehaviour
         }
         else
         {
-            int total_coins = sTools.Get_Pref(last_game_played + "_total_coins", last_game_played == "Japan" ? ABVariables.STARTING_COINS_JAPAN.Value : (last_game_played == "Europe" ? ABVariables.STARTING_COINS_EUROPE.Value : ABVariables.STARTING_COINS_CHINA.Value));
+            int total_coins = sTools.Get_Pref(last_game_played + "_total_coins", 0);
             sTools.Set_Pref(last_game_played + "_total_coins", new_points_to_award + total_coins);
             sTools.Set_Pref(last_game_played + "_cp_points_rec", new_points_to_award + old_points_awarded_this_game);
             var obj = GameObject.Find("GameSelectionGUI");
