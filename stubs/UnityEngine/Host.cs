@@ -105,6 +105,13 @@ namespace UnityEngine {
           send(mb, "Update");
         }
       }
+      foreach (GameObject go in s_objects.ToArray()) {
+        if (!go.m_destroyed && go.activeInHierarchy) {
+          foreach (Animation a in go.m_components.OfType<Animation>().ToArray()) {
+            a.fire_events();
+          }
+        }
+      }
       run_invokes();
       step_routines(false);
       foreach (MonoBehaviour mb in live_behaviours()) {

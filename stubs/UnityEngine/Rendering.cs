@@ -176,7 +176,10 @@ namespace UnityEngine {
     public float length { get; set; } = 1f;
     public WrapMode wrapMode { get; set; }
     public float frameRate { get; set; } = 30f;
-    public void AddEvent(AnimationEvent evt) { }
+    private readonly List<AnimationEvent> m_events = new List<AnimationEvent>();
+    /// <summary>The clip's animation events: each calls its function on the animated object as play passes its time.</summary>
+    public AnimationEvent[] events { get { return m_events.ToArray(); } }
+    public void AddEvent(AnimationEvent evt) { m_events.Add(evt); }
   }
   public sealed class AnimationEvent {
     public string functionName;
@@ -218,7 +221,7 @@ namespace UnityEngine {
     public AnimationState this[string name] {
       get {
         if (!m_states.TryGetValue(name, out AnimationState s)) {
-          s = new AnimationState { m_owner = this, name = name, clip = new AnimationClip { name = name }, wrapMode = wrapMode };
+          s = new AnimationState { m_owner = this, name = name, clip = clip != null && clip.name == name ? clip : new AnimationClip { name = name }, wrapMode = wrapMode };
           m_states[name] = s;
         }
         return s;
@@ -234,10 +237,25 @@ namespace UnityEngine {
       m_playing = animation;
       s.enabled = true;
       s.time = 0f;
+      m_started = Time.time;
+      m_events_done = -1f;
       WrapMode w = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
       m_until = w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever ? float.PositiveInfinity
         : Time.time + s.length / Math.Max(Math.Abs(s.speed), 1e-3f);
       return true;
+    }
+    private float m_started, m_events_done;
+    /// <summary>Calls the playing clip's events whose time play has passed since the last frame.</summary>
+    internal void fire_events() {
+      if (m_playing == null) {
+        return;
+      }
+      AnimationState s = this[m_playing];
+      float t = Math.Min((Time.time - m_started) * Math.Abs(s.speed), s.length);
+      foreach (AnimationEvent e in s.clip.events.Where(e => e.time > m_events_done && e.time <= t)) {
+        gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
+      }
+      m_events_done = t;
     }
     public void CrossFade(string animation) { Play(animation); }
     public void CrossFade(string animation, float fadeLength) { Play(animation); }
