@@ -37,7 +37,7 @@ public class Coin : MonoBehaviour
 		float collectible_a = Random.Range(0f, 1.0f);
 
 		if (collectible_a < CollectionBonus.Get_Chance_To_Change_To_Silver_Or_Ninja())
-			StartCoroutine(
+			GameState.spawner_script.StartCoroutine(
 					GameState.spawner_script.Convert_Coin_To_Special(
 						gameObject, GameState.spawner_script.COIN_PREFAB_INDEX_PURPLE, true
 						)
@@ -49,7 +49,7 @@ public class Coin : MonoBehaviour
 		float collectible_a = Random.Range(0f, 1.0f);
 
 		if (collectible_a < CollectionBonus.Get_Chance_To_Change_To_Silver_Or_Ninja())
-			StartCoroutine(
+			GameState.spawner_script.StartCoroutine(
 					GameState.spawner_script.Convert_Coin_To_Special(
 						gameObject, GameState.Silver_Coin_Index, true
 						)

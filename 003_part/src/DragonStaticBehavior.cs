@@ -72,7 +72,7 @@ public class DragonStaticBehavior : MonoBehaviour
 		if( this.state == -3 ) // Wait for the progression ui to fade out before starting the animation
 		{
 			cumulativeTime += Time.deltaTime;
-			if( cumulativeTime >= .5f && PROGRESSION_COMP.m_showing_level_up_popup == is_showing_level_up_popup) {
+			if( cumulativeTime >= .5f && PROGRESSION_COMP.m_showing_level_up_popup != is_showing_level_up_popup) {
 				this.state++;
 			}
 		}

@@ -699,7 +699,7 @@ public class GameState : MonoBehaviour
 		
 		if (player_coins < 1)
 		{	StartCoroutine(Flash_No_Coins_Arrows());
-			sound_script.play_menu_sfx("coin_side_drop");
+			sound_script.play_collision_sfx("coin_side_drop");
 		}
 		else if ( (Time.time - a_coin_dropped_times[m_droped_time_index]) < m_coin_limit_duration)
 		{	StartCoroutine(No_Coin_Dots_SFX());

@@ -323,7 +323,8 @@ public class Pan_Player : MonoBehaviour {
 		}else if( GameState.player_coins >= 100 ) {
 			size = m_coin_text_default_size * m_coin_text_3_digit_multiplier;
 			TEXT_TOTAL_COINS.transform.localScale = new Vector3( size , size , size )  ;
-		}
+		}else
+			TEXT_TOTAL_COINS.transform.localScale = new Vector3( m_coin_text_default_size , m_coin_text_default_size , m_coin_text_default_size )  ;
 		
 	}
 

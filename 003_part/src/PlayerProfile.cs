@@ -61,14 +61,14 @@ public class PlayerProfile : MonoBehaviour {
 		
 			if(Time.time - m_time_of_first_coin_drop < ABTestFunctions.m_short_session_early_time)
 			{
-				GameState.pan_player_script.Add_Coin_To_Player((int)ABTestFunctions.m_short_session_early_bonus_coins, false);
+				GameState.pan_player_script.StartCoroutine_Auto(GameState.pan_player_script.Add_Coin_To_Player((int)ABTestFunctions.m_short_session_early_bonus_coins, false));
 				GameState.pan_player_script.Show_Bonus_Coins_Popup();
 
 				m_gave_ss_bonus_coins = true;
 			}
 			else if(Time.time - m_time_of_first_coin_drop < ABTestFunctions.m_short_session_later_time)
 			{
-				GameState.pan_player_script.Add_Coin_To_Player((int)ABTestFunctions.m_short_session_later_bonus_coins, false);
+				GameState.pan_player_script.StartCoroutine_Auto(GameState.pan_player_script.Add_Coin_To_Player((int)ABTestFunctions.m_short_session_later_bonus_coins, false));
 				GameState.pan_player_script.Show_Bonus_Coins_Popup();
 
 				m_gave_ss_bonus_coins = true;

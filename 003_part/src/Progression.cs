@@ -272,7 +272,7 @@ public class Progression : MonoBehaviour
 			m_previous_level_req = level_req;
 			level_req += level_req_early_addition;
 		}
-		while (experience > level_req)
+		while (experience >= level_req)
 		{
 			m_previous_level_req = level_req;
 			level_req = level_req * level_req_increase_multiplier + level_req_increase_coefficient;

@@ -91,7 +91,7 @@ public class Sound : MonoBehaviour
 			}
 			else if (name_string == "max_coins_placed")
 			{
-				AUDIO_SOURCE.PlayOneShot(SFX_COIN_SIDE_DROP);
+				AUDIO_SOURCE.PlayOneShot(SFX_MAX_COINS_PLACED);
 			}
 			else if (name_string == "cant_sell")
 			{

@@ -1302,6 +1302,7 @@ public class Spawner : MonoBehaviour
             GameObject gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
             if (!gameObject)
             {
+                m_gold_coins_in_game.RemoveAt(i--);
                 continue;
             }
             num++;
@@ -1326,6 +1327,7 @@ public class Spawner : MonoBehaviour
             GameObject gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
             if (!gameObject)
             {
+                m_gold_coins_using_box_in_game.RemoveAt(i--);
                 continue;
             }
             num++;
@@ -1354,6 +1356,7 @@ public class Spawner : MonoBehaviour
             GameObject gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
             if (!gameObject)
             {
+                m_special_coins_in_game.RemoveAt(i--);
                 continue;
             }
             num++;
@@ -1388,6 +1391,7 @@ public class Spawner : MonoBehaviour
             GameObject gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
             if (!gameObject)
             {
+                m_special_coins_in_game.RemoveAt(i--);
                 continue;
             }
             num++;

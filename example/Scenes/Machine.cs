@@ -160,6 +160,9 @@ public static partial class Scenes {
     Levels.Set(Levels.Add<ProgressiveChance>("ChanceToSaveSpecialCoin"), "m_player_pref_key", level + "_save_special_coin_chance");
     Levels.Set(Levels.Add<ProgressiveChance>("ChanceToSavePrize"), "m_player_pref_key", level + "_save_prize_chance");
 
+    if (level != "China") {
+      Levels.Unassigned(spawner, "giantCoinAnimationComponent");
+    }
     if (level == "China") {
       ChinaDragon(spawner, pan, carnie.GetComponent<Pan_Carnie>(), progression, collections);
     } else if (level == "Europe") {
