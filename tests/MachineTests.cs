@@ -65,7 +65,8 @@ public class MachineTests : IDisposable {
   private static int coins() { return GameState.player_coins; }
   private static int field() { return GameState.spawner_script.Get_Total_Coins(); }
   private static int prizes() { return GameState.collections_manager_script.a_obj_trinkets_in_play_area.length; }
-  private static int bonus_count() { return (int) typeof(Pan_Player).GetField("m_bonus_count", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameState.pan_player_script); }
+  private static int pan(string field) { return (int) typeof(Pan_Player).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameState.pan_player_script); }
+  private static int bonus_count() { return pan("m_bonus_count"); }
   private static int dots() { return GameState.game_script.A_COIN_DOT_RENDERERS.Count(r => r.enabled); }
   private static string played() { return string.Join(",", GameState.sound_script.AUDIO_SOURCE.Played); }
   private static Vector3[] positions() {
@@ -74,10 +75,9 @@ public class MachineTests : IDisposable {
       .Select(g => g.transform.position).OrderBy(p => p.x).ThenBy(p => p.z).ThenBy(p => p.y).ToArray();
   }
   /// <summary>A special coin of the type, made by the game's spawner where a move puts it: in the front tray.</summary>
-  private static GameObject into_tray(int type) {
-    GameObject coin = GameState.spawner_script.SpawnSpecialCoin(type, 0f, 0f, -2.9f, -90f, 0f, 0f, false, false);
+  private static void into_tray(int type) {
+    GameState.spawner_script.SpawnSpecialCoin(type, 0f, 0f, -2.9f, -90f, 0f, 0f, false, false);
     Host.Frame();
-    return coin;
   }
 
   [Fact]
@@ -186,7 +186,7 @@ public class MachineTests : IDisposable {
     Assert.Equal(1, prizes());
     Assert.Equal(0, bonus_count());
     Assert.Equal(1, PlayerPrefs.GetInt("China_got_prize_once"));
-    Assert.Equal(83, (int) typeof(Pan_Player).GetField("m_bonus_count_requirement", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameState.pan_player_script));
+    Assert.Equal(83, pan("m_bonus_count_requirement"));
   }
 
   [Fact]
@@ -315,10 +315,10 @@ public class MachineTests : IDisposable {
     Func<int, int> count = t => s.m_special_coins_in_game.Cast<GameObject>().Count(g => g && g.GetComponent<Coin>().m_coin_type == t);
 
     switch (type) {
-      case 1:  // shower: 8 coins fall
+      case 1:  // shower
         Assert.Equal(before + 8, field());
         break;
-      case 2:  // a giant coin drops and its landing shakes two coins in
+      case 2:  // a giant coin drops, its landing shakes two coins in
         Assert.Equal(1, count(12));
         Assert.Equal(before + 1 + 2, field());
         Assert.Contains("SFX_GIANT_COIN_LANDING", played());
@@ -342,7 +342,7 @@ public class MachineTests : IDisposable {
       case 13: // ninja: another ninja coin
         Assert.Equal(1, count(13));
         break;
-      case 14: // trap door: three silver coins come up with it
+      case 14: // trap door: three silver coins come up
         Assert.Equal(3, count(GameState.Silver_Coin_Index));
         Assert.All(s.m_special_coins_in_game.Cast<GameObject>(), g => Assert.Null(g.transform.parent));
         break;
