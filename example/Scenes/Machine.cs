@@ -60,8 +60,8 @@ public static partial class Scenes {
     InGameUserInterfaceBehavior ui = MachineUI = Levels.Add<InGameUserInterfaceBehavior>("InGameUserInterface");
     ui.TRANS_CAMERA = ui_cam.transform;
     ui.OBJ_UI_CAMERA = ui_camera;
-    ui.OBJ_FREE_COINS = button(ui_cam, "FreeCoins", 2f, -4f, 10f);
-    ui.OBJ_B_IAP_OPEN_SHOP = button(ui_cam, "OpenCoinShop", -2f, -4f, 10f);
+    ui.OBJ_FREE_COINS = button(ui_cam, "FreeCoinsButton", 2f, -4f, 10f);
+    ui.OBJ_B_IAP_OPEN_SHOP = button(ui_cam, "CoinShopButton", -2f, -4f, 10f);
     GameObject shop = panel("CoinShopPanel", -10f);
     ui.OBJ_B_IAP_GET_COINS_LVL_1 = button(shop, "BuyCoins1", -2f, 2f, 0f);
     ui.OBJ_B_IAP_GET_COINS_LVL_2 = button(shop, "BuyCoins2", 2f, 2f, 0f);
