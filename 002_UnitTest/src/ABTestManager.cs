@@ -54,7 +54,9 @@ public class ABTestManager
     {
         add
         {
-            if (ABTestManager.Initialized)
+            // Instance comes first: making it starts the A/B test, which may finish at once when
+            // the advertiser id is already known, and then this handler is called straight away.
+            if (Instance != null && ABTestManager.Initialized)
             {
                 value();
             }
@@ -73,7 +75,7 @@ public class ABTestManager
     {
         add
         {
-            if (s_downloads_finshed)
+            if (Instance != null && s_downloads_finshed)
             {
                 value();
             }

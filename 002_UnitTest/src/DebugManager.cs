@@ -36,6 +36,7 @@ public class DebugManager
     [Conditional("UNITY_EDITOR"), Conditional("DEBUG")]
     public static void log(LogLevel level, object message, UnityEngine.Object context = null)
     {
+        internal_log(level, message, context);
     }
 
     [Conditional("UNITY_EDITOR"), Conditional("DEBUG")]
@@ -56,21 +57,25 @@ public class DebugManager
     [Conditional("UNITY_EDITOR"), Conditional("DEBUG")]
     public static void log_verbose(object message, UnityEngine.Object context = null)
     {
+        internal_log(LogLevel.LogVerbose, message, context);
     }
 
     [Conditional("DEBUG"), Conditional("UNITY_EDITOR")]
     public static void log_debug(object message, UnityEngine.Object context = null)
     {
+        internal_log(LogLevel.LogDebug, message, context);
     }
 
     [Conditional("DEBUG"), Conditional("UNITY_EDITOR")]
     public static void log_warning(object message, UnityEngine.Object context = null)
     {
+        internal_log(LogLevel.LogWarning, message, context);
     }
 
     [Conditional("DEBUG"), Conditional("UNITY_EDITOR")]
     public static void log_error(object message, UnityEngine.Object context = null)
     {
+        internal_log(LogLevel.LogError, message, context);
     }
 
     [Conditional("DEBUG"), Conditional("UNITY_EDITOR")]

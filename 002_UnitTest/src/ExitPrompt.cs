@@ -71,7 +71,7 @@ public class ExitPrompt : MonoBehaviour
 		}
 		else if(phase == TouchPhase.Ended)
 		{
-			button_down(touch_result.TouchedObject);
+			button_up(touch_result.TouchedObject);
 			if(touch_result.TouchedObject == m_down_button)
 			{
 				button_up(m_down_button);

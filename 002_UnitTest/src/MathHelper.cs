@@ -50,7 +50,7 @@ public class MathHelper : MonoBehaviour
 		int num = val;
 		if(val > 20)
 		{
-			num = val % 10;
+			num = (val % 100 > 10 && val % 100 < 14) ? 0 : val % 10;
 		}
 		
 		switch(num)

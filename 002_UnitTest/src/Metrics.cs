@@ -239,7 +239,7 @@ public class Metrics : MonoBehaviour
 	    var file_mode = FileMode.Create;
         if (File.Exists(file_path))
         {
-            file_mode |= FileMode.Truncate;
+            file_mode = FileMode.Truncate;
         }
 	    var serializer = new XmlSerializer(typeof(SerializableDictionary<MetricEventData, int>));
 	    using(var file = new FileStream(file_path, file_mode))

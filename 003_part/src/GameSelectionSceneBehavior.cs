@@ -4,8 +4,28 @@ using UnityEngine;
 public class GameSelectionSceneBehavior : MonoBehaviour {
 	[SerializeField] private GameObject GAMESELECTIONGUIOBJ;
 
+	private static bool s_services_started = false;
+
 	public void Awake () {
 		Debug.Log(  Time.time + ": GameSelectionSceneBehavior.Awake()" );
+		if (!s_services_started) {
+			s_services_started = true;
+			Start_Services();
+		}
+	}
+
+	// Once a run, as the program starts: the install and update times, then analytics and the A/B test with the advertiser id.
+	private static void Start_Services() {
+		TimeUtility.update_legacy_timestamps();
+		bool new_player = !PlayerPrefs.HasKey(TimeUtility.INSTALL_TIME);
+		TimeUtility.Set_Install_Time_If_None_Exists();
+		if (PlayerPrefs.GetFloat("app_version", -1f) != AppInfo.Instance.Version) TimeUtility.Set_Update_Time();
+		PlayerPrefs.SetFloat("app_version", AppInfo.Instance.Version);
+		DeviceUtilities.OnAdvertiserIDObtained += delegate(string advertiser_id) {
+			Metrics.initialize(advertiser_id, new_player);
+			AppsFlyer.initialize(advertiser_id);
+		};
+		ABTestManager.OnInitialized += delegate { Debug.Log("A/B tests started"); };
 	}
 
 	public void Start () {

@@ -61,11 +61,22 @@ namespace SdkStandIns {
     public static readonly List<SdkCall> All = new List<SdkCall>();
 
     public static void record(string sdk, string method, params object[] args) {
-      var call = new SdkCall(sdk, method, args ?? new object[0]);
+      var call = new SdkCall(sdk, method, System.Array.ConvertAll(args ?? new object[0], snapshot));
       lock (All) {
         All.Add(call);
       }
       Debug.Log("[SDK] " + call);
+    }
+
+    /// <summary>A copy of a dictionary argument, as the SDK reads it at the call: callers reuse and clear theirs.</summary>
+    private static object snapshot(object arg) {
+      if (arg is Dictionary<string, string> strings) {
+        return new Dictionary<string, string>(strings);
+      }
+      if (arg is IDictionary<string, object> objects) {
+        return new Dictionary<string, object>(objects);
+      }
+      return arg;
     }
 
     /// <summary>Clears the record and puts every SDK stand-in back as it was before its first call.</summary>
