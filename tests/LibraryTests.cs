@@ -28,8 +28,8 @@ public class LibraryTests : IDisposable {
     Directory.Delete(m_dir, true);
   }
 
-  /// <summary>A fresh player (or the next run of the same one) on the level; the library's singletons are forgotten.</summary>
-  private void fresh(string level, bool keep_prefs = false) {
+  /// <summary>A fresh player (or the next run of the same one) on the level, or on none; the library's singletons are forgotten.</summary>
+  private void fresh(string level = null, bool keep_prefs = false) {
     if (!keep_prefs) {
       PlayerPrefs.FilePath = null;
     }
@@ -43,18 +43,29 @@ public class LibraryTests : IDisposable {
     TestSupport.SetStatic(typeof(AppsFlyer), "s_initialized", false);
     TestSupport.SetStatic(typeof(GameSelectionSceneBehavior), "s_services_started", false);
     Application.persistentDataPath = m_dir;
-    Levels.Start(level);
+    if (level != null) {
+      Levels.Start(level);
+    } else {
+      Host.Reset();
+      Host.Frame();
+    }
+  }
+
+  /// <summary>The selection screen, for a player who has played before (so it stays up); its start-up starts analytics.</summary>
+  private void selection_screen(bool keep_prefs = false) {
+    if (!keep_prefs) {
+      PlayerPrefs.FilePath = null;
+    }
+    PlayerPrefs.SetInt("China_not_a_fresh_install", 1);
+    fresh("GameSelection", keep_prefs: true);
   }
 
   /// <summary>The next run of the same player, with Metrics started.</summary>
   private void restart(bool keep_prefs = true) {
-    fresh("China", keep_prefs);
+    fresh(keep_prefs: keep_prefs);
     Metrics.initialize("ad-id", false);
     Host.Frame();
   }
-
-  /// <summary>The selection scene's start-up behaviour, as the first scene wakes it.</summary>
-  private static void start_up() { new GameObject("GameSelectionScene").AddComponent<GameSelectionSceneBehavior>(); }
 
   private static SdkCall last(string method, object first) { return SdkCalls.All.LastOrDefault(c => c.Method == method && Equals(c.Args[0], first)); }
   private static Dictionary<string, string> kt(string name) { return (Dictionary<string, string>) last("customEvent", name).Args[1]; }
@@ -78,10 +89,8 @@ public class LibraryTests : IDisposable {
 
   [Fact]
   public void G23_gameplay_events_reach_analytics_AB_values_apply_states_advance() {
-    fresh("GameSelection");
-    start_up();
+    selection_screen();
     Assert.Equal("GooglePlay", lp("Start", SystemInfo.deviceUniqueIdentifier)["platform"]);
-    Host.LoadLevel("China");
 
     GameState.game_script = make<GameState>("GameState", false);
     GameState.player_coins = 40;
@@ -92,7 +101,7 @@ public class LibraryTests : IDisposable {
     Progression.current_xp = 0;
     Progression.Set_Progression();
     progression.Add_XP(55);
-    Assert.Equal(new Dictionary<string, string> { { "st1", "Stats" }, { "st2", "Level" }, { "l", "2" }, { "data", "{\"Machine\":\"China\"}" } }, kt("Level_Up"));
+    Assert.Equal(new Dictionary<string, string> { { "st1", "Stats" }, { "st2", "Level" }, { "l", "2" }, { "data", "{\"Machine\":\"GameSelection\"}" } }, kt("Level_Up"));
     Assert.Equal(2, lp("Track", "Stats:Level:Level_Up")["Level"]);
     Host.Run(61f);
     Assert.Equal("55", kt("XPGained")["v"]);
@@ -111,7 +120,7 @@ public class LibraryTests : IDisposable {
     Assert.Equal(160f, ABTestFunctions.m_short_session_later_time);
     MetricsJavascriptInformationConverter.set_coin_balance(GameState.player_coins);
     make<InGameUserInterfaceBehavior>("UI", false).Set_Position_To_Options_Menu();
-    Assert.Equal(new Dictionary<string, object> { { "Level", 2 }, { "CoinBalance", 40 } }, lp("AdvanceTo", "China:Options"));
+    Assert.Equal(new Dictionary<string, object> { { "Level", 2 }, { "CoinBalance", 40 } }, lp("AdvanceTo", "GameSelection:Options"));
   }
 
   [Fact]
@@ -151,20 +160,19 @@ public class LibraryTests : IDisposable {
 
   [Fact]
   public void Start_up_keeps_legacy_install_date_and_moves_update_time_for_a_new_version() {
-    fresh("GameSelection");
+    PlayerPrefs.FilePath = null;
     PlayerPrefs.SetInt("install_year", 2012);
     PlayerPrefs.SetInt("install_month", 5);
     PlayerPrefs.SetInt("install_day", 6);
     PlayerPrefs.SetFloat("app_version", 0.9f);
-    start_up();
+    selection_screen(keep_prefs: true);
     Assert.Equal(new DateTime(2012, 5, 6), TimeUtility.get_install_datetime(TimeUtility.INSTALL_TIME, DateTime.MinValue));
     Assert.Equal(DateTime.Now.Date, TimeUtility.get_update_datetime(TimeUtility.UPDATE_TIME, DateTime.MinValue).Date);
     Assert.Equal(false, SdkCalls.All.Single(c => c.Method == "startSession").Args[3]);
     Assert.Contains(AndroidJavaObject.Calls, c => c.Contains("GCAppsFlyer.initialize"));
 
     TimeUtility.save_date_with_key(TimeUtility.UPDATE_TIME, new DateTime(2014, 1, 1));
-    fresh("GameSelection", keep_prefs: true);
-    start_up();
+    selection_screen(keep_prefs: true);
     Assert.Equal(new DateTime(2014, 1, 1), TimeUtility.get_update_datetime(TimeUtility.UPDATE_TIME, DateTime.MinValue));
   }
 
@@ -188,7 +196,7 @@ public class LibraryTests : IDisposable {
 
   [Fact]
   public void L4_utilities() {
-    fresh("GameSelection");
+    fresh();
     Assert.Equal(86400d, DateTimeUtilities.get_timestamp_from_epoch_double(new DateTime(1970, 1, 2, 0, 0, 0, DateTimeKind.Utc)));
     Assert.Equal("12", VerySimpleXml.NodeValue(VerySimpleXml.StartNode("coins", 2) + "12" + VerySimpleXml.EndNode("coins"), "coins"));
     Assert.Equal(MPTKAspectRatio.a_3_x_5, AspectRatios.GetAspectRatio());
@@ -216,7 +224,7 @@ public class LibraryTests : IDisposable {
 
   [Fact]
   public void Legacy_logoff_time_later_in_the_year_is_last_year() {
-    fresh("GameSelection");
+    fresh();
     PlayerPrefs.SetInt("A_logoff_month", 12);
     PlayerPrefs.SetInt("A_logoff_day", 31);
     PlayerPrefs.SetInt("A_logoff_hour", 23);
@@ -228,7 +236,7 @@ public class LibraryTests : IDisposable {
 
   [Fact]
   public void L5_WWWHttpCall_gets_a_page_from_this_machine_and_an_error_status() {
-    fresh("GameSelection");
+    fresh();
     var probe = new TcpListener(IPAddress.Loopback, 0);
     probe.Start();
     string url = "http://127.0.0.1:" + ((IPEndPoint) probe.LocalEndpoint).Port + "/";
@@ -262,7 +270,7 @@ public class LibraryTests : IDisposable {
 
   [Fact]
   public void L5_CoroutineManager_one_per_owner_and_name() {
-    fresh("GameSelection");
+    fresh();
     int ticks = 0;
     IEnumerator tick() {
       while (true) {
@@ -297,7 +305,7 @@ public class LibraryTests : IDisposable {
 
   [Fact]
   public void L5_InputManager_layers_see_touches_first() {
-    fresh("GameSelection");
+    fresh();
     make<Camera>("Camera");
     GameObject target = button("Button", 0f);
     var got = new List<GameObject>();
@@ -316,7 +324,7 @@ public class LibraryTests : IDisposable {
 
   [Fact]
   public void L5_network_and_session_events() {
-    fresh("GameSelection");
+    fresh();
     var heard = new List<string>();
     NetworkStateManager.OnConnectedEvent += c => heard.Add("connected " + c);
     SessionManager.OnApplicationPauseEvent += s => heard.Add("pause " + s);
@@ -338,7 +346,7 @@ public class LibraryTests : IDisposable {
 
   [Fact]
   public void L5_PopupMessage_shows_and_clears_texts() {
-    fresh("GameSelection");
+    fresh();
     var popup = make<PopupMessage>("Popup", false);
     TextMesh text = make<TextMesh>("Text"), coins = make<TextMesh>("Coins");
     Levels.Set(popup, "m_text_object", text);
@@ -360,7 +368,7 @@ public class LibraryTests : IDisposable {
 
   [Fact]
   public void L5_ExitPrompt_slides_restores_buttons_and_quits() {
-    fresh("GameSelection");
+    fresh();
     Camera cam = make<Camera>("Camera");
     var prompt = make<ExitPrompt>("ExitPrompt", false);
     var screen = new GameObject("PromptScreen");
