@@ -2,7 +2,8 @@
  * The start: does the host's part of the Unity player and no more. It builds the first level
  * (default "GameSelection"), runs the player loop and reads commands from standard input, one a
  * line: tap NAME, wait SECONDS, move NAME X Y Z, key NAME, pause, resume, native OBJECT METHOD ARG,
- * quit. PlayerPrefs are kept in a file between runs (PLAYER_PREFS, default player-prefs.txt).
+ * quit. PlayerPrefs are kept in a file between runs (PLAYER_PREFS, default player-prefs.txt), and
+ * the app's persistent data in the folder beside it.
  */
 using System;
 using System.Globalization;
@@ -13,6 +14,7 @@ public static class Program {
   public static int Main(string[] args) {
     string level = args.Length > 0 ? args[0] : "GameSelection";
     PlayerPrefs.FilePath = Environment.GetEnvironmentVariable("PLAYER_PREFS") ?? "player-prefs.txt";
+    Application.persistentDataPath = PlayerPrefs.FilePath + ".data";
     Levels.Start(level);
     string line;
     while (!Host.QuitRequested && (line = Console.ReadLine()) != null) {
