@@ -109,7 +109,13 @@ public class AdLimiterSkip : AdLimiter
     //----------------------------------------------------------------------------------------------
     public override bool should_show()
     {
-        return (m_curr_time >= m_interval);
+        // Each request skipped counts toward the interval, so one request in m_interval shows
+        if (m_curr_time < m_interval)
+        {
+            ++m_curr_time;
+            return false;
+        }
+        return true;
     }
 
     //----------------------------------------------------------------------------------------------

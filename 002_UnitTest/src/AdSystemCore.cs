@@ -379,7 +379,10 @@ public partial class AdSystemCore : MonoBehaviour
         
     public void failedToLoadBanner(string provider_and_placement) 
     {
-        m_banner_interface.disable();
+        if (m_banner_interface != null)
+        {
+            m_banner_interface.disable();
+        }
         try_next_banner();
     }
 

@@ -186,9 +186,9 @@ public class IAPPlatformGoogle : IAPPlatformImpl<TransactionInfoGoogle>
         try
 		{
 			price_micros = System.Convert.ToInt64(m_active_transaction.SKUInfo.priceAmountMicros);
-		} catch (System.Exception) {}
 		
 		Leanplum.TrackGooglePlayPurchase(m_active_transaction.Offer.Name, price_micros, m_active_transaction.SKUInfo.priceCurrencyCode, json_data, purchase.signature, null);
+		} catch (System.Exception) {}
 		
 		add_receipt_metrics_to_active_transaction(purchase);
 		

@@ -186,11 +186,15 @@ public abstract class IAPPlatformImpl<T> : IIAPPlatform	where T : TransactionInf
 			on_purchase_failed_event(reason);
 		}
 		
+		// A purchase refused at start never became the active one; it fails all the same
+		if (failed_info != null)
+		{
+			failed_info.Status = TransactionResult.Failed;
+			failed_info.Error = reason != string.Empty ? reason : "Unknown Error";
+		}
+
 		if (m_active_transaction != null && m_active_transaction == failed_info)
 		{
-			m_active_transaction.Status = TransactionResult.Failed;
-			m_active_transaction.Error = reason != string.Empty ? reason : "Unknown Error";
-			
 			m_active_transaction = null;
 		}
 	}

@@ -25,6 +25,7 @@ public class IncentivizedRewards : MonoBehaviour
 	void Start()
 	{
 		TapjoyAdapter.OnTapjoyPointsAwardedEvent += tapjoy_offer_wall_reward_listener;
+		TapjoyAdapter.OnVideoCompletedEvent += tapjoy_video_reward_listener;
 		AdSystem.OnRewardGrantedEvent += video_ad_reward_listener;
 	}
 	
@@ -39,6 +40,13 @@ public class IncentivizedRewards : MonoBehaviour
 		reward_parameters.Add("RewardAmount", points_available.ToString());
 		reward_parameters.Add("Machine", Application.loadedLevelName);
 		Metrics.track_event(new MetricEventData("Reward", "Monetization", "Incentivized", reward_parameters));
+	}
+
+	// Tapjoy video points are spent on the server like offer-wall points, so they are given as coins too
+	private void tapjoy_video_reward_listener(string provider_name, int points_available)
+	{
+		RewardGrantedInfo info = new RewardGrantedInfo(provider_name, points_available);
+		video_ad_reward_listener(ref info);
 	}
 
 	private void video_ad_reward_listener(ref RewardGrantedInfo info)

@@ -25,6 +25,9 @@ public class IncentivizedRewardListener : MonoBehaviour {
 				coins += points;
 				PlayerPrefs.SetInt(current_game + "_total_coins", coins);
 			}
+			// no machine to give the coins to: nothing was added, so nothing is shown
+			else
+				return;
 			
 			// show popups and play feedback sounds
 			PopupMessage.show(PopupMessage.PopupType.CoinsGained, "+" + points + "\nCoins!", 5);

@@ -51,6 +51,11 @@ namespace UnityEngine {
 
     /// <summary>Forgets every object and pending call, and resets time, input and PlayerPrefs' memory (a fresh player).</summary>
     public static void Reset() {
+      // The old player's objects are gone with it, so singletons that still hold one see it destroyed.
+      foreach (GameObject go in s_objects.Where(g => !g.m_asset)) {
+        go.m_destroyed = true;
+        go.m_components.ForEach(c => c.m_destroyed = true);
+      }
       s_objects = new List<GameObject>();
       s_to_start.Clear();
       s_routines.Clear();
@@ -571,6 +576,14 @@ namespace UnityEngine {
         a.reset_clone();
       } else if (c is Renderer r) {
         r.reset_clone();
+      }
+      // The clone's lists are its own, as Unity builds them anew, not the original's.
+      for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType) {
+        foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+          if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) && f.GetValue(c) is IEnumerable list) {
+            f.SetValue(c, Activator.CreateInstance(f.FieldType, list));
+          }
+        }
       }
     }
     internal static void remap_fields(Component c, Dictionary<Object, Object> map) {
