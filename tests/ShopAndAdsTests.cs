@@ -23,7 +23,7 @@ public class ShopAndAdsTests : IDisposable {
     AndroidJavaObject.Calls.Clear();
     foreach (Type t in new[] { typeof(AdSystemCore), typeof(IncentivizedRewards), typeof(TapjoyAdapter) }) {
       foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)) {
-        if (typeof(Delegate).IsAssignableFrom(f.FieldType) || f.Name.Contains("QuitOnInterstitial")) {
+        if (typeof(Delegate).IsAssignableFrom(f.FieldType) || f.Name.Contains("QuitOnInterstitial") || t == typeof(TapjoyAdapter) && !f.IsLiteral) {
           f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
         }
       }
@@ -60,24 +60,31 @@ public class ShopAndAdsTests : IDisposable {
     }
   }
 
-  /// <summary>The receipt-check server's stand-in: refuses every call, or answers with the code it was sent and the given status.</summary>
-  private void serve(int status = -1, string code = null) {
+  /// <summary>The receipt-check server's stand-in: refuses every call (status -1), or answers with the code it was sent (or m_code) and m_status.</summary>
+  private int m_status = -1;
+  private string m_code;
+  private void serve() {
     m_server = new HttpListener();
     int port = 20000 + new System.Random().Next(20000);
     m_server.Prefixes.Add("http://127.0.0.1:" + port + "/");
     m_server.Start();
     GCServerCall.DefaultBaseUrl = "http://127.0.0.1:" + port + "/";
-    m_server.BeginGetContext(answer, new object[] { status, code });
+    m_server.BeginGetContext(answer, null);
   }
   private void answer(IAsyncResult r) {
-    HttpListenerContext c = m_server.EndGetContext(r);
-    var args = (object[]) r.AsyncState;
+    HttpListenerContext c;
+    try {
+      c = m_server.EndGetContext(r);
+      m_server.BeginGetContext(answer, null);
+    } catch (Exception) {
+      return;   // stopped
+    }
     m_received = c.Request.RawUrl + " " + WebUtility.UrlDecode(new StreamReader(c.Request.InputStream).ReadToEnd());
-    if ((int) args[0] < 0) {
+    if (m_status < 0) {
       c.Response.StatusCode = 403;
     } else {
       string sent = JsonDocument.Parse(m_received.Substring(m_received.IndexOf("data=") + 5)).RootElement.GetProperty("verify").GetProperty("code").GetString();
-      byte[] body = Encoding.UTF8.GetBytes("{\"success\":true,\"data\":{\"verify\":{\"code\":\"" + (args[1] ?? sent) + "\",\"status\":" + args[0] + "}}}");
+      byte[] body = Encoding.UTF8.GetBytes("{\"success\":true,\"data\":{\"verify\":{\"code\":\"" + (m_code ?? sent) + "\",\"status\":" + m_status + "}}}");
       c.Response.OutputStream.Write(body, 0, body.Length);
     }
     c.Response.Close();
@@ -130,17 +137,21 @@ public class ShopAndAdsTests : IDisposable {
   }
 
   [Fact]
-  public void G15_free_coins_asks_for_the_rewarded_ad_and_rewards_credit_coins() {
+  public void G15_free_coins_asks_for_the_rewarded_ad_and_video_and_offer_wall_rewards_credit_coins() {
     start("China");
     int coins = GameState.player_coins;
     Program.Run("tap FreeCoins");
     Assert.Equal(1, device_calls("GCFyberAndroid.instance.show_interstitial"));
-
     Program.Run("native AdSystem rewardGranted {\"REWARD_AMOUNT\":\"10\",\"PROVIDER_NAME\":\"Fyber\"}");
+    Program.Run("native AdSystem dismissedInterstitial Fyber");
     Assert.Equal(coins + 6, GameState.player_coins);
     Assert.Equal("+6\nCoins!", popup("m_coin_gain_text_object"));
 
-    TapjoyPlugin.tapPoints = 25;
+    Program.Run("wait 5");
+    Program.Run("tap FreeCoins");
+    Program.Run("native AdSystem failedToLoadInterstitial Fyber");   // no video: the offer wall is next
+    Assert.Contains(SdkCalls.All, c => c.Method == "ShowOffers");
+    TapjoyPlugin.tapPoints = 25;   // earned on the wall
     Program.Run("native TapjoyPlugin ViewClosed OFFERWALL");
     Program.Run("wait 16");
     Assert.Equal(coins + 31, GameState.player_coins);
@@ -186,5 +197,146 @@ public class ShopAndAdsTests : IDisposable {
     Assert.Equal(coins + 70, GameState.player_coins);
     Assert.Equal(40, PlayerPrefs.GetInt("China_tj_points_rec"));
     Assert.Equal(30, PlayerPrefs.GetInt("China_cp_points_rec"));
+  }
+
+  private static bool ask(AdMediation m, AdLimiterSet global) {
+    if (!m.m_limiter.should_show(global)) {
+      return false;
+    }
+    m.m_limiter.shown(global);
+    return true;
+  }
+
+  [Fact]
+  public void Profile_limiters_skip_time_out_cap_per_period_and_ignore_the_global_set() {
+    Levels.Start("Loading");
+    AdSystemProfile p = AdSystemProfileParserJSON.parse("{\"P\":[{\"GlobalLimiter.Interstitial\":[{\"MaxPerPeriod\":{\"Times\":2,\"Seconds\":60}}]},"
+      + "{\"Mediation\":{\"ServiceType\":\"Interstitial\",\"PlacementAlias\":\"a\",\"Limiter\":[{\"Skip\":{\"Interval\":2}}],\"Providers\":{}}},"
+      + "{\"Mediation\":{\"ServiceType\":\"OfferWall\",\"PlacementAlias\":\"b\",\"Limiter\":[{\"IgnoreGlobal\":{}},{\"Timeout\":{\"Seconds\":10}}],\"Providers\":{}}}]}");
+    AdMediation a = p.get_mediation("a", AdMediation.ServiceType.Interstitial);
+    AdMediation b = p.get_mediation("b", AdMediation.ServiceType.OfferWall);
+    Assert.Equal("P", p.Name);
+    Assert.Null(p.get_mediation("a", AdMediation.ServiceType.OfferWall));
+
+    Assert.Equal(new[] { false, true, false, true, false, false }, Enumerable.Range(0, 6).Select(i => ask(a, p.m_limiter_interstitial)).ToArray());
+    Host.Run(61f);
+    Assert.True(ask(a, p.m_limiter_interstitial));   // the per-period cap has passed; the skip counted on
+
+    Assert.True(ask(b, p.m_limiter_interstitial));   // past the global cap, which b ignores
+    Host.Run(5f);
+    Assert.False(ask(b, p.m_limiter_interstitial));
+    Host.Run(6f);
+    Assert.True(ask(b, p.m_limiter_interstitial));
+  }
+
+  [Fact]
+  public void Mediation_tries_providers_by_priority_and_passes_over_those_without_an_SDK() {
+    AdMediation m = AdSystemProfileParserJSON.parse("{\"P\":[{\"Mediation\":{\"ServiceType\":\"Banner\",\"PlacementAlias\":\"x\",\"Providers\":"
+      + "{\"D\":{\"Priority\":1},\"B\":{\"Priority\":2},\"A\":{\"Priority\":3},\"C\":{\"Priority\":2}}}}]}").get_mediation("x", AdMediation.ServiceType.Banner);
+    Assert.Equal("A", m.get_first_provider().m_provider);
+    Assert.Contains(m.get_next_provider().m_provider, new[] { "B", "C" });
+    Assert.Equal("D", m.get_next_provider().m_provider);
+    Assert.Null(m.get_next_provider());
+
+    Application.internetReachability = NetworkReachability.NotReachable;   // MoPub's banner needs a connection
+    start("China");
+    Assert.Equal(0, device_calls("GCMoPubAndroid.instance.banner_enable"));
+    Assert.Equal(1, device_calls("GCAdMobAndroid.instance.banner_enable"));
+  }
+
+  [Fact]
+  public void Quit_shows_the_exit_interstitial_then_quits() {
+    start("China");
+    AdSystem.quit_game();
+    Assert.Equal(1, device_calls("GCMoPubAndroid.instance.request_interstitial"));
+    Program.Run("wait 3");
+    Assert.False(Host.QuitRequested);
+    Program.Run("wait 2");
+    Assert.True(Host.QuitRequested);
+  }
+
+  [Fact]
+  public void Tapjoy_video_points_pay_a_video_reward_and_an_unreadable_reward_pays_nothing() {
+    start("China");
+    int coins = GameState.player_coins;
+    Program.Run("native AdSystem rewardGranted {\"REWARD_AMOUNT\":\"many\"}");
+    Assert.Equal(coins, GameState.player_coins);
+
+    ((IInterstitial) AdSystemConfig.AdSDKs.OfType<TapjoyAdapter>().Single()).show("video");
+    TapjoyPlugin.tapPoints = 10;
+    TapjoyPlugin.GetTapPoints();
+    Host.Run(0.2f);
+    Assert.Equal(coins + 6, GameState.player_coins);
+  }
+
+  [Fact]
+  public void Amazon_store_gets_its_ad_profile_and_its_billing() {
+    m_folder = Path.Combine(Path.GetTempPath(), "h8-amazon-" + Guid.NewGuid().ToString("N"));
+    Directory.CreateDirectory(m_folder);
+    File.WriteAllText(Path.Combine(m_folder, "AppIDs.json"), File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "AppIDs.json")).Replace("\"Android\"", "\"Amazon\""));
+    Resources.Folders.Insert(0, m_folder);
+    AmazonIAP.purchaseAnswer = sku => NativeSide.answer(NativeSide.manager<AmazonIAPManager>("AmazonIAPManager"), "purchaseSuccessful",
+      JsonSerializer.Serialize(new AmazonReceipt { sku = sku, type = "CONSUMABLE", token = "t" }));
+    start("China");
+    int coins = GameState.player_coins;
+    Assert.Equal(1, device_calls("GCAdMobAndroid.instance.banner_enable"));
+    Program.Run("tap FreeCoins");
+    Assert.Contains(SdkCalls.All, c => c.Method == "ShowOffers");
+    Program.Run("native TapjoyPlugin ViewClosed OFFERWALL");
+
+    Program.Run("tap OpenCoinShop");
+    Program.Run("tap BuyCoins4");
+    run_until(() => GameState.player_coins != coins);
+    Assert.Equal(coins + 2500, GameState.player_coins);
+
+    AdSystemForWorldTour.set_ads_disabled(true);
+    Assert.Equal(1, device_calls("GCAdMobAndroid.instance.banner_disable"));
+    AdSystemForWorldTour.set_ads_disabled(false);
+  }
+
+  [Fact]
+  public void Receipt_status_decides_validity_and_an_invalid_receipt_refuses_an_enforced_purchase() {
+    CryptoUtilities.EncryptKey = "test-key";
+    serve();
+    start("China");
+    int coins = GameState.player_coins;
+    typeof(IAPManager).GetField("m_enforce_receipt_validation", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(IAPManager.Instance, true);
+    var codes = new System.Collections.Generic.List<IAPReceiptValidator.VerificationCodes>();
+    ((IIAPPlatform) typeof(IAPManager).GetField("m_iap_platform", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(IAPManager.Instance)).on_purchase_complete_event += v => codes.Add(v.ServerCode);
+    pay_google();
+    Program.Run("tap OpenCoinShop");
+    m_status = 42001;
+    Program.Run("tap BuyCoins1");
+    run_until(() => !IAPManager.Instance.PurchaseInProgress);
+    Program.Run("wait 1");
+    Assert.Equal("Purchase Cancelled", popup("m_text_object"));
+
+    m_status = 0;
+    Program.Run("tap BuyCoins1");
+    run_until(() => GameState.player_coins != coins);
+    m_code = "tampered";
+    Program.Run("tap BuyCoins1");
+    run_until(() => GameState.player_coins != coins + 100);
+    Assert.Equal(coins + 200, GameState.player_coins);
+    Assert.Equal(new[] { IAPReceiptValidator.VerificationCodes.Validated, IAPReceiptValidator.VerificationCodes.ServerError }, codes);
+  }
+
+  [Fact]
+  public void A_purchase_refused_at_start_fails_at_once_and_a_sku_missing_from_the_inventory_still_completes() {
+    start("China");
+    int coins = GameState.player_coins;
+    GoogleIAB.purchaseAnswer = sku => { };   // the store never answers
+    Program.Run("tap OpenCoinShop");
+    Program.Run("tap BuyCoins1");
+    ITransactionInfo refused = IAPManager.Instance.get_offer_by_name("Tier_5_Coins").purchase(null);
+    Assert.Equal(TransactionResult.Failed, refused.Status);
+    Assert.True(IAPManager.Instance.PurchaseInProgress);
+
+    Program.Run("native GoogleIABManager purchaseFailed timeout");
+    Program.Run("native GoogleIABManager queryInventorySucceeded {\"purchases\":[],\"skus\":[]}");
+    pay_google();
+    Program.Run("tap BuyCoins1");
+    run_until(() => GameState.player_coins != coins);
+    Assert.Equal(coins + 100, GameState.player_coins);
   }
 }

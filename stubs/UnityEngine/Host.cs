@@ -577,11 +577,12 @@ namespace UnityEngine {
       } else if (c is Renderer r) {
         r.reset_clone();
       }
-      // The clone's lists are its own, as Unity builds them anew, not the original's.
+      // The clone's collections (lists, dictionaries, queues) are its own, as Unity builds them anew, not the original's.
       for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType) {
         foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-          if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) && f.GetValue(c) is IEnumerable list) {
-            f.SetValue(c, Activator.CreateInstance(f.FieldType, list));
+          if (f.FieldType.IsGenericType && !f.FieldType.IsInterface && f.FieldType.Namespace == "System.Collections.Generic" && f.GetValue(c) is IEnumerable items) {
+            object comparer = f.FieldType.GetProperty("Comparer")?.GetValue(items);
+            f.SetValue(c, comparer == null ? Activator.CreateInstance(f.FieldType, items) : Activator.CreateInstance(f.FieldType, items, comparer));
           }
         }
       }
