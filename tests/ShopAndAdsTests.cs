@@ -178,6 +178,12 @@ public class ShopAndAdsTests : IDisposable {
 
     Program.Run("wait 5");
     Assert.False(AdSystem.show_interstitial("default"));   // the 90-second cooldown
+
+    Program.Run("wait 90");
+    GameState.player_coins = 1;   // the last coin drops: out of coins
+    GameState.pan_player_script.StartCoroutine(GameState.pan_player_script.Add_Coin_To_Player(-1, true));
+    Program.Run("wait 11");
+    Assert.Equal(2, device_calls("GCChartboostAndroid.instance.request_interstitial"));
   }
 
   [Fact]

@@ -26,20 +26,12 @@ public static partial class Scenes {
   static partial void MachineShop(string level) {
     InGameUserInterfaceBehavior ui = Built<InGameUserInterfaceBehavior>() ?? MachineStandIn(level);
 
-    if (GameObject.Find("IABAndroidManager") == null) {
-      Levels.Obj("IABAndroidManager", typeof(InAppBilling), typeof(DoNotDestroy));
-    }
-    if (GameObject.Find("AdSystemForWorldTour") == null) {
-      Levels.Obj("AdSystemForWorldTour", typeof(AdSystemForWorldTour), typeof(IncentivizedRewards), typeof(IncentivizedRewardListener), typeof(DoNotDestroy));
-    }
-    if (GameObject.Find("CrossPromoManager") == null) {
-      Levels.Obj("CrossPromoManager", typeof(CrossPromoManager), typeof(CrossPromoPointHandler));
-    }
-    Levels.Obj("InAppBillingHelper", typeof(InAppBillingHelper));
-    Levels.Obj("TapjoyAndroidManager", typeof(TapjoyScript));
-    if (Built<CoreTechJavascriptProxy>() == null) {
-      Levels.Obj("CoreTechJavascriptProxy", typeof(CoreTechJavascriptProxy));
-    }
+    Once("IABAndroidManager", typeof(InAppBilling), typeof(DoNotDestroy));
+    Once("AdSystemForWorldTour", typeof(AdSystemForWorldTour), typeof(IncentivizedRewards), typeof(IncentivizedRewardListener), typeof(DoNotDestroy));
+    Once("CrossPromoManager", typeof(CrossPromoManager), typeof(CrossPromoPointHandler));
+    Once("InAppBillingHelper", typeof(InAppBillingHelper));
+    Once("TapjoyAndroidManager", typeof(TapjoyScript));
+    Once("CoreTechJavascriptProxy", typeof(CoreTechJavascriptProxy));
 
     ShopButton(ui, "OBJ_FREE_COINS", "FreeCoins", 2f, -4f);
     ShopButton(ui, "OBJ_B_IAP_OPEN_SHOP", "OpenCoinShop", -2f, -4f);
@@ -64,11 +56,19 @@ public static partial class Scenes {
     f.SetValue(ui, button);
   }
 
-  /// <summary>The first behaviour of that type among the objects built for this level so far.</summary>
-  private static T Built<T>() where T : Component {
-    var built = (List<GameObject>) typeof(Levels).GetField("s_built", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-    return built.Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+  /// <summary>An object with these behaviours, unless one is kept from an earlier level or the machine's table built them.</summary>
+  private static void Once(string name, params Type[] components) {
+    if (GameObject.Find(name) == null && Built(components[0]) == null) {
+      Levels.Obj(name, components);
+    }
   }
+
+  /// <summary>The first behaviour of that type among the objects built for this level so far.</summary>
+  private static Component Built(Type type) {
+    var built = (List<GameObject>) typeof(Levels).GetField("s_built", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+    return built.Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
+  }
+  private static T Built<T>() where T : Component { return (T) Built(typeof(T)); }
 
   /// <summary>
   /// The machine objects the shop, ads and free coins run through, for a level that has no machine
