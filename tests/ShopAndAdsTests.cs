@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -16,6 +15,7 @@ public class ShopAndAdsTests : IDisposable {
   private HttpListener m_server;
   private string m_received;
   private string m_folder;
+  private readonly string m_base_url = GCServerCall.DefaultBaseUrl;
 
   public ShopAndAdsTests() {
     PlayerPrefs.FilePath = null;
@@ -42,6 +42,9 @@ public class ShopAndAdsTests : IDisposable {
     }
     TestSupport.SetStatic(typeof(AppIDs), "s_instance", null);
     SdkCalls.Reset();
+    GCServerCall.DefaultBaseUrl = m_base_url;
+    CryptoUtilities.EncryptKey = string.Empty;
+    Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
   }
 
   /// <summary>A player who installed two days ago, on the given level.</summary>

@@ -42,7 +42,7 @@ public class IncentivizedRewards : MonoBehaviour
 		Metrics.track_event(new MetricEventData("Reward", "Monetization", "Incentivized", reward_parameters));
 	}
 
-	// Tapjoy video points are spent on the server like offer-wall points, so they are given as coins too
+	// Tapjoy spends a video's points on the server like the offer wall's; the player gets the video reward, as for other videos
 	private void tapjoy_video_reward_listener(string provider_name, int points_available)
 	{
 		RewardGrantedInfo info = new RewardGrantedInfo(provider_name, points_available);
