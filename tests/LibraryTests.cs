@@ -347,6 +347,8 @@ public class LibraryTests : IDisposable {
   [Fact]
   public void L5_PopupMessage_shows_and_clears_texts() {
     fresh();
+    TestSupport.SetStatic(typeof(PopupMessage), "s_coin_gain_coroutine_population", 0);
+    TestSupport.SetStatic(typeof(PopupMessage), "s_simple_text_coroutine_population", 0);
     var popup = make<PopupMessage>("Popup", false);
     TextMesh text = make<TextMesh>("Text"), coins = make<TextMesh>("Coins");
     Levels.Set(popup, "m_text_object", text);
