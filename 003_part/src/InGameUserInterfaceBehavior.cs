@@ -202,8 +202,8 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 				minutes_passed = ((float)GameState.time_script.Get_Minutes_Passed());
 				coins_gained = ((int)(minutes_passed / CollectionBonus.Get_Offline_Coin_Regen_Rate()));
 				regen_limit = GameState.Get_Coin_Regen_Limit();
-				if (((coins_gained > 0) && (GameState.player_coins < regen_limit))) if (((GameState.player_coins + coins_gained) > regen_limit)) self_.StartCoroutine_Auto(GameState.pan_player_script.Add_Coin_To_Player(regen_limit - GameState.player_coins, true)); else self_.StartCoroutine_Auto(GameState.pan_player_script.Add_Coin_To_Player(coins_gained, true));
 				if (coins_gained > 0) GameState.welcome_screen_script.Show_Welcome_Screen(coins_gained);
+				if (((coins_gained > 0) && (GameState.player_coins < regen_limit))) if (((GameState.player_coins + coins_gained) > regen_limit)) self_.StartCoroutine_Auto(GameState.pan_player_script.Add_Coin_To_Player(regen_limit - GameState.player_coins, true)); else self_.StartCoroutine_Auto(GameState.pan_player_script.Add_Coin_To_Player(coins_gained, true));
 			}
 			self_.m_time_of_last_check = Time.realtimeSinceStartup;
 			if (Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.welcome_screen_script.regen_coins_added)) GameState.time_script.Set_Logoff_Date_And_Time(); else Debug.LogWarning("Warning: tried to save Logoff Time before award regened coins in InGameUserInterface");

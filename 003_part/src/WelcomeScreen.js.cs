@@ -98,8 +98,8 @@ public class WelcomeScreen : MonoBehaviour
 	
 	public virtual void  Calculate_Coins_Gained (){
 		int coins_gained = GameState.CalculateCoinsGainedFromRegenRate();
-		StartCoroutine(GameState.pan_player_script.Add_Coin_To_Player(coins_gained, true));
 		Display_Coins_Gained_Message(coins_gained);
+		StartCoroutine(GameState.pan_player_script.Add_Coin_To_Player(coins_gained, true));
 		GameState.time_script.Set_Logoff_Date_And_Time();
 		regen_coins_added = true;
 	}
