@@ -153,6 +153,8 @@ public class Collection : MonoBehaviour
 
         PlayerPrefs.SetInt(m_bonus_pref_string, lowest_count);
         Apply_Collection_Bonus(lowest_count);
+        if (lowest_count > tier)
+            CollectionBonus.On_Collection_Tier_Increased();
 
         return true;
     }
@@ -175,8 +177,6 @@ public class Collection : MonoBehaviour
         CollectionBonus.On_Collection_Tier_Will_Increase();
 
         StartCoroutine_Auto(GameState.collections_manager_script.Unlocking_Display(m_collection_index, tier));
-
-        CollectionBonus.On_Collection_Tier_Increased();
     }
 
     public virtual void Sell_Trinket()

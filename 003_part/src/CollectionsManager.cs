@@ -377,10 +377,10 @@ public class CollectionsManager : MonoBehaviour
 				{
 					if (UnityEngine.Random.Range(0, 2) == 0)
 					{
-						itemIndex = UnityEngine.Random.Range(0, DRAGONS_INDEX - 1);
+						itemIndex = UnityEngine.Random.Range(0, DRAGONS_INDEX);
 						
                         // prevent Japanese from spawning before Level 10
-                        while(itemIndex == JAPANESE_INDEX && Progression.current_level < 10) itemIndex = UnityEngine.Random.Range(0, DRAGONS_INDEX - 1);
+                        while(itemIndex == JAPANESE_INDEX && Progression.current_level < 10) itemIndex = UnityEngine.Random.Range(0, DRAGONS_INDEX);
 					}
 					else
 						itemIndex = UnityEngine.Random.Range(ZODIAC_A_LIST_INDEX, ZODIAC_C_LIST_INDEX+1);
@@ -950,16 +950,16 @@ public class CollectionsManager : MonoBehaviour
 				}
 			}
 			
-			a_indices_trinkets_in_play_area.Push ( trinket_values );
-			
 			if ( trinket_values.x + 1 > COLLECTIONS_ARRAY.Length )
-				return;
+				continue;
 			if ( trinket_values.x < 0 )
-				return;			
+				continue;			
 			if ( trinket_values.y + 1 > COLLECTIONS_ARRAY [(int) (trinket_values.x) ].A_TRINKET_PREFABS.Length )
-				return;
+				continue;
 			if ( trinket_values.y < 0 )
-				return;
+				continue;
+			
+			a_indices_trinkets_in_play_area.Push ( trinket_values );
 			
 			GameObject trinket_prefab = COLLECTIONS_ARRAY [ (int)trinket_values.x ].A_TRINKET_PREFABS [ (int) trinket_values.y ];		
 			GameObject new_trinket = (GameObject)(Instantiate ( trinket_prefab, TRANS_TRINKET_SPAWN.position, TRANS_TRINKET_SPAWN.rotation ));

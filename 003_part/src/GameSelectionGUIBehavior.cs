@@ -419,9 +419,9 @@ public class GameSelectionGUIBehavior : MonoBehaviour
         int TOTAL_NUM_COLLECTABLES = 9;
         current_num_prizes = 0f;
         if (game_type == "Japan")
-            TOTAL_NUM_COLLECTABLES = 8;
+            TOTAL_NUM_COLLECTABLES = 10;
         if (game_type == "Europe")
-            TOTAL_NUM_COLLECTABLES = 8;
+            TOTAL_NUM_COLLECTABLES = 9;
         int i = 0;
         while (i < TOTAL_NUM_COLLECTABLES * NUM_SYMBOLS)
         {

@@ -213,8 +213,8 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 		if (tag_of_cur_scene == "GameSelection") {
 			UnityEngine.Camera cam = UnityEngine.Camera.main;
 			GameSelectionGUIBehavior gameSelectionGUIBehavior = cam.GetComponentInChildren(typeof(GameSelectionGUIBehavior)) as GameSelectionGUIBehavior;
-			UnityEngine.TextMesh luggage_stats_text = gameSelectionGUIBehavior.luggage_stats_text.GetComponent(typeof(UnityEngine.TextMesh)) as UnityEngine.TextMesh;
-			luggage_stats_text.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(obtainedBackpack.ToString(), "/1");
+			UnityEngine.TextMesh backpack_stats_text = gameSelectionGUIBehavior.backpack_stats_text.GetComponent(typeof(UnityEngine.TextMesh)) as UnityEngine.TextMesh;
+			backpack_stats_text.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(obtainedBackpack.ToString(), "/1");
 
 			// this will make the button we clicked hide.  :)
 			go = UnityEngine.GameObject.Find("Backpack_Purchase_Button");
@@ -370,8 +370,8 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 		if (tag_of_cur_scene == "GameSelection") {
 			UnityEngine.Camera cam = UnityEngine.Camera.main;
 			GameSelectionGUIBehavior gameSelectionGUIBehavior = cam.GetComponentInChildren(typeof(GameSelectionGUIBehavior)) as GameSelectionGUIBehavior;			
-			UnityEngine.TextMesh ticket_stats_text = gameSelectionGUIBehavior.ticket_stats_text.GetComponent(typeof(UnityEngine.TextMesh)) as UnityEngine.TextMesh;			
-			ticket_stats_text.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(obtainedTicketEurope.ToString(), "/1");
+			UnityEngine.TextMesh ticket_europe_stats_text = gameSelectionGUIBehavior.ticket_europe_stats_text.GetComponent(typeof(UnityEngine.TextMesh)) as UnityEngine.TextMesh;			
+			ticket_europe_stats_text.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(obtainedTicketEurope.ToString(), "/1");
 
 			// this will make the button we clicked hide.  :)
 			go = UnityEngine.GameObject.Find("Ticket_Europe_Purchase_Button");
