@@ -1,21 +1,76 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>G11, G12, G17-G20: collections, unlocking, options, tutorial tips, more games and quitting; then the rules they rest on.</summary>
-public class MenuTests {
+public class MenuTests : IDisposable {
+  private readonly string m_folder = Path.Combine(Path.GetTempPath(), "menus-" + Guid.NewGuid().ToString("N"));
+
+  public MenuTests() {
+    // Another job's data (billing, ads) that the machines load: a blank stand-in where it is missing.
+    Directory.CreateDirectory(m_folder);
+    foreach (string a in new[] { "IAPManager|{\"components\": [{\"type\": \"IAPManager\"}]}", "AdSystemConfig|{\"type\": \"AdSystemConfig\"}" }) {
+      if (Resources.Load(a.Split('|')[0]) == null) {
+        File.WriteAllText(Path.Combine(m_folder, a.Split('|')[0] + ".json"), a.Split('|')[1]);
+      }
+    }
+    Resources.Folders.Add(m_folder);
+    TestSupport.SetStatic(typeof(CollectionBonus), "m_did_choose_bonus_system", false);
+    CollectionBonus.use_new_bonus_values = false;
+    GameState.m_machine_is_locked = false;
+  }
+  public void Dispose() { Resources.Folders.Remove(m_folder); }
+
   /// <summary>A player who has been in China before (so the selection screen stays up), with the given prefs.</summary>
-  private static void start(string level, params (string key, int value)[] prefs) {
+  private static void start(string level, params (string key, object value)[] prefs) {
     PlayerPrefs.FilePath = null;
     TestSupport.SetStatic(typeof(InputManager), "s_instance", null);
+    TestSupport.SetStatic(typeof(AdSystemCore), "<QuitOnInterstitial>k__BackingField", false);
     GameState.general_popup_open = GameState.specific_popup_open = false;
     PlayerPrefs.SetInt("China_not_a_fresh_install", 1);
     foreach (var p in prefs) {
-      PlayerPrefs.SetInt(p.key, p.value);
+      if (p.value is string v) {
+        PlayerPrefs.SetString(p.key, v);
+      } else {
+        PlayerPrefs.SetInt(p.key, (int) p.value);
+      }
     }
     Levels.Start(level);
   }
   private static bool shown(string name) { return GameObject.Find(name) != null; }
+
+  private static string text(string name) { return GameObject.Find(name).GetComponent<TextMesh>().text; }
+
+  [Fact]
+  public void G11_a_prize_raises_its_count_a_full_set_its_tier_and_the_collections_screen_sells_it_and_explains_a_lock() {
+    start("China", ("China_collectable00", 2), ("China_collectable01", 1), ("China_collectable02", 1));
+    Program.Run("wait 2");
+    GameState.collections_manager_script.spawn_specific_trinket(new Vector2(0, 3));
+    var prize = (GameObject) GameState.collections_manager_script.a_obj_trinkets_in_play_area[GameState.collections_manager_script.a_obj_trinkets_in_play_area.length - 1];
+    prize.transform.position = new Vector3(0f, 0f, -2.9f);
+    Program.Run("wait 1.5");
+
+    Assert.Equal(1, PlayerPrefs.GetInt("China_collectable03"));
+    Assert.Equal("Tier 1 of 6 unlocked!", text("TierUnlockedText"));
+    Assert.Equal(1, PlayerPrefs.GetInt("rabbits_cbonus"));
+    Assert.Equal(5, CollectionBonus.Get_Current_Drop_Frequency_Modifier());
+
+    Program.Run("wait 5");
+    Program.Run("tap PrizesButton");
+    Program.Run("tap RabbitsCount3");
+    Assert.Equal("Sell 1 Rabbit for 5 Coins.", text("TradeMessageText"));
+    Assert.True(shown("SellingWillLockText"));
+    int coins = GameState.player_coins;
+    Program.Run("tap SellButton");
+    Assert.Equal(coins + 5, GameState.player_coins);
+    Assert.Equal(0, PlayerPrefs.GetInt("China_collectable03"));
+    Assert.Equal(0, PlayerPrefs.GetInt("rabbits_cbonus"));
+
+    Program.Run("tap Lock_Fans");
+    Assert.StartsWith("Get the Prizes that fall off", text("BonusMessageText"));
+  }
 
   [Fact]
   public void G12_items_unlock_Japan_on_the_selection_screen_and_the_item_popups_open() {
@@ -39,6 +94,113 @@ public class MenuTests {
     Program.Run("tap PassportButton");
     Assert.True(shown("PassportObjects") && !shown("Passport_Purchase_Button"));
   }
+
+  /// <summary>From the selection screen into a machine, as a player goes (the machine's kept objects come from the selection screen).</summary>
+  private static void play(string game, params (string key, object value)[] prefs) {
+    start("GameSelection", prefs);
+    Program.Run("tap " + game + "MapIcon");
+    Program.Run("tap " + game + (GameState.m_machine_is_locked ? "LockIcon" : "PlayButton"));
+    Program.Run("wait 3");
+    Program.Run("tap WelcomeContinueButton");
+  }
+
+  [Fact]
+  public void G12_a_luggage_prize_in_China_gives_the_luggage_and_a_locked_machine_shows_the_unlock_popups() {
+    play("China");
+    GameState.collections_manager_script.spawn_specific_trinket(new Vector2(9, 0));
+    GameObject.Find("Luggage(Clone)").transform.position = new Vector3(0f, 0f, -2.9f);
+    Program.Run("wait 1");
+    Assert.Equal(1, PlayerPrefs.GetInt("obtained_luggage"));
+
+    Levels.Start("GameSelection");
+    Program.Run("tap JapanMapIcon");
+    Assert.Equal("1/1", text("LuggageStatsText"));
+    Program.Run("tap JapanLockIcon");
+    Program.Run("wait 3");
+    Program.Run("tap WelcomeContinueButton");
+    Assert.Equal("Japan", Application.loadedLevelName);
+    Program.Run("tap floor_Button");
+    Assert.True(GameState.general_popup_open);
+    Assert.Equal("1/1", text("UnlockLuggageAmount"));
+    Assert.Equal("0/1", text("UnlockTicketAmount"));
+    Program.Run("tap UnlockTicketButton");
+    Assert.True(shown("TicketObjects") && shown("Ticket_Purchase_Button"));
+    Program.Run("tap PopupCloseButton");
+    Program.Run("tap UnlockOkButton");
+    Assert.False(shown("UnlockGeneralPopup") || GameState.general_popup_open || GameState.specific_popup_open);
+  }
+
+  [Fact]
+  public void G17_options_turn_the_sound_off_and_change_game_back_to_the_selection_screen_with_the_coins_saved() {
+    play("China");
+    Program.Run("tap MenuButton");
+    Program.Run("tap SoundButton");
+    Assert.Equal("OFF", text("SoundButton"));
+    Assert.Equal(0, PlayerPrefs.GetInt("sound_onoff"));
+    Assert.Equal(0f, GameState.sound_script.AUDIO_SOURCE.volume);
+    Program.Run("tap SoundButton");
+    Assert.Equal("ON", text("SoundButton"));
+    Assert.Equal(1, PlayerPrefs.GetInt("sound_onoff"));
+    Program.Run("tap SoundButton");
+
+    GameState.player_coins = 77;
+    Program.Run("tap ChangeGameButton");
+    Program.Run("wait 2");
+    Assert.Equal("GameSelection", Application.loadedLevelName);
+    Assert.Equal(77, PlayerPrefs.GetInt("China_total_coins"));
+    Assert.Equal(0, GameState.sound_is_on);
+  }
+
+  [Fact]
+  public void G18_the_coin_attack_tip_pauses_the_game_until_a_touch() {
+    TestSupport.SetStatic(typeof(TutorialPopup), "pauseStart", 0f);
+    play("China", ("China_current_xp", 100));
+    for (int i = 0; i < 4; i++) {
+      Program.Run("move Coin_Gold(Clone) 0 0 -2.9");
+    }
+    Program.Run("wait 1");
+    Assert.True(shown("CoinAttackPrompt"));
+    Assert.Equal(0f, Time.timeScale);
+    Assert.Equal(1, PlayerPrefs.GetInt("got_coin-attack_once"));
+
+    Program.Run("tap CoinAttackPromptCircle");
+    Assert.Equal(1f, Time.timeScale);
+    Assert.False(shown("CoinAttackPrompt"));
+  }
+
+  [Fact]
+  public void G19_more_games_open_the_store_terms_and_privacy_their_pages_and_a_Facebook_like_pays_10_coins_on_return() {
+    TimeUtility.install_datetime_string = string.Empty;
+    play("China", ("install_time", DateTime.Now.AddDays(-10).ToBinary().ToString()));
+    Program.Run("tap MoreGamesButton");
+    Program.Run("tap MoreGamesApp1");
+    Assert.EndsWith("OpenMarket(" + URLData.CoinDozerMarketplaceURL + ", 0)", AndroidJavaObject.Calls.Last());
+    Assert.StartsWith("com.example.", URLData.CoinDozerMarketplaceURL);
+
+    Program.Run("tap MoreGamesBackButton");
+    Program.Run("tap MenuButton");
+    Program.Run("tap TermsOfServiceButton");
+    Program.Run("tap PrivacyPolicyButton");
+    Assert.Equal(new[] { "https://example.com/terms", "https://example.com/privacy" }, Application.OpenedURLs.Skip(Application.OpenedURLs.Count - 2));
+
+    int coins = GameState.player_coins;
+    Program.Run("tap FacebookButton");
+    Program.Run("pause");
+    Program.Run("resume");
+    Assert.Equal(coins + 10, GameState.player_coins);
+    Assert.Equal(-1, PlayerPrefs.GetInt("liked_on_facebook"));
+  }
+
+  [Fact]
+  public void G20_the_Back_key_in_a_machine_opens_the_quit_screen_that_quits_on_yes() {
+    play("China");
+    Program.Run("key Escape");
+    Assert.Equal(-20f, MachineUICameraX());
+    Program.Run("tap QuitYesButton");
+    Program.Run("wait 5");
+    Assert.True(Host.QuitRequested);
+  }
+  private static float MachineUICameraX() { return GameObject.Find("UI Camera").transform.position.x; }
 
   [Fact]
   public void G20_the_Back_key_on_the_selection_screen_opens_the_exit_prompt_that_quits_on_confirm() {

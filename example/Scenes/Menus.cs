@@ -39,6 +39,145 @@ public static partial class Scenes {
     Levels.Set(g, "m_exit_prompt", exit);
   }
 
+  static partial void MachineMenus(string level) {
+    InGameUserInterfaceBehavior ui = MachineUI;
+    GameObject ui_cam = MachineUICamera;
+
+    // HUD buttons: prizes (the collections screen), the options menu, more games.
+    ui.OBJ_B_PRIZES = menu_button(ui_cam, "PrizesButton", 0f, -4.6f, 10f);
+    ui.BUTTON_MENU = menu_button(ui_cam, "MenuButton", -2.5f, 4.6f, 10f);
+    Levels.Set(ui, "OBJ_B_MORE_GAMES", menu_button(ui_cam, "MoreGamesButton", 2.5f, 4.6f, 10f));
+
+    menu_collections(ui, MachineCollections);
+
+    // Options: change game, sound on/off, resume; the Facebook like, terms and privacy below them
+    // (a like moves terms and privacy up to where Facebook was, in the holder's units).
+    GameObject options = menu_panel("OptionsPanel", 10f, typeof(OptionsMenuPopupBehavior));
+    var o = options.GetComponent<OptionsMenuPopupBehavior>();
+    ui.BUTTON_MENU_RESUME_GAME = menu_button(options, "ResumeGameButton", 0f, 4f);
+    o.buttonChangeGameMenu = menu_button(options, "ChangeGameButton", 0f, 2.8f);
+    o.buttonSoundOnOff = menu_button(options, "SoundButton", 0f, 1.6f);
+    o.BUTTON_ON = menu_child(o.buttonSoundOnOff, "SoundOnImage", Vector3.zero, typeof(MeshRenderer));
+    o.BUTTON_OFF = menu_child(o.buttonSoundOnOff, "SoundOffImage", Vector3.zero, typeof(MeshRenderer));
+    o.TEXT_BUTTON_ON_OFF = o.buttonSoundOnOff.GetComponent<TextMesh>();
+    GameObject legal = menu_child(options, "LegalButtons", Vector3.zero);
+    legal.transform.localScale = new Vector3(4f, 4f, 1f);
+    ui.OBJ_B_FACEBOOK = menu_button(legal, "FacebookButton", 0f, 0f, 0f, 0.4f, 0.2f);
+    ui.OBJ_B_TERMS_OF_SERVICE = menu_button(legal, "TermsOfServiceButton", -0.5f, -0.3f, 0f, 0.4f, 0.2f);
+    ui.OBJ_B_PRIVACY_POLICY = menu_button(legal, "PrivacyPolicyButton", 0.5f, -0.3f, 0f, 0.4f, 0.2f);
+
+    // More games: a store page for each of the studio's other apps.
+    GameObject more = menu_panel("MoreGamesPanel", -15f);
+    Levels.Set(ui, "OBJ_B_MORE_GAMES_BACK", menu_button(more, "MoreGamesBackButton", 0f, -2.5f));
+    string[] apps = { "OBJ_B_MG_COIN_DOZER", "OBJ_B_MG_COOKIE_DOZER", "OBJ_B_MG_PRIZE_CLAW", "OBJ_B_MG_COIN_DOZER_SEASONS", "OBJ_B_MG_HORSE_FRENZY", "OBJ_B_MG_DALRATEC" };
+    for (int i = 0; i < apps.Length; i++) {
+      Levels.Set(ui, apps[i], menu_button(more, "MoreGamesApp" + (i + 1), i % 2 == 0 ? -1.5f : 1.5f, 3f - 1.5f * (i / 2)));
+    }
+
+    // The quit screen that the Back key moves to.
+    GameObject quit = menu_panel("QuitPanel", -20f);
+    Levels.Set(ui, "OBJ_B_QUIT_YES", menu_button(quit, "QuitYesButton", -1.5f, 0f));
+    Levels.Set(ui, "OBJ_B_QUIT_NO", menu_button(quit, "QuitNoButton", 1.5f, 0f));
+    o.buttonChangeGameQuit = menu_button(quit, "QuitChangeGameButton", 0f, -1.5f);
+
+    // Tutorial tips (China), shown over the machine until a touch.
+    TutorialPopup tutorial = menu_built<TutorialPopup>();
+    tutorial.S_PROMPT_TRY_TAPPING = menu_prompt(ui_cam, "TryTappingPrompt");
+    tutorial.S_PROMPT_DOUBLE_TRIPLE = menu_prompt(ui_cam, "DoubleTriplePrompt");
+    tutorial.S_PROMPT_COIN_ATTACK = menu_prompt(ui_cam, "CoinAttackPrompt");
+
+    // The unlock popups of a locked machine (in front of the HUD); the specific one opens from the general one.
+    GameObject specific = menu_child(ui_cam, "UnlockSpecificItemPopup", new Vector3(0f, 0f, 8f), typeof(UnlockSpecificItemPopupDialogueBehavior));
+    Levels.Inactive(specific);
+    menu_item_popup(specific.GetComponent<UnlockSpecificItemPopupDialogueBehavior>());
+    GameObject general = menu_child(ui_cam, "UnlockGeneralPopup", new Vector3(0f, 0f, 9f), typeof(UnlockGeneralPopupDialogueBehavior));
+    Levels.Inactive(general);
+    var g = general.GetComponent<UnlockGeneralPopupDialogueBehavior>();
+    Levels.Set(g, "okButton", menu_button(general, "UnlockOkButton", 0f, -2.5f));
+    Levels.Set(g, "unlockSpecificItemPopupDialogue", specific);
+    Levels.Set(g, "m_use_europe_elements", level == "Europe");
+    GameObject japan = menu_child(general, "UnlockJapanElements", Vector3.zero), europe = menu_child(general, "UnlockEuropeElements", Vector3.zero);
+    Levels.Set(g, "m_japan_elements", japan);
+    Levels.Set(g, "m_europe_elements", europe);
+    Levels.Set(g, "luggageButton", menu_button(japan, "UnlockLuggageButton", -1.5f, 1f));
+    Levels.Set(g, "ticketButton", menu_button(japan, "UnlockTicketButton", 1.5f, 1f));
+    Levels.Set(g, "backpackButton", menu_button(europe, "UnlockBackpackButton", -1.5f, 1f));
+    Levels.Set(g, "ticketEuropeButton", menu_button(europe, "UnlockTicketEuropeButton", 1.5f, 1f));
+    Levels.Set(g, "passportButton", menu_button(general, "UnlockPassportButton", 0f, 1f));
+    Levels.Set(g, "luggageAmount", menu_child(general, "UnlockLuggageAmount", new Vector3(-1.5f, 0f, 0f), typeof(MeshRenderer), typeof(TextMesh)));
+    Levels.Set(g, "ticketAmount", menu_child(general, "UnlockTicketAmount", new Vector3(1.5f, 0f, 0f), typeof(MeshRenderer), typeof(TextMesh)));
+    Levels.Set(g, "passportAmount", menu_child(general, "UnlockPassportAmount", new Vector3(0f, 0f, 0f), typeof(MeshRenderer), typeof(TextMesh)));
+    Levels.Set(MachineGame, "unlockGeneralPopupDialogue", general);
+
+    // Purchases and the Facebook like credit coins through this (the shop's table makes it when this one did not).
+    if (menu_built<CoreTechJavascriptProxy>() == null) {
+      Levels.Obj("CoreTechJavascriptProxy", typeof(CoreTechJavascriptProxy));
+    }
+  }
+
+  /// <summary>The collections screen: each set's row of prize counts (tapped to inspect and sell) and its lock icon (its bonus message), the sell area, the tier-unlocked banner.</summary>
+  private static void menu_collections(InGameUserInterfaceBehavior ui, CollectionsManager cm) {
+    GameObject panel = cm.transform.parent.gameObject;
+    Levels.Set(ui, "COLLECTIONS_MANAGER", cm.gameObject);
+    Levels.Set(ui, "PRIZE_COLLECTION_BACK_BUTTON", menu_button(panel, "PrizesBackButton", -1.5f, -3.2f));
+    for (int i = 0; i < cm.COLLECTIONS_ARRAY.Length; i++) {
+      Collection set = cm.COLLECTIONS_ARRAY[i];
+      set.transform.localPosition = new Vector3(0f, 3.1f - 0.6f * i, 0f);
+      for (int j = 0; j < set.A_COLLECTABLES_TEXT.Length; j++) {
+        GameObject prize = set.A_COLLECTABLES_TEXT[j].gameObject;
+        prize.tag = "Trinket";
+        prize.transform.localPosition = new Vector3(-1.2f + j, 0f, 0f);
+        prize.AddComponent<BoxCollider>().size = new Vector3(0.8f, 0.5f, 0.2f);
+      }
+      set.OBJ_LOCK = menu_button(set.gameObject, "Lock_" + set.COLLECTION_TYPE, -2.3f, 0f, 0f, 0.8f, 0.5f);
+      set.OBJ_LOCK.tag = "Lock_Icon";
+    }
+    // The sell area waits below the screen until a prize or lock is tapped (it moves up to ADS_SELECTED_BACKGROUND_TRANS's height).
+    GameObject holder = menu_child(panel, "InfoAreaHolder", new Vector3(0f, -8f, 0f));
+    cm.OBJ_INFO_AREA = menu_child(holder, "InfoArea", new Vector3(0f, -2f, 0f));
+    cm.ADS_SELECTED_BACKGROUND_TRANS = menu_child(holder, "InfoAreaShown", new Vector3(0f, 5.2f, 0f)).transform;
+    cm.OBJ_B_SELL = menu_button(cm.OBJ_INFO_AREA, "SellButton", 1.5f, 0f);
+    cm.OBJ_B_SELL_TEXT = menu_child(cm.OBJ_B_SELL, "SellButtonText", Vector3.zero, typeof(MeshRenderer), typeof(TextMesh));
+    cm.OBJ_T_SELLING_WILL_LOCK = menu_child(cm.OBJ_INFO_AREA, "SellingWillLockText", new Vector3(-1f, 0.5f, 0f), typeof(MeshRenderer), typeof(TextMesh));
+    cm.OBJ_LINE_1_COLLECTION_BONUS = menu_child(cm.OBJ_INFO_AREA, "CollectionBonusLine", new Vector3(-1f, 0.5f, 0f), typeof(MeshRenderer), typeof(TextMesh));
+    cm.TEXT_LINE_2_BONUS_MESSAGE = menu_child(cm.OBJ_INFO_AREA, "BonusMessageText", new Vector3(-1f, 0.1f, 0f), typeof(MeshRenderer), typeof(TextMesh)).GetComponent<TextMesh>();
+    cm.TEXT_LINE_3_TRADE_MESSAGE = menu_child(cm.OBJ_INFO_AREA, "TradeMessageText", new Vector3(-1f, -0.3f, 0f), typeof(MeshRenderer), typeof(TextMesh)).GetComponent<TextMesh>();
+    cm.OBJ_UNLOCKED_TEXT_BACKGROUND = cm.OBJ_REWARD_UNLOCKED = menu_child(panel, "TierUnlockedBanner", new Vector3(0f, 0f, -0.5f), typeof(MeshRenderer));
+    cm.TEXT_UNLOCKED = menu_child(cm.OBJ_REWARD_UNLOCKED, "TierUnlockedText", Vector3.zero, typeof(MeshRenderer), typeof(TextMesh)).GetComponent<TextMesh>();
+    Levels.Inactive(cm.OBJ_REWARD_UNLOCKED);
+  }
+
+  /// <summary>A tip: its circle (a touch there ends the pause), arrow and message, hidden until shown.</summary>
+  private static ArrowPrompt menu_prompt(GameObject ui_cam, string name) {
+    GameObject go = menu_child(ui_cam, name, new Vector3(0f, 0f, 9f), typeof(ArrowPrompt));
+    var prompt = go.GetComponent<ArrowPrompt>();
+    prompt.OBJ_CIRCLE = menu_button(go, name + "Circle", 0f, 0f, 0f, 2f, 2f);
+    prompt.OBJ_ARROW_PARENT = menu_child(go, name + "ArrowParent", new Vector3(0f, 1.5f, 0f));
+    prompt.OBJ_ARROW = menu_child(prompt.OBJ_ARROW_PARENT, name + "Arrow", Vector3.zero, typeof(MeshRenderer));
+    prompt.TEXT_MESSAGE = menu_child(go, name + "Message", new Vector3(0f, -1.5f, 0f), typeof(MeshRenderer), typeof(TextMesh)).GetComponent<TextMesh>();
+    Levels.Inactive(go);
+    return prompt;
+  }
+
+  /// <summary>A panel of the in-game interface, at the x its camera moves to, in the interface's plane.</summary>
+  private static GameObject menu_panel(string name, float x, params Type[] components) {
+    GameObject go = Levels.Obj(name, components);
+    go.transform.position = new Vector3(x, 20f, 0f);
+    return go;
+  }
+
+  /// <summary>The first behaviour of that type among this level's objects built so far.</summary>
+  private static T menu_built<T>() where T : Component {
+    var built = (System.Collections.Generic.List<GameObject>) typeof(Levels).GetField("s_built", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+    foreach (GameObject go in built) {
+      T c = go.GetComponent<T>();
+      if (c != null) {
+        return c;
+      }
+    }
+    return null;
+  }
+
   /// <summary>UnlockSpecificItemPopup: per item its group (purchase button and text, named as MachineUnlockingManager hides them), a background and a close button.</summary>
   private static void menu_item_popup(UnlockSpecificItemPopupDialogueBehavior popup) {
     GameObject go = popup.gameObject;
@@ -62,8 +201,10 @@ public static partial class Scenes {
     return go;
   }
 
-  /// <summary>A button: a child with a box collider to tap, at a local position in its panel.</summary>
-  private static GameObject menu_button(GameObject parent, string name, float x, float y) {
-    return menu_child(parent, name, new Vector3(x, y, 0f), typeof(MeshRenderer), typeof(TextMesh), typeof(BoxCollider));
+  /// <summary>A button: a child with a box collider to tap (1 x 0.6 unless given), at a local position in its panel.</summary>
+  private static GameObject menu_button(GameObject parent, string name, float x, float y, float z = 0f, float width = 1f, float height = 0.6f) {
+    GameObject go = menu_child(parent, name, new Vector3(x, y, z), typeof(MeshRenderer), typeof(TextMesh), typeof(BoxCollider));
+    go.GetComponent<BoxCollider>().size = new Vector3(width, height, 0.2f);
+    return go;
   }
 }
