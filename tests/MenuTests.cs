@@ -213,4 +213,80 @@ public class MenuTests : IDisposable {
     Program.Run("tap ExitConfirmButton");
     Assert.True(Host.QuitRequested);
   }
+
+  // The rules these jobs rest on.
+
+  [Fact]
+  public void A_tier_is_the_lowest_prize_count_up_to_6_selling_a_spare_prize_keeps_it_and_a_prize_not_held_sells_for_nothing() {
+    start("China", ("China_collectable00", 7), ("China_collectable01", 9), ("China_collectable02", 7), ("China_collectable03", 8));
+    Program.Run("wait 2");
+    Program.Run("tap PrizesButton");
+    Program.Run("tap RabbitsCount1");
+    Assert.False(shown("SellingWillLockText"));
+    int coins = GameState.player_coins;
+    Program.Run("tap SellButton");
+    Assert.Equal(coins + 5, GameState.player_coins);
+    Assert.Equal(6, PlayerPrefs.GetInt("rabbits_cbonus"));
+    Assert.Equal(12, CollectionBonus.Get_Current_Drop_Frequency_Modifier());
+
+    Program.Run("wait 5");
+    Program.Run("tap LanternsCount0");
+    Program.Run("tap SellButton");
+    Assert.Equal(coins + 5, GameState.player_coins);
+    Assert.Equal(0, PlayerPrefs.GetInt("China_collectable20"));
+  }
+
+  [Fact]
+  public void A_raised_tier_that_raises_the_side_save_bonus_resets_its_chance_to_the_new_guarantee() {
+    start("China", ("use_new_weaker_cbonuses", 1), ("China_collectable40", 1), ("China_collectable41", 1), ("China_collectable42", 1));
+    Program.Run("wait 2");
+    GameState.collections_manager_script.Add_To_Collection(4, 3);
+    Program.Run("pause");
+
+    Assert.Equal(1, PlayerPrefs.GetInt("fans_cbonus"));
+    Assert.Equal(15, PlayerPrefs.GetInt("China_save_special_coin_chance"));
+  }
+
+  [Fact]
+  public void A_bad_saved_prize_is_skipped_and_the_good_ones_still_load_and_save() {
+    start("China", ("China_trinks_saved", 2), ("China_s_trink_set0", 99), ("China_s_trink_set1", 2), ("China_s_trink_member1", 1));
+    Program.Run("wait 1");
+    CollectionsManager cm = GameState.collections_manager_script;
+
+    Assert.True(cm.m_loaded_saved_trinkets);
+    Assert.Equal(cm.a_obj_trinkets_in_play_area.length, cm.a_indices_trinkets_in_play_area.length);
+    Assert.Equal(new Vector2(2, 1), (Vector2) cm.a_indices_trinkets_in_play_area[cm.a_indices_trinkets_in_play_area.length - 1]);
+    cm.Save_Trinkets_In_Game();
+    Assert.Equal(cm.a_obj_trinkets_in_play_area.length, PlayerPrefs.GetInt("China_trinks_saved"));
+  }
+
+  [Fact]
+  public void Europe_items_granted_on_the_selection_screen_show_in_their_own_counts_and_unlock_Europe_alone() {
+    start("GameSelection", ("obtained_passport", 1));
+    GameObject.Find("PersistentGameSelected(Clone)").GetComponent<PersistentGameSelected>().game_selected = "GameSelection";
+    var unlocking = Camera.main.GetComponent<MachineUnlockingManager>();
+    GameSelectionGUIBehavior gui = GameObject.Find("GameSelectionGUI").GetComponent<GameSelectionGUIBehavior>();
+    unlocking.ObtainBackpack();
+    Assert.Equal("1/1", gui.backpack_stats_text.GetComponent<TextMesh>().text);
+    Program.Run("tap EuropeMapIcon");
+    Assert.True(GameState.m_machine_is_locked);
+
+    Program.Run("tap ChinaMapIcon");
+    unlocking.ObtainTicketEurope();
+    Assert.Equal("1/1", gui.ticket_europe_stats_text.GetComponent<TextMesh>().text);
+    Program.Run("tap EuropeMapIcon");
+    Assert.False(GameState.m_machine_is_locked);
+    Program.Run("tap JapanMapIcon");
+    Assert.True(GameState.m_machine_is_locked);
+  }
+
+  [Fact]
+  public void The_prize_share_counts_every_set_of_Japan_and_Europe() {
+    start("GameSelection", ("Japan_collectable90", 6), ("Europe_collectable83", 6));
+    TextMesh share = GameObject.Find("GameSelectionGUI").GetComponent<GameSelectionGUIBehavior>().prizeCollectionTextAmount;
+    Program.Run("tap JapanMapIcon");
+    Assert.Equal("2.5%", share.text);
+    Program.Run("tap EuropeMapIcon");
+    Assert.Equal("2.7%", share.text);
+  }
 }
