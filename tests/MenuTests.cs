@@ -105,26 +105,30 @@ public class MenuTests : IDisposable {
   }
 
   [Fact]
-  public void G12_a_luggage_prize_in_China_gives_the_luggage_and_a_locked_machine_shows_the_unlock_popups() {
-    play("China");
+  public void G12_the_last_item_unlocks_Japan_and_a_locked_machine_shows_the_unlock_popups() {
+    play("China", ("obtained_ticket", 1), ("obtained_passport", 1));
     GameState.collections_manager_script.spawn_specific_trinket(new Vector2(9, 0));
     GameObject.Find("Luggage(Clone)").transform.position = new Vector3(0f, 0f, -2.9f);
     Program.Run("wait 1");
     Assert.Equal(1, PlayerPrefs.GetInt("obtained_luggage"));
+    Assert.True(shown("MachineUnlockedPopup"));
 
-    Levels.Start("GameSelection");
+    Program.Run("tap MenuButton");
+    Program.Run("tap ChangeGameButton");
+    Program.Run("wait 2");
     Program.Run("tap JapanMapIcon");
-    Assert.Equal("1/1", text("LuggageStatsText"));
-    Program.Run("tap JapanLockIcon");
+    Assert.False(GameState.m_machine_is_locked);
+    Program.Run("tap EuropeMapIcon");
+    Program.Run("tap EuropeLockIcon");
     Program.Run("wait 3");
     Program.Run("tap WelcomeContinueButton");
-    Assert.Equal("Japan", Application.loadedLevelName);
-    Program.Run("tap floor_Button");
+    Assert.Equal("Europe", Application.loadedLevelName);
+    Program.Run("tap floor_button");
     Assert.True(GameState.general_popup_open);
-    Assert.Equal("1/1", text("UnlockLuggageAmount"));
-    Assert.Equal("0/1", text("UnlockTicketAmount"));
-    Program.Run("tap UnlockTicketButton");
-    Assert.True(shown("TicketObjects") && shown("Ticket_Purchase_Button"));
+    Assert.Equal("0/1", text("UnlockLuggageAmount"));
+    Assert.Equal("1/1", text("UnlockPassportAmount"));
+    Program.Run("tap UnlockBackpackButton");
+    Assert.True(shown("BackpackObjects") && shown("Backpack_Purchase_Button"));
     Program.Run("tap PopupCloseButton");
     Program.Run("tap UnlockOkButton");
     Assert.False(shown("UnlockGeneralPopup") || GameState.general_popup_open || GameState.specific_popup_open);

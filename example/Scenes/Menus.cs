@@ -86,7 +86,8 @@ public static partial class Scenes {
     tutorial.S_PROMPT_DOUBLE_TRIPLE = menu_prompt(ui_cam, "DoubleTriplePrompt");
     tutorial.S_PROMPT_COIN_ATTACK = menu_prompt(ui_cam, "CoinAttackPrompt");
 
-    // The unlock popups of a locked machine (in front of the HUD); the specific one opens from the general one.
+    // The unlock popups of a locked machine (in front of the HUD; the specific one opens from the general
+    // one), and the popup that tells a machine has been unlocked.
     GameObject specific = menu_child(ui_cam, "UnlockSpecificItemPopup", new Vector3(0f, 0f, 8f), typeof(UnlockSpecificItemPopupDialogueBehavior));
     Levels.Inactive(specific);
     menu_item_popup(specific.GetComponent<UnlockSpecificItemPopupDialogueBehavior>());
@@ -108,6 +109,9 @@ public static partial class Scenes {
     Levels.Set(g, "ticketAmount", menu_child(general, "UnlockTicketAmount", new Vector3(1.5f, 0f, 0f), typeof(MeshRenderer), typeof(TextMesh)));
     Levels.Set(g, "passportAmount", menu_child(general, "UnlockPassportAmount", new Vector3(0f, 0f, 0f), typeof(MeshRenderer), typeof(TextMesh)));
     Levels.Set(MachineGame, "unlockGeneralPopupDialogue", general);
+    GameObject unlocked = menu_child(ui_cam, "MachineUnlockedPopup", new Vector3(0f, 0f, 9f), typeof(MeshRenderer), typeof(TextMesh));
+    Levels.Inactive(unlocked);
+    Levels.Set(MachineGame.GetComponent<MachineUnlockingManager>(), "machineUnlockedPopup", unlocked);
 
     // Purchases and the Facebook like credit coins through this (the shop's table makes it when this one did not).
     if (menu_built<CoreTechJavascriptProxy>() == null) {
