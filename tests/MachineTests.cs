@@ -8,29 +8,14 @@ using Xunit;
 /// <summary>G4-G10, G21: the machines as a player meets them, and the rules those jobs rest on.</summary>
 public class MachineTests : IDisposable {
   private readonly StringWriter m_log = new StringWriter();
-  private string m_folder;
 
   public MachineTests() {
     PlayerPrefs.FilePath = null;
     Debug.Out = m_log;
-    // Another job's data (billing, ads), which these levels load but these tests don't use: a blank stand-in where it is missing.
-    foreach (string asset in new[] { "IAPManager|{\"components\": [{\"type\": \"IAPManager\"}]}", "AdSystemConfig|{\"type\": \"AdSystemConfig\"}" }) {
-      string[] a = asset.Split('|');
-      if (Resources.Load(a[0]) == null) {
-        m_folder = m_folder ?? Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "machine-" + Guid.NewGuid().ToString("N"))).FullName;
-        File.WriteAllText(Path.Combine(m_folder, a[0] + ".json"), a[1]);
-      }
-    }
-    if (m_folder != null) {
-      Resources.Folders.Add(m_folder);
-    }
   }
 
   public void Dispose() {
     Debug.Out = Console.Out;
-    if (m_folder != null) {
-      Resources.Folders.Remove(m_folder);
-    }
   }
 
   /// <summary>A run of the program on a level, its prefs kept from the last run (its statics are a new process's).</summary>

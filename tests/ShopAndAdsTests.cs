@@ -109,7 +109,7 @@ public class ShopAndAdsTests : IDisposable {
     serve();
     start("China");
     int coins = GameState.player_coins;
-    Program.Run("tap OpenCoinShop");
+    Program.Run("tap CoinShopButton");
     Program.Run("tap BuyCoins1");
     Program.Run("wait 1");
     Assert.Equal("Purchase Cancelled", popup("m_text_object"));
@@ -143,7 +143,7 @@ public class ShopAndAdsTests : IDisposable {
   public void G15_free_coins_asks_for_the_rewarded_ad_and_video_and_offer_wall_rewards_credit_coins() {
     start("China");
     int coins = GameState.player_coins;
-    Program.Run("tap FreeCoins");
+    Program.Run("tap FreeCoinsButton");
     Assert.Equal(1, device_calls("GCFyberAndroid.instance.show_interstitial"));
     Program.Run("native AdSystem rewardGranted {\"REWARD_AMOUNT\":\"10\",\"PROVIDER_NAME\":\"Fyber\"}");
     Program.Run("native AdSystem dismissedInterstitial Fyber");
@@ -151,7 +151,7 @@ public class ShopAndAdsTests : IDisposable {
     Assert.Equal("+6\nCoins!", popup("m_coin_gain_text_object"));
 
     Program.Run("wait 5");
-    Program.Run("tap FreeCoins");
+    Program.Run("tap FreeCoinsButton");
     Program.Run("native AdSystem failedToLoadInterstitial Fyber");   // no video: the offer wall is next
     Assert.Contains(SdkCalls.All, c => c.Method == "ShowOffers");
     TapjoyPlugin.tapPoints = 25;   // earned on the wall
@@ -289,11 +289,11 @@ public class ShopAndAdsTests : IDisposable {
     start("China");
     int coins = GameState.player_coins;
     Assert.Equal(1, device_calls("GCAdMobAndroid.instance.banner_enable"));
-    Program.Run("tap FreeCoins");
+    Program.Run("tap FreeCoinsButton");
     Assert.Contains(SdkCalls.All, c => c.Method == "ShowOffers");
     Program.Run("native TapjoyPlugin ViewClosed OFFERWALL");
 
-    Program.Run("tap OpenCoinShop");
+    Program.Run("tap CoinShopButton");
     Program.Run("tap BuyCoins4");
     run_until(() => GameState.player_coins != coins);
     Assert.Equal(coins + 2500, GameState.player_coins);
@@ -313,7 +313,7 @@ public class ShopAndAdsTests : IDisposable {
     var codes = new System.Collections.Generic.List<IAPReceiptValidator.VerificationCodes>();
     ((IIAPPlatform) typeof(IAPManager).GetField("m_iap_platform", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(IAPManager.Instance)).on_purchase_complete_event += v => codes.Add(v.ServerCode);
     pay_google();
-    Program.Run("tap OpenCoinShop");
+    Program.Run("tap CoinShopButton");
     m_status = 42001;
     Program.Run("tap BuyCoins1");
     run_until(() => !IAPManager.Instance.PurchaseInProgress);
@@ -335,7 +335,7 @@ public class ShopAndAdsTests : IDisposable {
     start("China");
     int coins = GameState.player_coins;
     GoogleIAB.purchaseAnswer = sku => { };   // the store never answers
-    Program.Run("tap OpenCoinShop");
+    Program.Run("tap CoinShopButton");
     Program.Run("tap BuyCoins1");
     ITransactionInfo refused = IAPManager.Instance.get_offer_by_name("Tier_5_Coins").purchase(null);
     Assert.Equal(TransactionResult.Failed, refused.Status);
