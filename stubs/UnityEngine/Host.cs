@@ -299,6 +299,13 @@ namespace UnityEngine {
     }
 
     internal static Type find_type(string name) {
+      // Unity loads the game's script assemblies with the player; here they load when first used, so load them now.
+      foreach (string dll in System.IO.Directory.GetFiles(AppContext.BaseDirectory, "Assembly-*.dll")) {
+        AssemblyName an = AssemblyName.GetAssemblyName(dll);
+        if (!AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == an.Name)) {
+          Assembly.Load(an);
+        }
+      }
       foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) {
         Type t = a.GetType(name, false);
         if (t != null) {
