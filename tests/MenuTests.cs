@@ -177,6 +177,7 @@ public class MenuTests : IDisposable {
     TimeUtility.install_datetime_string = string.Empty;
     play("China", ("install_time", DateTime.Now.AddDays(-10).ToBinary().ToString()));
     Program.Run("tap MoreGamesButton");
+    Program.Run("native AdSystem dismissedInterstitial Chartboost");
     Program.Run("tap MoreGamesApp1");
     Assert.EndsWith("OpenMarket(" + URLData.CoinDozerMarketplaceURL + ", 0)", AndroidJavaObject.Calls.Last());
     Assert.StartsWith("com.example.", URLData.CoinDozerMarketplaceURL);
