@@ -138,9 +138,9 @@ namespace UnityEngine {
       } while (Time.realtimeSinceStartup < end - 1e-4f && !QuitRequested);
     }
 
-    /// <summary>Sends OnApplicationPause(paused) to every behaviour, as the device does when the app goes to the background and back.</summary>
+    /// <summary>Sends OnApplicationPause(paused) to every behaviour, disabled ones too, as the device does when the app goes to the background and back.</summary>
     public static void Pause(bool paused) {
-      foreach (MonoBehaviour mb in live_behaviours()) {
+      foreach (MonoBehaviour mb in live_behaviours(true)) {
         send(mb, "OnApplicationPause", paused);
       }
     }
@@ -161,7 +161,7 @@ namespace UnityEngine {
         return;
       }
       QuitRequested = true;
-      foreach (MonoBehaviour mb in live_behaviours()) {
+      foreach (MonoBehaviour mb in live_behaviours(true)) {
         send(mb, "OnApplicationQuit");
       }
       PlayerPrefs.Save();
@@ -170,14 +170,14 @@ namespace UnityEngine {
     internal static IEnumerable<GameObject> scene_objects() {
       return s_objects.Where(g => !g.m_destroyed && !g.m_asset).ToArray();
     }
-    private static IEnumerable<MonoBehaviour> live_behaviours() {
+    private static IEnumerable<MonoBehaviour> live_behaviours(bool disabled_too = false) {
       var list = new List<MonoBehaviour>();
       foreach (GameObject go in s_objects.ToArray()) {
         if (go.m_destroyed || !go.activeInHierarchy) {
           continue;
         }
         foreach (Component c in go.m_components.ToArray()) {
-          if (c is MonoBehaviour mb && mb.enabled && !mb.m_destroyed) {
+          if (c is MonoBehaviour mb && (mb.enabled || disabled_too) && !mb.m_destroyed) {
             list.Add(mb);
           }
         }
