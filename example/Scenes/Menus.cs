@@ -113,10 +113,6 @@ public static partial class Scenes {
     Levels.Inactive(unlocked);
     Levels.Set(MachineGame.GetComponent<MachineUnlockingManager>(), "machineUnlockedPopup", unlocked);
 
-    // Purchases and the Facebook like credit coins through this (the shop's table makes it when this one did not).
-    if (menu_built<CoreTechJavascriptProxy>() == null) {
-      Levels.Obj("CoreTechJavascriptProxy", typeof(CoreTechJavascriptProxy));
-    }
   }
 
   /// <summary>The collections screen: each set's row of prize counts (tapped to inspect and sell) and its lock icon (its bonus message), the sell area, the tier-unlocked banner.</summary>
