@@ -97,7 +97,6 @@ public static partial class Scenes {
     Levels.Add<Sound>("Sound");
     Levels.Add<TimeScript>("TimeScript");
     Levels.Add<ABTestFunctions>("ABTestFunctions");
-    Levels.Add<PopupMessage>("PopupMessage");
     GameObject welcome_panel = panel("WelcomeScreen", -5f, typeof(WelcomeScreen));
     var welcome = welcome_panel.GetComponent<WelcomeScreen>();
     welcome.OBJ_B_CONTINUE = button(welcome_panel, "WelcomeContinueButton", 0f, -3.5f, 0f);
