@@ -38,6 +38,7 @@ public class LibraryTests : IDisposable {
       TestSupport.SetStatic(t, "s_instance", null);
     }
     TestSupport.SetStatic(typeof(PopupMessage), "s_singleton", null);
+    TestSupport.SetStatic(typeof(AdSystemCore), "<QuitOnInterstitial>k__BackingField", false);
     TestSupport.SetStatic(typeof(DeviceUtilities), "s_advertiser_id", null);
     TestSupport.SetStatic(typeof(ABTestManager), "s_downloads_finshed", false);
     TestSupport.SetStatic(typeof(AppsFlyer), "s_initialized", false);
