@@ -18,7 +18,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 public static partial class Scenes {
@@ -171,7 +170,7 @@ public static partial class Scenes {
 
     MachineMenus(level);
     MachineShop(level);
-    if (GameObject.Find("IABAndroidManager") == null && built_in_level<InAppBilling>() == null) {
+    if (GameObject.Find("IABAndroidManager") == null) {
       Levels.Obj("IABAndroidManager", typeof(InAppBilling), typeof(DoNotDestroy));
     }
   }
@@ -262,11 +261,5 @@ public static partial class Scenes {
     box.isTrigger = true;
     box.center = center;
     box.size = size;
-  }
-
-  /// <summary>The first behaviour of that type among the objects built for this level so far.</summary>
-  private static T built_in_level<T>() where T : Component {
-    var built = (List<GameObject>) typeof(Levels).GetField("s_built", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-    return built.Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
   }
 }

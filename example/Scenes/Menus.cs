@@ -81,7 +81,7 @@ public static partial class Scenes {
     o.buttonChangeGameQuit = menu_button(quit, "QuitChangeGameButton", 0f, -1.5f);
 
     // Tutorial tips (China), shown over the machine until a touch.
-    TutorialPopup tutorial = menu_built<TutorialPopup>();
+    TutorialPopup tutorial = Levels.Built<TutorialPopup>();
     tutorial.S_PROMPT_TRY_TAPPING = menu_prompt(ui_cam, "TryTappingPrompt");
     tutorial.S_PROMPT_DOUBLE_TRIPLE = menu_prompt(ui_cam, "DoubleTriplePrompt");
     tutorial.S_PROMPT_COIN_ATTACK = menu_prompt(ui_cam, "CoinAttackPrompt");
@@ -164,18 +164,6 @@ public static partial class Scenes {
     GameObject go = Levels.Obj(name, components);
     go.transform.position = new Vector3(x, 20f, 0f);
     return go;
-  }
-
-  /// <summary>The first behaviour of that type among this level's objects built so far.</summary>
-  private static T menu_built<T>() where T : Component {
-    var built = (System.Collections.Generic.List<GameObject>) typeof(Levels).GetField("s_built", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
-    foreach (GameObject go in built) {
-      T c = go.GetComponent<T>();
-      if (c != null) {
-        return c;
-      }
-    }
-    return null;
   }
 
   /// <summary>UnlockSpecificItemPopup: per item its group (purchase button and text, named as MachineUnlockingManager hides them), a background and a close button.</summary>
