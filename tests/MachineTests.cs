@@ -245,6 +245,7 @@ public class MachineTests : IDisposable {
     start("China", ("China_total_coins", had), ("signsa_cbonus", signs_tier));
 
     Assert.Equal(has, coins());
+    Assert.Equal(had >= 40, GameState.welcome_screen_script.TEXT_COINS_GAINED.text.StartsWith("You already have"));
     Assert.Equal(signs_tier == 0 ? "9 minutes." : "8 minutes.", GameState.welcome_screen_script.TEXT_OFFLINE_RATE_NUM.text);
   }
 
