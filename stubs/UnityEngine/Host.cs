@@ -49,7 +49,7 @@ namespace UnityEngine {
       public float repeat;
     }
 
-    /// <summary>Forgets every object and pending call, and resets time, input and PlayerPrefs' memory (a fresh player).</summary>
+    /// <summary>Forgets every object and pending call, and resets time and input (a fresh player; PlayerPrefs stay as FilePath left them).</summary>
     public static void Reset() {
       // The old player's objects are gone with it, so singletons that still hold one see it destroyed.
       foreach (GameObject go in s_objects.Where(g => !g.m_asset)) {
@@ -254,10 +254,6 @@ namespace UnityEngine {
       for (Type t = type; t != null && found == null; t = t.BaseType) {
         found = t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
           .Where(m => m.Name == name && m.GetParameters().Length == args).OrderBy(m => m.IsVirtual ? 1 : 0).FirstOrDefault();
-        if (found == null && args == 0) {
-          found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-            .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == 1 && m.GetParameters()[0].IsOptional);
-        }
       }
       s_methods[key] = found;
       return found;
