@@ -30,13 +30,7 @@ public class MenuTests : IDisposable {
     TestSupport.SetStatic(typeof(AdSystemCore), "<QuitOnInterstitial>k__BackingField", false);
     GameState.general_popup_open = GameState.specific_popup_open = false;
     PlayerPrefs.SetInt("China_not_a_fresh_install", 1);
-    foreach (var p in prefs) {
-      if (p.value is string v) {
-        PlayerPrefs.SetString(p.key, v);
-      } else {
-        PlayerPrefs.SetInt(p.key, (int) p.value);
-      }
-    }
+    TestSupport.SetPrefs(prefs);
     Levels.Start(level);
   }
   private static bool shown(string name) { return GameObject.Find(name) != null; }

@@ -10,13 +10,7 @@ public class StartTests {
   private static void start(params (string key, object value)[] prefs) {
     PlayerPrefs.FilePath = null;
     PlayerPrefs.SetInt("China_not_a_fresh_install", 1);
-    foreach (var p in prefs) {
-      if (p.value is string s) {
-        PlayerPrefs.SetString(p.key, s);
-      } else {
-        PlayerPrefs.SetInt(p.key, (int) p.value);
-      }
-    }
+    TestSupport.SetPrefs(prefs);
     Levels.Start("GameSelection");
   }
 

@@ -10,6 +10,17 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public static class TestSupport {
+  /// <summary>Seeds PlayerPrefs: a string value as a string, any other as an int.</summary>
+  public static void SetPrefs(params (string key, object value)[] prefs) {
+    foreach (var p in prefs) {
+      if (p.value is string s) {
+        PlayerPrefs.SetString(p.key, s);
+      } else {
+        PlayerPrefs.SetInt(p.key, (int) p.value);
+      }
+    }
+  }
+
   /// <summary>Sets a private static field, to reset a singleton between tests.</summary>
   public static void SetStatic(Type type, string field, object value) {
     type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, value);
