@@ -388,6 +388,21 @@ public class MachineTests : IDisposable {
   }
 
   [Fact]
+  public void A_Luggage_prize_in_the_tray_grants_the_item_and_leaves_play() {
+    returning("China", 20);
+    GameState.collections_manager_script.spawn_specific_trinket(new Vector2(9, 0));  // CollectionsManager.LUGGAGE_INDEX
+    Program.Run("wait 1");
+    Program.Run("move Luggage(Clone) 0 0 -2.9");
+    Program.Run("wait 3");
+
+    Assert.Equal(1, PlayerPrefs.GetInt("obtained_luggage"));
+    Assert.Equal(0, prizes());
+    Assert.Equal(0, PlayerPrefs.GetInt("China_trinks_saved"));
+    Assert.Contains("SFX_FIREWORKS", played());
+    Assert.DoesNotContain("Exception", m_log.ToString());
+  }
+
+  [Fact]
   public void A_dragon_prize_in_the_tray_brings_the_static_dragon_back_without_a_level_up() {
     returning("China", 20);
     GameState.collections_manager_script.spawn_specific_trinket(new Vector2(GameState.collections_manager_script.DYNAMIC_DRAGON_INDEX, 0));
