@@ -26,6 +26,7 @@ public class MenuTests : IDisposable {
   /// <summary>A player who has been in China before (so the selection screen stays up), with the given prefs.</summary>
   private static void start(string level, params (string key, object value)[] prefs) {
     PlayerPrefs.FilePath = null;
+    SdkStandIns.SdkCalls.Reset();
     TestSupport.SetStatic(typeof(InputManager), "s_instance", null);
     TestSupport.SetStatic(typeof(AdSystemCore), "<QuitOnInterstitial>k__BackingField", false);
     GameState.general_popup_open = GameState.specific_popup_open = false;
@@ -84,6 +85,10 @@ public class MenuTests : IDisposable {
     Program.Run("tap BackpackButton");
     Assert.True(GameState.specific_popup_open);
     Assert.True(shown("Backpack_Purchase_Button") && !shown("Passport_Purchase_Button"));
+    Program.Run("tap Backpack_Purchase_Button");   // billing answers unpaid
+    Program.Run("wait 1");
+    Assert.Contains(SdkStandIns.SdkCalls.All, c => c.Method == "purchaseProduct");
+    Assert.Equal("Purchase Cancelled", TestSupport.Popup("m_text_object"));
     Program.Run("tap PopupCloseButton");
     Program.Run("tap PassportButton");
     Assert.True(shown("PassportObjects") && !shown("Passport_Purchase_Button"));
@@ -210,6 +215,9 @@ public class MenuTests : IDisposable {
     Assert.True(GameObject.Find("ExitPrompt").GetComponent<ExitPrompt>().is_visible());
     Assert.True(GameObject.Find("InputBlocker").collider.enabled);
     Program.Run("tap ExitConfirmButton");
+    Assert.EndsWith("GCMoPubAndroid.instance.request_interstitial(False)", AndroidJavaObject.Calls.Last());
+    Assert.False(Host.QuitRequested);
+    Program.Run("wait 5");
     Assert.True(Host.QuitRequested);
   }
 

@@ -98,10 +98,6 @@ public class ShopAndAdsTests : IDisposable {
       JsonSerializer.Serialize(new GooglePurchase { productId = sku, orderId = "1", purchaseToken = "token" }));
   }
 
-  private static string popup(string field) {
-    return ((TextMesh) typeof(PopupMessage).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PopupMessage.get_instance())).text;
-  }
-
   private static int device_calls(string what) { return AndroidJavaObject.Calls.Count(c => c.Contains(what)); }
 
   [Fact]
@@ -112,7 +108,7 @@ public class ShopAndAdsTests : IDisposable {
     Program.Run("tap CoinShopButton");
     Program.Run("tap BuyCoins1");
     Program.Run("wait 1");
-    Assert.Equal("Purchase Cancelled", popup("m_text_object"));
+    Assert.Equal("Purchase Cancelled", TestSupport.Popup("m_text_object"));
     Assert.Equal(coins, GameState.player_coins);
     Assert.False(IAPManager.Instance.PurchaseInProgress);
 
@@ -121,7 +117,7 @@ public class ShopAndAdsTests : IDisposable {
     run_until(() => GameState.player_coins != coins);
 
     Assert.Equal(coins + 500, GameState.player_coins);
-    Assert.Equal("+500\nCoins!", popup("m_coin_gain_text_object"));
+    Assert.Equal("+500\nCoins!", TestSupport.Popup("m_coin_gain_text_object"));
     Assert.StartsWith("/store.php ", m_received);
     Assert.Contains("\"product_id\":\"tier_5_coins\"", m_received);
     Assert.Empty(GoogleIAB.ownedPurchases);
@@ -135,7 +131,7 @@ public class ShopAndAdsTests : IDisposable {
     run_until(() => PlayerPrefs.GetInt("obtained_luggage", 0) == 1);
 
     Assert.Equal(1, GameState.machine_unlocking_manager_script.obtainedLuggage);
-    Assert.Equal("Received\nLuggage!", popup("m_text_object"));
+    Assert.Equal("Received\nLuggage!", TestSupport.Popup("m_text_object"));
     Assert.False(IAPManager.Instance.get_offer_by_name("Luggage").available_for_purchase());
   }
 
@@ -148,7 +144,7 @@ public class ShopAndAdsTests : IDisposable {
     Program.Run("native AdSystem rewardGranted {\"REWARD_AMOUNT\":\"10\",\"PROVIDER_NAME\":\"Fyber\"}");
     Program.Run("native AdSystem dismissedInterstitial Fyber");
     Assert.Equal(coins + 6, GameState.player_coins);
-    Assert.Equal("+6\nCoins!", popup("m_coin_gain_text_object"));
+    Assert.Equal("+6\nCoins!", TestSupport.Popup("m_coin_gain_text_object"));
 
     Program.Run("wait 5");
     Program.Run("tap FreeCoinsButton");
@@ -196,7 +192,7 @@ public class ShopAndAdsTests : IDisposable {
     int coins = GameState.player_coins;
     Program.Run("wait 4");
     Assert.Equal(coins + 40, GameState.player_coins);
-    Assert.Equal("+40 Coins!", popup("m_coin_gain_text_object"));
+    Assert.Equal("+40 Coins!", TestSupport.Popup("m_coin_gain_text_object"));
 
     Program.Run("pause");
     Program.Run("resume");
@@ -318,7 +314,7 @@ public class ShopAndAdsTests : IDisposable {
     Program.Run("tap BuyCoins1");
     run_until(() => !IAPManager.Instance.PurchaseInProgress);
     Program.Run("wait 1");
-    Assert.Equal("Purchase Cancelled", popup("m_text_object"));
+    Assert.Equal("Purchase Cancelled", TestSupport.Popup("m_text_object"));
 
     m_status = 0;
     Program.Run("tap BuyCoins1");

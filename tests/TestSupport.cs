@@ -21,6 +21,11 @@ public static class TestSupport {
     }
   }
 
+  /// <summary>The text that the PopupMessage shows in one of its text objects.</summary>
+  public static string Popup(string field) {
+    return ((TextMesh) typeof(PopupMessage).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PopupMessage.get_instance())).text;
+  }
+
   /// <summary>Sets a private static field, to reset a singleton between tests.</summary>
   public static void SetStatic(Type type, string field, object value) {
     type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, value);

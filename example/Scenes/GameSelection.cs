@@ -87,6 +87,7 @@ public static partial class Scenes {
 
     AndroidResizes(map);
     GameSelectionMenus();
+    ShopObjects();
   }
 
   /// <summary>A child placed at its parent's origin, as a scene places it; further placing is local.</summary>

@@ -170,9 +170,6 @@ public static partial class Scenes {
 
     MachineMenus(level);
     MachineShop(level);
-    if (GameObject.Find("IABAndroidManager") == null) {
-      Levels.Obj("IABAndroidManager", typeof(InAppBilling), typeof(DoNotDestroy));
-    }
   }
 
   static partial void MachineMenus(string level);
