@@ -1,9 +1,9 @@
 /*
  * The start: does the host's part of the Unity player and no more. It builds the first level
  * (default "GameSelection"), runs the player loop and reads commands from standard input, one a
- * line: tap NAME, wait SECONDS, move NAME X Y Z, key NAME, pause, resume, native OBJECT METHOD ARG,
- * quit. PlayerPrefs are kept in a file between runs (PLAYER_PREFS, default player-prefs.txt), and
- * the app's persistent data in the folder beside it.
+ * line: tap NAME, touch X Y, wait SECONDS, move NAME X Y Z, key NAME, pause, resume, native OBJECT
+ * METHOD ARG, quit. PlayerPrefs are kept in a file between runs (PLAYER_PREFS, default
+ * player-prefs.txt), and the app's persistent data in the folder beside it.
  */
 using System;
 using System.Globalization;
@@ -36,6 +36,8 @@ public static class Program {
     switch (w[0]) {
       case "tap":
         return w.Length == 2 && Levels.Tap(w[1]);
+      case "touch":
+        return w.Length == 3 && Levels.Touch(new Vector2(f(w[1]), f(w[2])));
       case "wait":
         Host.Run(float.Parse(w[1], CultureInfo.InvariantCulture));
         return true;

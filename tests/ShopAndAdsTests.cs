@@ -190,6 +190,17 @@ public class ShopAndAdsTests : IDisposable {
   }
 
   [Fact]
+  public void Banner_falls_back_to_the_internal_banner_whose_touch_tracks_the_click_and_opens_its_app_in_the_store() {
+    start("China");
+    Program.Run("native AdSystem failedToLoadBanner MoPub");
+    Program.Run("native AdSystem failedToLoadBanner AdMob");
+    Program.Run("touch 10 10");
+    SdkCall click = SdkCalls.All.Single(c => c.Method == "customEvent" && c.ToString().Contains("InternalBannerClicked"));
+    string url = URLData.Instance.get_url_by_app_type((AppType) Enum.Parse(typeof(AppType), (string) click.Args[0]));
+    Assert.Equal(1, device_calls("OpenMarket(" + url + ", 0)"));
+  }
+
+  [Fact]
   public void G22_legacy_tapjoy_and_cross_promotion_totals_become_coins_once() {
     TapjoyAndroid.tapPoints = 40;
     start("China");
