@@ -129,6 +129,24 @@ public class MenuTests : IDisposable {
   }
 
   [Fact]
+  public void G12_the_collections_unlock_page_lists_the_items_to_fly_shows_an_owned_one_and_buys_a_missing_one() {
+    play("China", ("obtained_luggage", 1));
+    Program.Run("tap PrizesButton");
+    Program.Run("tap Airplane");
+    Assert.Equal("To Fly to Japan,\nyou must collect these items:", text("TradeMessageText"));
+    Program.Run("tap SmallLuggage");
+    Assert.Equal("You own this item!", text("HowToGetItemText"));
+    Assert.False(shown("BuyNowButton") || shown("SmallTicket"));
+
+    Program.Run("tap TicketItem");
+    Assert.True(shown("TicketDisplay"));
+    Assert.Equal("Ticket\nto Japan", text("ItemNameText"));
+    Program.Run("tap BuyNowButton");
+    Program.Run("wait 1");
+    Assert.Equal("Purchase Cancelled", text("m_text_object"));
+  }
+
+  [Fact]
   public void G17_options_turn_the_sound_off_and_change_game_back_to_the_selection_screen_with_the_coins_saved() {
     play("China");
     Program.Run("tap MenuButton");

@@ -145,6 +145,33 @@ public static partial class Scenes {
     cm.OBJ_UNLOCKED_TEXT_BACKGROUND = cm.OBJ_REWARD_UNLOCKED = menu_child(panel, "TierUnlockedBanner", new Vector3(0f, 0f, -0.5f), typeof(MeshRenderer));
     cm.TEXT_UNLOCKED = menu_child(cm.OBJ_REWARD_UNLOCKED, "TierUnlockedText", Vector3.zero, typeof(MeshRenderer), typeof(TextMesh)).GetComponent<TextMesh>();
     Levels.Inactive(cm.OBJ_REWARD_UNLOCKED);
+    var unlock = cm.GetComponent<UnlockMachineCollection>();
+    if (unlock != null) {
+      menu_unlock_machine(unlock, cm);
+    }
+  }
+
+  /// <summary>The machine-unlock page (China, Japan): a row below the sets, the airplane in the lock column and the ticket, luggage and passport (their counts) in the prizes'; in the sell area the small items that the airplane shows, each item's display, name, how to get it and Buy Now.</summary>
+  private static void menu_unlock_machine(UnlockMachineCollection unlock, CollectionsManager cm) {
+    GameObject row = menu_child(cm.gameObject, "UnlockMachineRow", new Vector3(0f, 3.1f - 0.6f * cm.COLLECTIONS_ARRAY.Length, 0f));
+    unlock.OBJ_B_AIRPLANE = menu_button(row, "Airplane", -2.3f, 0f, 0f, 0.8f, 0.5f);
+    string[] items = { "Ticket", "Luggage", "Passport" };
+    for (int i = 0; i < items.Length; i++) {
+      string field = items[i].ToUpper();
+      GameObject item = menu_button(row, items[i] + "Item", -1.2f + i, 0f, 0f, 0.8f, 0.5f);
+      Levels.Set(unlock, "OBJ_B_" + field, item);
+      Levels.Set(unlock, "TEXT_" + field + "_COUNT", item.GetComponent<TextMesh>());
+      GameObject small = menu_button(cm.OBJ_INFO_AREA, "Small" + items[i], -1f + i, -0.8f, 0f, 0.8f, 0.5f);
+      Levels.Set(unlock, "OBJ_SMALL_" + field, small);
+      GameObject display = menu_child(cm.OBJ_INFO_AREA, items[i] + "Display", new Vector3(-2f, 0.3f, 0f), typeof(MeshRenderer));
+      Levels.Set(unlock, "OBJ_" + field + "_DISPLAY_IN_WIN", display);
+      Levels.Inactive(small);
+      Levels.Inactive(display);
+    }
+    unlock.OBJ_DISPLAY_NAME = menu_child(cm.OBJ_INFO_AREA, "ItemNameText", new Vector3(-2f, -0.3f, 0f), typeof(MeshRenderer), typeof(TextMesh)).GetComponent<TextMesh>();
+    unlock.TEXT_HOW_TO_GET_ITEM = menu_child(cm.OBJ_INFO_AREA, "HowToGetItemText", new Vector3(0f, 0.1f, 0f), typeof(MeshRenderer), typeof(TextMesh)).GetComponent<TextMesh>();
+    unlock.OBJ_B_BUY_NOW = menu_button(cm.OBJ_INFO_AREA, "BuyNowButton", 1.5f, 0f);
+    Levels.Inactive(unlock.OBJ_B_BUY_NOW);
   }
 
   /// <summary>A tip: its circle (a touch there ends the pause), arrow and message, hidden until shown.</summary>
