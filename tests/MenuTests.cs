@@ -148,7 +148,7 @@ public class MenuTests : IDisposable {
     Assert.Equal("Ticket\nto Japan", text("ItemNameText"));
     Program.Run("tap BuyNowButton");
     Program.Run("wait 1");
-    Assert.Equal("Purchase Cancelled", text("m_text_object"));
+    Assert.Equal("Purchase Cancelled", TestSupport.Popup("m_text_object"));
   }
 
   [Fact]
