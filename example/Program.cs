@@ -3,7 +3,8 @@
  * (default "GameSelection"), runs the player loop and reads commands from standard input, one a
  * line: tap NAME, touch X Y, wait SECONDS, move NAME X Y Z, key NAME, pause, resume, native OBJECT
  * METHOD ARG, quit. PlayerPrefs are kept in a file between runs (PLAYER_PREFS, default
- * player-prefs.txt), and the app's persistent data in the folder beside it.
+ * player-prefs.txt), and the app's persistent data in the folder beside it. The screen is
+ * SCREEN=WIDTHxHEIGHT pixels (default 480x800), as a device has its own.
  */
 using System;
 using System.Globalization;
@@ -15,6 +16,9 @@ public static class Program {
     string level = args.Length > 0 ? args[0] : "GameSelection";
     PlayerPrefs.FilePath = Environment.GetEnvironmentVariable("PLAYER_PREFS") ?? "player-prefs.txt";
     Application.persistentDataPath = PlayerPrefs.FilePath + ".data";
+    string[] screen = (Environment.GetEnvironmentVariable("SCREEN") ?? "480x800").Split('x');
+    Screen.width = int.Parse(screen[0]);
+    Screen.height = int.Parse(screen[1]);
     Levels.Start(level);
     string line;
     while (!Host.QuitRequested && (line = Console.ReadLine()) != null) {
