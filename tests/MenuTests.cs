@@ -1,27 +1,15 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>G11, G12, G17-G20: collections, unlocking, options, tutorial tips, more games and quitting; then the rules they rest on.</summary>
-public class MenuTests : IDisposable {
-  private readonly string m_folder = Path.Combine(Path.GetTempPath(), "menus-" + Guid.NewGuid().ToString("N"));
-
+public class MenuTests {
   public MenuTests() {
-    // Another job's data (billing, ads) that the machines load: a blank stand-in where it is missing.
-    Directory.CreateDirectory(m_folder);
-    foreach (string a in new[] { "IAPManager|{\"components\": [{\"type\": \"IAPManager\"}]}", "AdSystemConfig|{\"type\": \"AdSystemConfig\"}" }) {
-      if (Resources.Load(a.Split('|')[0]) == null) {
-        File.WriteAllText(Path.Combine(m_folder, a.Split('|')[0] + ".json"), a.Split('|')[1]);
-      }
-    }
-    Resources.Folders.Add(m_folder);
     TestSupport.SetStatic(typeof(CollectionBonus), "m_did_choose_bonus_system", false);
     CollectionBonus.use_new_bonus_values = false;
     GameState.m_machine_is_locked = false;
   }
-  public void Dispose() { Resources.Folders.Remove(m_folder); }
 
   /// <summary>A player who has been in China before (so the selection screen stays up), with the given prefs.</summary>
   private static void start(string level, params (string key, object value)[] prefs) {
