@@ -184,14 +184,19 @@ namespace UnityEngine {
     }
     public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
     public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers); }
+    /// <summary>As Unity's, fills the hit only when the ray hits: a miss leaves the caller's as it was.</summary>
     public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) {
-      hitInfo = new RaycastHit();
+      System.Runtime.CompilerServices.Unsafe.SkipInit(out hitInfo);
+      RaycastHit best = new RaycastHit();
       bool found = false;
       foreach (Collider c in colliders(layerMask)) {
-        if (c.Raycast(ray, out RaycastHit h, distance) && (!found || h.distance < hitInfo.distance)) {
-          hitInfo = h;
+        if (c.Raycast(ray, out RaycastHit h, distance) && (!found || h.distance < best.distance)) {
+          best = h;
           found = true;
         }
+      }
+      if (found) {
+        hitInfo = best;
       }
       return found;
     }
