@@ -190,8 +190,9 @@ public class ShopAndAdsTests : IDisposable {
     start("China");
     Program.Run("native AdSystem failedToLoadBanner MoPub");
     Program.Run("native AdSystem failedToLoadBanner AdMob");
-    Program.Run("touch 10 10");
+    Program.Run("touch 80 70");   // in the banner's strip, under the coin shop button
     SdkCall click = SdkCalls.All.Single(c => c.Method == "customEvent" && c.ToString().Contains("InternalBannerClicked"));
+    Assert.DoesNotContain(SdkCalls.All, c => c.ToString().Contains("China:CoinShop"));
     string url = URLData.Instance.get_url_by_app_type((AppType) Enum.Parse(typeof(AppType), (string) click.Args[0]));
     Assert.Equal(1, device_calls("OpenMarket(" + url + ", 0)"));
   }

@@ -12,8 +12,9 @@
  * drawn over the machine): its panels lie in the plane z 0 at the x the interface moves the camera
  * to (machine 0, welcome screen -5, collections 5, options 10, coin shop -10, more games -15, quit
  * -20); the HUD (coins, level, regen timer, coin dots, no-coins arrows, bonus messages, the Free
- * Coins and coin-shop buttons) rides on the camera. Other tables of these levels (menus, shop) are
- * called after this one and find its objects through the fields below.
+ * Coins and coin-shop buttons) rides on the camera, its buttons above the internal banner's strip and
+ * just behind the panels, so that a panel's button wins where they overlap. Other tables of these
+ * levels (menus, shop) are called after this one and find its objects through the fields below.
  */
 using System;
 using System.Collections.Generic;
@@ -59,8 +60,8 @@ public static partial class Scenes {
     InGameUserInterfaceBehavior ui = MachineUI = Levels.Add<InGameUserInterfaceBehavior>("InGameUserInterface");
     ui.TRANS_CAMERA = ui_cam.transform;
     ui.OBJ_UI_CAMERA = ui_camera;
-    ui.OBJ_FREE_COINS = button(ui_cam, "FreeCoinsButton", 2f, -4f, 10f);
-    ui.OBJ_B_IAP_OPEN_SHOP = button(ui_cam, "CoinShopButton", -2f, -4f, 10f);
+    ui.OBJ_FREE_COINS = button(ui_cam, "FreeCoinsButton", 2f, -3.5f, 10.5f);
+    ui.OBJ_B_IAP_OPEN_SHOP = button(ui_cam, "CoinShopButton", -2f, -3.5f, 10.5f);
     GameObject shop = panel("CoinShopPanel", -10f);
     ui.OBJ_B_IAP_GET_COINS_LVL_1 = button(shop, "BuyCoins1", -2f, 2f, 0f);
     ui.OBJ_B_IAP_GET_COINS_LVL_2 = button(shop, "BuyCoins2", 2f, 2f, 0f);

@@ -44,7 +44,7 @@ public static partial class Scenes {
     GameObject ui_cam = MachineUICamera;
 
     // HUD buttons: prizes (the collections screen), the options menu, more games.
-    ui.OBJ_B_PRIZES = menu_button(ui_cam, "PrizesButton", 0f, -4f, 10f);   // above the banner's strip
+    ui.OBJ_B_PRIZES = menu_button(ui_cam, "PrizesButton", 0f, 4.6f, 10f);   // at the top: the collections screen acts on the touch's end, and leaves this spot free
     ui.BUTTON_MENU = menu_button(ui_cam, "MenuButton", -2.5f, 4.6f, 10f);
     Levels.Set(ui, "OBJ_B_MORE_GAMES", menu_button(ui_cam, "MoreGamesButton", 2.5f, 4.6f, 10f));
 
