@@ -294,12 +294,16 @@ namespace UnityEngine {
       }
     }
 
+    private static bool s_scripts_loaded;
     internal static Type find_type(string name) {
-      // Unity loads the game's script assemblies with the player; here they load when first used, so load them now.
-      foreach (string dll in System.IO.Directory.GetFiles(AppContext.BaseDirectory, "Assembly-*.dll")) {
-        AssemblyName an = AssemblyName.GetAssemblyName(dll);
-        if (!AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == an.Name)) {
-          Assembly.Load(an);
+      // Unity loads the game's script assemblies with the player; here they load when first used, so load them at the first lookup.
+      if (!s_scripts_loaded) {
+        s_scripts_loaded = true;
+        foreach (string dll in System.IO.Directory.GetFiles(AppContext.BaseDirectory, "Assembly-*.dll")) {
+          AssemblyName an = AssemblyName.GetAssemblyName(dll);
+          if (!AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == an.Name)) {
+            Assembly.Load(an);
+          }
         }
       }
       foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) {
