@@ -134,14 +134,14 @@ public class MachineTests : IDisposable {
   public void G7_a_touch_on_the_tap_area_drops_the_coin_under_it_and_one_beside_the_plow_drops_none() {
     returning("China", 10);
     Program.Run("tap WelcomeContinueButton");
-    Func<GameObject[]> gold = () => new[] { GameState.spawner_script.m_gold_coins_in_game, GameState.spawner_script.m_gold_coins_using_box_in_game }.SelectMany(a => a.Cast<GameObject>()).ToArray();
-    GameObject[] before = gold();
+    Vector3[] before = positions();
 
     Program.Run("touch 180 500");
     Program.Run("wait 1");
     Program.Run("touch 300 500");
-    GameObject[] dropped = gold().Except(before).ToArray();
-    float left = dropped[0].transform.position.x, right = dropped[1].transform.position.x;
+    Vector3[] dropped = positions().Except(before).ToArray();   // ordered by x
+    Assert.Equal(2, dropped.Length);
+    float left = dropped[0].x, right = dropped[1].x;
     Assert.Equal(8, coins());
     Assert.InRange(left, -1.19f, -0.3f);
     Assert.InRange(right, 0.3f, 1.19f);

@@ -52,7 +52,7 @@ public static partial class Scenes {
 
     // Options: change game, sound on/off, resume; the Facebook like, terms and privacy below them
     // (a like moves terms and privacy up to where Facebook was, in the holder's units).
-    GameObject options = menu_panel("OptionsPanel", 10f, typeof(OptionsMenuPopupBehavior));
+    GameObject options = panel("OptionsPanel", 10f, typeof(OptionsMenuPopupBehavior));
     var o = options.GetComponent<OptionsMenuPopupBehavior>();
     ui.BUTTON_MENU_RESUME_GAME = menu_button(options, "ResumeGameButton", 0f, 4f);
     o.buttonChangeGameMenu = menu_button(options, "ChangeGameButton", 0f, 2.8f);
@@ -67,7 +67,7 @@ public static partial class Scenes {
     ui.OBJ_B_PRIVACY_POLICY = menu_button(legal, "PrivacyPolicyButton", 0.5f, -0.3f, 0f, 0.4f, 0.2f);
 
     // More games: a store page for each of the studio's other apps.
-    GameObject more = menu_panel("MoreGamesPanel", -15f);
+    GameObject more = panel("MoreGamesPanel", -15f);
     Levels.Set(ui, "OBJ_B_MORE_GAMES_BACK", menu_button(more, "MoreGamesBackButton", 0f, -2.5f));
     string[] apps = { "OBJ_B_MG_COIN_DOZER", "OBJ_B_MG_COOKIE_DOZER", "OBJ_B_MG_PRIZE_CLAW", "OBJ_B_MG_COIN_DOZER_SEASONS", "OBJ_B_MG_HORSE_FRENZY", "OBJ_B_MG_DALRATEC" };
     for (int i = 0; i < apps.Length; i++) {
@@ -75,7 +75,7 @@ public static partial class Scenes {
     }
 
     // The quit screen that the Back key moves to.
-    GameObject quit = menu_panel("QuitPanel", -20f);
+    GameObject quit = panel("QuitPanel", -20f);
     Levels.Set(ui, "OBJ_B_QUIT_YES", menu_button(quit, "QuitYesButton", -1.5f, 0f));
     Levels.Set(ui, "OBJ_B_QUIT_NO", menu_button(quit, "QuitNoButton", 1.5f, 0f));
     o.buttonChangeGameQuit = menu_button(quit, "QuitChangeGameButton", 0f, -1.5f);
@@ -184,13 +184,6 @@ public static partial class Scenes {
     prompt.TEXT_MESSAGE = menu_child(go, name + "Message", new Vector3(0f, -1.5f, 0f), typeof(MeshRenderer), typeof(TextMesh)).GetComponent<TextMesh>();
     Levels.Inactive(go);
     return prompt;
-  }
-
-  /// <summary>A panel of the in-game interface, at the x its camera moves to, in the interface's plane.</summary>
-  private static GameObject menu_panel(string name, float x, params Type[] components) {
-    GameObject go = Levels.Obj(name, components);
-    go.transform.position = new Vector3(x, 20f, 0f);
-    return go;
   }
 
   /// <summary>UnlockSpecificItemPopup: per item its group (purchase button and text, named as MachineUnlockingManager hides them), a background and a close button.</summary>
