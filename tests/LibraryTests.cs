@@ -9,6 +9,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using SdkStandIns;
@@ -117,8 +118,16 @@ public class LibraryTests : IDisposable {
     Assert.Contains("No offer ID", kt("PurchaseFailed")["data"]);
 
     ABTestFunctions.m_short_session_later_time = 150f;
-    make<ABTestFunctions>("ABTest").Update_Short_Session_AB_Values();
+    var ab = make<ABTestFunctions>("ABTest");
+    ab.Update_Short_Session_AB_Values();
     Assert.Equal(160f, ABTestFunctions.m_short_session_later_time);
+    object variable = typeof(ABVariable<int>).GetField("m_internal_variable", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ABVariables.DONT_NEXT_INT_WHILE_DROPPING);
+    FieldInfo served = variable.GetType().GetField("m_default_value", BindingFlags.Instance | BindingFlags.NonPublic);
+    served.SetValue(variable, 2);   // the A/B test serves ON
+    ab.Update_Dont_Get_Next_Interstiital_While_Dropping_Coins();
+    served.SetValue(variable, 0);
+    Assert.True(AdSystemCore.m_dont_get_next_interstitial_while_dropping_coins);
+    AdSystemCore.m_dont_get_next_interstitial_while_dropping_coins = false;
     MetricsJavascriptInformationConverter.set_coin_balance(GameState.player_coins);
     make<InGameUserInterfaceBehavior>("UI", false).Set_Position_To_Options_Menu();
     Assert.Equal(new Dictionary<string, object> { { "Level", 2 }, { "CoinBalance", 40 } }, lp("AdvanceTo", "GameSelection:Options"));
@@ -138,6 +147,11 @@ public class LibraryTests : IDisposable {
     Assert.Equal(new Dictionary<string, object> { { "Value", 7 }, { "Level", 3 }, { "Prize", "fan" }, { "Machine", "China" } }, lp("Track", "Gameplay:Wheel:Spin"));
     Metrics.track_event(new RevenueEventData(199, RevenueTransactionType.Direct));
     Assert.Equal(new Dictionary<string, string> { { "tu", "direct" } }, last("revenueTracking", 199).Args[1]);
+    string big = new string('x', 2000);   // additional data this long discards the event
+    Metrics.track_event(new MetricEventData("Huge", "Gameplay", 7, new Dictionary<string, string> { { "Prize", big } }));
+    Metrics.track_event(new RevenueEventData(299, RevenueTransactionType.Direct, new Dictionary<string, string> { { "Offer", big } }));
+    Assert.Null(last("customEvent", "Huge"));
+    Assert.Null(last("revenueTracking", 299));
     Metrics.track_aggregate_event(new MetricEventData("Drop", 3), 5);
     Assert.Null(last("customEvent", "Drop"));
     Metrics.track_aggregate_event(new MetricEventData("Drop", 3), 5);

@@ -150,7 +150,12 @@ public class MenuTests {
     Program.Run("tap SoundButton");
     Assert.Equal("ON", text("SoundButton"));
     Assert.Equal(1, PlayerPrefs.GetInt("sound_onoff"));
-    Program.Run("tap SoundButton");
+    // Pressed, then released off the button over nothing: the sound toggles once
+    Vector3 press = GameObject.Find("UI Camera").GetComponent<Camera>().WorldToScreenPoint(GameObject.Find("SoundButton").collider.bounds.center);
+    Input.QueueTouches(new Touch { fingerId = 0, position = new Vector2(press.x, press.y), phase = TouchPhase.Began });
+    Input.QueueTouches(new Touch { fingerId = 0, position = new Vector2(1f, 799f), phase = TouchPhase.Ended });
+    Program.Run("wait 0.1");
+    Assert.Equal("OFF", text("SoundButton"));
 
     GameState.player_coins = 77;
     Program.Run("tap ChangeGameButton");

@@ -155,6 +155,14 @@ public class ShopAndAdsTests : IDisposable {
     Program.Run("wait 16");
     Assert.Equal(coins + 31, GameState.player_coins);
     Assert.Equal(0, TapjoyPlugin.tapPoints);
+
+    // The ad object made anew (as a level that finds none makes it) rewards once, not for the old one too
+    UnityEngine.Object.Destroy(GameObject.Find("AdSystemForWorldTour"));
+    Application.LoadLevel("China");
+    Program.Run("wait 1");
+    coins = GameState.player_coins;
+    Program.Run("native AdSystem rewardGranted {\"REWARD_AMOUNT\":\"10\",\"PROVIDER_NAME\":\"Fyber\"}");
+    Assert.Equal(coins + 6, GameState.player_coins);
   }
 
   [Fact]
@@ -255,6 +263,9 @@ public class ShopAndAdsTests : IDisposable {
     Assert.Equal("D", m.get_next_provider().m_provider);
     Assert.Null(m.get_next_provider());
 
+    TestSupport.SetStatic(typeof(MoPubAdapter), "s_instance", null);
+    MoPubAdapter.set_mopub_interstitial_override("interstitial");   // before the adapter has started
+    MoPubAdapter.set_mopub_banner_override("banner");
     Application.internetReachability = NetworkReachability.NotReachable;   // MoPub's banner needs a connection
     start("China");
     Assert.Equal(0, device_calls("GCMoPubAndroid.instance.banner_enable"));
@@ -279,11 +290,17 @@ public class ShopAndAdsTests : IDisposable {
     Program.Run("native AdSystem rewardGranted {\"REWARD_AMOUNT\":\"many\"}");
     Assert.Equal(coins, GameState.player_coins);
 
-    ((IInterstitial) AdSystemConfig.AdSDKs.OfType<TapjoyAdapter>().Single()).show("video");
+    TapjoyAdapter tapjoy = AdSystemConfig.AdSDKs.OfType<TapjoyAdapter>().Single();
+    tapjoy.shutdown();   // started again, it hears each spend once
+    tapjoy.initialize("AdSystem");
+    int completed = 0;
+    TapjoyAdapter.OnVideoCompletedEvent += (provider, points) => completed++;
+    ((IInterstitial) tapjoy).show("video");
     TapjoyPlugin.tapPoints = 10;
     TapjoyPlugin.GetTapPoints();
     Host.Run(0.2f);
     Assert.Equal(coins + 6, GameState.player_coins);
+    Assert.Equal(1, completed);
   }
 
   [Fact]

@@ -144,6 +144,11 @@ public class AdSystem : MonoBehaviour
         }
         
 
+        if(Instance.m_interstitials_disabled_ref > 0)
+        {
+            return false;
+        }
+
         if(ad_system_is_busy())
         {
 			if (placement_alias == "default_incentivized")
@@ -157,10 +162,6 @@ public class AdSystem : MonoBehaviour
             }
         }
         
-        if(Instance.m_interstitials_disabled_ref > 0)
-        {
-            return false;
-        }
 
         if (placement_alias == "default")
             m_last_interstitial_time = UnityEngine.Time.time;

@@ -71,7 +71,7 @@ public partial class AdSystemCore : MonoBehaviour
     private bool m_interstitial_is_active = false;
     private string QUIT_GAME_INTERSTITIAL_PLACEMENT = "games_exit";
 
-    public static bool m_dont_get_next_interstitial_while_dropping_coins = true;
+    public static bool m_dont_get_next_interstitial_while_dropping_coins = false;
     public static bool m_dropped_a_coin_since_last_try = false;
 
     private const float MIN_TIME_SPAN_IN_SECONDS_TO_CANCEL_QUIT = 20f;
@@ -195,6 +195,7 @@ public partial class AdSystemCore : MonoBehaviour
     {
         disable_banner(); 
         m_curr_profile = null;
+        m_curr_profile_json = string.Empty;
     }
 
     private void add_profiles()

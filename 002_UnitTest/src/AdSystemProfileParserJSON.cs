@@ -10,8 +10,8 @@ using UnityEngine;
   "Ad System Mediation": [
     {
       "GlobalLimiter.Interstitial": [
-        {"Timeout":120.0},
-        {"MaxPerPeriod":[120.0, 2]}
+        {"Timeout":{"Seconds":120.0}},
+        {"MaxPerPeriod":{"Times":2, "Seconds":120.0}}
       ]
     },
     {
@@ -20,9 +20,9 @@ using UnityEngine;
         "PlacementAlias":"LevelSelectBox",
         "Limiter":
         [
-          {"MaxPerPeriod":[10.0, 1]},
-          {"IgnoreGlobal":[]},
-          {"HasInternet":[]}
+          {"MaxPerPeriod":{"Times":1, "Seconds":10.0}},
+          {"IgnoreGlobal":{}},
+          {"HasInternet":{}}
         ],
         "Providers": {
           "AppLovin": {"Priority"   : 1, "PlacementID"  : null},

@@ -29,11 +29,6 @@ public class ExitPrompt : MonoBehaviour
 	{
 		InputManager.OnTouchResultEvent += on_touch_result_event;
 		
-		m_original_y = m_prompt_screen.transform.localPosition.y;
-		m_original_scale = m_cancel_button.transform.localScale;
-		m_button_press_scale = m_original_scale * 0.95f;
-		m_prompt_modifier = m_prompt_screen.transform.localPosition;
-
 		if(!m_prompt_screen)
 			Debug.LogWarning("Prompt_Screen object not set");
 		if(!m_confirm_button)
@@ -42,6 +37,11 @@ public class ExitPrompt : MonoBehaviour
 			Debug.LogWarning("Cancel_Button object not set");
 		if(!m_input_blocker)
 			Debug.LogWarning("Input_Blocker object not set");
+
+		m_original_y = m_prompt_screen.transform.localPosition.y;
+		m_original_scale = m_cancel_button.transform.localScale;
+		m_button_press_scale = m_original_scale * 0.95f;
+		m_prompt_modifier = m_prompt_screen.transform.localPosition;
 		
 		foreach(TextMesh tm in m_prompt_text)
 			tm.renderer.material.color = Color.white;

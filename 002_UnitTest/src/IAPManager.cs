@@ -317,7 +317,7 @@ public class IAPManager : MonoBehaviour, IEnumerable, IEnumerable<IAPOffer>
         IAPOffer current_offer = get_offer_by_offer_id(validator.SKU);
         // Analytics are sent only for a valid receipt; the session and lifetime flags and the
         // success event still follow for an invalid one.
-        if(validator.Valid)
+        if(validator.Valid && current_offer != null)
         {
             AppsFlyer.track_event("PurchaseCompleted", current_offer.Price);
             // Price is the offer's text price; if it does not parse as a number, for example text

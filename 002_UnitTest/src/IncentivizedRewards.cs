@@ -29,6 +29,13 @@ public class IncentivizedRewards : MonoBehaviour
 		AdSystem.OnRewardGrantedEvent += video_ad_reward_listener;
 	}
 	
+	void OnDestroy()
+	{
+		TapjoyAdapter.OnTapjoyPointsAwardedEvent -= tapjoy_offer_wall_reward_listener;
+		TapjoyAdapter.OnVideoCompletedEvent -= tapjoy_video_reward_listener;
+		AdSystem.OnRewardGrantedEvent -= video_ad_reward_listener;
+	}
+	
 	private void tapjoy_offer_wall_reward_listener(int points_available)
 	{
 		give_reward(points_available);

@@ -55,8 +55,10 @@ public class InputManager : MonoBehaviour
 		temp.ScreenTouchPosition = position;
 		temp.Phase = phase;
 		temp.TouchIndex = 0;
-		Instance.process_input(temp);
+		Instance.m_simulated_touch = temp;
 	}
+
+	private TouchResult m_simulated_touch = null;
 
 	private event Action<List<TouchResult>> on_touch_result_event = null;
 	public static event Action<List<TouchResult>> OnTouchResultEvent 
@@ -99,7 +101,9 @@ public class InputManager : MonoBehaviour
 	/// </summary>
 	private void LateUpdate()
 	{
-		process_input();
+		TouchResult simulated_touch = m_simulated_touch;
+		m_simulated_touch = null;
+		process_input(simulated_touch);
 	}
 
 	private void process_input(TouchResult simulated_touch = null)

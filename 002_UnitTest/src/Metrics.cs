@@ -352,8 +352,8 @@ public class Metrics : MonoBehaviour
             m_optional_metric_parameter_buffer["data"] = final_event_data;
         }
 
-        // Returns null rather than an empty dictionary when nothing optional applies.
-        return m_optional_metric_parameter_buffer.Count > 0 ? m_optional_metric_parameter_buffer : null;
+        // Returns null only when the event is to be discarded; the sender passes an empty set on as null.
+        return m_optional_metric_parameter_buffer;
 	}
 
     /// <summary>
@@ -459,12 +459,16 @@ public class Metrics : MonoBehaviour
 		}
 
 		Dictionary<string, string> optional_metric_parameters = build_optional_metric_parameters(event_data);
+		if(optional_metric_parameters == null)
+		{
+			return;
+		}
 		increment_offline_queue_count();
 
 		// KT tracking
 		if(!Application.isEditor)
 		{
-			KontagentBinding.customEvent(event_data.EventName, optional_metric_parameters);
+			KontagentBinding.customEvent(event_data.EventName, optional_metric_parameters.Count > 0 ? optional_metric_parameters : null);
 
             // AB tracking
             if (!ABTestManager.Initialized)
@@ -518,6 +522,10 @@ public class Metrics : MonoBehaviour
 		}
 
 		Dictionary<string, string> optional_revenue_parameters = build_optional_revenue_parameters(event_data);
+		if(optional_revenue_parameters == null)
+		{
+			return;
+		}
 		increment_offline_queue_count();
 
 		// KT tracking

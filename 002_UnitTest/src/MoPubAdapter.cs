@@ -131,13 +131,15 @@ public sealed class MoPubAdapter : AdWrapperBase, IBanner, IInterstitial
 
     public static void set_mopub_interstitial_override(string interstitial_id)
     {
-        s_instance.m_interstitial_available = true;
+        if (s_instance != null)
+            s_instance.m_interstitial_available = true;
         GCMoPubInterstitial.init(interstitial_id);
     }
 
     public static void set_mopub_banner_override(string banner_id)
     {
-        s_instance.m_banner_available = true;
+        if (s_instance != null)
+            s_instance.m_banner_available = true;
         GCMoPubBanner.init(banner_id);
     }
 

@@ -106,6 +106,7 @@ public class TapjoyAdapter : AdWrapperBase, ITapjoyEvent, IInterstitial
         TapjoyPlugin.viewClosed -= view_closed;
         TapjoyPlugin.showOffersFailed -= offer_wall_failed_to_load;
         TapjoyPlugin.spendTapPointsFailed -= point_spend_failed;
+        TapjoyPlugin.spendTapPointsSucceeded -= point_spend_succeeded;
         SessionManager.OnApplicationResumeEvent -= on_application_resume;
     }
 

@@ -168,7 +168,7 @@ public class ABTestFunctions : MonoBehaviour
 		int OverrideValue = ABVariables.DONT_NEXT_INT_WHILE_DROPPING.Value;
         if (GameState.testing_in_editor && OverrideValue != 0) Debug.LogWarning("AB Test variable: DONT_NEXT_INT_WHILE_DROPPING is not 0 by default");
 		if (OverrideValue == 0 || OverrideValue == NORMAL) return;
-		else if (OverrideValue == ON) AdSystemCore.m_dont_get_next_interstitial_while_dropping_coins = false;
+		else if (OverrideValue == ON) AdSystemCore.m_dont_get_next_interstitial_while_dropping_coins = true;
     }
 	
 	public virtual void Update_Short_Session_AB_Values()

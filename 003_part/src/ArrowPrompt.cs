@@ -37,6 +37,7 @@ public class ArrowPrompt : MonoBehaviour
 			OBJ_ARROW.transform.parent.localEulerAngles = angles;
 		}
 		TEXT_MESSAGE.text = message;
+		TEXT_MESSAGE.characterSize = text_size;
 	}
 	public virtual void Hide(bool destroy)
 	{

@@ -494,12 +494,9 @@ public static void On_Collection_Tier_Will_Increase()
 public static void On_Collection_Tier_Increased()
 {
 	int guarantee = 0;
-	if (save_prizes_from_sides_bonus_index > m_previous_save_prizes_from_sides_bonus_index)
+	if (save_prizes_from_sides_bonus_index > m_previous_save_prizes_from_sides_bonus_index && use_new_bonus_values == true)
 	{
-		if (use_new_bonus_values == true)
-			guarantee = new_bonus_save_prize_from_side_guarantee[save_prizes_from_sides_bonus_index];
-		else
-			return;
+		guarantee = new_bonus_save_prize_from_side_guarantee[save_prizes_from_sides_bonus_index];
 
 		if (save_prizes_from_side_chance_script)
 			save_prizes_from_side_chance_script.Reset_Progress(guarantee);

@@ -1016,7 +1016,7 @@ public class CollectionsManager : MonoBehaviour
 		if ( outside_of_bounds == true )
 		{
 			Remove_Trinket_From_Play ( trinket_transform.gameObject );
-            if (trinket_transform.gameObject.name == "Dragon_Dynamic(Clone)") {
+            if (trinket_transform.gameObject.name == "Dragon_Dynamic(Clone)" || trinket_transform.gameObject.name == "Dragon_Dynamic_Easy(Clone)") {
 				staticDragon.active = true;
 			}
 		}

@@ -36,6 +36,7 @@ public class GameSelectionCameraBehavior : MonoBehaviour
 				if(InputTools.Raycast_Hit_Something(touch)){
 					_this.m_down_button = InputTools.hit_object;
 				}
+				else _this.m_down_button = null;
 			}
 			else if(InputTools.Phase_is_Ended(touch)){
 				if(InputTools.Raycast_Hit_Something(touch)){

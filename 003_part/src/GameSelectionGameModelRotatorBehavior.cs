@@ -23,7 +23,7 @@ public class GameSelectionGameModelRotatorBehavior : MonoBehaviour {
 	private bool			m_invalid_input = false;
 	
 	// Minimum distance for movement to take place
-	private float MIN_X_TO_MOVE = Screen.width * 0.015625f;
+	private float MIN_X_TO_MOVE;
 	
 	// Icon Positions (Constant)
 	private float  JAPAN_ICON_POS_Y		 = 90;
@@ -33,7 +33,9 @@ public class GameSelectionGameModelRotatorBehavior : MonoBehaviour {
 	private float  MINIMUM_SCALE_SIZE    = 0.30f;
 	private float  SCALE_MULTIPLIER    	 = 2f;
 	
-	public void Awake () {}
+	public void Awake () {
+		MIN_X_TO_MOVE = Screen.width * 0.015625f;
+	}
 	
 	public void Start () {
 		

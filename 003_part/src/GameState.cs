@@ -278,6 +278,7 @@ public class GameState : MonoBehaviour
 				longCumulativeTimeLuggage += shortCumulativeTime;
 				longCumulativeTimeDragon += shortCumulativeTime;
 				shortCumulativeTime = 0;
+				bool droppedCoin = playerDroppedCoin;
 				
 				GameObject luggage = GameObject.Find("Luggage(Clone)");
 				GameObject dragon = GameObject.Find("Dragon_Dynamic(Clone)");
@@ -308,7 +309,7 @@ public class GameState : MonoBehaviour
 			        {
 						Debug.Log("long time has elapsed");
 						longCumulativeTimeLuggage = 0f;
-						if (!playerDroppedCoin)
+						if (!droppedCoin)
 						{
 							Debug.Log("Player hasn't dropped coins in long time seconds.");
 							return;
@@ -336,7 +337,7 @@ public class GameState : MonoBehaviour
 			        {
 					Debug.Log("long time has elapsed");
 					longCumulativeTimeDragon = 0f;
-					if (!playerDroppedCoin)
+					if (!droppedCoin)
 					{
 						Debug.Log("Player hasn't dropped coins in long time seconds.");
 					}

@@ -228,9 +228,9 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 				if (InputTools.Raycast_Hit_Something(touch)) {
 					self_.m_down_button = InputTools.hit_object;
 					self_.Button_Down(InputTools.hit_object);
-				}
+				} else self_.m_down_button = null;
 			} else if (InputTools.Phase_is_Ended(touch)) {
-				if (InputTools.Raycast_Hit_Something(touch)) if (InputTools.hit_object == self_.m_down_button) self_.Button_Up(InputTools.hit_object); else self_.Button_Cancel(self_.m_down_button);
+				if (InputTools.Raycast_Hit_Something(touch) && InputTools.hit_object == self_.m_down_button) self_.Button_Up(InputTools.hit_object); else self_.Button_Cancel(self_.m_down_button);
 			} else if (InputTools.Raycast_Hit_Something(touch)) if (InputTools.hit_object != self_.m_down_button) {
 				if (!self_.m_original_button_cancelled) self_.Button_Cancel(self_.m_down_button);
 			} else if (self_.m_original_button_cancelled) self_.Button_Down(InputTools.hit_object);
@@ -240,6 +240,7 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 	public virtual void Button_Down(GameObject touched_object)
 	{
 		var self_ = this;
+		self_.m_original_button_cancelled = false;
 		if (!(IAPManager.Instance.ReadyForPurchases && !(IAPManager.Instance.PurchaseInProgress))) return;
 		if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_1) touched_object.transform.localScale = self_.m_pressed_iap_scale; else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_2) touched_object.transform.localScale = self_.m_pressed_iap_scale; else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_3) touched_object.transform.localScale = self_.m_pressed_iap_scale; else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_4) touched_object.transform.localScale = self_.m_pressed_iap_scale;
 	}

@@ -6,6 +6,10 @@ public class IncentivizedRewardListener : MonoBehaviour {
 		IncentivizedRewards.VideoRewardEvent 	+= award_coins;
 	}
 	
+	public void OnDestroy () {
+		IncentivizedRewards.VideoRewardEvent 	-= award_coins;
+	}
+	
 	public void award_coins(int points) {
 		// Only positive amounts are awarded.
 		if(points > 0)

@@ -88,6 +88,8 @@ public class JapanUnlockGeneralPopupDialogueBehavior : MonoBehaviour
             {
                 if (InputTools.Raycast_Hit_Something(touch))
                     m_down_button = InputTools.hit_object;
+                else
+                    m_down_button = null;
             }
             else if (InputTools.Phase_is_Ended(touch))
             {

@@ -117,6 +117,7 @@ public class OptionsMenuPopupBehavior : UnityEngine.MonoBehaviour {
 				}
 			}
 			DoButtonAction();
+			button_state = 0;
 		}
 	}
 	

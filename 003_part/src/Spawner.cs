@@ -833,7 +833,7 @@ public class Spawner : MonoBehaviour
             gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
             if (Mathf.Abs(gameObject.transform.position.x) > 0.75f)
             {
-                object obj2 = Find_Coin_Not_On_Edge(lowerBoundInclusive, false);
+                object obj2 = Find_Coin_Not_On_Edge(lowerBoundInclusive, true);
                 gameObject = (GameObject)((!(obj2 is GameObject)) ? RuntimeServices.Coerce(obj2, typeof(GameObject)) : obj2);
             }
         }

@@ -115,6 +115,10 @@ public class UnlockGeneralPopupDialogueBehavior : MonoBehaviour
 				{
 					m_down_button = InputTools.hit_object;
 				}
+				else
+				{
+					m_down_button = null;
+				}
 			}
 			else if (InputTools.Phase_is_Ended(touch))
 			{

@@ -132,6 +132,7 @@ public class WelcomeScreen : MonoBehaviour
 					m_down_button = InputTools.hit_object;
 					Button_Down(InputTools.hit_object);
 				}
+				else m_down_button = null;
 			}
 			else if(InputTools.Phase_is_Ended(touch)){
 				if(InputTools.Raycast_Hit_Something(touch)){

@@ -166,11 +166,10 @@ namespace UnitTest {
         foreach (var attribute in attributes) {
           Attribute a = attribute as Attribute;
           if (a != null) {
-            // Invoke(null) passes no arguments, so the first public constructor must take no
-            // parameters.
-            ConstructorInfo[] ctors = type.GetConstructors();
-            if (0 < ctors.Length) {
-              TestCase instance = ctors[0].Invoke(null) as TestCase;
+            // Invoke(null) passes no arguments, so the public constructor without parameters is used.
+            ConstructorInfo ctor = type.GetConstructor(Type.EmptyTypes);
+            if (ctor != null) {
+              TestCase instance = ctor.Invoke(null) as TestCase;
               // Binds this instance to exactly one method name.
               instance.set_test_method(method.Name);
               m_tests.Add(instance);
