@@ -5,9 +5,6 @@ using System.Collections;
 using System;
 using System.Collections.ObjectModel;
 
-using P31.ObjectPooling.Extensions;
-using P31Utilities;
-
 public partial class AdSystemCore : MonoBehaviour
 {
     public const string JSON_REWARD_AMOUNT_KEY = "REWARD_AMOUNT";

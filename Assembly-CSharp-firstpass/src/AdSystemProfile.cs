@@ -3,10 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using P31.Atrribution;
-
-using P31Challenges;
-
 public class AdProviderInfo
 {
     public string	              m_name = string.Empty;

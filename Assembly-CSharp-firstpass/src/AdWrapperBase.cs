@@ -2,9 +2,6 @@ using System.Collections;
 
 using UnityEngine;
 
-using P31.Atrribution;
-
-
 public abstract class AdWrapperBase : ScriptableObject, IAdWrapper
 {
     public abstract string get_identity();

@@ -2,10 +2,6 @@ using System.Collections;
 
 using UnityEngine;
 
-using P31.Atrribution;
-
-using P31Challenges;
-
 public sealed class ChartboostAdapter : AdWrapperBase, IInterstitial
 {
 	private static ChartboostAdapter s_instance = null; 

@@ -2,10 +2,6 @@ using System.Collections;
 
 using UnityEngine;
 
-using P31.Atrribution;
-
-using P31Challenges;
-
 public sealed class FlurryAdapter : AdWrapperBase, IInterstitial
 {
     const string ASSERT_MESSAGE = "FlurryAdapter should never be instantiated; all Flurry videos are now mediated through Fyber";

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using UI2DAnimatedSpriteSystem;
-using P31.Usf.Util;
 
 public class TextAssetManager : MonoBehaviour
 {
