@@ -16,7 +16,7 @@ public class CrossPromoManager : MonoBehaviour {
         DontDestroyOnLoad(this);
         this.name = "CrossPromoManager";
 
-        JavaVM.AttachCurrentThread();
+        AndroidJNI.AttachCurrentThread();
 		AndroidJavaClass playerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		currentActivity = playerClass.GetStatic<AndroidJavaObject>("currentActivity");
 		
