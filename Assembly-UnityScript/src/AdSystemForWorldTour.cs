@@ -1,6 +1,4 @@
 using System;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -29,29 +27,29 @@ public class AdSystemForWorldTour : MonoBehaviour
 	public static void  refresh_ad_profile()
 	{
 		string ad = "CoinDozerWorldTour";
-		if ((Platforms.platform == Platform.ANDROID))
+		if (Platforms.platform == Platform.Android)
 		{
 			if (Platforms.IsAmazon)
 			{
-				ad = RuntimeServices.op_Addition(ad, ".Amazon");
+				ad += ".Amazon";
 			}
 			else
 			{
-				ad = RuntimeServices.op_Addition(ad, ".GooglePlay");
+				ad += ".GooglePlay";
 			}
 		}
-		else if ((Platforms.platform == Platform.IPHONE))
+		else if (Platforms.platform == Platform.iPhone)
 		{
-			ad = RuntimeServices.op_Addition(ad, ".iPhone");
+			ad += ".iPhone";
 		}
-		else if ((Platforms.platform == Platform.IPAD))
+		else if (Platforms.platform == Platform.iPad)
 		{
-			ad = RuntimeServices.op_Addition(ad, ".iPad");
+			ad += ".iPad";
 		}
 		
 		if (s_ads_disabled)
 		{
-			ad = RuntimeServices.op_Addition(ad, ".NoAds");
+			ad += ".NoAds";
 		}
 		AdSystem.request_profile(ad);
 	}
