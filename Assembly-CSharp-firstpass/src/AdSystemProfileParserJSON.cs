@@ -76,26 +76,26 @@ public class AdSystemProfileParserJSON
                 return null;
             }
 
-            string curr_val = (string)content_key_enum.Current;
-            if (curr_val == "GlobalLimiter.Interstitial")
+            string curr_key = (string)content_key_enum.Current;
+            if (curr_key == "GlobalLimiter.Interstitial")
             {
-                profile.m_limiter_interstitial = parse_limiters((ArrayList)content_item[curr_val]);
+                profile.m_limiter_interstitial = parse_limiters((ArrayList)content_item[curr_key]);
             }
-            else if (curr_val == "GlobalLimiter.OfferWall")
+            else if (curr_key == "GlobalLimiter.OfferWall")
             {
-                profile.m_limiter_offerwall = parse_limiters((ArrayList)content_item[curr_val]);
+                profile.m_limiter_offerwall = parse_limiters((ArrayList)content_item[curr_key]);
             }
-            else if (curr_val == "GlobalLimiter.Banner")
+            else if (curr_key == "GlobalLimiter.Banner")
             {
-                profile.m_limiter_banner = parse_limiters((ArrayList)content_item[curr_val]);
+                profile.m_limiter_banner = parse_limiters((ArrayList)content_item[curr_key]);
             }
-            else if (curr_val == "Mediation")
+            else if (curr_key == "Mediation")
             {
-                parse_mediation(profile, (Hashtable)content_item[curr_val]);
+                parse_mediation(profile, (Hashtable)content_item[curr_key]);
             }
-            else if (curr_val == "ID")
+            else if (curr_key == "ID")
             {
-                parse_id(profile, (Hashtable)content_item[curr_val]);
+                parse_id(profile, (Hashtable)content_item[curr_key]);
             }
         }
 
@@ -115,11 +115,11 @@ public class AdSystemProfileParserJSON
         IEnumerator key_enum = data.Keys.GetEnumerator();
         while (key_enum.MoveNext())
         {
-            string curr_val = (string)key_enum.Current;
+            string curr_key = (string)key_enum.Current;
 
-            if (curr_val == "ServiceType")
+            if (curr_key == "ServiceType")
             {
-                string curr_val_string = (string)data[curr_val];
+                string curr_val_string = (string)data[curr_key];
                 if (curr_val_string == "Interstitial")
                 {
                     mediation.m_type = AdMediation.ServiceType.Interstitial;
@@ -133,17 +133,17 @@ public class AdSystemProfileParserJSON
                     mediation.m_type = AdMediation.ServiceType.Banner;
                 }
             }
-            else if (curr_val == "PlacementAlias")
+            else if (curr_key == "PlacementAlias")
             {
-                mediation.m_placement_alias = (string)data[curr_val];
+                mediation.m_placement_alias = (string)data[curr_key];
             }
-            else if (curr_val == "Limiter")
+            else if (curr_key == "Limiter")
             {
-                mediation.m_limiter = parse_limiters((ArrayList)data[curr_val]);
+                mediation.m_limiter = parse_limiters((ArrayList)data[curr_key]);
             }
-            else if (curr_val == "Providers")
+            else if (curr_key == "Providers")
             {
-                parse_providers(mediation, (Hashtable)data[curr_val]);
+                parse_providers(mediation, (Hashtable)data[curr_key]);
             }
         }
     }
@@ -156,16 +156,16 @@ public class AdSystemProfileParserJSON
         IEnumerator key_enum = data.Keys.GetEnumerator();
         while (key_enum.MoveNext())
         {
-            string curr_val = (string)key_enum.Current;
-            string curr_val_string = (string)data[curr_val];
+            string curr_key = (string)key_enum.Current;
+            string curr_val_string = (string)data[curr_key];
 
-            if (curr_val == "Provider")
+            if (curr_key == "Provider")
             {
                 info.m_name = curr_val_string;
             }
             else
             {
-                info.m_ids.Add(curr_val, curr_val_string);
+                info.m_ids.Add(curr_key, curr_val_string);
             }
         }
     }
@@ -178,10 +178,10 @@ public class AdSystemProfileParserJSON
             AdProvider provider = new AdProvider();
             mediation.add_provider(provider);
 
-            string curr_val = (string)key_enum.Current;
-            provider.m_provider = curr_val;
+            string curr_key = (string)key_enum.Current;
+            provider.m_provider = curr_key;
 
-            parse_provider_properties(provider, (Hashtable)data[curr_val]);
+            parse_provider_properties(provider, (Hashtable)data[curr_key]);
         }
     }
 
@@ -190,19 +190,19 @@ public class AdSystemProfileParserJSON
         IEnumerator key_enum = data.Keys.GetEnumerator();
         while (key_enum.MoveNext())
         {
-            string curr_val = (string)key_enum.Current;
+            string curr_key = (string)key_enum.Current;
 
-            if (curr_val == "Priority")
+            if (curr_key == "Priority")
             {
-                provider.m_priority = Convert.ToInt32((double)data[curr_val]);
+                provider.m_priority = Convert.ToInt32((double)data[curr_key]);
             }
-            else if (curr_val == "PlacementID")
+            else if (curr_key == "PlacementID")
             {
-                provider.m_placement_id = (string)data[curr_val];
+                provider.m_placement_id = (string)data[curr_key];
             }
-            else if (curr_val == "Params")
+            else if (curr_key == "Params")
             {
-                provider.m_params = (string)data[curr_val];
+                provider.m_params = (string)data[curr_key];
             }
         }
     }
