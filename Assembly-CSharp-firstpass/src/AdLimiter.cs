@@ -110,9 +110,9 @@ public class AdLimiterSkip : AdLimiter
     public override bool should_show()
     {
         // Each request skipped counts toward the interval, so one request in m_interval shows
-        if (m_curr_time < m_interval)
+        if (m_curr_count < m_interval)
         {
-            ++m_curr_time;
+            ++m_curr_count;
             return false;
         }
         return true;
@@ -124,15 +124,15 @@ public class AdLimiterSkip : AdLimiter
     //----------------------------------------------------------------------------------------------
     public override void shown()
     {
-        ++m_curr_time;
-        if (m_curr_time > m_interval)
+        ++m_curr_count;
+        if (m_curr_count > m_interval)
         {
-            m_curr_time -= m_interval;
+            m_curr_count -= m_interval;
         }
     }
 
     //----------------------------------------------------------------------------------------------
-    int m_curr_time = 1;
+    int m_curr_count = 1;
     int m_interval = 1;
 };
 
