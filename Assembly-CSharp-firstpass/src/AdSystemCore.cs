@@ -482,10 +482,10 @@ public partial class AdSystemCore : MonoBehaviour
             return;
         }
 
-        string[] split_index = provider_and_placement.Split('_');
-        if (split_index.Length > 0)
+        string[] split_parts = provider_and_placement.Split('_');
+        if (split_parts.Length > 0)
         {
-            Metrics.track_event(new MetricEventData(split_index[0], "Ads", action_type));
+            Metrics.track_event(new MetricEventData(split_parts[0], "Ads", action_type));
         }
     }
 
