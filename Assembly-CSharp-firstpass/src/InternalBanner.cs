@@ -179,17 +179,17 @@ public sealed class InternalBanner : AdWrapperBase, IBanner, IInputLayer
         if (touches[0].Phase != TouchPhase.Ended)
             return true;
 
-        AppType parsed_type = m_banner_list[m_current_banner].m_url_type;
+        AppType app_type = m_banner_list[m_current_banner].m_url_type;
 
         if (on_touched_banner_event != null)
-            on_touched_banner_event.Invoke(parsed_type);
+            on_touched_banner_event.Invoke(app_type);
 
-        Metrics.track_event(new MetricEventData(parsed_type.ToString(), "Ads", "InternalBannerClicked"));
+        Metrics.track_event(new MetricEventData(app_type.ToString(), "Ads", "InternalBannerClicked"));
 
         if (!NetworkStateManager.isConnected)
             return false;
 
-        string url = URLData.Instance.get_url_by_app_type(parsed_type);
+        string url = URLData.Instance.get_url_by_app_type(app_type);
 
         if (!string.IsNullOrEmpty(url))
         {
