@@ -294,7 +294,7 @@ public class AdSystem : MonoBehaviour
 
                 AdSystem.s_instance = manager_game_obj.GetComponent<AdSystem>();
                 if (AdSystem.s_instance == null)
-                    AdSystem.s_instance = manager_game_obj.AddComponent<AdSystem>() as AdSystem;
+                    AdSystem.s_instance = manager_game_obj.AddComponent<AdSystem>();
                 GameObject.DontDestroyOnLoad(manager_game_obj);
 
             }
@@ -307,7 +307,7 @@ public class AdSystem : MonoBehaviour
     {
         if (AdSystem.Instance.m_core == null)
         {
-            AdSystem.Instance.m_core = base.gameObject.AddComponent<AdSystemCore>() as AdSystemCore;
+            AdSystem.Instance.m_core = base.gameObject.AddComponent<AdSystemCore>();
         }
     }
     #endregion Private Interface
