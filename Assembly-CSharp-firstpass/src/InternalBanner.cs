@@ -259,7 +259,7 @@ public sealed class InternalBanner : AdWrapperBase, IBanner, IInputLayer
                 GL.PushMatrix();
                 GL.LoadPixelMatrix();
 
-                m_source_rect.y = m_normalized_true_height * ((float)(m_current_banner % NUM_BANNERS_PER_ATLAS)) + m_normalized_banner_height;
+                m_source_rect.y = m_normalized_true_height * (m_current_banner % NUM_BANNERS_PER_ATLAS) + m_normalized_banner_height;
                 Graphics.DrawTexture(m_display_rect, m_banner_atlas[m_banner_list[m_current_banner].m_texture_id], m_source_rect, 0, 0, 0, 0);
 
                 GL.PopMatrix();
