@@ -179,17 +179,17 @@ public sealed class InternalBanner : AdWrapperBase, IBanner, IInputLayer
         if (touches[0].Phase != TouchPhase.Ended)
             return true;
 
-        AppType parsed_type = m_banner_list[m_current_banner].m_url_type;
+        AppType app_type = m_banner_list[m_current_banner].m_url_type;
 
         if (on_touched_banner_event != null)
-            on_touched_banner_event.Invoke(parsed_type);
+            on_touched_banner_event.Invoke(app_type);
 
-        Metrics.track_event(new MetricEventData(parsed_type.ToString(), "Ads", "InternalBannerClicked"));
+        Metrics.track_event(new MetricEventData(app_type.ToString(), "Ads", "InternalBannerClicked"));
 
         if (!NetworkStateManager.isConnected)
             return false;
 
-        string url = URLData.Instance.get_url_by_app_type(parsed_type);
+        string url = URLData.Instance.get_url_by_app_type(app_type);
 
         if (!string.IsNullOrEmpty(url))
         {
@@ -259,7 +259,7 @@ public sealed class InternalBanner : AdWrapperBase, IBanner, IInputLayer
                 GL.PushMatrix();
                 GL.LoadPixelMatrix();
 
-                m_source_rect.y = m_normalized_true_height * ((float)(m_current_banner % NUM_BANNERS_PER_ATLAS)) + m_normalized_banner_height;
+                m_source_rect.y = m_normalized_true_height * (m_current_banner % NUM_BANNERS_PER_ATLAS) + m_normalized_banner_height;
                 Graphics.DrawTexture(m_display_rect, m_banner_atlas[m_banner_list[m_current_banner].m_texture_id], m_source_rect, 0, 0, 0, 0);
 
                 GL.PopMatrix();
