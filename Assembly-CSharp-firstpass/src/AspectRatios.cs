@@ -83,7 +83,7 @@ public class AspectRatios : MonoBehaviour
     {
         // Holds the nearest ratio value found so far, not a distance; it is later compared against
         // the constants.
-        float minDistance = float.MinValue;
+        float nearest_ratio = float.MinValue;
         float current_distance = float.MaxValue;
         
         for (int i = 0; i < RATIOS.Length; i ++)
@@ -94,34 +94,34 @@ public class AspectRatios : MonoBehaviour
             // breaks ties.
             if (distance < current_distance)
             {
-                minDistance = RATIOS[i];
+                nearest_ratio = RATIOS[i];
                 current_distance = distance;
             }
         }
 
-        // Exact float equality works here because minDistance was copied from RATIOS, which holds
+        // Exact float equality works here because nearest_ratio was copied from RATIOS, which holds
         // these same constants.
-        if (minDistance == ASPECT_3_BY_4_RATIO)
+        if (nearest_ratio == ASPECT_3_BY_4_RATIO)
         {
             return MPTKAspectRatio.a_3_x_4;
         }
-        else if (minDistance == ASPECT_4_BY_5_RATIO)
+        else if (nearest_ratio == ASPECT_4_BY_5_RATIO)
         {
             return MPTKAspectRatio.a_4_x_5;
         }
-        else if (minDistance == ASPECT_9_BY_16_RATIO)
+        else if (nearest_ratio == ASPECT_9_BY_16_RATIO)
         {
             return MPTKAspectRatio.a_9_x_16;
         }
-        else if (minDistance == ASPECT_10_BY_16_RATIO)
+        else if (nearest_ratio == ASPECT_10_BY_16_RATIO)
         {
             return MPTKAspectRatio.a_10_x_16;
         }
-        else if (minDistance == ASPECT_2_BY_3_RATIO)
+        else if (nearest_ratio == ASPECT_2_BY_3_RATIO)
         {
             return MPTKAspectRatio.a_2_x_3;
         }
-        else if (minDistance == ASPECT_3_BY_5_RATIO)
+        else if (nearest_ratio == ASPECT_3_BY_5_RATIO)
         {
             return MPTKAspectRatio.a_3_x_5;
         }
