@@ -149,22 +149,22 @@ public class InputManager : MonoBehaviour
 
 		foreach (TouchResult temp_result in touch_results)
 		{
-			float MIN_FLOAT = float.MinValue;
+			float top_hit_depth = float.MinValue;
 
 			foreach (Camera temp_camera in Camera.allCameras)
 			{
-				if (temp_camera.depth == MIN_FLOAT)
+				if (temp_camera.depth == top_hit_depth)
 				{
 					continue;
 				}
 
-				if (temp_camera.depth > MIN_FLOAT)
+				if (temp_camera.depth > top_hit_depth)
 				{
 					Ray temp_ray = temp_camera.ScreenPointToRay(temp_result.ScreenTouchPosition);
 					RaycastHit result_hit;
 					if (Physics.Raycast(temp_ray, out result_hit, RAY_CAST_DISTANCE, temp_camera.cullingMask))
 					{
-						MIN_FLOAT = temp_camera.depth;
+						top_hit_depth = temp_camera.depth;
 
 						temp_result.RaycastCamera = temp_camera;
 						temp_result.RaycastIntersectionPosition = result_hit.point;
