@@ -47,13 +47,13 @@ public class MathHelper : MonoBehaviour
 	
 	public static string make_ordinal(int val)
 	{
-		int num = val;
+		int suffix_key = val;
 		if(val > 20)
 		{
-			num = (val % 100 > 10 && val % 100 < 14) ? 0 : val % 10;
+			suffix_key = (val % 100 > 10 && val % 100 < 14) ? 0 : val % 10;
 		}
 		
-		switch(num)
+		switch(suffix_key)
 		{
 		case 1:
 			return val + "st";
@@ -68,12 +68,12 @@ public class MathHelper : MonoBehaviour
 	
 	public static bool aabb_intersection( Rect A, Rect B)
 	{
-		float[] tDCenter = {(A.width * 0.5F), (A.height * 0.5F)};
-		float[] tBRCenter = {(B.width * 0.5F), (B.height * 0.5F)};
+		float[] a_half_size = {(A.width * 0.5F), (A.height * 0.5F)};
+		float[] b_half_size = {(B.width * 0.5F), (B.height * 0.5F)};
 				
-		return (Math.Abs(A.x - B.x + tDCenter[0] - tBRCenter[0])
-				< tDCenter[0] + tBRCenter[0]) && (Math.Abs(A.y - B.y + tDCenter[1] - tBRCenter[1])
-				< tDCenter[1] + tBRCenter[1]);
+		return (Math.Abs(A.x - B.x + a_half_size[0] - b_half_size[0])
+				< a_half_size[0] + b_half_size[0]) && (Math.Abs(A.y - B.y + a_half_size[1] - b_half_size[1])
+				< a_half_size[1] + b_half_size[1]);
 	}
 	
 	//Converts 0 to 360 degrees into -180 to 180 degrees.
