@@ -9,7 +9,7 @@ public class SystemInfoHelper : MonoBehaviour
 		str = str.Substring(0, str.IndexOf(" "));
 		
 		string strBackwards = "";
-		char[] charry = new char[str.Length];
+		char[] versionChars = new char[str.Length];
 		for(int i = str.Length - 1; i >= 0; i--)
 		{
 			if(str[i] == ' ')
@@ -20,16 +20,16 @@ public class SystemInfoHelper : MonoBehaviour
 			strBackwards += str[i];
 		}
 		
-		charry = strBackwards.ToCharArray();
-		System.Array.Reverse(charry);
+		versionChars = strBackwards.ToCharArray();
+		System.Array.Reverse(versionChars);
 		
-		return new string(charry);
+		return new string(versionChars);
 	}
 	
 	public static int GetOSVersionSubset(int set)
 	{
-		string numb = GetOSVersionNumber();
-		string[] sets = numb.Split(new char[]{'.'});
+		string versionNumber = GetOSVersionNumber();
+		string[] sets = versionNumber.Split(new char[]{'.'});
 		
 		if(set >= sets.Length || set < 0)
 		{
@@ -44,8 +44,8 @@ public class SystemInfoHelper : MonoBehaviour
 	
 	public static int GetNumberOfOSVersionSets()
 	{
-		string numb = GetOSVersionNumber();
-		string[] sets = numb.Split(new char[]{'.'});
+		string versionNumber = GetOSVersionNumber();
+		string[] sets = versionNumber.Split(new char[]{'.'});
 		
 		return sets.Length;
 	}
@@ -54,22 +54,22 @@ public class SystemInfoHelper : MonoBehaviour
 	{
 		string[] sets = ver.Split(new char[]{'.'});
 		
-		int[] a = new int[sets.Length];
+		int[] deviceSets = new int[sets.Length];
 		for(int i = 0; i < sets.Length; i++)
 		{
-			a[i] = SystemInfoHelper.GetOSVersionSubset(i);
+			deviceSets[i] = SystemInfoHelper.GetOSVersionSubset(i);
 		}
 		
 		for(int i = 0; i < sets.Length; i++)
 		{
-			int r = 0;
-			int.TryParse(sets[i], out r);
+			int wantedSet = 0;
+			int.TryParse(sets[i], out wantedSet);
 			
-			if(a[i] < r)
+			if(deviceSets[i] < wantedSet)
 			{
 				return false;
 			}
-			else if(a[i] > r)
+			else if(deviceSets[i] > wantedSet)
 			{
 				return true;
 			}
