@@ -212,9 +212,9 @@ namespace UnitTest {
       DebugManager.LogLevel = LogLevel.LogVerbose;
       TestSuite suite = new TestSuite();
       var assemblies = AppDomain.CurrentDomain.GetAssemblies();
-      foreach (Assembly assey in assemblies) {
-        Type[] gameTasks = assey.GetTypes();
-        foreach (Type type in gameTasks) {
+      foreach (Assembly assembly in assemblies) {
+        Type[] types = assembly.GetTypes();
+        foreach (Type type in types) {
           // Comparing BaseType admits only direct subclasses of TestCase, so a test class derived
           // from another test class is not found.
           if (type.BaseType == typeof(TestCase) && type.GetConstructor(Type.EmptyTypes) != null) {
