@@ -60,7 +60,7 @@ public class TimeUtility {
     public static void update_legacy_logoff_timestamp(string prefix) {
         if (PlayerPrefs.HasKey(prefix + "logoff_month")) {
             
-            DateTime utc_time = new DateTime(DateTime.Now.Year,
+            DateTime logoff_time = new DateTime(DateTime.Now.Year,
                                             PlayerPrefs.GetInt(prefix + "logoff_month", DateTime.Now.Month),
                                             PlayerPrefs.GetInt(prefix + "logoff_day", DateTime.Now.Day),
                                             PlayerPrefs.GetInt(prefix + "logoff_hour", DateTime.Now.Hour),
@@ -73,24 +73,24 @@ public class TimeUtility {
             PlayerPrefs.DeleteKey(prefix + "logoff_minute");
             
             bool ran_over_year = false;
-            if (utc_time.Month > DateTime.Now.Month)
+            if (logoff_time.Month > DateTime.Now.Month)
                 ran_over_year = true;
-            else if (utc_time.Month == DateTime.Now.Month) {
-                if (utc_time.Day > DateTime.Now.Day)
+            else if (logoff_time.Month == DateTime.Now.Month) {
+                if (logoff_time.Day > DateTime.Now.Day)
                     ran_over_year = true;
-                else if (utc_time.Day == DateTime.Now.Day) {
-                    if (utc_time.Hour > DateTime.Now.Hour)
+                else if (logoff_time.Day == DateTime.Now.Day) {
+                    if (logoff_time.Hour > DateTime.Now.Hour)
                         ran_over_year = true;
-                    else if (utc_time.Hour == DateTime.Now.Hour) {
-                        if (utc_time.Minute > DateTime.Now.Minute)
+                    else if (logoff_time.Hour == DateTime.Now.Hour) {
+                        if (logoff_time.Minute > DateTime.Now.Minute)
                             ran_over_year = true;
                     }
                 }
             }
             
             if (ran_over_year)
-                utc_time = utc_time.AddYears(-1);
-            save_date_with_key(prefix + LOGOFF_TIME, utc_time);
+                logoff_time = logoff_time.AddYears(-1);
+            save_date_with_key(prefix + LOGOFF_TIME, logoff_time);
         }
     }
 
