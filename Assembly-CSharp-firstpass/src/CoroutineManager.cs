@@ -65,8 +65,8 @@ public class CoroutineManager : MonoBehaviour
           GameObject coroutine_manager_object = GameObject.Find(COROUTINE_MANAGER_NAME);
           if (coroutine_manager_object == null)
           {
-            UnityEngine.Object fab = Resources.Load(COROUTINE_MANAGER_NAME);
-            coroutine_manager_object = UnityEngine.Object.Instantiate(fab) as GameObject;
+            UnityEngine.Object prefab = Resources.Load(COROUTINE_MANAGER_NAME);
+            coroutine_manager_object = UnityEngine.Object.Instantiate(prefab) as GameObject;
             coroutine_manager_object.name = COROUTINE_MANAGER_NAME;
           }
 

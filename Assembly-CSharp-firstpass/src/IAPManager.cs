@@ -101,8 +101,8 @@ public class IAPManager : MonoBehaviour, IEnumerable, IEnumerable<IAPOffer>
                 if (iap_manager_object == null)
                 {
 
-                    UnityEngine.Object fab = Resources.Load(IAP_ASSET_NAME);
-                    iap_manager_object = UnityEngine.Object.Instantiate(fab) as GameObject;
+                    UnityEngine.Object prefab = Resources.Load(IAP_ASSET_NAME);
+                    iap_manager_object = UnityEngine.Object.Instantiate(prefab) as GameObject;
                     iap_manager_object.name = IAP_MANAGER_NAME;
                 }
 
