@@ -82,18 +82,18 @@ public class NetworkStateManager : MonoBehaviour {
 			if (s_instance == null) {
 				// Reuses an existing object of this name, which SessionManager also creates, so
 				// both managers sit on one object.
-				GameObject obj = GameObject.Find(MANAGER_OBJECT_NAME);
-				if (obj == null) {
-					obj = new GameObject(MANAGER_OBJECT_NAME);
+				GameObject manager_object = GameObject.Find(MANAGER_OBJECT_NAME);
+				if (manager_object == null) {
+					manager_object = new GameObject(MANAGER_OBJECT_NAME);
 				}
 
-				s_instance = obj.GetComponent<NetworkStateManager>();
+				s_instance = manager_object.GetComponent<NetworkStateManager>();
 				if (s_instance == null) {
-					s_instance = obj.AddComponent<NetworkStateManager>();
+					s_instance = manager_object.AddComponent<NetworkStateManager>();
 				}
 
 				// Keeps the object, and with it the checking coroutine, alive across scene loads.
-				DontDestroyOnLoad(obj);
+				DontDestroyOnLoad(manager_object);
 				// Takes a reading at once rather than waiting for Start and the first check.
 				s_instance.check_connection_changed();
 			}

@@ -99,14 +99,14 @@ public class SessionManager : MonoBehaviour {
 	private static SessionManager Instance {
 		get {
 			if(s_instance == null) {
-				GameObject obj = GameObject.Find(SESSION_OBJECT_NAME);
-				if(obj == null) {
-					obj = new GameObject(SESSION_OBJECT_NAME);
+				GameObject manager_object = GameObject.Find(SESSION_OBJECT_NAME);
+				if(manager_object == null) {
+					manager_object = new GameObject(SESSION_OBJECT_NAME);
 				}
 				
-				s_instance = obj.GetComponent<SessionManager>();
+				s_instance = manager_object.GetComponent<SessionManager>();
 				if(s_instance == null) {
-					s_instance = obj.AddComponent<SessionManager>();
+					s_instance = manager_object.AddComponent<SessionManager>();
 				}
 
 				// s_instance is assigned before this call, so the Instance lookups inside it
@@ -114,7 +114,7 @@ public class SessionManager : MonoBehaviour {
 				// counted here, not by a resume.
 				increment_session_played();
 
-				DontDestroyOnLoad(obj);
+				DontDestroyOnLoad(manager_object);
 			}
 
 			return s_instance;
