@@ -13,20 +13,20 @@ public class AppIDsUnitTest : UnitTest.TestCase
     [UnitTest.UnitTestMethod]
     public void validate_string_id()
     {
-        string purchase_machine_sku = AppIDs.get_string_id(ValidAppIDs.InternalCrossPromotionID);
+        string cross_promotion_id = AppIDs.get_string_id(ValidAppIDs.InternalCrossPromotionID);
 
-        UnitTest.Assert.isTrue(!string.IsNullOrEmpty(purchase_machine_sku), "App IDs string id check");
+        UnitTest.Assert.isTrue(!string.IsNullOrEmpty(cross_promotion_id), "App IDs string id check");
     }
 
     [UnitTest.UnitTestMethod]
     public void validate_string_id_list()
     {
-        List<string> purchase_machine_sku = AppIDs.get_string_id_list(ValidAppIDs.MarketplaceSKU);
+        List<string> sku_list = AppIDs.get_string_id_list(ValidAppIDs.MarketplaceSKU);
 
-        UnitTest.Assert.isNotNull(purchase_machine_sku, "App IDs string list check");
-        UnitTest.Assert.isTrue(purchase_machine_sku.Count > 0, "App IDs string list length check" );
+        UnitTest.Assert.isNotNull(sku_list, "App IDs string list check");
+        UnitTest.Assert.isTrue(sku_list.Count > 0, "App IDs string list length check" );
 
-        foreach (string string_sku_id in purchase_machine_sku)
+        foreach (string string_sku_id in sku_list)
         {
             UnitTest.Assert.isTrue(!string.IsNullOrEmpty(string_sku_id), "AppIds, string list contents check" );
         }
