@@ -10,10 +10,10 @@ public class VerySimpleXml
     /// Always returns at least one tab: Indent(3) gives three tabs, and Indent(0) or less still
     /// gives one.
     /// </summary>
-    public static string Indent(int num)
+    public static string Indent(int tabCount)
     {
         var indenter = "\t";
-        for (var i = 0; i < num - 1; ++i)
+        for (var i = 0; i < tabCount - 1; ++i)
         {
             indenter += "\t";
         }
