@@ -4,16 +4,16 @@ using System.Collections;
 
 public class TextAssetManager : MonoBehaviour
 {
-	static Hashtable m_tables = new Hashtable();
+	static Hashtable s_tables = new Hashtable();
 
 	public static Hashtable get_hashtable(string name)
 	{
-		Hashtable table = (Hashtable)(m_tables[name]);
+		Hashtable table = (Hashtable)(s_tables[name]);
 		
 		if(table == null)
 		{
 			table = load_hashtable_from_json(name);
-			m_tables[name] = table;
+			s_tables[name] = table;
 		}
 		
 		if(table != null)
