@@ -216,8 +216,7 @@ public class Metrics : MonoBehaviour
                 var serializer = new XmlSerializer(typeof(SerializableDictionary<MetricEventData, int>));
                 using(var file = new FileStream(file_path, FileMode.Open))
                 {
-                    var obj = serializer.Deserialize(file);
-	                m_aggregate_event_buffer = obj as SerializableDictionary<MetricEventData, int>;
+	                m_aggregate_event_buffer = serializer.Deserialize(file) as SerializableDictionary<MetricEventData, int>;
                 }
             }
         }
@@ -493,8 +492,7 @@ public class Metrics : MonoBehaviour
 
         if (event_data.AdditionalData != null)
         {
-            string final_event_data;
-            final_event_data = event_data.AdditionalData.to_json();
+            string final_event_data = event_data.AdditionalData.to_json();
 
             if (final_event_data.Length >= MAX_ADDITIONAL_DATA_CHAR_SIZE)
             {
