@@ -348,47 +348,26 @@ public class Pan_Player : MonoBehaviour {
 		
 			if( count == 1)
 			{
-				float y = BONUS_MSG_START_POS_Y;
-				Vector3 v3 = TRANS_BONUS_MESSAGES[ count -1 ].localPosition;
-				Vector3 v3__1 = v3;
-				float float_0 = y;
-				Vector3 v3_0 = v3__1 ;
-				v3_0.y =  float_0;
-				Vector3 v3__2 = v3_0;
-				TRANS_BONUS_MESSAGES[count - 1].localPosition = v3__2;
+				Vector3 message_position = TRANS_BONUS_MESSAGES[ count -1 ].localPosition;
+				message_position.y = BONUS_MSG_START_POS_Y;
+				TRANS_BONUS_MESSAGES[count - 1].localPosition = message_position;
 				
 				if( coin_type > 0 ) {
 					m_floating_bonus_message_up  = false ;
 					
-					float y_0 = (TRANS_BONUS_MESSAGES[ count -1 ].localPosition.y - 0.2f);
-					Vector3 v3_1 = TRANS_BONUS_MESSAGES[ count -1 ].localPosition;
-					Vector3 v3__1_0 = v3_1;
-					float float_0_0 = y_0;
-					Vector3 v3_2 = v3__1_0 ;
-					v3_2.y =  float_0_0;
-					Vector3 v3__2_0 = v3_2;
-					TRANS_BONUS_MESSAGES[count - 1].localPosition = v3__2_0;
+					message_position = TRANS_BONUS_MESSAGES[ count -1 ].localPosition;
+					message_position.y = TRANS_BONUS_MESSAGES[ count -1 ].localPosition.y - 0.2f;
+					TRANS_BONUS_MESSAGES[count - 1].localPosition = message_position;
 				}
 				
 			} else {
-				float y_1 = TRANS_BONUS_MESSAGES[ count -2 ].localPosition.y;
-				Vector3 v3_3 = TRANS_BONUS_MESSAGES[ count - 1 ].localPosition;
-
-				Vector3 v3__1_1 = v3_3;
-				float float_0_1 = ((float)y_1);
-				Vector3 v3_4 = v3__1_1 ;
-				v3_4.y =  float_0_1;
-				Vector3 v3__2_1 = v3_4;
-				TRANS_BONUS_MESSAGES[count - 1].localPosition = v3__2_1;
+				Vector3 message_position = TRANS_BONUS_MESSAGES[ count - 1 ].localPosition;
+				message_position.y = TRANS_BONUS_MESSAGES[ count -2 ].localPosition.y;
+				TRANS_BONUS_MESSAGES[count - 1].localPosition = message_position;
 					
-				int y_2 = -50;
-				Vector3 v3_5 = TRANS_BONUS_MESSAGES[count - 2].localPosition;
-				Vector3 v3__1_2 = v3_5;
-				float float_0_2 = ((float)y_2);
-				Vector3 v3_6= v3__1_2 ;
-				v3_6.y =  float_0_2;
-				Vector3 v3__2_2 = v3_6;
-				TRANS_BONUS_MESSAGES[count - 2].localPosition = v3__2_2;
+				Vector3 previous_message_position = TRANS_BONUS_MESSAGES[count - 2].localPosition;
+				previous_message_position.y = -50;
+				TRANS_BONUS_MESSAGES[count - 2].localPosition = previous_message_position;
 			}
 
 		}
@@ -402,34 +381,19 @@ public class Pan_Player : MonoBehaviour {
 		
 		if( m_special_recieved_message_trans ) {
 			
-			float y = m_special_recieved_message_trans.localPosition.y;
-			Vector3 v3 = transform_to_display.localPosition;
-			Vector3 v3__1 = v3;
-			float float_0 = y;
-			Vector3 v3_0 = v3__1 ;
-			v3_0.y =  float_0;
-			Vector3 v3__2 = v3_0;
-			transform_to_display.localPosition = v3__2;
+			Vector3 display_position = transform_to_display.localPosition;
+			display_position.y = m_special_recieved_message_trans.localPosition.y;
+			transform_to_display.localPosition = display_position;
 			
-			int y_0 = 50;
-			Vector3 v3_1 = m_special_recieved_message_trans.localPosition;
-			Vector3 v3__1_0 = v3_1;
-			float float_0_0 = ((float)y_0);
-			Vector3 v3_2 = v3__1_0 ;
-			v3_2.y =  float_0_0;
-			Vector3 v3__2_0 = v3_2;
-			m_special_recieved_message_trans.localPosition = v3__2_0;
+			Vector3 previous_position = m_special_recieved_message_trans.localPosition;
+			previous_position.y = 50;
+			m_special_recieved_message_trans.localPosition = previous_position;
 		
 		}else{
 
-			float y_1 = BONUS_MSG_START_POS_Y;
-			Vector3 v3_3 = transform_to_display.localPosition;
-			Vector3 v3__1_1 = v3_3;
-			float float_0_1 = y_1;
-			Vector3 v3_4 = v3__1_1 ;
-			v3_4.y =  float_0_1;
-			Vector3 v3__2_1 = v3_4;
-			transform_to_display.localPosition = v3__2_1;
+			Vector3 display_position = transform_to_display.localPosition;
+			display_position.y = BONUS_MSG_START_POS_Y;
+			transform_to_display.localPosition = display_position;
 		}
 		
 		m_special_recieved_message_trans = transform_to_display ;
@@ -645,26 +609,16 @@ public class Pan_Player : MonoBehaviour {
 				float ny = message_trans.localPosition.y + delta_pos ;
 			
 				if( ny >= BONUS_MSG_MAX_POS_Y ){
-					float y = BONUS_MSG_MAX_POS_Y;
-					Vector3 v3 = message_trans.localPosition;
-					Vector3 v3__1 = v3;
-					float float_0 = y;
-					Vector3 v3_0 = v3__1 ;
-					v3_0.y =  float_0;
-					Vector3 v3__2 = v3_0;
-					message_trans.localPosition = v3__2;
+					Vector3 message_position = message_trans.localPosition;
+					message_position.y = BONUS_MSG_MAX_POS_Y;
+					message_trans.localPosition = message_position;
 					
 					
 				}else {
 					
-					float y_0 = ((float)ny);
-					Vector3 v3_1 = message_trans.localPosition;
-					Vector3 v3__1_0 = v3_1;
-					float float_0_0 = ((float)y_0);
-					Vector3 v3_2= v3__1_0 ;
-					v3_2.y =  float_0_0;
-					Vector3 v3__2_0 = v3_2;
-					message_trans.localPosition = v3__2_0;
+					Vector3 message_position = message_trans.localPosition;
+					message_position.y = ny;
+					message_trans.localPosition = message_position;
 					
 				}
 			}
@@ -673,14 +627,9 @@ public class Pan_Player : MonoBehaviour {
 
 				Apply_Coin_Bonus( m_coin_bonus_count )  ;
 				
-				int y = -50;
-				Vector3 v3 = message_trans.localPosition;
-				Vector3 v3__1 = v3;
-				float float_0 = ((float)y);
-				Vector3 v3_0= v3__1 ;
-				v3_0.y =  float_0;
-				Vector3 v3__2 = v3_0;
-				message_trans.localPosition = v3__2;
+				Vector3 message_position = message_trans.localPosition;
+				message_position.y = -50;
+				message_trans.localPosition = message_position;
 				m_coin_bonus_count = 0;
 				m_floating_bonus_message_up  = false;
 			}
@@ -695,24 +644,14 @@ public class Pan_Player : MonoBehaviour {
 				float ny = special_message_trans.localPosition.y + delta_pos ;
 			
 				if( ny >= BONUS_MSG_MAX_POS_Y ){
-					float y = BONUS_MSG_MAX_POS_Y;
-					Vector3 v3 = special_message_trans.localPosition;
-					Vector3 v3__1 = v3;
-					float float_0 = y;
-					Vector3 v3_0 = v3__1 ;
-					v3_0.y =  float_0;
-					Vector3 v3__2 = v3_0;
-					special_message_trans.localPosition = v3__2;
+					Vector3 message_position = special_message_trans.localPosition;
+					message_position.y = BONUS_MSG_MAX_POS_Y;
+					special_message_trans.localPosition = message_position;
 				}else {
 					
-					float y_0 = ((float)ny);
-					Vector3 v3_1 = special_message_trans.localPosition;
-					Vector3 v3__1_0 = v3_1;
-					float float_0_0 = ((float)y_0);
-					Vector3 v3_2= v3__1_0 ;
-					v3_2.y =  float_0_0;
-					Vector3 v3__2_0 = v3_2;
-					special_message_trans.localPosition = v3__2_0;
+					Vector3 message_position = special_message_trans.localPosition;
+					message_position.y = ny;
+					special_message_trans.localPosition = message_position;
 					
 				}
 		}
@@ -721,14 +660,9 @@ public class Pan_Player : MonoBehaviour {
 	
 			if( (Time.time - m_time_of_special_message_start) > m_sepcial_message_display_time ) {
 				
-				int y = -50;
-				Vector3 v3 = special_message_trans.localPosition;
-				Vector3 v3__1 = v3;
-				float float_0 = ((float)y);
-				Vector3 v3_0= v3__1 ;
-				v3_0.y =  float_0;
-				Vector3 v3__2 = v3_0;
-				special_message_trans.localPosition = v3__2;
+				Vector3 message_position = special_message_trans.localPosition;
+				message_position.y = -50;
+				special_message_trans.localPosition = message_position;
 				m_floating_special_message_up  = false;
 				
 				m_special_recieved_message_trans = null ;
@@ -742,26 +676,16 @@ public class Pan_Player : MonoBehaviour {
 			float ny = TRANS_PRIZE_MESSAGE.localPosition.y + delta_pos ;
 			
 			if( ny >= MIDSCREEN_PRIZE_MESSAGE_POS_Y ){
-				float y = MIDSCREEN_PRIZE_MESSAGE_POS_Y;
-				Vector3 v3 = TRANS_PRIZE_MESSAGE.localPosition;			
-				Vector3 v3__1 = v3;
-				float float_0 = y;
-				Vector3 v3_0 = v3__1 ;
-				v3_0.y =  float_0;
-				Vector3 v3__2 = v3_0;
-				TRANS_PRIZE_MESSAGE.localPosition = v3__2;
+				Vector3 prize_position = TRANS_PRIZE_MESSAGE.localPosition;
+				prize_position.y = MIDSCREEN_PRIZE_MESSAGE_POS_Y;
+				TRANS_PRIZE_MESSAGE.localPosition = prize_position;
 				m_prize_wait_start_time = Time.time ;
 				m_prize_message_floating_up = false  ;
 				m_prize_waiting = true ;
 			}else {
-				float y_0 = ((float)ny);
-				Vector3 v3_1 = TRANS_PRIZE_MESSAGE.localPosition;
-				Vector3 v3__1_0 = v3_1;
-				float float_0_0 = y_0;
-				Vector3 v3_2= v3__1_0 ;
-				v3_2.y =  float_0_0;
-				Vector3 v3__2_0 = v3_2;
-				TRANS_PRIZE_MESSAGE.localPosition = v3__2_0;
+				Vector3 prize_position = TRANS_PRIZE_MESSAGE.localPosition;
+				prize_position.y = ny;
+				TRANS_PRIZE_MESSAGE.localPosition = prize_position;
 			}
 			
 			
@@ -782,23 +706,13 @@ public class Pan_Player : MonoBehaviour {
 				m_prize_message_shrinking = false ;
 
 			}else {
-				float x = ((float)nx);
-				Vector3 v3 = TRANS_PRIZE_MESSAGE.localPosition;				
-				Vector3 v3__1 = v3;
-				float float_0 = ((float)x);
-				Vector3 v3_0= v3__1 ;
-				v3_0.x =  float_0;
-				Vector3 v3__2 = v3_0;
-				TRANS_PRIZE_MESSAGE.localPosition = v3__2;
+				Vector3 prize_position = TRANS_PRIZE_MESSAGE.localPosition;
+				prize_position.x = nx;
+				TRANS_PRIZE_MESSAGE.localPosition = prize_position;
 				
-				float y = ((float)ny);
-				Vector3 v3_1 = TRANS_PRIZE_MESSAGE.localPosition;
-				Vector3 v3__1_0 = v3_1;
-				float float_0_0 = ((float)y);
-				Vector3 v3_2= v3__1_0 ;
-				v3_2.y =  float_0_0;
-				Vector3 v3__2_0 = v3_2;
-				TRANS_PRIZE_MESSAGE.localPosition = v3__2_0;
+				prize_position = TRANS_PRIZE_MESSAGE.localPosition;
+				prize_position.y = ny;
+				TRANS_PRIZE_MESSAGE.localPosition = prize_position;
 			}
 			
 		}else if( m_prize_waiting ) {
