@@ -426,8 +426,8 @@ public class Pan_Player : MonoBehaviour {
 		int non_silver_non_ninja = 0;
 		int red_coin_count = 0 ;
 		
-		foreach( GameObject obj in GameState.spawner_script.m_special_coins_in_game ) {
-			Coin coin_script =(Coin) obj.GetComponent(typeof(Coin)) ;
+		foreach( GameObject special_coin in GameState.spawner_script.m_special_coins_in_game ) {
+			Coin coin_script =(Coin) special_coin.GetComponent(typeof(Coin)) ;
 			
 			if( coin_script.Is_Silver_Coin() == false  && coin_script.Is_Ninja_Coin() == false )
 				non_silver_non_ninja++;
@@ -753,9 +753,9 @@ public class Pan_Player : MonoBehaviour {
 	}
 
 	public static int get_collected_coins() {
-		int temp = m_collected_coins ;
+		int collected_coins = m_collected_coins ;
 		m_collected_coins = 0 ;
-		return temp ;
+		return collected_coins ;
 	}
 	
 	public void Main () {
