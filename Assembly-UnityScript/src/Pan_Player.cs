@@ -148,7 +148,7 @@ public class Pan_Player : MonoBehaviour {
 				m_collected_coins++;
 			}else {
 				StartCoroutine_Auto( Apply_Special_Coin_Effect( coin_script.m_coin_type ));
-				if( coin_script.m_coin_type == 4)
+				if( coin_script.m_coin_type == GameState.Silver_Coin_Index)
 					GameState.progression_script.Add_XP(Progression.silver_coin_xp);
 				else
 					GameState.progression_script.Add_XP(Progression.special_non_silver_coin_xp);
@@ -485,7 +485,7 @@ public class Pan_Player : MonoBehaviour {
 			GameState.game_script.Fill_Holes_Start() ;
 			Display_Special_Message( TRANS_COIN_WALL_MESSAGE ) ;
 	
-		}else if( coin_type == 4) {//silver coin
+		}else if( coin_type == GameState.Silver_Coin_Index) {//silver coin
 			coin_income_increase += CollectionBonus.Get_Current_Special_Coin_Value_Bonus("silver");
 			coin_income_increase ++ ;
 			
