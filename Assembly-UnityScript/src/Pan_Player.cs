@@ -174,7 +174,7 @@ public class Pan_Player : MonoBehaviour {
 					Debug.Log("Static dragon not assigned.");
 				}else{
 					StaticDragon.active = true;
-					if( (DragonStaticBehavior) StaticDragon.GetComponent(typeof(DragonStaticBehavior)) ){
+					if( StaticDragon.GetComponent(typeof(DragonStaticBehavior)) ){
 						(StaticDragon.GetComponent(typeof(DragonStaticBehavior)) as DragonStaticBehavior).StartSpawn(true);
 					}
 				}
@@ -201,7 +201,7 @@ public class Pan_Player : MonoBehaviour {
 	public IEnumerator Pop_Up_Coin_Income(int amount) {
 
 		pop_up_count += 1 ;
-		TEXT_COIN_INCOME_POPUP.text = ("+" + amount +" COINS!") ;
+		TEXT_COIN_INCOME_POPUP.text = "+" + amount +" COINS!" ;
 		EMITTER_PLUS_COIN_FX.emit = true;
 
 		yield return new WaitForSeconds(3);
