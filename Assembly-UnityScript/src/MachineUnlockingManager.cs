@@ -75,7 +75,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 		} else if (game_type == "Europe"){
 			return europeMachineUnlocked==1;
 		} else {
-			UnityEngine.Debug.LogError(Boo.Lang.Runtime.RuntimeServices.op_Addition("No matching game type for: ", game_type));
+			UnityEngine.Debug.LogError("No matching game type for: " + game_type);
 			return false;	
 		}
 	}
@@ -133,7 +133,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 			UnityEngine.Camera cam = UnityEngine.Camera.main;
 			GameSelectionGUIBehavior gameSelectionGUIBehavior = cam.GetComponentInChildren(typeof(GameSelectionGUIBehavior)) as GameSelectionGUIBehavior;
 			UnityEngine.TextMesh luggage_stats_text = gameSelectionGUIBehavior.luggage_stats_text.GetComponent(typeof(UnityEngine.TextMesh)) as UnityEngine.TextMesh;
-			luggage_stats_text.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(obtainedLuggage.ToString(), "/1");
+			luggage_stats_text.text = obtainedLuggage.ToString() + "/1";
 
 			// this will make the button we clicked hide.  :)
 			go = UnityEngine.GameObject.Find("Luggage_Purchase_Button");
@@ -214,7 +214,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 			UnityEngine.Camera cam = UnityEngine.Camera.main;
 			GameSelectionGUIBehavior gameSelectionGUIBehavior = cam.GetComponentInChildren(typeof(GameSelectionGUIBehavior)) as GameSelectionGUIBehavior;
 			UnityEngine.TextMesh backpack_stats_text = gameSelectionGUIBehavior.backpack_stats_text.GetComponent(typeof(UnityEngine.TextMesh)) as UnityEngine.TextMesh;
-			backpack_stats_text.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(obtainedBackpack.ToString(), "/1");
+			backpack_stats_text.text = obtainedBackpack.ToString() + "/1";
 
 			// this will make the button we clicked hide.  :)
 			go = UnityEngine.GameObject.Find("Backpack_Purchase_Button");
@@ -294,7 +294,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 			UnityEngine.Camera cam = UnityEngine.Camera.main;
 			GameSelectionGUIBehavior gameSelectionGUIBehavior = cam.GetComponentInChildren(typeof(GameSelectionGUIBehavior)) as GameSelectionGUIBehavior;			
 			UnityEngine.TextMesh ticket_stats_text = gameSelectionGUIBehavior.ticket_stats_text.GetComponent(typeof(UnityEngine.TextMesh)) as UnityEngine.TextMesh;			
-			ticket_stats_text.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(obtainedTicket.ToString(), "/1");
+			ticket_stats_text.text = obtainedTicket.ToString() + "/1";
 
 			// this will make the button we clicked hide.  :)
 			go = UnityEngine.GameObject.Find("Ticket_Purchase_Button");
@@ -371,7 +371,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 			UnityEngine.Camera cam = UnityEngine.Camera.main;
 			GameSelectionGUIBehavior gameSelectionGUIBehavior = cam.GetComponentInChildren(typeof(GameSelectionGUIBehavior)) as GameSelectionGUIBehavior;			
 			UnityEngine.TextMesh ticket_europe_stats_text = gameSelectionGUIBehavior.ticket_europe_stats_text.GetComponent(typeof(UnityEngine.TextMesh)) as UnityEngine.TextMesh;			
-			ticket_europe_stats_text.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(obtainedTicketEurope.ToString(), "/1");
+			ticket_europe_stats_text.text = obtainedTicketEurope.ToString() + "/1";
 
 			// this will make the button we clicked hide.  :)
 			go = UnityEngine.GameObject.Find("Ticket_Europe_Purchase_Button");
@@ -451,7 +451,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 			UnityEngine.Camera cam = UnityEngine.Camera.main;
 			GameSelectionGUIBehavior gameSelectionGUIBehavior = cam.GetComponentInChildren(typeof(GameSelectionGUIBehavior)) as GameSelectionGUIBehavior;			
 			UnityEngine.TextMesh passport_stats_text = gameSelectionGUIBehavior.passport_stats_text.GetComponent(typeof(UnityEngine.TextMesh)) as UnityEngine.TextMesh;			
-			passport_stats_text.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(obtainedPassport.ToString(), "/1");
+			passport_stats_text.text = obtainedPassport.ToString() + "/1";
 
 			// this will make the button we clicked hide.  :)
 			go = UnityEngine.GameObject.Find("Passport_Purchase_Button");
