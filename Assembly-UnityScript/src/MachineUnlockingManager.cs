@@ -568,9 +568,9 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 			
 			int i=0;
 			for (i=0; i < GameState.collections_manager_script.a_obj_trinkets_in_play_area.length; ++i) {
-				UnityEngine.GameObject yo = (UnityEngine.GameObject)GameState.collections_manager_script.a_obj_trinkets_in_play_area[i];
+				UnityEngine.GameObject trinket = (UnityEngine.GameObject)GameState.collections_manager_script.a_obj_trinkets_in_play_area[i];
 
-				if (yo.name == "Luggage(Clone)") {
+				if (trinket.name == "Luggage(Clone)") {
 					return false;
 				}
 			}
@@ -588,9 +588,9 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 			int i=0;
 			for (i=0; i < GameState.collections_manager_script.a_obj_trinkets_in_play_area.length; ++i) {
 				
-				UnityEngine.GameObject yo = (UnityEngine.GameObject)GameState.collections_manager_script.a_obj_trinkets_in_play_area[i];		
+				UnityEngine.GameObject trinket = (UnityEngine.GameObject)GameState.collections_manager_script.a_obj_trinkets_in_play_area[i];		
 				
-				if (yo.name == "Backpack(Clone)") {
+				if (trinket.name == "Backpack(Clone)") {
 					return false;
 				}
 			}
