@@ -630,19 +630,16 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 				amt = 1;
 			}
 					
-			float xscale = amt * originalXFormOfPopup_scalex;
 			UnityEngine.Vector3 vec = machineUnlockedPopup.transform.localScale;
-			vec.x = xscale;
+			vec.x = amt * originalXFormOfPopup_scalex;
 			machineUnlockedPopup.transform.localScale = vec; 
 					
-			float yscale = amt * originalXFormOfPopup_scaley;
 			vec = machineUnlockedPopup.transform.localScale;
-			vec.y = yscale;
+			vec.y = amt * originalXFormOfPopup_scaley;
 			machineUnlockedPopup.transform.localScale = vec; 
 					
-			float zscale = amt * originalXFormOfPopup_scalez;
 			vec = machineUnlockedPopup.transform.localScale;
-			vec.z = zscale;
+			vec.z = amt * originalXFormOfPopup_scalez;
 			machineUnlockedPopup.transform.localScale = vec;
 					
 			return;
@@ -656,17 +653,14 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 			}
 		} else if (state == 3) {
 			machineUnlockedPopup.active = false;
-			float xscale = originalXFormOfPopup_scalex;
 			UnityEngine.Vector3 vec = machineUnlockedPopup.transform.localScale;
-			vec.x = xscale;
+			vec.x = originalXFormOfPopup_scalex;
 			machineUnlockedPopup.transform.localScale = vec; 
-			float yscale = originalXFormOfPopup_scaley;
 			vec = machineUnlockedPopup.transform.localScale;
-			vec.y = yscale;
+			vec.y = originalXFormOfPopup_scaley;
 			machineUnlockedPopup.transform.localScale = vec; 
-			float zscale = originalXFormOfPopup_scalez;
 			vec = machineUnlockedPopup.transform.localScale;
-			vec.z = zscale;
+			vec.z = originalXFormOfPopup_scalez;
 			machineUnlockedPopup.transform.localScale = vec;			
 			state = 0;
 			animatePopup = false;
