@@ -622,7 +622,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 		
 		if (state == 1) {
 			cumulativeTime += UnityEngine.Time.deltaTime;
-			float amt = UnityEngine.Mathf.Sin( (cumulativeTime/animationPopupLengthInSeconds)*3.1415926535897932f/2f );
+			float amt = UnityEngine.Mathf.Sin( (cumulativeTime/animationPopupLengthInSeconds)*UnityEngine.Mathf.PI/2f );
 					
 			if (cumulativeTime >= animationPopupLengthInSeconds) {
 				state+=1;
