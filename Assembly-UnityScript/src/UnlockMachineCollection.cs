@@ -25,41 +25,41 @@ public class UnlockMachineCollection : MonoBehaviour
 	public virtual void  Start (){ Set_Rendering(); }
 	public virtual int  Ticket_Count (){
 		if(GameState.game_type == "China"){
-			return ((MachineUnlockingManager)(Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager)).obtainedTicket;
+			return (Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager).obtainedTicket;
 		}
 		else if(GameState.game_type == "Japan"){
-			return ((MachineUnlockingManager)(Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager)).obtainedTicketEurope;
+			return (Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager).obtainedTicketEurope;
 		}
 		else {
-			Debug.LogError(("No matching game type for: " + GameState.game_type ));
+			Debug.LogError("No matching game type for: " + GameState.game_type );
 			return 0;
 		}
 	}
 	
 	public virtual int  Luggage_Count (){
 		if(GameState.game_type == "China"){
-			return ((MachineUnlockingManager)(Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager)).obtainedLuggage;
+			return (Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager).obtainedLuggage;
 		}
 		else if(GameState.game_type == "Japan"){
-			return ((MachineUnlockingManager)(Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager)).obtainedBackpack;
+			return (Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager).obtainedBackpack;
 		}
 		else {
-			Debug.LogError(("No matching game type for: " + GameState.game_type ));
+			Debug.LogError("No matching game type for: " + GameState.game_type );
 			return 0;
 		}
 	}
 	
 	public virtual int  Passport_Count (){
-		return ((MachineUnlockingManager)(Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager)).obtainedPassport;
+		return (Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager).obtainedPassport;
 	}
 	
 	public virtual void  Update_Unlocking_Display_Values (){
 		if(TEXT_TICKET_COUNT)
-			TEXT_TICKET_COUNT.text = (Ticket_Count() + "/1");
+			TEXT_TICKET_COUNT.text = Ticket_Count() + "/1";
 		if(TEXT_LUGGAGE_COUNT)
-			TEXT_LUGGAGE_COUNT.text = (Luggage_Count() + "/1");
+			TEXT_LUGGAGE_COUNT.text = Luggage_Count() + "/1";
 		if(TEXT_PASSPORT_COUNT)
-			TEXT_PASSPORT_COUNT.text = (Passport_Count() + "/1");
+			TEXT_PASSPORT_COUNT.text = Passport_Count() + "/1";
 		GameObject temp;
 		if(Ticket_Count() == 1){
 			temp = GameObject.Find("Ticket_Icon");
