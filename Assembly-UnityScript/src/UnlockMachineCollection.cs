@@ -60,16 +60,16 @@ public class UnlockMachineCollection : MonoBehaviour
 			TEXT_LUGGAGE_COUNT.text = Luggage_Count() + "/1";
 		if(TEXT_PASSPORT_COUNT)
 			TEXT_PASSPORT_COUNT.text = Passport_Count() + "/1";
-		GameObject temp;
+		GameObject icon;
 		if(Ticket_Count() == 1){
-			temp = GameObject.Find("Ticket_Icon");
-			if(temp)
-				temp.active = false;
+			icon = GameObject.Find("Ticket_Icon");
+			if(icon)
+				icon.active = false;
 		}
 		if((Ticket_Count() == 1) && (Luggage_Count() == 1) && (Passport_Count() == 1)){
-			temp = GameObject.Find("lock_icon_airplane");
-			if(temp)
-				temp.active = false;
+			icon = GameObject.Find("lock_icon_airplane");
+			if(icon)
+				icon.active = false;
 		}
 	}
 	
@@ -146,11 +146,11 @@ public class UnlockMachineCollection : MonoBehaviour
 	
 	public virtual void  Airplane_Display (){
 		Hide_All_Displays();
-		Vector3 temp_pos = new Vector3(OBJ_B_AIRPLANE.transform.position.x, OBJ_B_AIRPLANE.transform.position.y, OBJ_B_AIRPLANE.transform.position.z);
+		Vector3 box_position = new Vector3(OBJ_B_AIRPLANE.transform.position.x, OBJ_B_AIRPLANE.transform.position.y, OBJ_B_AIRPLANE.transform.position.z);
 		if(GameState.game_type == "Japan"){
-			temp_pos.x += 0.030211f;
+			box_position.x += 0.030211f;
 		}
-		GameState.collections_manager_script.Show_Bonus_Icon_Box(temp_pos);
+		GameState.collections_manager_script.Show_Bonus_Icon_Box(box_position);
 		m_display_type = "Airplane";
 		GameState.collections_manager_script.Move_Sell_Area_Up();
 		if(GameState.game_type == "China")
