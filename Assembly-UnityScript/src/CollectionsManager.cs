@@ -135,9 +135,8 @@ public class CollectionsManager : MonoBehaviour
 		for (int lockCount = 0; lockCount < OBJ_OTHER_LOCK_ICONS.Length; lockCount++)
 			OBJ_OTHER_LOCK_ICONS[lockCount].renderer.material.renderQueue = 5000;
 		
-		float scroll_start_y = COLLECTION_SCROLL_BOUNDRY_MIN_Y;
 		Vector3 scroll_start_pos = TRANS_COLLECTIONS_MENU.localPosition;
-		scroll_start_pos.y = scroll_start_y;
+		scroll_start_pos.y = COLLECTION_SCROLL_BOUNDRY_MIN_Y;
 		TRANS_COLLECTIONS_MENU.localPosition = scroll_start_pos;
 		
 		if ( GameState.game_type == "China" || GameState.game_type == "Japan" ) SendMessage ( "Update_Unlocking_Display_Values" );
@@ -252,9 +251,8 @@ public class CollectionsManager : MonoBehaviour
 	
 	public virtual void Exit_Collections_Screen () 
 	{
-		float new_y = -2;
 		Vector3 new_pos = OBJ_INFO_AREA.transform.localPosition;
-		new_pos.y = new_y;
+		new_pos.y = -2;
 		OBJ_INFO_AREA.transform.localPosition = new_pos;		
 		
 		Unlick_Collectable_If_Needed ();
@@ -277,13 +275,9 @@ public class CollectionsManager : MonoBehaviour
 	}
 	
 	public virtual IEnumerator Spawn_Specific_Trinket ( int preset_collection_index, int preset_item_index, float x_position, float z_position ) {
-		int random_collection_index = default( int );
-		int random_item_index = default( int );
-		random_collection_index = preset_collection_index;
-		random_item_index = preset_item_index;
 		int spawn_location_index = sTools.Get_Next_Cycle_Pref ( "trinket_spawn_loc_index", 2 );
 		
-		GameObject trinket_prefab = COLLECTIONS_ARRAY[random_collection_index].A_TRINKET_PREFABS [random_item_index];		
+		GameObject trinket_prefab = COLLECTIONS_ARRAY[preset_collection_index].A_TRINKET_PREFABS [preset_item_index];		
 		GameObject new_trinket = (GameObject)(Instantiate ( trinket_prefab, TRANS_TRINKET_SPAWN.position, TRANS_TRINKET_SPAWN.rotation ));
 		Rigidbody trinket_rigidbody = new_trinket.rigidbody;
 		float original_mass = trinket_rigidbody.mass;
@@ -291,20 +285,17 @@ public class CollectionsManager : MonoBehaviour
 		
 		trinket_rigidbody.mass = 0.05f;
 		
-		float z_value = -1.15f;					 
 		Vector3 current_velocity = trinket_rigidbody.velocity;
-		current_velocity.z = z_value;
+		current_velocity.z = -1.15f;
 		trinket_rigidbody.velocity = current_velocity;		
 		
 		Transform trinket_transform = new_trinket.transform;
-		float x = x_position;
 		
 		Vector3 position_x = trinket_transform.position;
-		position_x.x = x;
+		position_x.x = x_position;
 		trinket_transform.position = position_x;
-		float z = z_position;
 		Vector3 position_z = trinket_transform.position;
-		position_z.z = z;
+		position_z.z = z_position;
 		
 		trinket_transform.position = position_z;
 		
@@ -313,7 +304,7 @@ public class CollectionsManager : MonoBehaviour
 		else trinket_transform.eulerAngles = new Vector3 ( UnityEngine.Random.Range( 0, 360 ), UnityEngine.Random.Range( 0, 360 ), UnityEngine.Random.Range( 0, 360 ) );
 		
 		a_obj_trinkets_in_play_area.Push ( new_trinket );
-		a_indices_trinkets_in_play_area.Push ( new Vector2 ( random_collection_index, random_item_index ) );
+		a_indices_trinkets_in_play_area.Push ( new Vector2 ( preset_collection_index, preset_item_index ) );
 		
 		GameState.sound_script.play_character_sfx ( "new_prize_appears" );
 		GameObject new_sparkle = (GameObject)(Instantiate ( PREFAB_FX_NEW_TRINKET_SPARKLE, trinket_transform.position, trinket_transform.rotation ));
@@ -463,9 +454,8 @@ public class CollectionsManager : MonoBehaviour
         
                 if(goJapan)
                 {
-                    float new_x = -5f;
                     Vector3 new_pos = goJapan.transform.localPosition;
-                    new_pos.x = new_x;
+                    new_pos.x = -5f;
 
                     goJapan.transform.localPosition = new_pos;
                 }
@@ -487,9 +477,8 @@ public class CollectionsManager : MonoBehaviour
         
                 if(goEurope)
                 {
-                    float new_x = -5f;
                     Vector3 new_pos = goEurope.transform.localPosition;
-                    new_pos.x = new_x;
+                    new_pos.x = -5f;
 
                     goEurope.transform.localPosition = new_pos;
                 }
@@ -510,9 +499,8 @@ public class CollectionsManager : MonoBehaviour
 		if ( showTierUnlockedPopupAndTakeUserToCollectionsScreen == true )
 		{
 			GameState.ingameui_script.Set_Position_To_Collections_Active ();	
-			float y_pos = collection_script.BEST_VISIBILITY_POS_Y;	
 			Vector3 scroll_pos = TRANS_COLLECTIONS_MENU.localPosition;
-			scroll_pos.y = y_pos;
+			scroll_pos.y = collection_script.BEST_VISIBILITY_POS_Y;
 			TRANS_COLLECTIONS_MENU.localPosition = scroll_pos;
 		}
 		
@@ -529,15 +517,13 @@ public class CollectionsManager : MonoBehaviour
 			TEXT_UNLOCKED.text = "Tier " + (tier) + " of 6 unlocked!";
 			if ( OBJ_REWARD_UNLOCKED && OBJ_REWARD_UNLOCKED.renderer && OBJ_REWARD_UNLOCKED.renderer.material )
 			{
-				float a = 1.0f;
 				Color current_color = OBJ_REWARD_UNLOCKED.renderer.material.color;		
-				current_color.a = a;
+				current_color.a = 1.0f;
 				OBJ_REWARD_UNLOCKED.renderer.material.color = current_color;
 				for ( float scaled = 0; scaled <= 1.0f; scaled += 0.1f)
 				{
-					float new_color_a = scaled;
 					Color new_color = OBJ_REWARD_UNLOCKED.renderer.material.color;
-					new_color.a = new_color_a;
+					new_color.a = scaled;
 					OBJ_REWARD_UNLOCKED.renderer.material.color = new_color;
 					yield return new WaitForSeconds(0.01f);
 				}
@@ -555,9 +541,8 @@ public class CollectionsManager : MonoBehaviour
 		collection_script.Switch_Tier_Icon ( tier );
 		EMITTER_SPARKLE.transform.position = collection_script.OBJ_LOCK.transform.position;
 		
-		float new_z_position_of_sparkle = EMITTER_SPARKLE.transform.position.z - 0.3f;
 		Vector3 new_pos_of_sparkle = EMITTER_SPARKLE.transform.position;
-		new_pos_of_sparkle.z = new_z_position_of_sparkle;
+		new_pos_of_sparkle.z = EMITTER_SPARKLE.transform.position.z - 0.3f;
 		EMITTER_SPARKLE.transform.position = new_pos_of_sparkle;
 		
 		yield return new WaitForSeconds ( 2.5f );
@@ -566,9 +551,8 @@ public class CollectionsManager : MonoBehaviour
 		{			
 			for ( float scaled1 = 1.0f; scaled1 >= 0; scaled1 -= 0.05f)
 			{
-				float new_color_a = scaled1;
 				Color new_color = OBJ_REWARD_UNLOCKED.renderer.material.color;
-				new_color.a = new_color_a;
+				new_color.a = scaled1;
 				OBJ_REWARD_UNLOCKED.renderer.material.color = new_color;
 				yield return new WaitForSeconds(0.01f);
 			}
@@ -740,9 +724,8 @@ public class CollectionsManager : MonoBehaviour
 		TRANS_SELECTED_LOCK_BOX.position = new_position;
 		
 		// Lock box should be closer to camera than bonus icon
-		var new_lock_box_pos = TRANS_SELECTED_LOCK_BOX.localPosition.z - 0.001f;
 		Vector3 old_lock_box_pos = TRANS_SELECTED_LOCK_BOX.localPosition;
-		old_lock_box_pos.z = new_lock_box_pos;
+		old_lock_box_pos.z = TRANS_SELECTED_LOCK_BOX.localPosition.z - 0.001f;
 		TRANS_SELECTED_LOCK_BOX.localPosition = old_lock_box_pos;
 	}
 	
@@ -864,9 +847,8 @@ public class CollectionsManager : MonoBehaviour
 	}
 
 	public virtual void Move_Sell_Area_Up() {
-		float new_y = ADS_SELECTED_BACKGROUND_TRANS.localPosition.y ;
 		Vector3 new_pos = OBJ_INFO_AREA.transform.localPosition;
-		new_pos.y = new_y;
+		new_pos.y = ADS_SELECTED_BACKGROUND_TRANS.localPosition.y ;
 		OBJ_INFO_AREA.transform.localPosition = new_pos;		
 	}
 	
@@ -967,34 +949,28 @@ public class CollectionsManager : MonoBehaviour
 			a_obj_trinkets_in_play_area.Push ( new_trinket );
 		
 			Transform trinket_transform = new_trinket.transform;
-			float new_x_pos = sTools.Get_Pref ( GameState.game_type + "_s_trink_pos_x" + trink_count, 1f );
 			Vector3 new_x = trinket_transform.position;
-			new_x.x = new_x_pos;
+			new_x.x = sTools.Get_Pref ( GameState.game_type + "_s_trink_pos_x" + trink_count, 1f );
 			trinket_transform.position = new_x;				
 			
-			float new_y_pos = sTools.Get_Pref ( GameState.game_type + "_s_trink_pos_y" + trink_count, 1f );
 			Vector3 new_y = trinket_transform.position;
-			new_y.y = new_y_pos;
+			new_y.y = sTools.Get_Pref ( GameState.game_type + "_s_trink_pos_y" + trink_count, 1f );
 			trinket_transform.position = new_y;				
 			
-			float new_z_pos = sTools.Get_Pref ( GameState.game_type + "_s_trink_pos_z" + trink_count, 1f );
 			Vector3 new_z = trinket_transform.position;
-			new_z.z = new_z_pos;
+			new_z.z = sTools.Get_Pref ( GameState.game_type + "_s_trink_pos_z" + trink_count, 1f );
 			trinket_transform.position = new_z;				
 			
-			float new_angle_x = sTools.Get_Pref ( GameState.game_type + "_s_trink_angle_x" + trink_count, 1f );
 			Vector3 new_angle = trinket_transform.eulerAngles;
-			new_angle.x = new_angle_x; 
+			new_angle.x = sTools.Get_Pref ( GameState.game_type + "_s_trink_angle_x" + trink_count, 1f ); 
 			trinket_transform.eulerAngles = new_angle;
 			
-			float new_angle_y = sTools.Get_Pref ( GameState.game_type + "_s_trink_angle_y" + trink_count, 1f );
 			Vector3 new_angle2 = trinket_transform.eulerAngles;
-			new_angle2.y = new_angle_y; 
+			new_angle2.y = sTools.Get_Pref ( GameState.game_type + "_s_trink_angle_y" + trink_count, 1f ); 
 			trinket_transform.eulerAngles = new_angle2;
 			
-			float new_angle_z = sTools.Get_Pref ( GameState.game_type + "_s_trink_angle_z" + trink_count, 1f );
 			Vector3 new_angle3 = trinket_transform.eulerAngles;
-			new_angle3.z = new_angle_z; 
+			new_angle3.z = sTools.Get_Pref ( GameState.game_type + "_s_trink_angle_z" + trink_count, 1f ); 
 			trinket_transform.eulerAngles = new_angle3;
 			
 			Destroy_If_Out_Of_Bounds ( trinket_transform );
@@ -1041,9 +1017,8 @@ public class CollectionsManager : MonoBehaviour
 				else					
 					m_scrolling_momentum *= 0.92f;
 				
-				float new_y = TRANS_COLLECTIONS_MENU.localPosition.y + m_scrolling_momentum * Time.deltaTime;
 				Vector3 new_pos = TRANS_COLLECTIONS_MENU.localPosition;
-				new_pos.y = new_y;
+				new_pos.y = TRANS_COLLECTIONS_MENU.localPosition.y + m_scrolling_momentum * Time.deltaTime;
 				TRANS_COLLECTIONS_MENU.localPosition = new_pos;
 			}
 			else if ( pos_y > COLLECTION_SCROLL_BOUNDRY_MAX_Y )
@@ -1051,16 +1026,14 @@ public class CollectionsManager : MonoBehaviour
 				float new_y = pos_y - RETURN_SPEED * Time.deltaTime;
 				if ( new_y <= COLLECTION_SCROLL_BOUNDRY_MAX_Y )
 				{
-					float new_y2 = COLLECTION_SCROLL_BOUNDRY_MAX_Y;
 					Vector3 new_pos2 = TRANS_COLLECTIONS_MENU.localPosition;
-					new_pos2.y= new_y2;
+					new_pos2.y = COLLECTION_SCROLL_BOUNDRY_MAX_Y;
 					TRANS_COLLECTIONS_MENU.localPosition = new_pos2;
 				}
 				else
 				{
-					float new_y3 = new_y;
 					Vector3 new_pos3 = TRANS_COLLECTIONS_MENU.localPosition;
-					new_pos3.y = new_y3;
+					new_pos3.y = new_y;
 					TRANS_COLLECTIONS_MENU.localPosition = new_pos3;
 				}
 			}
@@ -1069,16 +1042,14 @@ public class CollectionsManager : MonoBehaviour
 				float new_y = pos_y + RETURN_SPEED * Time.deltaTime;
 				if ( new_y >= COLLECTION_SCROLL_BOUNDRY_MIN_Y )
 				{
-					float new_y2 = COLLECTION_SCROLL_BOUNDRY_MIN_Y;
 					Vector3 new_pos2 = TRANS_COLLECTIONS_MENU.localPosition;
-					new_pos2.y= new_y2;
+					new_pos2.y = COLLECTION_SCROLL_BOUNDRY_MIN_Y;
 					TRANS_COLLECTIONS_MENU.localPosition = new_pos2;
 				}
 				else
 				{
-					float new_y3 = new_y;
 					Vector3 new_pos3 = TRANS_COLLECTIONS_MENU.localPosition;
-					new_pos3.y = new_y3;
+					new_pos3.y = new_y;
 					TRANS_COLLECTIONS_MENU.localPosition = new_pos3;
 				}
 			}
