@@ -178,7 +178,7 @@ public class CollectionsManager : MonoBehaviour
 			// DRAG SCROLLING
 			if ( InputTools.Phase_is_Began(touch) )
 			{}
-			else if ( (Mathf.Abs ( position_delta.y ) > m_max_delta_y_for_button_press || m_scrolling == true ) )
+			else if ( Mathf.Abs ( position_delta.y ) > m_max_delta_y_for_button_press || m_scrolling == true )
 			{
 				float change_amount = 0.0017f;
 				float y_pos = TRANS_COLLECTIONS_MENU.localPosition.y;
@@ -514,7 +514,7 @@ public class CollectionsManager : MonoBehaviour
 		if (showTierUnlockedPopupAndTakeUserToCollectionsScreen == true)
 		{
 			OBJ_REWARD_UNLOCKED.SetActiveRecursively ( true );
-			TEXT_UNLOCKED.text = "Tier " + (tier) + " of 6 unlocked!";
+			TEXT_UNLOCKED.text = "Tier " + tier + " of 6 unlocked!";
 			if ( OBJ_REWARD_UNLOCKED && OBJ_REWARD_UNLOCKED.renderer && OBJ_REWARD_UNLOCKED.renderer.material )
 			{
 				Color current_color = OBJ_REWARD_UNLOCKED.renderer.material.color;		
@@ -654,7 +654,7 @@ public class CollectionsManager : MonoBehaviour
 	{
 		string string_collectable_unique = GameState.game_type + "_collectable" + set_value + member_value;
 		var collectable_unique_value = sTools.Get_Pref ( string_collectable_unique, 0 ) + 1;
-		PlayerPrefs.SetInt ( string_collectable_unique, (int)collectable_unique_value );
+		PlayerPrefs.SetInt ( string_collectable_unique, collectable_unique_value );
 		
 		Collection set_script = COLLECTIONS_ARRAY [ set_value ];
 		set_script.Update_Tier_Status ();
@@ -665,7 +665,7 @@ public class CollectionsManager : MonoBehaviour
 	{
 		string string_collectable_unique = GameState.game_type + "_collectable" + set_value + member_value;
 		var collectable_unique_value = sTools.Get_Pref ( string_collectable_unique, 0 );
-		PlayerPrefs.SetInt ( string_collectable_unique, (int)collectable_unique_value - 1 );
+		PlayerPrefs.SetInt ( string_collectable_unique, collectable_unique_value - 1 );
 	}
 	
 	public virtual void Set_Collectable_Counts_Display_Start ()
@@ -674,13 +674,13 @@ public class CollectionsManager : MonoBehaviour
 
 		for ( int count = 0; count < collectablesArrayLength; count++ )
 		{
-			string string_collectable_unique = GameState.game_type + "_collectable" + (int)(count / COLLECTION_SIZE) + string.Empty + (int)(count % COLLECTION_SIZE);
+			string string_collectable_unique = GameState.game_type + "_collectable" + (count / COLLECTION_SIZE) + string.Empty + (count % COLLECTION_SIZE);
 			var collectable_unique_value = sTools.Get_Pref ( string_collectable_unique, 0 );			
-			int countDividedByCollectionSize = (int)(count / COLLECTION_SIZE);						
+			int countDividedByCollectionSize = count / COLLECTION_SIZE;						
 			Collection collectionsManager = COLLECTIONS_ARRAY [ countDividedByCollectionSize ];	
 			StartCoroutine_Auto(collectionsManager.Attach_Lock_Icon());	
 			collectionsManager.m_collection_index = countDividedByCollectionSize;			
-			collectionsManager.A_COLLECTABLES_TEXT [ (int)(count % COLLECTION_SIZE) ].text = "x" + (int)collectable_unique_value;
+			collectionsManager.A_COLLECTABLES_TEXT [ count % COLLECTION_SIZE ].text = "x" + collectable_unique_value;
 		}
 	}
 	
@@ -690,11 +690,11 @@ public class CollectionsManager : MonoBehaviour
 
 		for ( int count = 0; count < collectablesArrayLength; count++ )
 		{            
-			string string_collectable_unique = GameState.game_type + "_collectable" + (int)(count / COLLECTION_SIZE) + string.Empty + (int)(count % COLLECTION_SIZE);
+			string string_collectable_unique = GameState.game_type + "_collectable" + (count / COLLECTION_SIZE) + string.Empty + (count % COLLECTION_SIZE);
 			var collectable_unique_value = sTools.Get_Pref ( string_collectable_unique, 0 );
-			int countDividedByCollectionSize = (int)(count / COLLECTION_SIZE);			
+			int countDividedByCollectionSize = count / COLLECTION_SIZE;			
 			Collection collectionsManager = COLLECTIONS_ARRAY [ countDividedByCollectionSize ];
-			collectionsManager.A_COLLECTABLES_TEXT [ (int)(count % COLLECTION_SIZE) ].text = "x" + (int)collectable_unique_value;
+			collectionsManager.A_COLLECTABLES_TEXT [ count % COLLECTION_SIZE ].text = "x" + collectable_unique_value;
 		}
 	}
 	
@@ -916,7 +916,7 @@ public class CollectionsManager : MonoBehaviour
 	// START - LOAD SAVED TRINKETS
 	public virtual void Load_Trinkets_In_Game ()
 	{
-		int trinket_count = (int)(sTools.Get_Pref ( GameState.game_type + "_trinks_saved", 0 ));
+		int trinket_count = sTools.Get_Pref ( GameState.game_type + "_trinks_saved", 0 );
 		
 		for ( int trink_count = 0; trink_count < trinket_count; trink_count++ )
 		{
@@ -936,7 +936,7 @@ public class CollectionsManager : MonoBehaviour
 				continue;
 			if ( trinket_values.x < 0 )
 				continue;			
-			if ( trinket_values.y + 1 > COLLECTIONS_ARRAY [(int) (trinket_values.x) ].A_TRINKET_PREFABS.Length )
+			if ( trinket_values.y + 1 > COLLECTIONS_ARRAY [(int) trinket_values.x ].A_TRINKET_PREFABS.Length )
 				continue;
 			if ( trinket_values.y < 0 )
 				continue;
