@@ -676,11 +676,11 @@ public class CollectionsManager : MonoBehaviour
 		{
 			string string_collectable_unique = GameState.game_type + "_collectable" + (count / COLLECTION_SIZE) + string.Empty + (count % COLLECTION_SIZE);
 			var collectable_unique_value = sTools.Get_Pref ( string_collectable_unique, 0 );			
-			int countDividedByCollectionSize = count / COLLECTION_SIZE;						
-			Collection collectionsManager = COLLECTIONS_ARRAY [ countDividedByCollectionSize ];	
-			StartCoroutine_Auto(collectionsManager.Attach_Lock_Icon());	
-			collectionsManager.m_collection_index = countDividedByCollectionSize;			
-			collectionsManager.A_COLLECTABLES_TEXT [ count % COLLECTION_SIZE ].text = "x" + collectable_unique_value;
+			int collection_index = count / COLLECTION_SIZE;						
+			Collection collection = COLLECTIONS_ARRAY [ collection_index ];	
+			StartCoroutine_Auto(collection.Attach_Lock_Icon());	
+			collection.m_collection_index = collection_index;			
+			collection.A_COLLECTABLES_TEXT [ count % COLLECTION_SIZE ].text = "x" + collectable_unique_value;
 		}
 	}
 	
@@ -692,9 +692,9 @@ public class CollectionsManager : MonoBehaviour
 		{            
 			string string_collectable_unique = GameState.game_type + "_collectable" + (count / COLLECTION_SIZE) + string.Empty + (count % COLLECTION_SIZE);
 			var collectable_unique_value = sTools.Get_Pref ( string_collectable_unique, 0 );
-			int countDividedByCollectionSize = count / COLLECTION_SIZE;			
-			Collection collectionsManager = COLLECTIONS_ARRAY [ countDividedByCollectionSize ];
-			collectionsManager.A_COLLECTABLES_TEXT [ count % COLLECTION_SIZE ].text = "x" + collectable_unique_value;
+			int collection_index = count / COLLECTION_SIZE;			
+			Collection collection = COLLECTIONS_ARRAY [ collection_index ];
+			collection.A_COLLECTABLES_TEXT [ count % COLLECTION_SIZE ].text = "x" + collectable_unique_value;
 		}
 	}
 	
