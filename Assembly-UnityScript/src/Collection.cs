@@ -41,17 +41,15 @@ public class Collection : MonoBehaviour
  
         if (These_Prizes_Are_Locked())
         {
-            float height = 0.141f;
-            Vector3 temp = GameState.collections_manager_script.TEXT_LINE_2_BONUS_MESSAGE.transform.localPosition;
-			temp.y = height;
-			GameState.collections_manager_script.TEXT_LINE_2_BONUS_MESSAGE.transform.localPosition = temp;
+            Vector3 message_position = GameState.collections_manager_script.TEXT_LINE_2_BONUS_MESSAGE.transform.localPosition;
+			message_position.y = 0.141f;
+			GameState.collections_manager_script.TEXT_LINE_2_BONUS_MESSAGE.transform.localPosition = message_position;
         }    	
         else
         {
-            float height = 0.098f;
-            Vector3 temp = GameState.collections_manager_script.TEXT_LINE_2_BONUS_MESSAGE.transform.localPosition;
-			temp.y = height;
-			GameState.collections_manager_script.TEXT_LINE_2_BONUS_MESSAGE.transform.localPosition = temp;
+            Vector3 message_position = GameState.collections_manager_script.TEXT_LINE_2_BONUS_MESSAGE.transform.localPosition;
+			message_position.y = 0.098f;
+			GameState.collections_manager_script.TEXT_LINE_2_BONUS_MESSAGE.transform.localPosition = message_position;
         }    	
 
 
