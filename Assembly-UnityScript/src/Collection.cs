@@ -125,10 +125,10 @@ public class Collection : MonoBehaviour
 
         for (int i=1; i<A_COLLECTABLES_TEXT.Length; i++)
         {
-            int temp = sTools.Get_Pref(GameState.game_type + "_collectable" + m_collection_index + i, 0);
+            int prize_count = sTools.Get_Pref(GameState.game_type + "_collectable" + m_collection_index + i, 0);
 
-            if (temp < lowest_count)
-                lowest_count = temp;
+            if (prize_count < lowest_count)
+                lowest_count = prize_count;
         }
 
         if (lowest_count > MAX_TIER)
