@@ -3,8 +3,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 
-using Boo.Lang.Runtime;
-
 [Serializable]
 public class Collection : MonoBehaviour
 {
