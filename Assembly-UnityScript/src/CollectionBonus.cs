@@ -467,13 +467,13 @@ static public void Set_All_Bonus_Indexes()
 
 public static void FindProgressiveChanceScripts()
 {
-	GameObject obj = GameObject.Find("ChanceToSaveSpecialCoin");
-	if (obj)
-		save_coins_from_side_chance_script = (ProgressiveChance)obj.GetComponent("ProgressiveChance");
+	GameObject special_coin_chance_object = GameObject.Find("ChanceToSaveSpecialCoin");
+	if (special_coin_chance_object)
+		save_coins_from_side_chance_script = (ProgressiveChance)special_coin_chance_object.GetComponent("ProgressiveChance");
 
-	GameObject obj2 = GameObject.Find("ChanceToSavePrize");
-	if (obj2)
-		save_prizes_from_side_chance_script = (ProgressiveChance)obj2.GetComponent("ProgressiveChance");
+	GameObject prize_chance_object = GameObject.Find("ChanceToSavePrize");
+	if (prize_chance_object)
+		save_prizes_from_side_chance_script = (ProgressiveChance)prize_chance_object.GetComponent("ProgressiveChance");
 }
 
 public static void On_Change_Game_Button()
