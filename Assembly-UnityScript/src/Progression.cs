@@ -212,9 +212,8 @@ public class Progression : MonoBehaviour
 		current_xp_display.text = current_xp.ToString() + "/" + required_xp.ToString();
 		current_level_display.text = current_level.ToString();
 		float text_scale;
-		float bar_scale = LEVEL_BAR_SCALE_RATE * (current_xp - m_previous_level_req) / (level_req - m_previous_level_req);
 		Vector3 bar_local_scale = OBJ_LEVEL_BAR_PROGRESS.localScale;
-		bar_local_scale.x = bar_scale;
+		bar_local_scale.x = LEVEL_BAR_SCALE_RATE * (current_xp - m_previous_level_req) / (level_req - m_previous_level_req);
 		OBJ_LEVEL_BAR_PROGRESS.localScale = bar_local_scale;
 		if (current_level >= 100)
 		{
