@@ -86,12 +86,12 @@ public class UnlockMachineCollection : MonoBehaviour
 		if(GameState.game_type == "China"){
 			m_display_type = "Ticket";
 			OBJ_DISPLAY_NAME.text = "Ticket\nto Japan";
-			How_To_Get_Item_Setup((Ticket_Count() <= 0), "Get the Plane Ticket to Japan\nby completing the Ticket\nto Japan Prize Collection.");
+			How_To_Get_Item_Setup(Ticket_Count() <= 0, "Get the Plane Ticket to Japan\nby completing the Ticket\nto Japan Prize Collection.");
 		}
 		else if(GameState.game_type == "Japan"){
 			m_display_type = "TicketEurope";
 			OBJ_DISPLAY_NAME.text = "Ticket\nto Europe";
-			How_To_Get_Item_Setup((Ticket_Count() <= 0), "Get the Plane Ticket to\nEurope by completing the\nShip Prize Collection.");
+			How_To_Get_Item_Setup(Ticket_Count() <= 0, "Get the Plane Ticket to\nEurope by completing the\nShip Prize Collection.");
 		}
 	}
 	
@@ -108,12 +108,12 @@ public class UnlockMachineCollection : MonoBehaviour
 		if(GameState.game_type == "China"){
 			m_display_type = "Luggage";
 			OBJ_DISPLAY_NAME.text = "Luggage";
-			How_To_Get_Item_Setup((Luggage_Count() <= 0), "Luggage is found in the\nChina Machine as a random\nPrize.");
+			How_To_Get_Item_Setup(Luggage_Count() <= 0, "Luggage is found in the\nChina Machine as a random\nPrize.");
 		}
 		else if(GameState.game_type == "Japan"){
 			m_display_type = "Backpack";
 			OBJ_DISPLAY_NAME.text = "Backpack";
-			How_To_Get_Item_Setup((Luggage_Count() <= 0), "The backpack is found\nin the Japan Machine\n as a random Prize.");
+			How_To_Get_Item_Setup(Luggage_Count() <= 0, "The backpack is found\nin the Japan Machine\n as a random Prize.");
 		}
 	}
 	
@@ -129,7 +129,7 @@ public class UnlockMachineCollection : MonoBehaviour
 		OBJ_DISPLAY_NAME.text = "Passport";
 		OBJ_DISPLAY_NAME.renderer.material.renderQueue = 11000;
 		TEXT_PASSPORT_COUNT.renderer.material.renderQueue = 3400;
-		How_To_Get_Item_Setup((Passport_Count() <= 0), "Get the Passport by\nreaching Level 50.");
+		How_To_Get_Item_Setup(Passport_Count() <= 0, "Get the Passport by\nreaching Level 50.");
 	}
 	
 	public virtual void  How_To_Get_Item_Setup ( bool needs_item ,   string message  ){
