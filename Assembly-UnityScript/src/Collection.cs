@@ -3,8 +3,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 
-using Boo.Lang.Runtime;
-
 [Serializable]
 public class Collection : MonoBehaviour
 {
@@ -41,17 +39,15 @@ public class Collection : MonoBehaviour
  
         if (These_Prizes_Are_Locked())
         {
-            float height = 0.141f;
-            Vector3 temp = GameState.collections_manager_script.TEXT_LINE_2_BONUS_MESSAGE.transform.localPosition;
-			temp.y = height;
-			GameState.collections_manager_script.TEXT_LINE_2_BONUS_MESSAGE.transform.localPosition = temp;
+            Vector3 message_position = GameState.collections_manager_script.TEXT_LINE_2_BONUS_MESSAGE.transform.localPosition;
+			message_position.y = 0.141f;
+			GameState.collections_manager_script.TEXT_LINE_2_BONUS_MESSAGE.transform.localPosition = message_position;
         }    	
         else
         {
-            float height = 0.098f;
-            Vector3 temp = GameState.collections_manager_script.TEXT_LINE_2_BONUS_MESSAGE.transform.localPosition;
-			temp.y = height;
-			GameState.collections_manager_script.TEXT_LINE_2_BONUS_MESSAGE.transform.localPosition = temp;
+            Vector3 message_position = GameState.collections_manager_script.TEXT_LINE_2_BONUS_MESSAGE.transform.localPosition;
+			message_position.y = 0.098f;
+			GameState.collections_manager_script.TEXT_LINE_2_BONUS_MESSAGE.transform.localPosition = message_position;
         }    	
 
 
@@ -127,10 +123,10 @@ public class Collection : MonoBehaviour
 
         for (int i=1; i<A_COLLECTABLES_TEXT.Length; i++)
         {
-            int temp = sTools.Get_Pref(GameState.game_type + "_collectable" + m_collection_index + i, 0);
+            int prize_count = sTools.Get_Pref(GameState.game_type + "_collectable" + m_collection_index + i, 0);
 
-            if (temp < lowest_count)
-                lowest_count = temp;
+            if (prize_count < lowest_count)
+                lowest_count = prize_count;
         }
 
         if (lowest_count > MAX_TIER)

@@ -75,7 +75,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 		} else if (game_type == "Europe"){
 			return europeMachineUnlocked==1;
 		} else {
-			UnityEngine.Debug.LogError(Boo.Lang.Runtime.RuntimeServices.op_Addition("No matching game type for: ", game_type));
+			UnityEngine.Debug.LogError("No matching game type for: " + game_type);
 			return false;	
 		}
 	}
@@ -133,7 +133,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 			UnityEngine.Camera cam = UnityEngine.Camera.main;
 			GameSelectionGUIBehavior gameSelectionGUIBehavior = cam.GetComponentInChildren(typeof(GameSelectionGUIBehavior)) as GameSelectionGUIBehavior;
 			UnityEngine.TextMesh luggage_stats_text = gameSelectionGUIBehavior.luggage_stats_text.GetComponent(typeof(UnityEngine.TextMesh)) as UnityEngine.TextMesh;
-			luggage_stats_text.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(obtainedLuggage.ToString(), "/1");
+			luggage_stats_text.text = obtainedLuggage.ToString() + "/1";
 
 			// this will make the button we clicked hide.  :)
 			go = UnityEngine.GameObject.Find("Luggage_Purchase_Button");
@@ -214,7 +214,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 			UnityEngine.Camera cam = UnityEngine.Camera.main;
 			GameSelectionGUIBehavior gameSelectionGUIBehavior = cam.GetComponentInChildren(typeof(GameSelectionGUIBehavior)) as GameSelectionGUIBehavior;
 			UnityEngine.TextMesh backpack_stats_text = gameSelectionGUIBehavior.backpack_stats_text.GetComponent(typeof(UnityEngine.TextMesh)) as UnityEngine.TextMesh;
-			backpack_stats_text.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(obtainedBackpack.ToString(), "/1");
+			backpack_stats_text.text = obtainedBackpack.ToString() + "/1";
 
 			// this will make the button we clicked hide.  :)
 			go = UnityEngine.GameObject.Find("Backpack_Purchase_Button");
@@ -294,7 +294,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 			UnityEngine.Camera cam = UnityEngine.Camera.main;
 			GameSelectionGUIBehavior gameSelectionGUIBehavior = cam.GetComponentInChildren(typeof(GameSelectionGUIBehavior)) as GameSelectionGUIBehavior;			
 			UnityEngine.TextMesh ticket_stats_text = gameSelectionGUIBehavior.ticket_stats_text.GetComponent(typeof(UnityEngine.TextMesh)) as UnityEngine.TextMesh;			
-			ticket_stats_text.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(obtainedTicket.ToString(), "/1");
+			ticket_stats_text.text = obtainedTicket.ToString() + "/1";
 
 			// this will make the button we clicked hide.  :)
 			go = UnityEngine.GameObject.Find("Ticket_Purchase_Button");
@@ -371,7 +371,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 			UnityEngine.Camera cam = UnityEngine.Camera.main;
 			GameSelectionGUIBehavior gameSelectionGUIBehavior = cam.GetComponentInChildren(typeof(GameSelectionGUIBehavior)) as GameSelectionGUIBehavior;			
 			UnityEngine.TextMesh ticket_europe_stats_text = gameSelectionGUIBehavior.ticket_europe_stats_text.GetComponent(typeof(UnityEngine.TextMesh)) as UnityEngine.TextMesh;			
-			ticket_europe_stats_text.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(obtainedTicketEurope.ToString(), "/1");
+			ticket_europe_stats_text.text = obtainedTicketEurope.ToString() + "/1";
 
 			// this will make the button we clicked hide.  :)
 			go = UnityEngine.GameObject.Find("Ticket_Europe_Purchase_Button");
@@ -451,7 +451,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 			UnityEngine.Camera cam = UnityEngine.Camera.main;
 			GameSelectionGUIBehavior gameSelectionGUIBehavior = cam.GetComponentInChildren(typeof(GameSelectionGUIBehavior)) as GameSelectionGUIBehavior;			
 			UnityEngine.TextMesh passport_stats_text = gameSelectionGUIBehavior.passport_stats_text.GetComponent(typeof(UnityEngine.TextMesh)) as UnityEngine.TextMesh;			
-			passport_stats_text.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(obtainedPassport.ToString(), "/1");
+			passport_stats_text.text = obtainedPassport.ToString() + "/1";
 
 			// this will make the button we clicked hide.  :)
 			go = UnityEngine.GameObject.Find("Passport_Purchase_Button");
@@ -568,9 +568,9 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 			
 			int i=0;
 			for (i=0; i < GameState.collections_manager_script.a_obj_trinkets_in_play_area.length; ++i) {
-				UnityEngine.GameObject yo = (UnityEngine.GameObject)GameState.collections_manager_script.a_obj_trinkets_in_play_area[i];
+				UnityEngine.GameObject trinket = (UnityEngine.GameObject)GameState.collections_manager_script.a_obj_trinkets_in_play_area[i];
 
-				if (yo.name == "Luggage(Clone)") {
+				if (trinket.name == "Luggage(Clone)") {
 					return false;
 				}
 			}
@@ -588,9 +588,9 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 			int i=0;
 			for (i=0; i < GameState.collections_manager_script.a_obj_trinkets_in_play_area.length; ++i) {
 				
-				UnityEngine.GameObject yo = (UnityEngine.GameObject)GameState.collections_manager_script.a_obj_trinkets_in_play_area[i];		
+				UnityEngine.GameObject trinket = (UnityEngine.GameObject)GameState.collections_manager_script.a_obj_trinkets_in_play_area[i];		
 				
-				if (yo.name == "Backpack(Clone)") {
+				if (trinket.name == "Backpack(Clone)") {
 					return false;
 				}
 			}
@@ -622,7 +622,7 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 		
 		if (state == 1) {
 			cumulativeTime += UnityEngine.Time.deltaTime;
-			float amt = UnityEngine.Mathf.Sin( (cumulativeTime/animationPopupLengthInSeconds)*3.1415926535897932f/2f );
+			float amt = UnityEngine.Mathf.Sin( (cumulativeTime/animationPopupLengthInSeconds)*UnityEngine.Mathf.PI/2f );
 					
 			if (cumulativeTime >= animationPopupLengthInSeconds) {
 				state+=1;
@@ -630,19 +630,16 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 				amt = 1;
 			}
 					
-			float xscale = amt * originalXFormOfPopup_scalex;
 			UnityEngine.Vector3 vec = machineUnlockedPopup.transform.localScale;
-			vec.x = xscale;
+			vec.x = amt * originalXFormOfPopup_scalex;
 			machineUnlockedPopup.transform.localScale = vec; 
 					
-			float yscale = amt * originalXFormOfPopup_scaley;
 			vec = machineUnlockedPopup.transform.localScale;
-			vec.y = yscale;
+			vec.y = amt * originalXFormOfPopup_scaley;
 			machineUnlockedPopup.transform.localScale = vec; 
 					
-			float zscale = amt * originalXFormOfPopup_scalez;
 			vec = machineUnlockedPopup.transform.localScale;
-			vec.z = zscale;
+			vec.z = amt * originalXFormOfPopup_scalez;
 			machineUnlockedPopup.transform.localScale = vec;
 					
 			return;
@@ -656,17 +653,14 @@ public class MachineUnlockingManager : UnityEngine.MonoBehaviour {
 			}
 		} else if (state == 3) {
 			machineUnlockedPopup.active = false;
-			float xscale = originalXFormOfPopup_scalex;
 			UnityEngine.Vector3 vec = machineUnlockedPopup.transform.localScale;
-			vec.x = xscale;
+			vec.x = originalXFormOfPopup_scalex;
 			machineUnlockedPopup.transform.localScale = vec; 
-			float yscale = originalXFormOfPopup_scaley;
 			vec = machineUnlockedPopup.transform.localScale;
-			vec.y = yscale;
+			vec.y = originalXFormOfPopup_scaley;
 			machineUnlockedPopup.transform.localScale = vec; 
-			float zscale = originalXFormOfPopup_scalez;
 			vec = machineUnlockedPopup.transform.localScale;
-			vec.z = zscale;
+			vec.z = originalXFormOfPopup_scalez;
 			machineUnlockedPopup.transform.localScale = vec;			
 			state = 0;
 			animatePopup = false;

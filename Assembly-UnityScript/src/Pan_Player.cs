@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using UnityEngine;
 using System;
 using System.Collections;
@@ -148,7 +147,7 @@ public class Pan_Player : MonoBehaviour {
 				m_collected_coins++;
 			}else {
 				StartCoroutine_Auto( Apply_Special_Coin_Effect( coin_script.m_coin_type ));
-				if( coin_script.m_coin_type == 4)
+				if( coin_script.m_coin_type == GameState.Silver_Coin_Index)
 					GameState.progression_script.Add_XP(Progression.silver_coin_xp);
 				else
 					GameState.progression_script.Add_XP(Progression.special_non_silver_coin_xp);
@@ -174,7 +173,7 @@ public class Pan_Player : MonoBehaviour {
 					Debug.Log("Static dragon not assigned.");
 				}else{
 					StaticDragon.active = true;
-					if( (DragonStaticBehavior) StaticDragon.GetComponent(typeof(DragonStaticBehavior)) ){
+					if( StaticDragon.GetComponent(typeof(DragonStaticBehavior)) ){
 						(StaticDragon.GetComponent(typeof(DragonStaticBehavior)) as DragonStaticBehavior).StartSpawn(true);
 					}
 				}
@@ -201,7 +200,7 @@ public class Pan_Player : MonoBehaviour {
 	public IEnumerator Pop_Up_Coin_Income(int amount) {
 
 		pop_up_count += 1 ;
-		TEXT_COIN_INCOME_POPUP.text = ("+" + amount +" COINS!") ;
+		TEXT_COIN_INCOME_POPUP.text = "+" + amount +" COINS!" ;
 		EMITTER_PLUS_COIN_FX.emit = true;
 
 		yield return new WaitForSeconds(3);
@@ -348,47 +347,26 @@ public class Pan_Player : MonoBehaviour {
 		
 			if( count == 1)
 			{
-				float y = BONUS_MSG_START_POS_Y;
-				Vector3 v3 = TRANS_BONUS_MESSAGES[ count -1 ].localPosition;
-				Vector3 v3__1 = v3;
-				float float_0 = y;
-				Vector3 v3_0 = v3__1 ;
-				v3_0.y =  float_0;
-				Vector3 v3__2 = v3_0;
-				TRANS_BONUS_MESSAGES[count - 1].localPosition = v3__2;
+				Vector3 message_position = TRANS_BONUS_MESSAGES[ count -1 ].localPosition;
+				message_position.y = BONUS_MSG_START_POS_Y;
+				TRANS_BONUS_MESSAGES[count - 1].localPosition = message_position;
 				
 				if( coin_type > 0 ) {
 					m_floating_bonus_message_up  = false ;
 					
-					float y_0 = (TRANS_BONUS_MESSAGES[ count -1 ].localPosition.y - 0.2f);
-					Vector3 v3_1 = TRANS_BONUS_MESSAGES[ count -1 ].localPosition;
-					Vector3 v3__1_0 = v3_1;
-					float float_0_0 = y_0;
-					Vector3 v3_2 = v3__1_0 ;
-					v3_2.y =  float_0_0;
-					Vector3 v3__2_0 = v3_2;
-					TRANS_BONUS_MESSAGES[count - 1].localPosition = v3__2_0;
+					message_position = TRANS_BONUS_MESSAGES[ count -1 ].localPosition;
+					message_position.y = TRANS_BONUS_MESSAGES[ count -1 ].localPosition.y - 0.2f;
+					TRANS_BONUS_MESSAGES[count - 1].localPosition = message_position;
 				}
 				
 			} else {
-				float y_1 = TRANS_BONUS_MESSAGES[ count -2 ].localPosition.y;
-				Vector3 v3_3 = TRANS_BONUS_MESSAGES[ count - 1 ].localPosition;
-
-				Vector3 v3__1_1 = v3_3;
-				float float_0_1 = ((float)y_1);
-				Vector3 v3_4 = v3__1_1 ;
-				v3_4.y =  float_0_1;
-				Vector3 v3__2_1 = v3_4;
-				TRANS_BONUS_MESSAGES[count - 1].localPosition = v3__2_1;
+				Vector3 message_position = TRANS_BONUS_MESSAGES[ count - 1 ].localPosition;
+				message_position.y = TRANS_BONUS_MESSAGES[ count -2 ].localPosition.y;
+				TRANS_BONUS_MESSAGES[count - 1].localPosition = message_position;
 					
-				int y_2 = -50;
-				Vector3 v3_5 = TRANS_BONUS_MESSAGES[count - 2].localPosition;
-				Vector3 v3__1_2 = v3_5;
-				float float_0_2 = ((float)y_2);
-				Vector3 v3_6= v3__1_2 ;
-				v3_6.y =  float_0_2;
-				Vector3 v3__2_2 = v3_6;
-				TRANS_BONUS_MESSAGES[count - 2].localPosition = v3__2_2;
+				Vector3 previous_message_position = TRANS_BONUS_MESSAGES[count - 2].localPosition;
+				previous_message_position.y = -50;
+				TRANS_BONUS_MESSAGES[count - 2].localPosition = previous_message_position;
 			}
 
 		}
@@ -402,34 +380,19 @@ public class Pan_Player : MonoBehaviour {
 		
 		if( m_special_recieved_message_trans ) {
 			
-			float y = m_special_recieved_message_trans.localPosition.y;
-			Vector3 v3 = transform_to_display.localPosition;
-			Vector3 v3__1 = v3;
-			float float_0 = y;
-			Vector3 v3_0 = v3__1 ;
-			v3_0.y =  float_0;
-			Vector3 v3__2 = v3_0;
-			transform_to_display.localPosition = v3__2;
+			Vector3 display_position = transform_to_display.localPosition;
+			display_position.y = m_special_recieved_message_trans.localPosition.y;
+			transform_to_display.localPosition = display_position;
 			
-			int y_0 = 50;
-			Vector3 v3_1 = m_special_recieved_message_trans.localPosition;
-			Vector3 v3__1_0 = v3_1;
-			float float_0_0 = ((float)y_0);
-			Vector3 v3_2 = v3__1_0 ;
-			v3_2.y =  float_0_0;
-			Vector3 v3__2_0 = v3_2;
-			m_special_recieved_message_trans.localPosition = v3__2_0;
+			Vector3 previous_position = m_special_recieved_message_trans.localPosition;
+			previous_position.y = 50;
+			m_special_recieved_message_trans.localPosition = previous_position;
 		
 		}else{
 
-			float y_1 = BONUS_MSG_START_POS_Y;
-			Vector3 v3_3 = transform_to_display.localPosition;
-			Vector3 v3__1_1 = v3_3;
-			float float_0_1 = y_1;
-			Vector3 v3_4 = v3__1_1 ;
-			v3_4.y =  float_0_1;
-			Vector3 v3__2_1 = v3_4;
-			transform_to_display.localPosition = v3__2_1;
+			Vector3 display_position = transform_to_display.localPosition;
+			display_position.y = BONUS_MSG_START_POS_Y;
+			transform_to_display.localPosition = display_position;
 		}
 		
 		m_special_recieved_message_trans = transform_to_display ;
@@ -462,8 +425,8 @@ public class Pan_Player : MonoBehaviour {
 		int non_silver_non_ninja = 0;
 		int red_coin_count = 0 ;
 		
-		foreach( GameObject obj in GameState.spawner_script.m_special_coins_in_game ) {
-			Coin coin_script =(Coin) obj.GetComponent(typeof(Coin)) ;
+		foreach( GameObject special_coin in GameState.spawner_script.m_special_coins_in_game ) {
+			Coin coin_script =(Coin) special_coin.GetComponent(typeof(Coin)) ;
 			
 			if( coin_script.Is_Silver_Coin() == false  && coin_script.Is_Ninja_Coin() == false )
 				non_silver_non_ninja++;
@@ -521,7 +484,7 @@ public class Pan_Player : MonoBehaviour {
 			GameState.game_script.Fill_Holes_Start() ;
 			Display_Special_Message( TRANS_COIN_WALL_MESSAGE ) ;
 	
-		}else if( coin_type == 4) {//silver coin
+		}else if( coin_type == GameState.Silver_Coin_Index) {//silver coin
 			coin_income_increase += CollectionBonus.Get_Current_Special_Coin_Value_Bonus("silver");
 			coin_income_increase ++ ;
 			
@@ -645,26 +608,16 @@ public class Pan_Player : MonoBehaviour {
 				float ny = message_trans.localPosition.y + delta_pos ;
 			
 				if( ny >= BONUS_MSG_MAX_POS_Y ){
-					float y = BONUS_MSG_MAX_POS_Y;
-					Vector3 v3 = message_trans.localPosition;
-					Vector3 v3__1 = v3;
-					float float_0 = y;
-					Vector3 v3_0 = v3__1 ;
-					v3_0.y =  float_0;
-					Vector3 v3__2 = v3_0;
-					message_trans.localPosition = v3__2;
+					Vector3 message_position = message_trans.localPosition;
+					message_position.y = BONUS_MSG_MAX_POS_Y;
+					message_trans.localPosition = message_position;
 					
 					
 				}else {
 					
-					float y_0 = ((float)ny);
-					Vector3 v3_1 = message_trans.localPosition;
-					Vector3 v3__1_0 = v3_1;
-					float float_0_0 = ((float)y_0);
-					Vector3 v3_2= v3__1_0 ;
-					v3_2.y =  float_0_0;
-					Vector3 v3__2_0 = v3_2;
-					message_trans.localPosition = v3__2_0;
+					Vector3 message_position = message_trans.localPosition;
+					message_position.y = ny;
+					message_trans.localPosition = message_position;
 					
 				}
 			}
@@ -673,14 +626,9 @@ public class Pan_Player : MonoBehaviour {
 
 				Apply_Coin_Bonus( m_coin_bonus_count )  ;
 				
-				int y = -50;
-				Vector3 v3 = message_trans.localPosition;
-				Vector3 v3__1 = v3;
-				float float_0 = ((float)y);
-				Vector3 v3_0= v3__1 ;
-				v3_0.y =  float_0;
-				Vector3 v3__2 = v3_0;
-				message_trans.localPosition = v3__2;
+				Vector3 message_position = message_trans.localPosition;
+				message_position.y = -50;
+				message_trans.localPosition = message_position;
 				m_coin_bonus_count = 0;
 				m_floating_bonus_message_up  = false;
 			}
@@ -695,24 +643,14 @@ public class Pan_Player : MonoBehaviour {
 				float ny = special_message_trans.localPosition.y + delta_pos ;
 			
 				if( ny >= BONUS_MSG_MAX_POS_Y ){
-					float y = BONUS_MSG_MAX_POS_Y;
-					Vector3 v3 = special_message_trans.localPosition;
-					Vector3 v3__1 = v3;
-					float float_0 = y;
-					Vector3 v3_0 = v3__1 ;
-					v3_0.y =  float_0;
-					Vector3 v3__2 = v3_0;
-					special_message_trans.localPosition = v3__2;
+					Vector3 message_position = special_message_trans.localPosition;
+					message_position.y = BONUS_MSG_MAX_POS_Y;
+					special_message_trans.localPosition = message_position;
 				}else {
 					
-					float y_0 = ((float)ny);
-					Vector3 v3_1 = special_message_trans.localPosition;
-					Vector3 v3__1_0 = v3_1;
-					float float_0_0 = ((float)y_0);
-					Vector3 v3_2= v3__1_0 ;
-					v3_2.y =  float_0_0;
-					Vector3 v3__2_0 = v3_2;
-					special_message_trans.localPosition = v3__2_0;
+					Vector3 message_position = special_message_trans.localPosition;
+					message_position.y = ny;
+					special_message_trans.localPosition = message_position;
 					
 				}
 		}
@@ -721,14 +659,9 @@ public class Pan_Player : MonoBehaviour {
 	
 			if( (Time.time - m_time_of_special_message_start) > m_sepcial_message_display_time ) {
 				
-				int y = -50;
-				Vector3 v3 = special_message_trans.localPosition;
-				Vector3 v3__1 = v3;
-				float float_0 = ((float)y);
-				Vector3 v3_0= v3__1 ;
-				v3_0.y =  float_0;
-				Vector3 v3__2 = v3_0;
-				special_message_trans.localPosition = v3__2;
+				Vector3 message_position = special_message_trans.localPosition;
+				message_position.y = -50;
+				special_message_trans.localPosition = message_position;
 				m_floating_special_message_up  = false;
 				
 				m_special_recieved_message_trans = null ;
@@ -742,26 +675,16 @@ public class Pan_Player : MonoBehaviour {
 			float ny = TRANS_PRIZE_MESSAGE.localPosition.y + delta_pos ;
 			
 			if( ny >= MIDSCREEN_PRIZE_MESSAGE_POS_Y ){
-				float y = MIDSCREEN_PRIZE_MESSAGE_POS_Y;
-				Vector3 v3 = TRANS_PRIZE_MESSAGE.localPosition;			
-				Vector3 v3__1 = v3;
-				float float_0 = y;
-				Vector3 v3_0 = v3__1 ;
-				v3_0.y =  float_0;
-				Vector3 v3__2 = v3_0;
-				TRANS_PRIZE_MESSAGE.localPosition = v3__2;
+				Vector3 prize_position = TRANS_PRIZE_MESSAGE.localPosition;
+				prize_position.y = MIDSCREEN_PRIZE_MESSAGE_POS_Y;
+				TRANS_PRIZE_MESSAGE.localPosition = prize_position;
 				m_prize_wait_start_time = Time.time ;
 				m_prize_message_floating_up = false  ;
 				m_prize_waiting = true ;
 			}else {
-				float y_0 = ((float)ny);
-				Vector3 v3_1 = TRANS_PRIZE_MESSAGE.localPosition;
-				Vector3 v3__1_0 = v3_1;
-				float float_0_0 = y_0;
-				Vector3 v3_2= v3__1_0 ;
-				v3_2.y =  float_0_0;
-				Vector3 v3__2_0 = v3_2;
-				TRANS_PRIZE_MESSAGE.localPosition = v3__2_0;
+				Vector3 prize_position = TRANS_PRIZE_MESSAGE.localPosition;
+				prize_position.y = ny;
+				TRANS_PRIZE_MESSAGE.localPosition = prize_position;
 			}
 			
 			
@@ -782,23 +705,13 @@ public class Pan_Player : MonoBehaviour {
 				m_prize_message_shrinking = false ;
 
 			}else {
-				float x = ((float)nx);
-				Vector3 v3 = TRANS_PRIZE_MESSAGE.localPosition;				
-				Vector3 v3__1 = v3;
-				float float_0 = ((float)x);
-				Vector3 v3_0= v3__1 ;
-				v3_0.x =  float_0;
-				Vector3 v3__2 = v3_0;
-				TRANS_PRIZE_MESSAGE.localPosition = v3__2;
+				Vector3 prize_position = TRANS_PRIZE_MESSAGE.localPosition;
+				prize_position.x = nx;
+				TRANS_PRIZE_MESSAGE.localPosition = prize_position;
 				
-				float y = ((float)ny);
-				Vector3 v3_1 = TRANS_PRIZE_MESSAGE.localPosition;
-				Vector3 v3__1_0 = v3_1;
-				float float_0_0 = ((float)y);
-				Vector3 v3_2= v3__1_0 ;
-				v3_2.y =  float_0_0;
-				Vector3 v3__2_0 = v3_2;
-				TRANS_PRIZE_MESSAGE.localPosition = v3__2_0;
+				prize_position = TRANS_PRIZE_MESSAGE.localPosition;
+				prize_position.y = ny;
+				TRANS_PRIZE_MESSAGE.localPosition = prize_position;
 			}
 			
 		}else if( m_prize_waiting ) {
@@ -839,9 +752,9 @@ public class Pan_Player : MonoBehaviour {
 	}
 
 	public static int get_collected_coins() {
-		int temp = m_collected_coins ;
+		int collected_coins = m_collected_coins ;
 		m_collected_coins = 0 ;
-		return temp ;
+		return collected_coins ;
 	}
 	
 	public void Main () {

@@ -25,51 +25,51 @@ public class UnlockMachineCollection : MonoBehaviour
 	public virtual void  Start (){ Set_Rendering(); }
 	public virtual int  Ticket_Count (){
 		if(GameState.game_type == "China"){
-			return ((MachineUnlockingManager)(Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager)).obtainedTicket;
+			return (Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager).obtainedTicket;
 		}
 		else if(GameState.game_type == "Japan"){
-			return ((MachineUnlockingManager)(Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager)).obtainedTicketEurope;
+			return (Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager).obtainedTicketEurope;
 		}
 		else {
-			Debug.LogError(("No matching game type for: " + GameState.game_type ));
+			Debug.LogError("No matching game type for: " + GameState.game_type );
 			return 0;
 		}
 	}
 	
 	public virtual int  Luggage_Count (){
 		if(GameState.game_type == "China"){
-			return ((MachineUnlockingManager)(Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager)).obtainedLuggage;
+			return (Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager).obtainedLuggage;
 		}
 		else if(GameState.game_type == "Japan"){
-			return ((MachineUnlockingManager)(Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager)).obtainedBackpack;
+			return (Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager).obtainedBackpack;
 		}
 		else {
-			Debug.LogError(("No matching game type for: " + GameState.game_type ));
+			Debug.LogError("No matching game type for: " + GameState.game_type );
 			return 0;
 		}
 	}
 	
 	public virtual int  Passport_Count (){
-		return ((MachineUnlockingManager)(Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager)).obtainedPassport;
+		return (Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager).obtainedPassport;
 	}
 	
 	public virtual void  Update_Unlocking_Display_Values (){
 		if(TEXT_TICKET_COUNT)
-			TEXT_TICKET_COUNT.text = (Ticket_Count() + "/1");
+			TEXT_TICKET_COUNT.text = Ticket_Count() + "/1";
 		if(TEXT_LUGGAGE_COUNT)
-			TEXT_LUGGAGE_COUNT.text = (Luggage_Count() + "/1");
+			TEXT_LUGGAGE_COUNT.text = Luggage_Count() + "/1";
 		if(TEXT_PASSPORT_COUNT)
-			TEXT_PASSPORT_COUNT.text = (Passport_Count() + "/1");
-		GameObject temp;
+			TEXT_PASSPORT_COUNT.text = Passport_Count() + "/1";
+		GameObject icon;
 		if(Ticket_Count() == 1){
-			temp = GameObject.Find("Ticket_Icon");
-			if(temp)
-				temp.active = false;
+			icon = GameObject.Find("Ticket_Icon");
+			if(icon)
+				icon.active = false;
 		}
 		if((Ticket_Count() == 1) && (Luggage_Count() == 1) && (Passport_Count() == 1)){
-			temp = GameObject.Find("lock_icon_airplane");
-			if(temp)
-				temp.active = false;
+			icon = GameObject.Find("lock_icon_airplane");
+			if(icon)
+				icon.active = false;
 		}
 	}
 	
@@ -86,12 +86,12 @@ public class UnlockMachineCollection : MonoBehaviour
 		if(GameState.game_type == "China"){
 			m_display_type = "Ticket";
 			OBJ_DISPLAY_NAME.text = "Ticket\nto Japan";
-			How_To_Get_Item_Setup((Ticket_Count() <= 0), "Get the Plane Ticket to Japan\nby completing the Ticket\nto Japan Prize Collection.");
+			How_To_Get_Item_Setup(Ticket_Count() <= 0, "Get the Plane Ticket to Japan\nby completing the Ticket\nto Japan Prize Collection.");
 		}
 		else if(GameState.game_type == "Japan"){
 			m_display_type = "TicketEurope";
 			OBJ_DISPLAY_NAME.text = "Ticket\nto Europe";
-			How_To_Get_Item_Setup((Ticket_Count() <= 0), "Get the Plane Ticket to\nEurope by completing the\nShip Prize Collection.");
+			How_To_Get_Item_Setup(Ticket_Count() <= 0, "Get the Plane Ticket to\nEurope by completing the\nShip Prize Collection.");
 		}
 	}
 	
@@ -108,12 +108,12 @@ public class UnlockMachineCollection : MonoBehaviour
 		if(GameState.game_type == "China"){
 			m_display_type = "Luggage";
 			OBJ_DISPLAY_NAME.text = "Luggage";
-			How_To_Get_Item_Setup((Luggage_Count() <= 0), "Luggage is found in the\nChina Machine as a random\nPrize.");
+			How_To_Get_Item_Setup(Luggage_Count() <= 0, "Luggage is found in the\nChina Machine as a random\nPrize.");
 		}
 		else if(GameState.game_type == "Japan"){
 			m_display_type = "Backpack";
 			OBJ_DISPLAY_NAME.text = "Backpack";
-			How_To_Get_Item_Setup((Luggage_Count() <= 0), "The backpack is found\nin the Japan Machine\n as a random Prize.");
+			How_To_Get_Item_Setup(Luggage_Count() <= 0, "The backpack is found\nin the Japan Machine\n as a random Prize.");
 		}
 	}
 	
@@ -129,7 +129,7 @@ public class UnlockMachineCollection : MonoBehaviour
 		OBJ_DISPLAY_NAME.text = "Passport";
 		OBJ_DISPLAY_NAME.renderer.material.renderQueue = 11000;
 		TEXT_PASSPORT_COUNT.renderer.material.renderQueue = 3400;
-		How_To_Get_Item_Setup((Passport_Count() <= 0), "Get the Passport by\nreaching Level 50.");
+		How_To_Get_Item_Setup(Passport_Count() <= 0, "Get the Passport by\nreaching Level 50.");
 	}
 	
 	public virtual void  How_To_Get_Item_Setup ( bool needs_item ,   string message  ){
@@ -146,11 +146,11 @@ public class UnlockMachineCollection : MonoBehaviour
 	
 	public virtual void  Airplane_Display (){
 		Hide_All_Displays();
-		Vector3 temp_pos = new Vector3(OBJ_B_AIRPLANE.transform.position.x, OBJ_B_AIRPLANE.transform.position.y, OBJ_B_AIRPLANE.transform.position.z);
+		Vector3 box_position = new Vector3(OBJ_B_AIRPLANE.transform.position.x, OBJ_B_AIRPLANE.transform.position.y, OBJ_B_AIRPLANE.transform.position.z);
 		if(GameState.game_type == "Japan"){
-			temp_pos.x += 0.030211f;
+			box_position.x += 0.030211f;
 		}
-		GameState.collections_manager_script.Show_Bonus_Icon_Box(temp_pos);
+		GameState.collections_manager_script.Show_Bonus_Icon_Box(box_position);
 		m_display_type = "Airplane";
 		GameState.collections_manager_script.Move_Sell_Area_Up();
 		if(GameState.game_type == "China")
