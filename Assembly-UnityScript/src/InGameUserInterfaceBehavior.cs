@@ -90,13 +90,10 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 		if (self_.OBJ_B_MORE_GAMES) {
 			var time_played = System.DateTime.Now.Subtract(TimeUtility.get_install_datetime("install_time", System.DateTime.Now));
 			if (!(time_played.TotalHours >= ABVariables.HOURS_UNTIL_MORE_GAMES.Value)) {
-				float by;
-				Vector3 t;
 				var new_more_games_position = self_.OBJ_B_MORE_GAMES.transform.localPosition.y + 20;
-				t = self_.OBJ_B_MORE_GAMES.transform.localPosition;
-				var top = t;
-				top.y = new_more_games_position;
-				self_.OBJ_B_MORE_GAMES.transform.localPosition = top;
+				var more_games_position = self_.OBJ_B_MORE_GAMES.transform.localPosition;
+				more_games_position.y = new_more_games_position;
+				self_.OBJ_B_MORE_GAMES.transform.localPosition = more_games_position;
 			}
 		}
 	}
@@ -140,11 +137,9 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 		var self_ = this;
 		MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "CollectionsScreen"));
 		self_.Reset_Camera_To_Menu();
-		int ad;
-		Vector3 t;
-		var top = self_.TRANS_CAMERA.position;
-		top.x = ad = 5;
-		self_.TRANS_CAMERA.position = top;
+		var camera_position = self_.TRANS_CAMERA.position;
+		camera_position.x = 5;
+		self_.TRANS_CAMERA.position = camera_position;
 	}
 	
 	public virtual void Set_Position_To_Options_Menu()
@@ -153,33 +148,27 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 		MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "Options"));
 		if (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.TRANS_CAMERA)) {
 			self_.Reset_Camera_To_Menu();
-			int ac;
-			Vector3 t;
-			var top = self_.TRANS_CAMERA.position;
-			top.x = ac = 10;
-			self_.TRANS_CAMERA.position = top;
+			var camera_position = self_.TRANS_CAMERA.position;
+			camera_position.x = 10;
+			self_.TRANS_CAMERA.position = camera_position;
 		}
 	}
 	
 	public virtual void Reset_Camera_To_Menu()
 	{
 		var self_ = this;
-		int ab;
-		Vector3 t;
-		var top = self_.TRANS_CAMERA.position;
-		top.x = ab = -5;
-		self_.TRANS_CAMERA.position = top;
+		var camera_position = self_.TRANS_CAMERA.position;
+		camera_position.x = -5;
+		self_.TRANS_CAMERA.position = camera_position;
 	}
 	
 	public virtual void Reset_Camera_To_Machine()
 	{
 		var self_ = this;
 		MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "Machine"));
-		int aa;
-		Vector3 t;
-		var top = self_.TRANS_CAMERA.position;
-		top.x = aa = 0;
-		self_.TRANS_CAMERA.position = top;
+		var camera_position = self_.TRANS_CAMERA.position;
+		camera_position.x = 0;
+		self_.TRANS_CAMERA.position = camera_position;
 	}
 
 	public virtual void OnApplicationPause(bool paused)
@@ -256,7 +245,6 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 			if (!((Time.time - self_.m_exit_or_tapjoy_last_pressed_time) >= 5)) return;
 		} else return;
 		var ok = true;
-		int _ak;
 		if (touched_object == self_.OBJ_B_PRIZES) {
 			if (!Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.collections_manager_script)) return;
 			GameState.collections_manager_script.enabled = true;
@@ -272,27 +260,13 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 			AdSystem.show_interstitial("default_incentivized");
 			self_.m_exit_or_tapjoy_last_pressed_time = Time.time;
 		} else {
-			int _bf;
-			Vector3 t;
-			int _bj;
-			Vector3 t_1;
-			float t_2;
-			Vector3 t_3;
-			float t_4;
-			Vector3 t_5;
-			float t_6;
-			Vector3 t_7;
-			float t_8;
-			Vector3 t_9;
 			if (touched_object == self_.OBJ_B_IAP_OPEN_SHOP) {
 				self_.Reset_Camera_To_Menu();
 				if (!Boo.Lang.Runtime.RuntimeServices.ToBool(self_.TRANS_CAMERA)) return;
 				MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "CoinShop"));
-				_bf = -10;
-				t = self_.TRANS_CAMERA.localPosition;
-				float _bg;
-				t.x = _bg = _bf;
-				self_.TRANS_CAMERA.localPosition = t;
+				var camera_position = self_.TRANS_CAMERA.localPosition;
+				camera_position.x = -10;
+				self_.TRANS_CAMERA.localPosition = camera_position;
 			} else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_1) {
 				if ((InGameUserInterfaceBehavior.internet_available())) GameState.IAB_script.purchase_product(InAppBilling.IAB_Level_1_Coins_Free);
 			} else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_2) {
@@ -304,11 +278,9 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 			} else if (touched_object == self_.OBJ_B_IAP_BACK) self_.Reset_Camera_To_Machine(); else if (touched_object == self_.OBJ_B_MORE_GAMES_BACK) self_.Reset_Camera_To_Machine(); else if (touched_object == self_.OBJ_B_MORE_GAMES) {
 				AdSystem.show_interstitial("more_games_main");
 				MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "MoreGames"));
-				_bj = -15;
-				t_1 = self_.TRANS_CAMERA.position;
-				float _bk;
-				t_1.x = _bk = _bj;
-				self_.TRANS_CAMERA.position = t_1;
+				var camera_position = self_.TRANS_CAMERA.position;
+				camera_position.x = -15;
+				self_.TRANS_CAMERA.position = camera_position;
 			} else if (touched_object == self_.OBJ_B_QUIT_YES) {
 				AdSystem.quit_game();
 				self_.m_exit_or_tapjoy_last_pressed_time = Time.time;
@@ -332,32 +304,20 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 					PlayerPrefs.SetInt("liked_on_facebook", game_type_value);
 					UnityEngine.MonoBehaviour.Destroy(self_.OBJ_B_FACEBOOK);
 					if (!(self_.OBJ_B_TERMS_OF_SERVICE == null)) {
-						float _bl;
-						Vector3 t_10;
-						var new_x = 0.2528508f;
-						t_10 = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
-						t_10.x = _bl = new_x;
-						self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = t_10;
-						float _bm;
-						Vector3 t_11;
-						var new_y = -0.5419107f;
-						t_11 = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
-						t_11.y = _bm = new_y;
-						self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = t_11;
+						var terms_position = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
+						terms_position.x = 0.2528508f;
+						self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = terms_position;
+						terms_position = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
+						terms_position.y = -0.5419107f;
+						self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = terms_position;
 					}
 					if (!(self_.OBJ_B_PRIVACY_POLICY == null)) {
-						float _bn;
-						Vector3 t_12;
-						var new_x_1 = -0.2528508f;
-						t_12 = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
-						t_12.x = _bn = new_x_1;
-						self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = t_12;
-						float _bo;
-						Vector3 t_13;
-						var new_y_1 = -0.5419107f;
-						t_13 = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
-						t_13.y = _bo = new_y_1;
-						self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = t_13;
+						var privacy_position = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
+						privacy_position.x = -0.2528508f;
+						self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = privacy_position;
+						privacy_position = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
+						privacy_position.y = -0.5419107f;
+						self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = privacy_position;
 					}
 					Application.OpenURL(self_.m_facebook_url);
 				}
@@ -394,11 +354,9 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 		self_.Reset_Camera_To_Menu();
 		if (pos == 0) {
 			MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "QuitScreen"));
-			int an;
-			Vector3 t;
-			var top = self_.TRANS_CAMERA.localPosition;
-			top.x = an = -20;
-			self_.TRANS_CAMERA.localPosition = top;
+			var camera_position = self_.TRANS_CAMERA.localPosition;
+			camera_position.x = -20;
+			self_.TRANS_CAMERA.localPosition = camera_position;
 		} else if (pos == 5) {
 			GameState.collections_manager_script.Exit_Collections_Screen();
 			self_.Reset_Camera_To_Machine();
@@ -416,33 +374,21 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 		var self_ = this;
 		var liked_on_facebook = PlayerPrefs.GetInt("liked_on_facebook", 0);
 		if (((liked_on_facebook != 0) || (GameState.m_machine_is_locked || (Application.internetReachability == NetworkReachability.NotReachable)))) {
-			float _bp;
-			Vector3 t;
 			if (!(self_.OBJ_B_TERMS_OF_SERVICE == null)) {
-				var new_x = 0.2528508f;
-				t = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
-				t.x = _bp = new_x;
-				self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = t;
-				float _bq;
-				Vector3 t_1;
-				var new_y = -0.5419107f;
-				t_1 = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
-				t_1.y = _bq = new_y;
-				self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = t_1;
+				var terms_position = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
+				terms_position.x = 0.2528508f;
+				self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = terms_position;
+				terms_position = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
+				terms_position.y = -0.5419107f;
+				self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = terms_position;
 			}
 			if (!(self_.OBJ_B_PRIVACY_POLICY == null)) {
-				float _br;
-				Vector3 t_2;
-				var new_x_1 = -0.2528508f;
-				t_2 = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
-				t_2.x = _br = new_x_1;
-				self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = t_2;
-				float _bs;
-				Vector3 t_3;
-				var new_y_1 = -0.5419107f;
-				t_3 = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
-				t_3.y = _bs = new_y_1;
-				self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = t_3;
+				var privacy_position = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
+				privacy_position.x = -0.2528508f;
+				self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = privacy_position;
+				privacy_position = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
+				privacy_position.y = -0.5419107f;
+				self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = privacy_position;
 			}
 			UnityEngine.MonoBehaviour.Destroy(self_.OBJ_B_FACEBOOK);
 		}
