@@ -210,7 +210,7 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 			Touch touch;
 			touch = new Touch();
 			if (!GameState.testing_in_editor) touch = Input.GetTouch(0);
-			var iptr = Camera.main.ScreenPointToRay(InputTools.Get_Position(touch));
+			var ray = Camera.main.ScreenPointToRay(InputTools.Get_Position(touch));
 			RaycastHit raycast_data;
 			raycast_data = new RaycastHit();
 			if (InputTools.Phase_is_Began(touch)) {
@@ -244,7 +244,7 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 		if (AdSystem.is_interstitial_active()) if (ABTestFunctions.dont_disable_UI_while_interstitial_is_active == valid_ui_touch) {
 			if (!((Time.time - self_.m_exit_or_tapjoy_last_pressed_time) >= 5)) return;
 		} else return;
-		var ok = true;
+		var known_button = true;
 		if (touched_object == self_.OBJ_B_PRIZES) {
 			if (!Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.collections_manager_script)) return;
 			GameState.collections_manager_script.enabled = true;
@@ -329,10 +329,10 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 				if (!Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.unlock_machine_collection_script)) return;
 				if ((touched_object == GameState.unlock_machine_collection_script.OBJ_B_TICKET) || (touched_object == GameState.unlock_machine_collection_script.OBJ_SMALL_TICKET)) GameState.unlock_machine_collection_script.Ticket_Display(); else if ((touched_object == GameState.unlock_machine_collection_script.OBJ_B_LUGGAGE) || (touched_object == GameState.unlock_machine_collection_script.OBJ_SMALL_LUGGAGE)) GameState.unlock_machine_collection_script.Luggage_Display(); else if ((touched_object == GameState.unlock_machine_collection_script.OBJ_B_PASSPORT) || (touched_object == GameState.unlock_machine_collection_script.OBJ_SMALL_PASSPORT)) GameState.unlock_machine_collection_script.Passport_Display(); else if (touched_object == GameState.unlock_machine_collection_script.OBJ_B_BUY_NOW) {
 					if ((InGameUserInterfaceBehavior.internet_available())) GameState.unlock_machine_collection_script.Buy_Now_Button_Pressed();
-				} else if (touched_object == GameState.unlock_machine_collection_script.OBJ_B_AIRPLANE) GameState.unlock_machine_collection_script.Airplane_Display(); else ok = false;
-			} else ok = false;
+				} else if (touched_object == GameState.unlock_machine_collection_script.OBJ_B_AIRPLANE) GameState.unlock_machine_collection_script.Airplane_Display(); else known_button = false;
+			} else known_button = false;
 		}
-		if (ok) {
+		if (known_button) {
 			var event_data = new MetricsJavascriptInformationConverter();
 			event_data.add_param("Machine", Application.loadedLevelName);
 			event_data.add_param("Button", touched_object.name);
