@@ -135,7 +135,7 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 	public virtual void Set_Position_To_Collections_Active()
 	{
 		var self_ = this;
-		MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "CollectionsScreen"));
+		MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + "CollectionsScreen");
 		self_.Reset_Camera_To_Menu();
 		var camera_position = self_.TRANS_CAMERA.position;
 		camera_position.x = 5;
@@ -145,7 +145,7 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 	public virtual void Set_Position_To_Options_Menu()
 	{
 		var self_ = this;
-		MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "Options"));
+		MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + "Options");
 		if (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.TRANS_CAMERA)) {
 			self_.Reset_Camera_To_Menu();
 			var camera_position = self_.TRANS_CAMERA.position;
@@ -165,7 +165,7 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 	public virtual void Reset_Camera_To_Machine()
 	{
 		var self_ = this;
-		MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "Machine"));
+		MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + "Machine");
 		var camera_position = self_.TRANS_CAMERA.position;
 		camera_position.x = 0;
 		self_.TRANS_CAMERA.position = camera_position;
@@ -263,7 +263,7 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 			if (touched_object == self_.OBJ_B_IAP_OPEN_SHOP) {
 				self_.Reset_Camera_To_Menu();
 				if (!Boo.Lang.Runtime.RuntimeServices.ToBool(self_.TRANS_CAMERA)) return;
-				MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "CoinShop"));
+				MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + "CoinShop");
 				var camera_position = self_.TRANS_CAMERA.localPosition;
 				camera_position.x = -10;
 				self_.TRANS_CAMERA.localPosition = camera_position;
@@ -277,7 +277,7 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 				if ((InGameUserInterfaceBehavior.internet_available())) GameState.IAB_script.purchase_product(InAppBilling.IAB_Level_4_Coins_Free);
 			} else if (touched_object == self_.OBJ_B_IAP_BACK) self_.Reset_Camera_To_Machine(); else if (touched_object == self_.OBJ_B_MORE_GAMES_BACK) self_.Reset_Camera_To_Machine(); else if (touched_object == self_.OBJ_B_MORE_GAMES) {
 				AdSystem.show_interstitial("more_games_main");
-				MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "MoreGames"));
+				MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + "MoreGames");
 				var camera_position = self_.TRANS_CAMERA.position;
 				camera_position.x = -15;
 				self_.TRANS_CAMERA.position = camera_position;
@@ -353,7 +353,7 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 		var self_ = this;
 		self_.Reset_Camera_To_Menu();
 		if (pos == 0) {
-			MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "QuitScreen"));
+			MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + "QuitScreen");
 			var camera_position = self_.TRANS_CAMERA.localPosition;
 			camera_position.x = -20;
 			self_.TRANS_CAMERA.localPosition = camera_position;
