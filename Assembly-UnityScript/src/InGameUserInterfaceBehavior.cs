@@ -188,11 +188,11 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 		int regen_limit;
 		while (true) {
 			if (!((Time.realtimeSinceStartup - self_.m_time_of_last_check) <= 4)) {
-				minutes_passed = ((float)GameState.time_script.Get_Minutes_Passed());
-				coins_gained = ((int)(minutes_passed / CollectionBonus.Get_Offline_Coin_Regen_Rate()));
+				minutes_passed = (float)GameState.time_script.Get_Minutes_Passed();
+				coins_gained = (int)(minutes_passed / CollectionBonus.Get_Offline_Coin_Regen_Rate());
 				regen_limit = GameState.Get_Coin_Regen_Limit();
 				if (coins_gained > 0) GameState.welcome_screen_script.Show_Welcome_Screen(coins_gained);
-				if (((coins_gained > 0) && (GameState.player_coins < regen_limit))) if (((GameState.player_coins + coins_gained) > regen_limit)) self_.StartCoroutine_Auto(GameState.pan_player_script.Add_Coin_To_Player(regen_limit - GameState.player_coins, true)); else self_.StartCoroutine_Auto(GameState.pan_player_script.Add_Coin_To_Player(coins_gained, true));
+				if ((coins_gained > 0) && (GameState.player_coins < regen_limit)) if ((GameState.player_coins + coins_gained) > regen_limit) self_.StartCoroutine_Auto(GameState.pan_player_script.Add_Coin_To_Player(regen_limit - GameState.player_coins, true)); else self_.StartCoroutine_Auto(GameState.pan_player_script.Add_Coin_To_Player(coins_gained, true));
 			}
 			self_.m_time_of_last_check = Time.realtimeSinceStartup;
 			if (Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.welcome_screen_script.regen_coins_added)) GameState.time_script.Set_Logoff_Date_And_Time(); else Debug.LogWarning("Warning: tried to save Logoff Time before award regened coins in InGameUserInterface");
@@ -206,7 +206,7 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(typeof(GameState), null) == false) {
 			if (Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.game_script)) GameState.game_script.Game_Script_Tapping();
 		}
-		if ((InputTools.Get_Touch_Count() > 0)) {
+		if (InputTools.Get_Touch_Count() > 0) {
 			Touch touch;
 			touch = new Touch();
 			if (!GameState.testing_in_editor) touch = Input.GetTouch(0);
@@ -250,7 +250,7 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 			GameState.collections_manager_script.enabled = true;
 			GameState.collections_manager_script.Set_Collectable_Counts_Display();
 			self_.Set_Position_To_Collections_Active();
-			if (((GameState.game_type == "China") && (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.COLLECTIONS_MANAGER)))) self_.COLLECTIONS_MANAGER.SendMessage("Update_Unlocking_Display_Values");
+			if ((GameState.game_type == "China") && (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.COLLECTIONS_MANAGER))) self_.COLLECTIONS_MANAGER.SendMessage("Update_Unlocking_Display_Values");
 		} else if (touched_object == self_.PRIZE_COLLECTION_BACK_BUTTON) {
 			if (!Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.collections_manager_script)) return;
 			GameState.collections_manager_script.Exit_Collections_Screen();
@@ -285,19 +285,19 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 				AdSystem.quit_game();
 				self_.m_exit_or_tapjoy_last_pressed_time = Time.time;
 			} else if (touched_object == self_.OBJ_B_QUIT_NO) self_.Reset_Camera_To_Machine(); else if (touched_object == self_.OBJ_B_MG_COIN_DOZER) {
-				if ((InGameUserInterfaceBehavior.internet_available())) UtilityToolsAndroid.openMarket(URLData.CoinDozerMarketplaceURL, Platforms.IsAmazon);
+				if (InGameUserInterfaceBehavior.internet_available()) UtilityToolsAndroid.openMarket(URLData.CoinDozerMarketplaceURL, Platforms.IsAmazon);
 			} else if (touched_object == self_.OBJ_B_MG_COOKIE_DOZER) {
-				if ((InGameUserInterfaceBehavior.internet_available())) UtilityToolsAndroid.openMarket(URLData.CookieDozerURL, Platforms.IsAmazon);
+				if (InGameUserInterfaceBehavior.internet_available()) UtilityToolsAndroid.openMarket(URLData.CookieDozerURL, Platforms.IsAmazon);
 			} else if (touched_object == self_.OBJ_B_MG_PRIZE_CLAW) {
-				if ((InGameUserInterfaceBehavior.internet_available())) UtilityToolsAndroid.openMarket(URLData.PrizeClawURL, Platforms.IsAmazon);
+				if (InGameUserInterfaceBehavior.internet_available()) UtilityToolsAndroid.openMarket(URLData.PrizeClawURL, Platforms.IsAmazon);
 			} else if (touched_object == self_.OBJ_B_MG_COIN_DOZER_SEASONS) {
-				if ((InGameUserInterfaceBehavior.internet_available())) UtilityToolsAndroid.openMarket(URLData.CoinDozerSeasonsURL, Platforms.IsAmazon);
+				if (InGameUserInterfaceBehavior.internet_available()) UtilityToolsAndroid.openMarket(URLData.CoinDozerSeasonsURL, Platforms.IsAmazon);
 			} else if (touched_object == self_.OBJ_B_MG_HORSE_FRENZY) {
-				if ((InGameUserInterfaceBehavior.internet_available())) UtilityToolsAndroid.openMarket(URLData.HorseFrenzyURL, Platforms.IsAmazon);
+				if (InGameUserInterfaceBehavior.internet_available()) UtilityToolsAndroid.openMarket(URLData.HorseFrenzyURL, Platforms.IsAmazon);
 			} else if (touched_object == self_.OBJ_B_MG_DALRATEC) {
-				if ((InGameUserInterfaceBehavior.internet_available())) Application.OpenURL("http://studio.example/");
+				if (InGameUserInterfaceBehavior.internet_available()) Application.OpenURL("http://studio.example/");
 			} else if (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.OBJ_B_FACEBOOK) && (touched_object == self_.OBJ_B_FACEBOOK)) {
-				if ((InGameUserInterfaceBehavior.internet_available())) {
+				if (InGameUserInterfaceBehavior.internet_available()) {
 					var game_type_value = 1;
 					int j;
 					for (j = 0; j < UnityScript.Lang.Extensions.get_length(((System.Array)(GameState.game_types))); j++) if (GameState.game_type == GameState.game_types[j]) game_type_value = j + 1;
@@ -322,10 +322,10 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 					Application.OpenURL(self_.m_facebook_url);
 				}
 			} else if (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.OBJ_B_TERMS_OF_SERVICE) && (touched_object == self_.OBJ_B_TERMS_OF_SERVICE)) {
-				if ((InGameUserInterfaceBehavior.internet_available())) Application.OpenURL(URLData.TermsOfServiceURL);
+				if (InGameUserInterfaceBehavior.internet_available()) Application.OpenURL(URLData.TermsOfServiceURL);
 			} else if (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.OBJ_B_PRIVACY_POLICY) && (touched_object == self_.OBJ_B_PRIVACY_POLICY)) {
-				if ((InGameUserInterfaceBehavior.internet_available())) Application.OpenURL(URLData.PrivacyPolicyURL);
-			} else if (((Application.loadedLevelName == "China") || (Application.loadedLevelName == "Japan"))) {
+				if (InGameUserInterfaceBehavior.internet_available()) Application.OpenURL(URLData.PrivacyPolicyURL);
+			} else if ((Application.loadedLevelName == "China") || (Application.loadedLevelName == "Japan")) {
 				if (!Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.unlock_machine_collection_script)) return;
 				if ((touched_object == GameState.unlock_machine_collection_script.OBJ_B_TICKET) || (touched_object == GameState.unlock_machine_collection_script.OBJ_SMALL_TICKET)) GameState.unlock_machine_collection_script.Ticket_Display(); else if ((touched_object == GameState.unlock_machine_collection_script.OBJ_B_LUGGAGE) || (touched_object == GameState.unlock_machine_collection_script.OBJ_SMALL_LUGGAGE)) GameState.unlock_machine_collection_script.Luggage_Display(); else if ((touched_object == GameState.unlock_machine_collection_script.OBJ_B_PASSPORT) || (touched_object == GameState.unlock_machine_collection_script.OBJ_SMALL_PASSPORT)) GameState.unlock_machine_collection_script.Passport_Display(); else if (touched_object == GameState.unlock_machine_collection_script.OBJ_B_BUY_NOW) {
 					if ((InGameUserInterfaceBehavior.internet_available())) GameState.unlock_machine_collection_script.Buy_Now_Button_Pressed();
@@ -366,14 +366,14 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 	public virtual float current_position()
 	{
 		var self_ = this;
-		return ((float)self_.TRANS_CAMERA.position.x);
+		return self_.TRANS_CAMERA.position.x;
 	}
 
 	public virtual void Check_Liked_On_Facebook()
 	{
 		var self_ = this;
 		var liked_on_facebook = PlayerPrefs.GetInt("liked_on_facebook", 0);
-		if (((liked_on_facebook != 0) || (GameState.m_machine_is_locked || (Application.internetReachability == NetworkReachability.NotReachable)))) {
+		if ((liked_on_facebook != 0) || (GameState.m_machine_is_locked || (Application.internetReachability == NetworkReachability.NotReachable))) {
 			if (!(self_.OBJ_B_TERMS_OF_SERVICE == null)) {
 				var terms_position = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
 				terms_position.x = 0.2528508f;
@@ -392,7 +392,7 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 			}
 			UnityEngine.MonoBehaviour.Destroy(self_.OBJ_B_FACEBOOK);
 		}
-		if (((liked_on_facebook > 0) && (GameState.game_types[liked_on_facebook - 1] == GameState.game_type) && !(CoreTechJavascriptProxy.get_instance() == null))) {
+		if ((liked_on_facebook > 0) && (GameState.game_types[liked_on_facebook - 1] == GameState.game_type) && !(CoreTechJavascriptProxy.get_instance() == null)) {
 			CoreTechJavascriptProxy.get_instance().purchase_coins(10);
 			PlayerPrefs.SetInt("liked_on_facebook", -1);
 		}
