@@ -34,9 +34,9 @@ public class Coin : MonoBehaviour
 
 	public void Ninja_Coin_Collection_Bonus()
 	{
-		float collectible_a = Random.Range(0f, 1.0f);
+		float roll = Random.Range(0f, 1.0f);
 
-		if (collectible_a < CollectionBonus.Get_Chance_To_Change_To_Silver_Or_Ninja())
+		if (roll < CollectionBonus.Get_Chance_To_Change_To_Silver_Or_Ninja())
 			GameState.spawner_script.StartCoroutine(
 					GameState.spawner_script.Convert_Coin_To_Special(
 						gameObject, GameState.spawner_script.COIN_PREFAB_INDEX_PURPLE, true
@@ -46,9 +46,9 @@ public class Coin : MonoBehaviour
 
 	public void Silver_Coin_Collection_Bonus()
 	{
-		float collectible_a = Random.Range(0f, 1.0f);
+		float roll = Random.Range(0f, 1.0f);
 
-		if (collectible_a < CollectionBonus.Get_Chance_To_Change_To_Silver_Or_Ninja())
+		if (roll < CollectionBonus.Get_Chance_To_Change_To_Silver_Or_Ninja())
 			GameState.spawner_script.StartCoroutine(
 					GameState.spawner_script.Convert_Coin_To_Special(
 						gameObject, GameState.Silver_Coin_Index, true

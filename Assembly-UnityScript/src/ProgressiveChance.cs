@@ -36,30 +36,30 @@ public class ProgressiveChance : MonoBehaviour
 		{
 			return false;
 		}
-		bool flag = false;
-		int num = Get_Roll_Number(guaranteed_roll_number);
-		if (num == 0)
+		bool is_success = false;
+		int roll_number = Get_Roll_Number(guaranteed_roll_number);
+		if (roll_number == 0)
 		{
-			flag = true;
+			is_success = true;
 		}
-		else if (num == 1)
+		else if (roll_number == 1)
 		{
-			flag = false;
+			is_success = false;
 			Save_Values();
 		}
 		else
 		{
-			int num2 = increment_to_odds * (num - 1);
-			if (UnityEngine.Random.Range(0, 100) < num2)
+			int success_chance = increment_to_odds * (roll_number - 1);
+			if (UnityEngine.Random.Range(0, 100) < success_chance)
 			{
-				flag = true;
+				is_success = true;
 			}
 		}
-		if (flag)
+		if (is_success)
 		{
 			m_previous_roll_number = 0;
 		}
-		return flag;
+		return is_success;
 	}
 
 	public virtual void Reset_Progress(int guaranteed_roll_number)

@@ -114,16 +114,16 @@ public class Sound : MonoBehaviour
 		{
 			if (name_string == "new_coin")
 			{
-				int num = UnityEngine.Random.Range(1, 4);
-				if (num == 1)
+				int drop_sound = UnityEngine.Random.Range(1, 4);
+				if (drop_sound == 1)
 				{
 					AUDIO_SOURCE.PlayOneShot(SFX_COIN_DROP_1);
 				}
-				else if (num == 2)
+				else if (drop_sound == 2)
 				{
 					AUDIO_SOURCE.PlayOneShot(SFX_COIN_DROP_2);
 				}
-				else if (num == 3)
+				else if (drop_sound == 3)
 				{
 					AUDIO_SOURCE.PlayOneShot(SFX_COIN_DROP_3);
 				}
