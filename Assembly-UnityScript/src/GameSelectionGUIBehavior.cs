@@ -123,20 +123,20 @@ public class GameSelectionGUIBehavior : MonoBehaviour
             Debug.LogWarning("DEVELOPER CHEAT LEFT ON!!!!");
             PlayerPrefs.DeleteAll();
         }
-        GameObject gameObject = GameObject.Find("PersistentGameSelected(Clone)");
-        if (!gameObject)
-            gameObject = (GameObject)UnityEngine.Object.Instantiate(GAMESELECTED_PREFAB);
-        if (!gameObject)
+        GameObject game_selected_object = GameObject.Find("PersistentGameSelected(Clone)");
+        if (!game_selected_object)
+            game_selected_object = (GameObject)UnityEngine.Object.Instantiate(GAMESELECTED_PREFAB);
+        if (!game_selected_object)
             Debug.Log("No game selected object instantiated.");
         else
-            persistentGameSelectedObj = (PersistentGameSelected)gameObject.GetComponent("PersistentGameSelected");
+            persistentGameSelectedObj = (PersistentGameSelected)game_selected_object.GetComponent("PersistentGameSelected");
         if (!persistentGameSelectedObj)
             Debug.Log("Could not find PersistentGameSelected component on persistentGameSelectedObj object");
-        GameObject ref_gameObject = GameObject.Find("AndroidHelper(Clone)");
-        if (!ref_gameObject)
+        GameObject android_helper = GameObject.Find("AndroidHelper(Clone)");
+        if (!android_helper)
         {
-            ref_gameObject = (GameObject)UnityEngine.Object.Instantiate(ANDROID_HELPER_PREFAB);
-            UnityEngine.Object.DontDestroyOnLoad(ref_gameObject);
+            android_helper = (GameObject)UnityEngine.Object.Instantiate(ANDROID_HELPER_PREFAB);
+            UnityEngine.Object.DontDestroyOnLoad(android_helper);
         }
         if (SystemInfoHelper.OSVersionIsGreaterOrEqualToThisVersion("2.2"))
             GameState.playhaven_supported = true;

@@ -61,10 +61,10 @@ public class TapjoyScript : MonoBehaviour
             return ;
         if (((Application.loadedLevelName != "GameSelection") && (Application.loadedLevelName != "Loading")))
         {
-            var ugag = GameObject.Find("IABAndroidManager");
-            if (ugag)
+            var billing_object = GameObject.Find("IABAndroidManager");
+            if (billing_object)
             {
-                InAppBilling IABScript = (ugag.GetComponent("InAppBilling") as InAppBilling);
+                InAppBilling IABScript = (billing_object.GetComponent("InAppBilling") as InAppBilling);
                 if (IABScript)
                 {
                     IABScript.Apply_Purchase("+" + new_points_to_award + " Coins!", new_points_to_award);
@@ -77,10 +77,10 @@ public class TapjoyScript : MonoBehaviour
             int total_coins = sTools.Get_Pref(last_game_played + "_total_coins", 0);
             sTools.Set_Pref(last_game_played + "_total_coins", new_points_to_award + total_coins);
             sTools.Set_Pref(last_game_played + "_tj_points_rec", new_points_to_award + old_points_awarded_this_game);
-            var obj = GameObject.Find("GameSelectionGUI");
-            if (obj)
+            var game_selection_gui = GameObject.Find("GameSelectionGUI");
+            if (game_selection_gui)
             {
-                GameSelectionGUIBehavior gsGUIBehavior = obj.GetComponent(typeof(GameSelectionGUIBehavior)) as GameSelectionGUIBehavior;
+                GameSelectionGUIBehavior gsGUIBehavior = game_selection_gui.GetComponent(typeof(GameSelectionGUIBehavior)) as GameSelectionGUIBehavior;
                 gsGUIBehavior.ChangeUIElementsBasedOnGameSelected(gsGUIBehavior.selectedGame);
             }
         }
