@@ -18,13 +18,11 @@ public class GameSelectionCameraBehavior : MonoBehaviour
 	public GameSelectionCameraBehavior () {}
 	public virtual void  Start (){ AdSystem.show_banner(); }
 	public virtual void  Update (){
-		GameSelectionCameraBehavior _this = this;
-		_this.CheckInput();
+		CheckInput();
 	}
 	
 	
 	private void  CheckInput (){
-		GameSelectionCameraBehavior _this = this;
 		if(InputTools.Get_Touch_Count() > 0){
 			Touch touch = default(Touch);
 			if(!GameState.testing_in_editor){
@@ -34,26 +32,26 @@ public class GameSelectionCameraBehavior : MonoBehaviour
 			RaycastHit rh = default(RaycastHit);
 			if(InputTools.Phase_is_Began(touch)){
 				if(InputTools.Raycast_Hit_Something(touch)){
-					_this.m_down_button = InputTools.hit_object;
+					m_down_button = InputTools.hit_object;
 				}
-				else _this.m_down_button = null;
+				else m_down_button = null;
 			}
 			else if(InputTools.Phase_is_Ended(touch)){
 				if(InputTools.Raycast_Hit_Something(touch)){
-					if(InputTools.hit_object == _this.m_down_button)
-						_this.Button_Up(InputTools.hit_object);
-					else _this.Button_Cancel(_this.m_down_button);
+					if(InputTools.hit_object == m_down_button)
+						Button_Up(InputTools.hit_object);
+					else Button_Cancel(m_down_button);
 				}
 			}
 			//Method for checking the button while it is being held.
 			else {
 				if(InputTools.Raycast_Hit_Something(touch)){
-					if(InputTools.hit_object != _this.m_down_button){
-						if(!_this.m_original_button_cancelled)
-							_this.Button_Cancel(_this.m_down_button);
+					if(InputTools.hit_object != m_down_button){
+						if(!m_original_button_cancelled)
+							Button_Cancel(m_down_button);
 					}
-					else if(_this.m_original_button_cancelled)
-						_this.Button_Down(InputTools.hit_object);
+					else if(m_original_button_cancelled)
+						Button_Down(InputTools.hit_object);
 				}
 			}
 		}
