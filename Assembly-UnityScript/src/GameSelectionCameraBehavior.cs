@@ -65,15 +65,15 @@ public class GameSelectionCameraBehavior : MonoBehaviour
 	private void  Button_Up ( GameObject touched_object  ){
 		if(GameState.paused)
 			return ;
-		GameSelectionGUIBehavior _GameSelectionGUIBehavior = gameSelectionGUI.GetComponent(typeof(GameSelectionGUIBehavior)) as GameSelectionGUIBehavior;
+		GameSelectionGUIBehavior gui_behavior = gameSelectionGUI.GetComponent(typeof(GameSelectionGUIBehavior)) as GameSelectionGUIBehavior;
 		if(touched_object == chinaMapIcon){
-			_GameSelectionGUIBehavior.ChangeSelectedGame("China");
+			gui_behavior.ChangeSelectedGame("China");
 		}
 		else if(touched_object == japanMapIcon){
-			_GameSelectionGUIBehavior.ChangeSelectedGame("Japan");
+			gui_behavior.ChangeSelectedGame("Japan");
 		}
 		else if(touched_object == europeMapIcon){
-			_GameSelectionGUIBehavior.ChangeSelectedGame("Europe");
+			gui_behavior.ChangeSelectedGame("Europe");
 		}
 	}
 	
