@@ -45,9 +45,9 @@ public class UnlockGeneralPopupDialogueBehavior : MonoBehaviour
 	}
 	public virtual void  UpdateUIStatsOnDialogue()
 	{
-		((TextMesh)((TextMesh)luggageAmount.GetComponent(typeof(TextMesh)))).text = RuntimeServices.op_Addition(HasLuggage().ToString(), "/1");
-		((TextMesh)((TextMesh)passportAmount.GetComponent(typeof(TextMesh)))).text = RuntimeServices.op_Addition(HasPassport().ToString(), "/1");
-		((TextMesh)((TextMesh)ticketAmount.GetComponent(typeof(TextMesh)))).text = RuntimeServices.op_Addition(HasTicket().ToString(), "/1");
+		((TextMesh)luggageAmount.GetComponent(typeof(TextMesh))).text = RuntimeServices.op_Addition(HasLuggage().ToString(), "/1");
+		((TextMesh)passportAmount.GetComponent(typeof(TextMesh))).text = RuntimeServices.op_Addition(HasPassport().ToString(), "/1");
+		((TextMesh)ticketAmount.GetComponent(typeof(TextMesh))).text = RuntimeServices.op_Addition(HasTicket().ToString(), "/1");
 	}
 	public virtual void  UpdateUIElements()
 	{
@@ -184,23 +184,23 @@ public class UnlockGeneralPopupDialogueBehavior : MonoBehaviour
 		}
 		else if (touched_object == luggageButton)
 		{
-			((UnlockSpecificItemPopupDialogueBehavior)((UnlockSpecificItemPopupDialogueBehavior)unlockSpecificItemPopupDialogue.GetComponent(typeof(UnlockSpecificItemPopupDialogueBehavior)))).ShowInfo("luggage");
+			((UnlockSpecificItemPopupDialogueBehavior)unlockSpecificItemPopupDialogue.GetComponent(typeof(UnlockSpecificItemPopupDialogueBehavior))).ShowInfo("luggage");
 		}
 		else if (touched_object == ticketButton)
 		{
-			((UnlockSpecificItemPopupDialogueBehavior)((UnlockSpecificItemPopupDialogueBehavior)unlockSpecificItemPopupDialogue.GetComponent(typeof(UnlockSpecificItemPopupDialogueBehavior)))).ShowInfo("ticket");
+			((UnlockSpecificItemPopupDialogueBehavior)unlockSpecificItemPopupDialogue.GetComponent(typeof(UnlockSpecificItemPopupDialogueBehavior))).ShowInfo("ticket");
 		}
 		else if (touched_object == passportButton)
 		{
-			((UnlockSpecificItemPopupDialogueBehavior)((UnlockSpecificItemPopupDialogueBehavior)unlockSpecificItemPopupDialogue.GetComponent(typeof(UnlockSpecificItemPopupDialogueBehavior)))).ShowInfo("passport");
+			((UnlockSpecificItemPopupDialogueBehavior)unlockSpecificItemPopupDialogue.GetComponent(typeof(UnlockSpecificItemPopupDialogueBehavior))).ShowInfo("passport");
 		}
 		else if (touched_object == backpackButton)
 		{
-			((UnlockSpecificItemPopupDialogueBehavior)((UnlockSpecificItemPopupDialogueBehavior)unlockSpecificItemPopupDialogue.GetComponent(typeof(UnlockSpecificItemPopupDialogueBehavior)))).ShowInfo("backpack");
+			((UnlockSpecificItemPopupDialogueBehavior)unlockSpecificItemPopupDialogue.GetComponent(typeof(UnlockSpecificItemPopupDialogueBehavior))).ShowInfo("backpack");
 		}
 		else if (touched_object == ticketEuropeButton)
 		{
-			((UnlockSpecificItemPopupDialogueBehavior)((UnlockSpecificItemPopupDialogueBehavior)unlockSpecificItemPopupDialogue.GetComponent(typeof(UnlockSpecificItemPopupDialogueBehavior)))).ShowInfo("ticket_europe");
+			((UnlockSpecificItemPopupDialogueBehavior)unlockSpecificItemPopupDialogue.GetComponent(typeof(UnlockSpecificItemPopupDialogueBehavior))).ShowInfo("ticket_europe");
 		}
 	}
 	public virtual void  Button_Cancel(GameObject touched_object)

@@ -48,7 +48,7 @@ public class UnlockSpecificItemPopupDialogueBehavior : MonoBehaviour
 	}
 	public virtual void  ShowInfo(string itemName)
 	{
-		((GameObject)this.gameObject).active = true;
+		this.gameObject.active = true;
 		background.active = true;
 		closeButton.active = true;
 		if (typeof(GameState) != null)
@@ -58,7 +58,7 @@ public class UnlockSpecificItemPopupDialogueBehavior : MonoBehaviour
 		if (itemName == "luggage")
 		{
 			guiLuggageObjects.SetActiveRecursively(true);
-			if (((MachineUnlockingManager)((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager)))).obtainedLuggage >= 1)
+			if (((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedLuggage >= 1)
 			{
 				purchaseLuggageButton.active = false;
 				luggagePurchaseText.active = false;
@@ -67,7 +67,7 @@ public class UnlockSpecificItemPopupDialogueBehavior : MonoBehaviour
 		else if (itemName == "ticket")
 		{
 			guiTicketObjects.SetActiveRecursively(true);
-			if (((MachineUnlockingManager)((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager)))).obtainedTicket >= 1)
+			if (((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedTicket >= 1)
 			{
 				purchaseTicketButton.active = false;
 				ticketPurchaseText.active = false;
@@ -76,7 +76,7 @@ public class UnlockSpecificItemPopupDialogueBehavior : MonoBehaviour
 		else if (itemName == "passport")
 		{
 			guiPassportObjects.SetActiveRecursively(true);
-			if (((MachineUnlockingManager)((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager)))).obtainedPassport >= 1)
+			if (((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedPassport >= 1)
 			{
 				purchasePassportButton.active = false;
 				passportPurchaseText.active = false;
@@ -85,7 +85,7 @@ public class UnlockSpecificItemPopupDialogueBehavior : MonoBehaviour
 		else if (itemName == "backpack")
 		{
 			guiBackpackObjects.SetActiveRecursively(true);
-			if (((MachineUnlockingManager)((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager)))).obtainedBackpack >= 1)
+			if (((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedBackpack >= 1)
 			{
 				purchaseBackpackButton.active = false;
 				backpackPurchaseText.active = false;
@@ -94,7 +94,7 @@ public class UnlockSpecificItemPopupDialogueBehavior : MonoBehaviour
 		else if (itemName == "ticket_europe")
 		{
 			guiTicketEuropeObjects.SetActiveRecursively(true);
-			if (((MachineUnlockingManager)((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager)))).obtainedTicketEurope >= 1)
+			if (((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedTicketEurope >= 1)
 			{
 				purchaseTicketEuropeButton.active = false;
 				ticketEuropePurchaseText.active = false;
