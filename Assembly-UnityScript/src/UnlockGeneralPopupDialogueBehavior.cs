@@ -1,6 +1,4 @@
 using System;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -45,9 +43,9 @@ public class UnlockGeneralPopupDialogueBehavior : MonoBehaviour
 	}
 	public virtual void  UpdateUIStatsOnDialogue()
 	{
-		((TextMesh)luggageAmount.GetComponent(typeof(TextMesh))).text = RuntimeServices.op_Addition(HasLuggage().ToString(), "/1");
-		((TextMesh)passportAmount.GetComponent(typeof(TextMesh))).text = RuntimeServices.op_Addition(HasPassport().ToString(), "/1");
-		((TextMesh)ticketAmount.GetComponent(typeof(TextMesh))).text = RuntimeServices.op_Addition(HasTicket().ToString(), "/1");
+		((TextMesh)luggageAmount.GetComponent(typeof(TextMesh))).text = HasLuggage().ToString() + "/1";
+		((TextMesh)passportAmount.GetComponent(typeof(TextMesh))).text = HasPassport().ToString() + "/1";
+		((TextMesh)ticketAmount.GetComponent(typeof(TextMesh))).text = HasTicket().ToString() + "/1";
 	}
 	public virtual void  UpdateUIElements()
 	{
@@ -74,7 +72,7 @@ public class UnlockGeneralPopupDialogueBehavior : MonoBehaviour
 		}
 		else
 		{
-			Debug.LogError(RuntimeServices.op_Addition("No matching game type for: ", GameState.game_type));
+			Debug.LogError("No matching game type for: " + GameState.game_type);
 			return 0;
 		}
 	}
@@ -94,7 +92,7 @@ public class UnlockGeneralPopupDialogueBehavior : MonoBehaviour
 		}
 		else
 		{
-			Debug.LogError(RuntimeServices.op_Addition("No matching game type for: ", GameState.game_type));
+			Debug.LogError("No matching game type for: " + GameState.game_type);
 			return 0;
 		}
 	}
