@@ -51,9 +51,9 @@ public class JapanUnlockGeneralPopupDialogueBehavior : MonoBehaviour
     /// </summary>
     public virtual void  UpdateUIStatsOnDialogue()
     {
-        (((luggageAmount.GetComponent(typeof(TextMesh)) as TextMesh))).text = HasLuggage().ToString() + "/1";
-        (((passportAmount.GetComponent(typeof(TextMesh)) as TextMesh))).text = HasPassport().ToString() + "/1";
-        (((ticketAmount.GetComponent(typeof(TextMesh)) as TextMesh))).text = HasTicket().ToString() + "/1";
+        (luggageAmount.GetComponent(typeof(TextMesh)) as TextMesh).text = HasLuggage().ToString() + "/1";
+        (passportAmount.GetComponent(typeof(TextMesh)) as TextMesh).text = HasPassport().ToString() + "/1";
+        (ticketAmount.GetComponent(typeof(TextMesh)) as TextMesh).text = HasTicket().ToString() + "/1";
     }
     
     /// <summary>
@@ -106,7 +106,7 @@ public class JapanUnlockGeneralPopupDialogueBehavior : MonoBehaviour
                 {
                     // While the finger moves, leaving the pressed object cancels it once, and
                     // coming back to it after a cancel restores it through Button_Down.
-                    if (!(m_original_button_cancelled))
+                    if (!m_original_button_cancelled)
                         Button_Cancel(m_down_button);
                 }
                     else if (m_original_button_cancelled)
@@ -131,15 +131,15 @@ public class JapanUnlockGeneralPopupDialogueBehavior : MonoBehaviour
             gameObject.SetActiveRecursively(false);
         else
             if (touched_object == ticketButton)
-                (((japanUnlockSpecificItemPopupDialogue.GetComponent(typeof(JapanUnlockSpecificItemPopupDialogueBehavior))) as JapanUnlockSpecificItemPopupDialogueBehavior))
+                (japanUnlockSpecificItemPopupDialogue.GetComponent(typeof(JapanUnlockSpecificItemPopupDialogueBehavior)) as JapanUnlockSpecificItemPopupDialogueBehavior)
                     .ShowTicketInfo();
             else
                 if (touched_object == luggageButton)
-                    (((japanUnlockSpecificItemPopupDialogue.GetComponent(typeof(JapanUnlockSpecificItemPopupDialogueBehavior))) as JapanUnlockSpecificItemPopupDialogueBehavior))
+                    (japanUnlockSpecificItemPopupDialogue.GetComponent(typeof(JapanUnlockSpecificItemPopupDialogueBehavior)) as JapanUnlockSpecificItemPopupDialogueBehavior)
                         .ShowLuggageInfo();
                 else
                     if (touched_object == passportButton)
-                        (((japanUnlockSpecificItemPopupDialogue.GetComponent(typeof(JapanUnlockSpecificItemPopupDialogueBehavior))) as JapanUnlockSpecificItemPopupDialogueBehavior))
+                        (japanUnlockSpecificItemPopupDialogue.GetComponent(typeof(JapanUnlockSpecificItemPopupDialogueBehavior)) as JapanUnlockSpecificItemPopupDialogueBehavior)
                             .ShowPassportInfo();
     }
     

@@ -60,7 +60,7 @@ public class JapanUnlockSpecificItemPopupDialogueBehavior : MonoBehaviour
         // Held state comes from MachineUnlockingManager on the main camera, not from preferences,
         // and any count of 1 or more hides the purchase option. The hide runs after the group is
         // switched on, so it takes effect even if the button belongs to that group.
-        if ((((((Camera.main.GetComponent(typeof(MachineUnlockingManager))) as MachineUnlockingManager))).obtainedTicket) >=
+        if ((Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager).obtainedTicket >=
                 1)
         {
             purchaseTicketButton.active = false;
@@ -76,7 +76,7 @@ public class JapanUnlockSpecificItemPopupDialogueBehavior : MonoBehaviour
         guiLuggageObjects.SetActiveRecursively(true);
         // Same check for luggage: with obtainedLuggage at 0, the buy button and its text stay as
         // the group left them.
-        if ((((((Camera.main.GetComponent(typeof(MachineUnlockingManager))) as MachineUnlockingManager))).obtainedLuggage) >=
+        if ((Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager).obtainedLuggage >=
                 1)
         {
             purchaseLuggageButton.active = false;
@@ -91,7 +91,7 @@ public class JapanUnlockSpecificItemPopupDialogueBehavior : MonoBehaviour
         closeButton.active = true;
         guiPassportObjects.SetActiveRecursively(true);
         // Same check for the passport, read from obtainedPassport.
-        if ((((((Camera.main.GetComponent(typeof(MachineUnlockingManager))) as MachineUnlockingManager))).obtainedPassport) >=
+        if ((Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager).obtainedPassport >=
                 1)
         {
             purchasePassportButton.active = false;
@@ -139,7 +139,7 @@ public class JapanUnlockSpecificItemPopupDialogueBehavior : MonoBehaviour
             else if (InputTools.Raycast_Hit_Something(touch))
                 if (InputTools.hit_object != m_down_button)
                 {
-                    if (!(m_original_button_cancelled))
+                    if (!m_original_button_cancelled)
                         Button_Cancel(m_down_button);
                 }
                     else if (m_original_button_cancelled)
