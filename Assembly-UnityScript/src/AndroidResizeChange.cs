@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using System;
-using UnityEngine;
 
 [Serializable]
 public class AndroidResizeChange : MonoBehaviour

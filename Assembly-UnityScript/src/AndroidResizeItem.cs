@@ -5,7 +5,6 @@
  */
 using UnityEngine;
 using System;
-using UnityEngine;
 
 [Serializable]
 public class AndroidResizeItem : MonoBehaviour

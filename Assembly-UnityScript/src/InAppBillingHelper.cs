@@ -4,8 +4,6 @@
  */
 using UnityEngine;
 using System;
-using System;
-using UnityEngine;
 
 [Serializable]
 public class InAppBillingHelper : MonoBehaviour

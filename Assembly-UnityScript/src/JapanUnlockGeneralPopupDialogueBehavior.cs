@@ -7,7 +7,6 @@
  */
 using UnityEngine;
 using System;
-using UnityEngine;
 
 [Serializable]
 public class JapanUnlockGeneralPopupDialogueBehavior : MonoBehaviour

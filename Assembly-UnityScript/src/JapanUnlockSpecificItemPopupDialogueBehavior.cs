@@ -8,7 +8,6 @@
  */
 using UnityEngine;
 using System;
-using UnityEngine;
 
 [Serializable]
 public class JapanUnlockSpecificItemPopupDialogueBehavior : MonoBehaviour

@@ -6,8 +6,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using System;
-using UnityEngine;
 
 [Serializable]
 public class TapjoyScript : MonoBehaviour
