@@ -28,10 +28,10 @@ public class AndroidResizeItem : MonoBehaviour
     {
         // Needs exactly one change, so a list of two or more also falls through to the warning.
         // The whole vector becomes the camera transition override.
-        if (m_game_object && (!(m_change_list == null)) && ((m_change_list.Length == 1)) && m_change_list[0])
+        if (m_game_object && !(m_change_list == null) && (m_change_list.Length == 1) && m_change_list[0])
         {
-            var main_menu = ((m_game_object.GetComponent(typeof(InGameUserInterfaceBehavior))) as InGameUserInterfaceBehavior);
-            (main_menu).override_camera_transition((m_change_list[0]).gett_change_values());
+            var main_menu = m_game_object.GetComponent(typeof(InGameUserInterfaceBehavior)) as InGameUserInterfaceBehavior;
+            main_menu.override_camera_transition(m_change_list[0].gett_change_values());
         }
         else
             Debug.LogWarning("camera_transition_point has a null refrence");
@@ -40,10 +40,10 @@ public class AndroidResizeItem : MonoBehaviour
     public virtual void  more_games_button_transition_point()
     {
         // Accepts one or more changes but uses only the x value of the first.
-        if (m_game_object && (!(m_change_list == null)) && ((m_change_list.Length > 0)) && m_change_list[0])
+        if (m_game_object && !(m_change_list == null) && (m_change_list.Length > 0) && m_change_list[0])
         {
-            var main_menu = ((m_game_object.GetComponent(typeof(InGameUserInterfaceBehavior))) as InGameUserInterfaceBehavior);
-            (main_menu).override_more_games_transition((m_change_list[0]).gett_change_values().x);
+            var main_menu = m_game_object.GetComponent(typeof(InGameUserInterfaceBehavior)) as InGameUserInterfaceBehavior;
+            main_menu.override_more_games_transition(m_change_list[0].gett_change_values().x);
         }
         else
             Debug.LogWarning("more_games_button_transition_point has a null refrence");
@@ -53,10 +53,10 @@ public class AndroidResizeItem : MonoBehaviour
     {
         // As in the camera case, exactly one change is required; its vector becomes the level-up
         // coin icon's default position.
-        if (m_game_object && (!(m_change_list == null)) && ((m_change_list.Length == 1)) && m_change_list[0])
+        if (m_game_object && !(m_change_list == null) && (m_change_list.Length == 1) && m_change_list[0])
         {
-            var progression = ((m_game_object.GetComponent(typeof(Progression))) as Progression);
-            (progression).override_level_up_coin_icon_default_position((m_change_list[0]).gett_change_values());
+            var progression = m_game_object.GetComponent(typeof(Progression)) as Progression;
+            progression.override_level_up_coin_icon_default_position(m_change_list[0].gett_change_values());
         }
         else
             Debug.LogWarning("leve_up_transition_points has a null refrence");
