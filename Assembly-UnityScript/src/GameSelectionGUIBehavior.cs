@@ -205,7 +205,7 @@ public class GameSelectionGUIBehavior : MonoBehaviour
         ChangeGameLogo(game_type);
         AdjustUIElementsIfMachineIsLocked();
         
-        MetricsJavascriptInformationConverter.advance_state((((Application.loadedLevelName + ":") + game_type) + "UI"));
+        MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + game_type + "UI");
         if (game_type == "China")
             coinsTextAmount.text = (GameState.CalculateCoinsGainedFromRegenRate() + sTools.Get_Pref((game_type + "_total_coins"), ABVariables.STARTING_COINS_CHINA.Value)).ToString();
         else if (game_type == "Japan")
@@ -215,12 +215,12 @@ public class GameSelectionGUIBehavior : MonoBehaviour
         int num_coins = sTools.Get_Pref((game_type + "_current_xp"), 0);
         levelTextAmount.text = ConvertXpToLevel(num_coins).ToString();
         GetPrizeStats(game_type);
-        string string_prizes_total = (((current_num_prizes / total_num_prizes) * 100f)).ToString();
+        string string_prizes_total = ((current_num_prizes / total_num_prizes) * 100f).ToString();
         int index_of_decimal_point = string_prizes_total.IndexOf(".");
         prizeCollectionTextAmount.text = index_of_decimal_point <= 0 ? string_prizes_total : string_prizes_total.Substring(0, (index_of_decimal_point + 2));
         prizeCollectionTextAmount.text = (prizeCollectionTextAmount.text + "%");
-        coinRegenOfflineAmount.text = (("1 coin per " + CollectionBonus.Get_Offline_Coin_Regen_Rate()) + " min.");
-        coinRegenOnlineAmount.text = (("1 coin per " + CollectionBonus.Get_Online_Coin_Regen_Rate()) + " sec.");
+        coinRegenOfflineAmount.text = "1 coin per " + CollectionBonus.Get_Offline_Coin_Regen_Rate() + " min.";
+        coinRegenOnlineAmount.text = "1 coin per " + CollectionBonus.Get_Online_Coin_Regen_Rate() + " sec.";
         int i = 0;
         while (i < GameState.game_types.Length)
         {
@@ -353,9 +353,9 @@ public class GameSelectionGUIBehavior : MonoBehaviour
             if (current_gui_object.name.Substring(3) == game_type)
             {
                 current_gui_object.SetActiveRecursively(true);
-                playButton = GameObject.Find((game_type + "PlayButton"));
+                playButton = GameObject.Find(game_type + "PlayButton");
                 if (!playButton)
-                    Debug.Log(("Could not find play button: " + game_type + "PlayButton"));
+                    Debug.Log("Could not find play button: " + game_type + "PlayButton");
             }
             else
                 current_gui_object.SetActiveRecursively(false);
@@ -367,7 +367,7 @@ public class GameSelectionGUIBehavior : MonoBehaviour
         for (int game_index = 1; game_index < GameState.game_types.Length; game_index++)
         {
             if (!m_unlocked_maps[game_index])
-                Debug.LogError((GameState.game_types[game_index] + " unlocked map object not set"));
+                Debug.LogError(GameState.game_types[game_index] + " unlocked map object not set");
             if (!MachineIsLocked(GameState.game_types[game_index]))
             {
                 m_unlocked_maps[game_index].active = true;
@@ -425,7 +425,7 @@ public class GameSelectionGUIBehavior : MonoBehaviour
         int i = 0;
         while (i < TOTAL_NUM_COLLECTABLES * NUM_SYMBOLS)
         {
-            string collectable_key = ( ( ( ( game_type + "_collectable" ) + ( i / NUM_SYMBOLS ) ) + string.Empty ) + ( i % NUM_SYMBOLS ) );
+            string collectable_key = game_type + "_collectable" + i / NUM_SYMBOLS + string.Empty + i % NUM_SYMBOLS;
             int prize_captures = sTools.Get_Pref(collectable_key, 0);
             if (prize_captures > MAX_CAPTURES_PER_PRIZE)
                 prize_captures = MAX_CAPTURES_PER_PRIZE;
