@@ -11,9 +11,9 @@ public class InAppBillingHelper : MonoBehaviour
     
     public virtual void  Start()
     {
-        var iabAndriodManager = GameObject.Find("IABAndroidManager");
-        if (iabAndriodManager)
-            iabAndriodManager.SendMessage("connect_references");
+        var iabAndroidManager = GameObject.Find("IABAndroidManager");
+        if (iabAndroidManager)
+            iabAndroidManager.SendMessage("connect_references");
     }
     
     public virtual void  show_tapjoy_wall()
