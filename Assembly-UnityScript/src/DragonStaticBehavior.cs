@@ -172,8 +172,8 @@ public class DragonStaticBehavior : MonoBehaviour
 		if (!spawner) {
 			Debug.Log ("Spawner script not attached to camera.");
 		} else {
-			var klength = ((Spawner) Camera.main.GetComponent(typeof(Spawner))).m_special_coins_in_game.length;
-			for( var j = 0; j < klength; j ++ )
+			var special_coin_count = ((Spawner) Camera.main.GetComponent(typeof(Spawner))).m_special_coins_in_game.length;
+			for( var j = 0; j < special_coin_count; j ++ )
 			{
 				go = spawner.m_special_coins_in_game[j] as GameObject;
 				if( !this.objectsToBeMoved.ContainsKey(go.GetInstanceID()) )
@@ -199,8 +199,8 @@ public class DragonStaticBehavior : MonoBehaviour
 				}
 			}
 			
-			var length = ((Spawner) Camera.main.GetComponent(typeof(Spawner))).m_gold_coins_in_game.length;
-			for( var i = 0; i < length; i ++ )
+			var gold_coin_count = ((Spawner) Camera.main.GetComponent(typeof(Spawner))).m_gold_coins_in_game.length;
+			for( var i = 0; i < gold_coin_count; i ++ )
 			{
 				go = spawner.m_gold_coins_in_game[i] as GameObject;
 				if( !this.objectsToBeMoved.ContainsKey(go.GetInstanceID()) )
@@ -227,8 +227,8 @@ public class DragonStaticBehavior : MonoBehaviour
 				}
 			}
 			
-			var e_length = ((Spawner) Camera.main.GetComponent(typeof(Spawner))).m_gold_coins_using_box_in_game.length;
-			for( var m = 0; m < e_length; m ++ )
+			var box_coin_count = ((Spawner) Camera.main.GetComponent(typeof(Spawner))).m_gold_coins_using_box_in_game.length;
+			for( var m = 0; m < box_coin_count; m ++ )
 			{
 				go = spawner.m_gold_coins_using_box_in_game[m] as GameObject;
 				if( !this.objectsToBeMoved.ContainsKey(go.GetInstanceID()) )
@@ -255,8 +255,8 @@ public class DragonStaticBehavior : MonoBehaviour
 				}
 			}
 			
-			var n_length = ((CollectionsManager) collectionManagerObject.GetComponent(typeof(CollectionsManager))).a_obj_trinkets_in_play_area.length;
-			for( var n = 0; n < n_length; n ++ )
+			var trinket_count = ((CollectionsManager) collectionManagerObject.GetComponent(typeof(CollectionsManager))).a_obj_trinkets_in_play_area.length;
+			for( var n = 0; n < trinket_count; n ++ )
 			{
 				go = ((CollectionsManager) collectionManagerObject.GetComponent(typeof(CollectionsManager))).a_obj_trinkets_in_play_area[n] as GameObject;
 				if( !this.objectsToBeMoved.ContainsKey(go.GetInstanceID()) )
