@@ -27,21 +27,21 @@ public class ManekiNekoBehavior : UnityEngine.MonoBehaviour
         while (enumerator.MoveNext())
         {
             UnityEngine.AnimationState animationState = (UnityEngine.AnimationState)Boo.Lang.Runtime.RuntimeServices.Coerce(enumerator.Current, typeof(UnityEngine.AnimationState));
-            animationState.@wrapMode = UnityEngine.WrapMode.Once;
+            animationState.wrapMode = UnityEngine.WrapMode.Once;
             UnityScript.Lang.UnityRuntimeServices.Update(enumerator, animationState);
         }
         System.Collections.IEnumerator enumerator2 = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(arm02.animation);
         while (enumerator2.MoveNext())
         {
             UnityEngine.AnimationState animationState2 = (UnityEngine.AnimationState)Boo.Lang.Runtime.RuntimeServices.Coerce(enumerator2.Current, typeof(UnityEngine.AnimationState));
-            animationState2.@wrapMode = UnityEngine.WrapMode.Once;
+            animationState2.wrapMode = UnityEngine.WrapMode.Once;
             UnityScript.Lang.UnityRuntimeServices.Update(enumerator2, animationState2);
         }
         System.Collections.IEnumerator enumerator3 = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(arm03.animation);
         while (enumerator3.MoveNext())
         {
             UnityEngine.AnimationState animationState3 = (UnityEngine.AnimationState)Boo.Lang.Runtime.RuntimeServices.Coerce(enumerator3.Current, typeof(UnityEngine.AnimationState));
-            animationState3.@wrapMode = UnityEngine.WrapMode.Once;
+            animationState3.wrapMode = UnityEngine.WrapMode.Once;
             UnityScript.Lang.UnityRuntimeServices.Update(enumerator3, animationState3);
         }
         playAnimation = false;

@@ -18,7 +18,7 @@ public class Pan_Carnie : UnityEngine.MonoBehaviour
     
     public virtual void OnTriggerEnter(UnityEngine.Collider other_collider)
     {
-        UnityEngine.GameObject other_gameObject = other_collider.@gameObject;
+        UnityEngine.GameObject other_gameObject = other_collider.gameObject;
         Coin coin_script = ((Coin)other_gameObject.GetComponent(typeof(Coin)));
         if (coin_script)
         {
@@ -73,7 +73,7 @@ public class Pan_Carnie : UnityEngine.MonoBehaviour
                         }
                         else
                         {
-                            StaticDragon.@active = true;
+                            StaticDragon.active = true;
                             if (((DragonStaticBehavior)StaticDragon.GetComponent(typeof(DragonStaticBehavior))))
                             {
                                 ((DragonStaticBehavior)StaticDragon.GetComponent(typeof(DragonStaticBehavior))).StartSpawn(false);
