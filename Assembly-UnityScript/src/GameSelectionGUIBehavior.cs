@@ -437,7 +437,7 @@ public class GameSelectionGUIBehavior : MonoBehaviour
 
     public virtual void OnApplicationPause(bool paused)
     {
-        if ((paused) || !GameState.time_script)
+        if (paused || !GameState.time_script)
             return;
         ChangeUIElementsBasedOnGameSelected(GameState.game_type);
     }

@@ -42,7 +42,7 @@ public class GameSelectionSceneBehavior : MonoBehaviour {
 		if (gameSelectionGUIObj) {
 			GameSelectionGUIBehavior script = (GameSelectionGUIBehavior)gameSelectionGUIObj.GetComponent(typeof(GameSelectionGUIBehavior));
 			if (script && GameSelectionGUIBehavior.ConvertXpToLevel(sTools.Get_Pref("China_current_xp", 0)) >= 50) {
-				MachineUnlockingManager unlock_manager = (MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager;
+				MachineUnlockingManager unlock_manager = Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager;
 				if (unlock_manager) unlock_manager.ObtainPassport();
 			}
 		} 
@@ -60,7 +60,7 @@ public class GameSelectionSceneBehavior : MonoBehaviour {
 		if(!string.IsNullOrEmpty(upgradeUnlockedPrefix) && PlayerPrefs.GetInt(player_previously_unlocked_upgrade, 0) > 0
 		   && PlayerPrefs.GetInt(player_previously_unlocked_upgrade2, 0) > 0 && PlayerPrefs.GetInt(player_previously_unlocked_upgrade3, 0) > 0 
 		   && PlayerPrefs.GetInt(player_previously_unlocked_upgrade4, 0) > 0) {
-			MachineUnlockingManager unlock_manager = (MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager;
+			MachineUnlockingManager unlock_manager = Camera.main.GetComponent(typeof(MachineUnlockingManager)) as MachineUnlockingManager;
 			if (unlock_manager) unlock_manager.ObtainTicket();
 		}
 

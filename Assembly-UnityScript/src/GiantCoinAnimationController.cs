@@ -110,7 +110,7 @@ public class GiantCoinAnimationController : MonoBehaviour {
 			if ( ABTestFunctions.m_dragon_is_easy_to_collect ) {
 				this_dragon = PREFAB_DRAGON_DYNAMIC_EASY;
 			} else {
-				this_dragon = GameState.collections_manager_script.COLLECTIONS_ARRAY[(int)GameState.collections_manager_script.DYNAMIC_DRAGON_INDEX].A_TRINKET_PREFABS[0];
+				this_dragon = GameState.collections_manager_script.COLLECTIONS_ARRAY[GameState.collections_manager_script.DYNAMIC_DRAGON_INDEX].A_TRINKET_PREFABS[0];
 			}
 			
 			GameObject new_dynamic_dragon =  (GameObject)Instantiate(this_dragon, StaticDragon.transform.position,

@@ -74,7 +74,7 @@ public class Pan_Carnie : UnityEngine.MonoBehaviour
                         else
                         {
                             StaticDragon.active = true;
-                            if (((DragonStaticBehavior)StaticDragon.GetComponent(typeof(DragonStaticBehavior))))
+                            if ((DragonStaticBehavior)StaticDragon.GetComponent(typeof(DragonStaticBehavior)))
                             {
                                 ((DragonStaticBehavior)StaticDragon.GetComponent(typeof(DragonStaticBehavior))).StartSpawn(false);
                             }

@@ -34,7 +34,7 @@ public class TapjoyScript : MonoBehaviour
         TapjoyAndroid.init(TAPJOY_ID, SECRET_ID);
         // Three seconds pass between init and the point request, so the query comes after
         // initialisation.
-        yield return new WaitForSeconds((float)3);
+        yield return new WaitForSeconds(3);
         TapjoyAndroid.getTapPoints();
     }
     

@@ -164,7 +164,7 @@ public class WelcomeScreen : MonoBehaviour
 	
 	public virtual void  Button_Up ( GameObject touched_object  ){
 		Button_Cancel(touched_object);
-		if((touched_object == OBJ_B_CONTINUE)){
+		if(touched_object == OBJ_B_CONTINUE){
 			GameState.ingameui_script.Reset_Camera_To_Machine();
 			GameState.ingameui_script.Check_Liked_On_Facebook();
 		}
