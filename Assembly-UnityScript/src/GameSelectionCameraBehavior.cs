@@ -29,7 +29,6 @@ public class GameSelectionCameraBehavior : MonoBehaviour
 				touch = Input.GetTouch(0);
 			}
 			Ray r = Camera.main.ScreenPointToRay(InputTools.Get_Position(touch));
-			RaycastHit rh = default(RaycastHit);
 			if(InputTools.Phase_is_Began(touch)){
 				if(InputTools.Raycast_Hit_Something(touch)){
 					m_down_button = InputTools.hit_object;

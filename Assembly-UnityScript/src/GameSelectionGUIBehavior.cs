@@ -290,7 +290,6 @@ public class GameSelectionGUIBehavior : MonoBehaviour
 
     private void CheckForButtonPresses()
     {
-        RaycastHit hit;
         Ray ray;
         if (InputTools.Get_Touch_Count() > 0)
         {
@@ -298,7 +297,6 @@ public class GameSelectionGUIBehavior : MonoBehaviour
             if (!GameState.testing_in_editor)
                 touch = Input.GetTouch(0);
             ray = Camera.main.ScreenPointToRay(InputTools.Get_Position(touch));
-            hit = new RaycastHit();
             if (InputTools.Phase_is_Began(touch))
             {
                 if (InputTools.Raycast_Hit_Something(touch))

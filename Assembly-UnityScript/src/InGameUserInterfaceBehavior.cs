@@ -211,8 +211,6 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 			touch = new Touch();
 			if (!GameState.testing_in_editor) touch = Input.GetTouch(0);
 			var ray = Camera.main.ScreenPointToRay(InputTools.Get_Position(touch));
-			RaycastHit raycast_data;
-			raycast_data = new RaycastHit();
 			if (InputTools.Phase_is_Began(touch)) {
 				if (InputTools.Raycast_Hit_Something(touch)) {
 					self_.m_down_button = InputTools.hit_object;

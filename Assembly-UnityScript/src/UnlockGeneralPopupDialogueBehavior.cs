@@ -106,7 +106,6 @@ public class UnlockGeneralPopupDialogueBehavior : MonoBehaviour
 				touch = Input.GetTouch(0);
 			}
 			Ray ray = Camera.main.ScreenPointToRay(InputTools.Get_Position(touch));
-			RaycastHit hit = new RaycastHit();
 			if (InputTools.Phase_is_Began(touch))
 			{
 				if (InputTools.Raycast_Hit_Something(touch))
