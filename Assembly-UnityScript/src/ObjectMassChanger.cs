@@ -10,7 +10,7 @@ public class ObjectMassChanger : UnityEngine.MonoBehaviour {
 	public virtual void Start() {
 		// at this time we use this generic logic to ensure we didn't forget to set the mass.
 		if (m_new_mass_of_objects_entering_cube == 0) {
-			UnityEngine.Debug.LogError(Boo.Lang.Runtime.RuntimeServices.op_Addition("m_new_mass_of_objects_entering_cube not set on ", this.gameObject.name));
+			UnityEngine.Debug.LogError("m_new_mass_of_objects_entering_cube not set on " + this.gameObject.name);
 		}
 	}
 	
