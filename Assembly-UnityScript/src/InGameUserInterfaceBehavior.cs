@@ -235,11 +235,10 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 	public virtual void Button_Up(GameObject touched_object)
 	{
 		var self_ = this;
-		var valid_ui_touch = true;
 		if (!Boo.Lang.Runtime.RuntimeServices.ToBool(touched_object)) return;
 		self_.Button_Cancel(touched_object);
 		if (GameState.paused) return;
-		if (AdSystem.is_interstitial_active()) if (ABTestFunctions.dont_disable_UI_while_interstitial_is_active == valid_ui_touch) {
+		if (AdSystem.is_interstitial_active()) if (ABTestFunctions.dont_disable_UI_while_interstitial_is_active) {
 			if (!((Time.time - self_.m_exit_or_tapjoy_last_pressed_time) >= 5)) return;
 		} else return;
 		var known_button = true;
