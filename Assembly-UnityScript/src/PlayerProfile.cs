@@ -84,8 +84,8 @@ public class PlayerProfile : MonoBehaviour {
 		
 				int time_to_reach_5_coins = (int)(Time.time - m_time_of_first_coin_drop);
 			
-				MetricsJavascriptInformationConverter mjsic = new MetricsJavascriptInformationConverter();
-				mjsic.track_event("Reached5CoinsByL6Sess1", "Gameplay", "Playstyle", string.Empty, time_to_reach_5_coins);
+				MetricsJavascriptInformationConverter metric_converter = new MetricsJavascriptInformationConverter();
+				metric_converter.track_event("Reached5CoinsByL6Sess1", "Gameplay", "Playstyle", string.Empty, time_to_reach_5_coins);
 			}
 		}
 
