@@ -36,20 +36,20 @@ public class Pan_Water : MonoBehaviour {
 
 	public virtual IEnumerator PlayWaterSFX(){
 		int random = UnityEngine.Random.Range(1, 3);
-		float deltaTime = 0.0f;
+		float remaining_time = 0.0f;
 
 		if(m_effect_playing < 3){
 			if(random == 1){
-				deltaTime = 0.7f;
+				remaining_time = 0.7f;
 				GameState.sound_script.play_collision_sfx("water_splash_a");
 			}
 			else{
-				deltaTime = 1.0f;
+				remaining_time = 1.0f;
 				GameState.sound_script.play_collision_sfx("water_splash_b");
 			}
 			m_effect_playing++;
-			while(deltaTime >= 0){
-				deltaTime -= Time.deltaTime;
+			while(remaining_time >= 0){
+				remaining_time -= Time.deltaTime;
 				yield return new WaitForEndOfFrame();
 			}
 			m_effect_playing--;

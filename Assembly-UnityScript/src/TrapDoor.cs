@@ -47,11 +47,11 @@ public class TrapDoor : MonoBehaviour
 
 			var original_trap_pos = m_trap_door.transform.position;
 			
-			float deltaTime = 0f;
+			float elapsed = 0f;
 			float velocity = -(9f * 3f / 4f);
-			while (deltaTime <= 0.2f) {
+			while (elapsed <= 0.2f) {
 				m_trap_door.transform.Translate (0f, 0f, velocity * Time.deltaTime);
-				deltaTime += Time.deltaTime;
+				elapsed += Time.deltaTime;
 				yield return new WaitForEndOfFrame();
 			}
 			
@@ -64,9 +64,9 @@ public class TrapDoor : MonoBehaviour
 			
 			m_trap_wait_time = -1;
 			
-			deltaTime = 0f;
+			elapsed = 0f;
 			velocity = 1.0384616f;
-			while (deltaTime <= 1.3f) {
+			while (elapsed <= 1.3f) {
 				m_trap_door.transform.Translate (0f, 0f, velocity * Time.deltaTime);
 				
 				if (m_trap_door.transform.localPosition.y > -2.27f && !m_coins_spawned) {
@@ -74,7 +74,7 @@ public class TrapDoor : MonoBehaviour
 					m_coins_spawned = true;
 				}
 				
-				deltaTime += Time.deltaTime;
+				elapsed += Time.deltaTime;
 				yield return new WaitForEndOfFrame();
 			}
 			
