@@ -241,7 +241,7 @@ public class GameSelectionGUIBehavior : MonoBehaviour
         GameObject current_gameobject;
         int j = 0;
         GameObject[] ref_m_locked_machine_gui_elements = m_locked_machine_gui_elements;
-        for (int ref_num = ref_m_locked_machine_gui_elements.Length; j < ref_num; j++)
+        for (int count = ref_m_locked_machine_gui_elements.Length; j < count; j++)
         {
             current_gameobject = ref_m_locked_machine_gui_elements[j];
             if (current_gameobject)
@@ -281,7 +281,7 @@ public class GameSelectionGUIBehavior : MonoBehaviour
         GameObject current_gameobject;
         int i = 0;
         GameObject[] ref_objects_with_text_tag = objects_with_text_tag;
-        for (int ref_num = ref_objects_with_text_tag.Length; i < ref_num; i++)
+        for (int count = ref_objects_with_text_tag.Length; i < count; i++)
         {
             current_gameobject = ref_objects_with_text_tag[i];
             current_gameobject.renderer.material.color = color;
@@ -345,7 +345,7 @@ public class GameSelectionGUIBehavior : MonoBehaviour
         GameObject current_gui_object;
         int i = 0;
         GameObject[] ref_guiGameSpecificObjects = guiGameSpecificObjects;
-        for (int ref_num = ref_guiGameSpecificObjects.Length; i < ref_num; i++)
+        for (int count = ref_guiGameSpecificObjects.Length; i < count; i++)
         {
             current_gui_object = ref_guiGameSpecificObjects[i];
             if (current_gui_object.name.Substring(3) == game_type)
