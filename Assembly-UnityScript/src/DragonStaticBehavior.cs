@@ -68,11 +68,10 @@ public class DragonStaticBehavior : MonoBehaviour
 	
 	public virtual void StateUpdate()
 	{
-		bool is_showing_level_up_popup = true;
 		if( this.state == -3 ) // Wait for the progression ui to fade out before starting the animation
 		{
 			cumulativeTime += Time.deltaTime;
-			if( cumulativeTime >= .5f && PROGRESSION_COMP.m_showing_level_up_popup != is_showing_level_up_popup) {
+			if( cumulativeTime >= .5f && !PROGRESSION_COMP.m_showing_level_up_popup) {
 				this.state++;
 			}
 		}
