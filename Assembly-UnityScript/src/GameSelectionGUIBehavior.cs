@@ -207,18 +207,18 @@ public class GameSelectionGUIBehavior : MonoBehaviour
         
         MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + game_type + "UI");
         if (game_type == "China")
-            coinsTextAmount.text = (GameState.CalculateCoinsGainedFromRegenRate() + sTools.Get_Pref((game_type + "_total_coins"), ABVariables.STARTING_COINS_CHINA.Value)).ToString();
+            coinsTextAmount.text = (GameState.CalculateCoinsGainedFromRegenRate() + sTools.Get_Pref(game_type + "_total_coins", ABVariables.STARTING_COINS_CHINA.Value)).ToString();
         else if (game_type == "Japan")
-            coinsTextAmount.text = (GameState.CalculateCoinsGainedFromRegenRate() + sTools.Get_Pref((game_type + "_total_coins"), ABVariables.STARTING_COINS_JAPAN.Value)).ToString();
+            coinsTextAmount.text = (GameState.CalculateCoinsGainedFromRegenRate() + sTools.Get_Pref(game_type + "_total_coins", ABVariables.STARTING_COINS_JAPAN.Value)).ToString();
         else if (game_type == "Europe")
-            coinsTextAmount.text = (GameState.CalculateCoinsGainedFromRegenRate() + sTools.Get_Pref((game_type + "_total_coins"), ABVariables.STARTING_COINS_EUROPE.Value)).ToString();
-        int num_coins = sTools.Get_Pref((game_type + "_current_xp"), 0);
+            coinsTextAmount.text = (GameState.CalculateCoinsGainedFromRegenRate() + sTools.Get_Pref(game_type + "_total_coins", ABVariables.STARTING_COINS_EUROPE.Value)).ToString();
+        int num_coins = sTools.Get_Pref(game_type + "_current_xp", 0);
         levelTextAmount.text = ConvertXpToLevel(num_coins).ToString();
         GetPrizeStats(game_type);
         string string_prizes_total = ((current_num_prizes / total_num_prizes) * 100f).ToString();
         int index_of_decimal_point = string_prizes_total.IndexOf(".");
         prizeCollectionTextAmount.text = index_of_decimal_point <= 0 ? string_prizes_total : string_prizes_total.Substring(0, (index_of_decimal_point + 2));
-        prizeCollectionTextAmount.text = (prizeCollectionTextAmount.text + "%");
+        prizeCollectionTextAmount.text = prizeCollectionTextAmount.text + "%";
         coinRegenOfflineAmount.text = "1 coin per " + CollectionBonus.Get_Offline_Coin_Regen_Rate() + " min.";
         coinRegenOnlineAmount.text = "1 coin per " + CollectionBonus.Get_Online_Coin_Regen_Rate() + " sec.";
         int i = 0;
@@ -257,16 +257,16 @@ public class GameSelectionGUIBehavior : MonoBehaviour
 
             if (GameState.game_type == "Japan")
             {
-                ((TextMesh)luggage_stats_text.GetComponent(typeof(TextMesh))).text = (((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedLuggage.ToString() + "/1");
-                ((TextMesh)ticket_stats_text.GetComponent(typeof(TextMesh))).text = (((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedTicket.ToString() + "/1");
+                ((TextMesh)luggage_stats_text.GetComponent(typeof(TextMesh))).text = ((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedLuggage.ToString() + "/1";
+                ((TextMesh)ticket_stats_text.GetComponent(typeof(TextMesh))).text = ((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedTicket.ToString() + "/1";
             }
             else if (GameState.game_type == "Europe")
             {
-                ((TextMesh)backpack_stats_text.GetComponent(typeof(TextMesh))).text = (((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedBackpack.ToString() + "/1");
-                ((TextMesh)ticket_europe_stats_text.GetComponent(typeof(TextMesh))).text = (((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedTicketEurope.ToString() + "/1");
+                ((TextMesh)backpack_stats_text.GetComponent(typeof(TextMesh))).text = ((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedBackpack.ToString() + "/1";
+                ((TextMesh)ticket_europe_stats_text.GetComponent(typeof(TextMesh))).text = ((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedTicketEurope.ToString() + "/1";
             }
 
-            ((TextMesh)passport_stats_text.GetComponent(typeof(TextMesh))).text = (((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedPassport.ToString() + "/1");           
+            ((TextMesh)passport_stats_text.GetComponent(typeof(TextMesh))).text = ((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedPassport.ToString() + "/1";           
             return;
         }
         guiGameSpecificObjects[index_of_language].SetActiveRecursively(true);
