@@ -212,8 +212,8 @@ public class GameSelectionGUIBehavior : MonoBehaviour
             coinsTextAmount.text = (GameState.CalculateCoinsGainedFromRegenRate() + sTools.Get_Pref(game_type + "_total_coins", ABVariables.STARTING_COINS_JAPAN.Value)).ToString();
         else if (game_type == "Europe")
             coinsTextAmount.text = (GameState.CalculateCoinsGainedFromRegenRate() + sTools.Get_Pref(game_type + "_total_coins", ABVariables.STARTING_COINS_EUROPE.Value)).ToString();
-        int num_coins = sTools.Get_Pref(game_type + "_current_xp", 0);
-        levelTextAmount.text = ConvertXpToLevel(num_coins).ToString();
+        int current_xp = sTools.Get_Pref(game_type + "_current_xp", 0);
+        levelTextAmount.text = ConvertXpToLevel(current_xp).ToString();
         GetPrizeStats(game_type);
         string string_prizes_total = ((current_num_prizes / total_num_prizes) * 100f).ToString();
         int index_of_decimal_point = string_prizes_total.IndexOf(".");
