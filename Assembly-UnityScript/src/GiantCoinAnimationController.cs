@@ -126,10 +126,10 @@ public class GiantCoinAnimationController : MonoBehaviour {
 			
 			// Get rid of the old one
 			
-			DragonStaticBehavior dynamic_dragon_script =
+			DragonStaticBehavior static_dragon_script =
 				StaticDragon.GetComponent("DragonStaticBehavior") as DragonStaticBehavior;
 			
-			dynamic_dragon_script.DeactivateStaticDragon();
+			static_dragon_script.DeactivateStaticDragon();
 			
 			Transform tr_sub_collider = new_dynamic_dragon.transform.Find("Subcollider");
 			
