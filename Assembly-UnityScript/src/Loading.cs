@@ -15,9 +15,9 @@ public class Loading : MonoBehaviour {
 		GameState.recent_interstitial 	= false;
 		
 		// Set the material based on the game that was selected.  
-		GameObject obj = GameObject.Find("PersistentGameSelected(Clone)");
-		if(obj) {
-			PersistentGameSelected script = (PersistentGameSelected) obj.GetComponent("PersistentGameSelected");
+		GameObject game_selected_object = GameObject.Find("PersistentGameSelected(Clone)");
+		if(game_selected_object) {
+			PersistentGameSelected script = (PersistentGameSelected) game_selected_object.GetComponent("PersistentGameSelected");
 			if(script) {
 				if(script.game_selected == "China") {
 					m_loading_background.material = m_china_material;
