@@ -123,20 +123,20 @@ public class GameSelectionGUIBehavior : MonoBehaviour
             Debug.LogWarning("DEVELOPER CHEAT LEFT ON!!!!");
             PlayerPrefs.DeleteAll();
         }
-        GameObject gameObject = GameObject.Find("PersistentGameSelected(Clone)");
-        if (!gameObject)
-            gameObject = (GameObject)UnityEngine.Object.Instantiate(GAMESELECTED_PREFAB);
-        if (!gameObject)
+        GameObject game_selected_object = GameObject.Find("PersistentGameSelected(Clone)");
+        if (!game_selected_object)
+            game_selected_object = (GameObject)UnityEngine.Object.Instantiate(GAMESELECTED_PREFAB);
+        if (!game_selected_object)
             Debug.Log("No game selected object instantiated.");
         else
-            persistentGameSelectedObj = (PersistentGameSelected)gameObject.GetComponent("PersistentGameSelected");
+            persistentGameSelectedObj = (PersistentGameSelected)game_selected_object.GetComponent("PersistentGameSelected");
         if (!persistentGameSelectedObj)
             Debug.Log("Could not find PersistentGameSelected component on persistentGameSelectedObj object");
-        GameObject ref_gameObject = GameObject.Find("AndroidHelper(Clone)");
-        if (!ref_gameObject)
+        GameObject android_helper = GameObject.Find("AndroidHelper(Clone)");
+        if (!android_helper)
         {
-            ref_gameObject = (GameObject)UnityEngine.Object.Instantiate(ANDROID_HELPER_PREFAB);
-            UnityEngine.Object.DontDestroyOnLoad(ref_gameObject);
+            android_helper = (GameObject)UnityEngine.Object.Instantiate(ANDROID_HELPER_PREFAB);
+            UnityEngine.Object.DontDestroyOnLoad(android_helper);
         }
         if (SystemInfoHelper.OSVersionIsGreaterOrEqualToThisVersion("2.2"))
             GameState.playhaven_supported = true;
@@ -205,22 +205,22 @@ public class GameSelectionGUIBehavior : MonoBehaviour
         ChangeGameLogo(game_type);
         AdjustUIElementsIfMachineIsLocked();
         
-        MetricsJavascriptInformationConverter.advance_state((((Application.loadedLevelName + ":") + game_type) + "UI"));
+        MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + game_type + "UI");
         if (game_type == "China")
-            coinsTextAmount.text = (GameState.CalculateCoinsGainedFromRegenRate() + sTools.Get_Pref((game_type + "_total_coins"), ABVariables.STARTING_COINS_CHINA.Value)).ToString();
+            coinsTextAmount.text = (GameState.CalculateCoinsGainedFromRegenRate() + sTools.Get_Pref(game_type + "_total_coins", ABVariables.STARTING_COINS_CHINA.Value)).ToString();
         else if (game_type == "Japan")
-            coinsTextAmount.text = (GameState.CalculateCoinsGainedFromRegenRate() + sTools.Get_Pref((game_type + "_total_coins"), ABVariables.STARTING_COINS_JAPAN.Value)).ToString();
+            coinsTextAmount.text = (GameState.CalculateCoinsGainedFromRegenRate() + sTools.Get_Pref(game_type + "_total_coins", ABVariables.STARTING_COINS_JAPAN.Value)).ToString();
         else if (game_type == "Europe")
-            coinsTextAmount.text = (GameState.CalculateCoinsGainedFromRegenRate() + sTools.Get_Pref((game_type + "_total_coins"), ABVariables.STARTING_COINS_EUROPE.Value)).ToString();
-        int num_coins = sTools.Get_Pref((game_type + "_current_xp"), 0);
-        levelTextAmount.text = ConvertXpToLevel(num_coins).ToString();
+            coinsTextAmount.text = (GameState.CalculateCoinsGainedFromRegenRate() + sTools.Get_Pref(game_type + "_total_coins", ABVariables.STARTING_COINS_EUROPE.Value)).ToString();
+        int current_xp = sTools.Get_Pref(game_type + "_current_xp", 0);
+        levelTextAmount.text = ConvertXpToLevel(current_xp).ToString();
         GetPrizeStats(game_type);
-        string string_prizes_total = (((current_num_prizes / total_num_prizes) * 100f)).ToString();
+        string string_prizes_total = ((current_num_prizes / total_num_prizes) * 100f).ToString();
         int index_of_decimal_point = string_prizes_total.IndexOf(".");
         prizeCollectionTextAmount.text = index_of_decimal_point <= 0 ? string_prizes_total : string_prizes_total.Substring(0, (index_of_decimal_point + 2));
-        prizeCollectionTextAmount.text = (prizeCollectionTextAmount.text + "%");
-        coinRegenOfflineAmount.text = (("1 coin per " + CollectionBonus.Get_Offline_Coin_Regen_Rate()) + " min.");
-        coinRegenOnlineAmount.text = (("1 coin per " + CollectionBonus.Get_Online_Coin_Regen_Rate()) + " sec.");
+        prizeCollectionTextAmount.text = prizeCollectionTextAmount.text + "%";
+        coinRegenOfflineAmount.text = "1 coin per " + CollectionBonus.Get_Offline_Coin_Regen_Rate() + " min.";
+        coinRegenOnlineAmount.text = "1 coin per " + CollectionBonus.Get_Online_Coin_Regen_Rate() + " sec.";
         int i = 0;
         while (i < GameState.game_types.Length)
         {
@@ -241,7 +241,7 @@ public class GameSelectionGUIBehavior : MonoBehaviour
         GameObject current_gameobject;
         int j = 0;
         GameObject[] ref_m_locked_machine_gui_elements = m_locked_machine_gui_elements;
-        for (int ref_num = ref_m_locked_machine_gui_elements.Length; j < ref_num; j++)
+        for (int count = ref_m_locked_machine_gui_elements.Length; j < count; j++)
         {
             current_gameobject = ref_m_locked_machine_gui_elements[j];
             if (current_gameobject)
@@ -257,16 +257,16 @@ public class GameSelectionGUIBehavior : MonoBehaviour
 
             if (GameState.game_type == "Japan")
             {
-                ((TextMesh)luggage_stats_text.GetComponent(typeof(TextMesh))).text = (((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedLuggage.ToString() + "/1");
-                ((TextMesh)ticket_stats_text.GetComponent(typeof(TextMesh))).text = (((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedTicket.ToString() + "/1");
+                ((TextMesh)luggage_stats_text.GetComponent(typeof(TextMesh))).text = ((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedLuggage.ToString() + "/1";
+                ((TextMesh)ticket_stats_text.GetComponent(typeof(TextMesh))).text = ((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedTicket.ToString() + "/1";
             }
             else if (GameState.game_type == "Europe")
             {
-                ((TextMesh)backpack_stats_text.GetComponent(typeof(TextMesh))).text = (((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedBackpack.ToString() + "/1");
-                ((TextMesh)ticket_europe_stats_text.GetComponent(typeof(TextMesh))).text = (((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedTicketEurope.ToString() + "/1");
+                ((TextMesh)backpack_stats_text.GetComponent(typeof(TextMesh))).text = ((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedBackpack.ToString() + "/1";
+                ((TextMesh)ticket_europe_stats_text.GetComponent(typeof(TextMesh))).text = ((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedTicketEurope.ToString() + "/1";
             }
 
-            ((TextMesh)passport_stats_text.GetComponent(typeof(TextMesh))).text = (((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedPassport.ToString() + "/1");           
+            ((TextMesh)passport_stats_text.GetComponent(typeof(TextMesh))).text = ((MachineUnlockingManager)Camera.main.GetComponent(typeof(MachineUnlockingManager))).obtainedPassport.ToString() + "/1";           
             return;
         }
         guiGameSpecificObjects[index_of_language].SetActiveRecursively(true);
@@ -281,7 +281,7 @@ public class GameSelectionGUIBehavior : MonoBehaviour
         GameObject current_gameobject;
         int i = 0;
         GameObject[] ref_objects_with_text_tag = objects_with_text_tag;
-        for (int ref_num = ref_objects_with_text_tag.Length; i < ref_num; i++)
+        for (int count = ref_objects_with_text_tag.Length; i < count; i++)
         {
             current_gameobject = ref_objects_with_text_tag[i];
             current_gameobject.renderer.material.color = color;
@@ -290,7 +290,6 @@ public class GameSelectionGUIBehavior : MonoBehaviour
 
     private void CheckForButtonPresses()
     {
-        RaycastHit hit;
         Ray ray;
         if (InputTools.Get_Touch_Count() > 0)
         {
@@ -298,7 +297,6 @@ public class GameSelectionGUIBehavior : MonoBehaviour
             if (!GameState.testing_in_editor)
                 touch = Input.GetTouch(0);
             ray = Camera.main.ScreenPointToRay(InputTools.Get_Position(touch));
-            hit = new RaycastHit();
             if (InputTools.Phase_is_Began(touch))
             {
                 if (InputTools.Raycast_Hit_Something(touch))
@@ -347,15 +345,15 @@ public class GameSelectionGUIBehavior : MonoBehaviour
         GameObject current_gui_object;
         int i = 0;
         GameObject[] ref_guiGameSpecificObjects = guiGameSpecificObjects;
-        for (int ref_num = ref_guiGameSpecificObjects.Length; i < ref_num; i++)
+        for (int count = ref_guiGameSpecificObjects.Length; i < count; i++)
         {
             current_gui_object = ref_guiGameSpecificObjects[i];
             if (current_gui_object.name.Substring(3) == game_type)
             {
                 current_gui_object.SetActiveRecursively(true);
-                playButton = GameObject.Find((game_type + "PlayButton"));
+                playButton = GameObject.Find(game_type + "PlayButton");
                 if (!playButton)
-                    Debug.Log(("Could not find play button: " + game_type + "PlayButton"));
+                    Debug.Log("Could not find play button: " + game_type + "PlayButton");
             }
             else
                 current_gui_object.SetActiveRecursively(false);
@@ -367,7 +365,7 @@ public class GameSelectionGUIBehavior : MonoBehaviour
         for (int game_index = 1; game_index < GameState.game_types.Length; game_index++)
         {
             if (!m_unlocked_maps[game_index])
-                Debug.LogError((GameState.game_types[game_index] + " unlocked map object not set"));
+                Debug.LogError(GameState.game_types[game_index] + " unlocked map object not set");
             if (!MachineIsLocked(GameState.game_types[game_index]))
             {
                 m_unlocked_maps[game_index].active = true;
@@ -425,7 +423,7 @@ public class GameSelectionGUIBehavior : MonoBehaviour
         int i = 0;
         while (i < TOTAL_NUM_COLLECTABLES * NUM_SYMBOLS)
         {
-            string collectable_key = ( ( ( ( game_type + "_collectable" ) + ( i / NUM_SYMBOLS ) ) + string.Empty ) + ( i % NUM_SYMBOLS ) );
+            string collectable_key = game_type + "_collectable" + i / NUM_SYMBOLS + string.Empty + i % NUM_SYMBOLS;
             int prize_captures = sTools.Get_Pref(collectable_key, 0);
             if (prize_captures > MAX_CAPTURES_PER_PRIZE)
                 prize_captures = MAX_CAPTURES_PER_PRIZE;
@@ -437,7 +435,7 @@ public class GameSelectionGUIBehavior : MonoBehaviour
 
     public virtual void OnApplicationPause(bool paused)
     {
-        if ((paused) || !GameState.time_script)
+        if (paused || !GameState.time_script)
             return;
         ChangeUIElementsBasedOnGameSelected(GameState.game_type);
     }

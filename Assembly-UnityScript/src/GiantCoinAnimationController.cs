@@ -110,7 +110,7 @@ public class GiantCoinAnimationController : MonoBehaviour {
 			if ( ABTestFunctions.m_dragon_is_easy_to_collect ) {
 				this_dragon = PREFAB_DRAGON_DYNAMIC_EASY;
 			} else {
-				this_dragon = GameState.collections_manager_script.COLLECTIONS_ARRAY[(int)GameState.collections_manager_script.DYNAMIC_DRAGON_INDEX].A_TRINKET_PREFABS[0];
+				this_dragon = GameState.collections_manager_script.COLLECTIONS_ARRAY[GameState.collections_manager_script.DYNAMIC_DRAGON_INDEX].A_TRINKET_PREFABS[0];
 			}
 			
 			GameObject new_dynamic_dragon =  (GameObject)Instantiate(this_dragon, StaticDragon.transform.position,
@@ -126,10 +126,10 @@ public class GiantCoinAnimationController : MonoBehaviour {
 			
 			// Get rid of the old one
 			
-			DragonStaticBehavior dynamic_dragon_script =
+			DragonStaticBehavior static_dragon_script =
 				StaticDragon.GetComponent("DragonStaticBehavior") as DragonStaticBehavior;
 			
-			dynamic_dragon_script.DeactivateStaticDragon();
+			static_dragon_script.DeactivateStaticDragon();
 			
 			Transform tr_sub_collider = new_dynamic_dragon.transform.Find("Subcollider");
 			

@@ -90,13 +90,10 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 		if (self_.OBJ_B_MORE_GAMES) {
 			var time_played = System.DateTime.Now.Subtract(TimeUtility.get_install_datetime("install_time", System.DateTime.Now));
 			if (!(time_played.TotalHours >= ABVariables.HOURS_UNTIL_MORE_GAMES.Value)) {
-				float by;
-				Vector3 t;
 				var new_more_games_position = self_.OBJ_B_MORE_GAMES.transform.localPosition.y + 20;
-				t = self_.OBJ_B_MORE_GAMES.transform.localPosition;
-				var top = t;
-				top.y = new_more_games_position;
-				self_.OBJ_B_MORE_GAMES.transform.localPosition = top;
+				var more_games_position = self_.OBJ_B_MORE_GAMES.transform.localPosition;
+				more_games_position.y = new_more_games_position;
+				self_.OBJ_B_MORE_GAMES.transform.localPosition = more_games_position;
 			}
 		}
 	}
@@ -138,48 +135,40 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 	public virtual void Set_Position_To_Collections_Active()
 	{
 		var self_ = this;
-		MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "CollectionsScreen"));
+		MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + "CollectionsScreen");
 		self_.Reset_Camera_To_Menu();
-		int ad;
-		Vector3 t;
-		var top = self_.TRANS_CAMERA.position;
-		top.x = ad = 5;
-		self_.TRANS_CAMERA.position = top;
+		var camera_position = self_.TRANS_CAMERA.position;
+		camera_position.x = 5;
+		self_.TRANS_CAMERA.position = camera_position;
 	}
 	
 	public virtual void Set_Position_To_Options_Menu()
 	{
 		var self_ = this;
-		MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "Options"));
+		MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + "Options");
 		if (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.TRANS_CAMERA)) {
 			self_.Reset_Camera_To_Menu();
-			int ac;
-			Vector3 t;
-			var top = self_.TRANS_CAMERA.position;
-			top.x = ac = 10;
-			self_.TRANS_CAMERA.position = top;
+			var camera_position = self_.TRANS_CAMERA.position;
+			camera_position.x = 10;
+			self_.TRANS_CAMERA.position = camera_position;
 		}
 	}
 	
 	public virtual void Reset_Camera_To_Menu()
 	{
 		var self_ = this;
-		int ab;
-		Vector3 t;
-		var top = self_.TRANS_CAMERA.position;
-		top.x = ab = -5;
-		self_.TRANS_CAMERA.position = top;
+		var camera_position = self_.TRANS_CAMERA.position;
+		camera_position.x = -5;
+		self_.TRANS_CAMERA.position = camera_position;
 	}
 	
 	public virtual void Reset_Camera_To_Machine()
 	{
 		var self_ = this;
-		MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "Machine"));
-		int aa;
-		Vector3 t;
-		var top = self_.TRANS_CAMERA.position;
-		top.x = aa = 0;
-		self_.TRANS_CAMERA.position = top;
+		MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + "Machine");
+		var camera_position = self_.TRANS_CAMERA.position;
+		camera_position.x = 0;
+		self_.TRANS_CAMERA.position = camera_position;
 	}
 
 	public virtual void OnApplicationPause(bool paused)
@@ -199,11 +188,11 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 		int regen_limit;
 		while (true) {
 			if (!((Time.realtimeSinceStartup - self_.m_time_of_last_check) <= 4)) {
-				minutes_passed = ((float)GameState.time_script.Get_Minutes_Passed());
-				coins_gained = ((int)(minutes_passed / CollectionBonus.Get_Offline_Coin_Regen_Rate()));
+				minutes_passed = (float)GameState.time_script.Get_Minutes_Passed();
+				coins_gained = (int)(minutes_passed / CollectionBonus.Get_Offline_Coin_Regen_Rate());
 				regen_limit = GameState.Get_Coin_Regen_Limit();
 				if (coins_gained > 0) GameState.welcome_screen_script.Show_Welcome_Screen(coins_gained);
-				if (((coins_gained > 0) && (GameState.player_coins < regen_limit))) if (((GameState.player_coins + coins_gained) > regen_limit)) self_.StartCoroutine_Auto(GameState.pan_player_script.Add_Coin_To_Player(regen_limit - GameState.player_coins, true)); else self_.StartCoroutine_Auto(GameState.pan_player_script.Add_Coin_To_Player(coins_gained, true));
+				if ((coins_gained > 0) && (GameState.player_coins < regen_limit)) if ((GameState.player_coins + coins_gained) > regen_limit) self_.StartCoroutine_Auto(GameState.pan_player_script.Add_Coin_To_Player(regen_limit - GameState.player_coins, true)); else self_.StartCoroutine_Auto(GameState.pan_player_script.Add_Coin_To_Player(coins_gained, true));
 			}
 			self_.m_time_of_last_check = Time.realtimeSinceStartup;
 			if (Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.welcome_screen_script.regen_coins_added)) GameState.time_script.Set_Logoff_Date_And_Time(); else Debug.LogWarning("Warning: tried to save Logoff Time before award regened coins in InGameUserInterface");
@@ -217,13 +206,11 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(typeof(GameState), null) == false) {
 			if (Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.game_script)) GameState.game_script.Game_Script_Tapping();
 		}
-		if ((InputTools.Get_Touch_Count() > 0)) {
+		if (InputTools.Get_Touch_Count() > 0) {
 			Touch touch;
 			touch = new Touch();
 			if (!GameState.testing_in_editor) touch = Input.GetTouch(0);
-			var iptr = Camera.main.ScreenPointToRay(InputTools.Get_Position(touch));
-			RaycastHit raycast_data;
-			raycast_data = new RaycastHit();
+			var ray = Camera.main.ScreenPointToRay(InputTools.Get_Position(touch));
 			if (InputTools.Phase_is_Began(touch)) {
 				if (InputTools.Raycast_Hit_Something(touch)) {
 					self_.m_down_button = InputTools.hit_object;
@@ -248,21 +235,19 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 	public virtual void Button_Up(GameObject touched_object)
 	{
 		var self_ = this;
-		var valid_ui_touch = true;
 		if (!Boo.Lang.Runtime.RuntimeServices.ToBool(touched_object)) return;
 		self_.Button_Cancel(touched_object);
 		if (GameState.paused) return;
-		if (AdSystem.is_interstitial_active()) if (ABTestFunctions.dont_disable_UI_while_interstitial_is_active == valid_ui_touch) {
+		if (AdSystem.is_interstitial_active()) if (ABTestFunctions.dont_disable_UI_while_interstitial_is_active) {
 			if (!((Time.time - self_.m_exit_or_tapjoy_last_pressed_time) >= 5)) return;
 		} else return;
-		var ok = true;
-		int _ak;
+		var known_button = true;
 		if (touched_object == self_.OBJ_B_PRIZES) {
 			if (!Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.collections_manager_script)) return;
 			GameState.collections_manager_script.enabled = true;
 			GameState.collections_manager_script.Set_Collectable_Counts_Display();
 			self_.Set_Position_To_Collections_Active();
-			if (((GameState.game_type == "China") && (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.COLLECTIONS_MANAGER)))) self_.COLLECTIONS_MANAGER.SendMessage("Update_Unlocking_Display_Values");
+			if ((GameState.game_type == "China") && (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.COLLECTIONS_MANAGER))) self_.COLLECTIONS_MANAGER.SendMessage("Update_Unlocking_Display_Values");
 		} else if (touched_object == self_.PRIZE_COLLECTION_BACK_BUTTON) {
 			if (!Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.collections_manager_script)) return;
 			GameState.collections_manager_script.Exit_Collections_Screen();
@@ -272,27 +257,13 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 			AdSystem.show_interstitial("default_incentivized");
 			self_.m_exit_or_tapjoy_last_pressed_time = Time.time;
 		} else {
-			int _bf;
-			Vector3 t;
-			int _bj;
-			Vector3 t_1;
-			float t_2;
-			Vector3 t_3;
-			float t_4;
-			Vector3 t_5;
-			float t_6;
-			Vector3 t_7;
-			float t_8;
-			Vector3 t_9;
 			if (touched_object == self_.OBJ_B_IAP_OPEN_SHOP) {
 				self_.Reset_Camera_To_Menu();
 				if (!Boo.Lang.Runtime.RuntimeServices.ToBool(self_.TRANS_CAMERA)) return;
-				MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "CoinShop"));
-				_bf = -10;
-				t = self_.TRANS_CAMERA.localPosition;
-				float _bg;
-				t.x = _bg = _bf;
-				self_.TRANS_CAMERA.localPosition = t;
+				MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + "CoinShop");
+				var camera_position = self_.TRANS_CAMERA.localPosition;
+				camera_position.x = -10;
+				self_.TRANS_CAMERA.localPosition = camera_position;
 			} else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_1) {
 				if ((InGameUserInterfaceBehavior.internet_available())) GameState.IAB_script.purchase_product(InAppBilling.IAB_Level_1_Coins_Free);
 			} else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_2) {
@@ -303,76 +274,62 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 				if ((InGameUserInterfaceBehavior.internet_available())) GameState.IAB_script.purchase_product(InAppBilling.IAB_Level_4_Coins_Free);
 			} else if (touched_object == self_.OBJ_B_IAP_BACK) self_.Reset_Camera_To_Machine(); else if (touched_object == self_.OBJ_B_MORE_GAMES_BACK) self_.Reset_Camera_To_Machine(); else if (touched_object == self_.OBJ_B_MORE_GAMES) {
 				AdSystem.show_interstitial("more_games_main");
-				MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "MoreGames"));
-				_bj = -15;
-				t_1 = self_.TRANS_CAMERA.position;
-				float _bk;
-				t_1.x = _bk = _bj;
-				self_.TRANS_CAMERA.position = t_1;
+				MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + "MoreGames");
+				var camera_position = self_.TRANS_CAMERA.position;
+				camera_position.x = -15;
+				self_.TRANS_CAMERA.position = camera_position;
 			} else if (touched_object == self_.OBJ_B_QUIT_YES) {
 				AdSystem.quit_game();
 				self_.m_exit_or_tapjoy_last_pressed_time = Time.time;
 			} else if (touched_object == self_.OBJ_B_QUIT_NO) self_.Reset_Camera_To_Machine(); else if (touched_object == self_.OBJ_B_MG_COIN_DOZER) {
-				if ((InGameUserInterfaceBehavior.internet_available())) UtilityToolsAndroid.openMarket(URLData.CoinDozerMarketplaceURL, Platforms.IsAmazon);
+				if (InGameUserInterfaceBehavior.internet_available()) UtilityToolsAndroid.openMarket(URLData.CoinDozerMarketplaceURL, Platforms.IsAmazon);
 			} else if (touched_object == self_.OBJ_B_MG_COOKIE_DOZER) {
-				if ((InGameUserInterfaceBehavior.internet_available())) UtilityToolsAndroid.openMarket(URLData.CookieDozerURL, Platforms.IsAmazon);
+				if (InGameUserInterfaceBehavior.internet_available()) UtilityToolsAndroid.openMarket(URLData.CookieDozerURL, Platforms.IsAmazon);
 			} else if (touched_object == self_.OBJ_B_MG_PRIZE_CLAW) {
-				if ((InGameUserInterfaceBehavior.internet_available())) UtilityToolsAndroid.openMarket(URLData.PrizeClawURL, Platforms.IsAmazon);
+				if (InGameUserInterfaceBehavior.internet_available()) UtilityToolsAndroid.openMarket(URLData.PrizeClawURL, Platforms.IsAmazon);
 			} else if (touched_object == self_.OBJ_B_MG_COIN_DOZER_SEASONS) {
-				if ((InGameUserInterfaceBehavior.internet_available())) UtilityToolsAndroid.openMarket(URLData.CoinDozerSeasonsURL, Platforms.IsAmazon);
+				if (InGameUserInterfaceBehavior.internet_available()) UtilityToolsAndroid.openMarket(URLData.CoinDozerSeasonsURL, Platforms.IsAmazon);
 			} else if (touched_object == self_.OBJ_B_MG_HORSE_FRENZY) {
-				if ((InGameUserInterfaceBehavior.internet_available())) UtilityToolsAndroid.openMarket(URLData.HorseFrenzyURL, Platforms.IsAmazon);
+				if (InGameUserInterfaceBehavior.internet_available()) UtilityToolsAndroid.openMarket(URLData.HorseFrenzyURL, Platforms.IsAmazon);
 			} else if (touched_object == self_.OBJ_B_MG_DALRATEC) {
-				if ((InGameUserInterfaceBehavior.internet_available())) Application.OpenURL("http://studio.example/");
+				if (InGameUserInterfaceBehavior.internet_available()) Application.OpenURL("http://studio.example/");
 			} else if (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.OBJ_B_FACEBOOK) && (touched_object == self_.OBJ_B_FACEBOOK)) {
-				if ((InGameUserInterfaceBehavior.internet_available())) {
+				if (InGameUserInterfaceBehavior.internet_available()) {
 					var game_type_value = 1;
 					int j;
 					for (j = 0; j < UnityScript.Lang.Extensions.get_length(((System.Array)(GameState.game_types))); j++) if (GameState.game_type == GameState.game_types[j]) game_type_value = j + 1;
 					PlayerPrefs.SetInt("liked_on_facebook", game_type_value);
 					UnityEngine.MonoBehaviour.Destroy(self_.OBJ_B_FACEBOOK);
 					if (!(self_.OBJ_B_TERMS_OF_SERVICE == null)) {
-						float _bl;
-						Vector3 t_10;
-						var new_x = 0.2528508f;
-						t_10 = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
-						t_10.x = _bl = new_x;
-						self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = t_10;
-						float _bm;
-						Vector3 t_11;
-						var new_y = -0.5419107f;
-						t_11 = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
-						t_11.y = _bm = new_y;
-						self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = t_11;
+						var terms_position = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
+						terms_position.x = 0.2528508f;
+						self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = terms_position;
+						terms_position = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
+						terms_position.y = -0.5419107f;
+						self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = terms_position;
 					}
 					if (!(self_.OBJ_B_PRIVACY_POLICY == null)) {
-						float _bn;
-						Vector3 t_12;
-						var new_x_1 = -0.2528508f;
-						t_12 = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
-						t_12.x = _bn = new_x_1;
-						self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = t_12;
-						float _bo;
-						Vector3 t_13;
-						var new_y_1 = -0.5419107f;
-						t_13 = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
-						t_13.y = _bo = new_y_1;
-						self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = t_13;
+						var privacy_position = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
+						privacy_position.x = -0.2528508f;
+						self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = privacy_position;
+						privacy_position = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
+						privacy_position.y = -0.5419107f;
+						self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = privacy_position;
 					}
 					Application.OpenURL(self_.m_facebook_url);
 				}
 			} else if (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.OBJ_B_TERMS_OF_SERVICE) && (touched_object == self_.OBJ_B_TERMS_OF_SERVICE)) {
-				if ((InGameUserInterfaceBehavior.internet_available())) Application.OpenURL(URLData.TermsOfServiceURL);
+				if (InGameUserInterfaceBehavior.internet_available()) Application.OpenURL(URLData.TermsOfServiceURL);
 			} else if (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.OBJ_B_PRIVACY_POLICY) && (touched_object == self_.OBJ_B_PRIVACY_POLICY)) {
-				if ((InGameUserInterfaceBehavior.internet_available())) Application.OpenURL(URLData.PrivacyPolicyURL);
-			} else if (((Application.loadedLevelName == "China") || (Application.loadedLevelName == "Japan"))) {
+				if (InGameUserInterfaceBehavior.internet_available()) Application.OpenURL(URLData.PrivacyPolicyURL);
+			} else if ((Application.loadedLevelName == "China") || (Application.loadedLevelName == "Japan")) {
 				if (!Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.unlock_machine_collection_script)) return;
 				if ((touched_object == GameState.unlock_machine_collection_script.OBJ_B_TICKET) || (touched_object == GameState.unlock_machine_collection_script.OBJ_SMALL_TICKET)) GameState.unlock_machine_collection_script.Ticket_Display(); else if ((touched_object == GameState.unlock_machine_collection_script.OBJ_B_LUGGAGE) || (touched_object == GameState.unlock_machine_collection_script.OBJ_SMALL_LUGGAGE)) GameState.unlock_machine_collection_script.Luggage_Display(); else if ((touched_object == GameState.unlock_machine_collection_script.OBJ_B_PASSPORT) || (touched_object == GameState.unlock_machine_collection_script.OBJ_SMALL_PASSPORT)) GameState.unlock_machine_collection_script.Passport_Display(); else if (touched_object == GameState.unlock_machine_collection_script.OBJ_B_BUY_NOW) {
 					if ((InGameUserInterfaceBehavior.internet_available())) GameState.unlock_machine_collection_script.Buy_Now_Button_Pressed();
-				} else if (touched_object == GameState.unlock_machine_collection_script.OBJ_B_AIRPLANE) GameState.unlock_machine_collection_script.Airplane_Display(); else ok = false;
-			} else ok = false;
+				} else if (touched_object == GameState.unlock_machine_collection_script.OBJ_B_AIRPLANE) GameState.unlock_machine_collection_script.Airplane_Display(); else known_button = false;
+			} else known_button = false;
 		}
-		if (ok) {
+		if (known_button) {
 			var event_data = new MetricsJavascriptInformationConverter();
 			event_data.add_param("Machine", Application.loadedLevelName);
 			event_data.add_param("Button", touched_object.name);
@@ -393,12 +350,10 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 		var self_ = this;
 		self_.Reset_Camera_To_Menu();
 		if (pos == 0) {
-			MetricsJavascriptInformationConverter.advance_state(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ":"), "QuitScreen"));
-			int an;
-			Vector3 t;
-			var top = self_.TRANS_CAMERA.localPosition;
-			top.x = an = -20;
-			self_.TRANS_CAMERA.localPosition = top;
+			MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + "QuitScreen");
+			var camera_position = self_.TRANS_CAMERA.localPosition;
+			camera_position.x = -20;
+			self_.TRANS_CAMERA.localPosition = camera_position;
 		} else if (pos == 5) {
 			GameState.collections_manager_script.Exit_Collections_Screen();
 			self_.Reset_Camera_To_Machine();
@@ -408,45 +363,33 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 	public virtual float current_position()
 	{
 		var self_ = this;
-		return ((float)self_.TRANS_CAMERA.position.x);
+		return self_.TRANS_CAMERA.position.x;
 	}
 
 	public virtual void Check_Liked_On_Facebook()
 	{
 		var self_ = this;
 		var liked_on_facebook = PlayerPrefs.GetInt("liked_on_facebook", 0);
-		if (((liked_on_facebook != 0) || (GameState.m_machine_is_locked || (Application.internetReachability == NetworkReachability.NotReachable)))) {
-			float _bp;
-			Vector3 t;
+		if ((liked_on_facebook != 0) || (GameState.m_machine_is_locked || (Application.internetReachability == NetworkReachability.NotReachable))) {
 			if (!(self_.OBJ_B_TERMS_OF_SERVICE == null)) {
-				var new_x = 0.2528508f;
-				t = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
-				t.x = _bp = new_x;
-				self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = t;
-				float _bq;
-				Vector3 t_1;
-				var new_y = -0.5419107f;
-				t_1 = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
-				t_1.y = _bq = new_y;
-				self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = t_1;
+				var terms_position = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
+				terms_position.x = 0.2528508f;
+				self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = terms_position;
+				terms_position = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
+				terms_position.y = -0.5419107f;
+				self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = terms_position;
 			}
 			if (!(self_.OBJ_B_PRIVACY_POLICY == null)) {
-				float _br;
-				Vector3 t_2;
-				var new_x_1 = -0.2528508f;
-				t_2 = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
-				t_2.x = _br = new_x_1;
-				self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = t_2;
-				float _bs;
-				Vector3 t_3;
-				var new_y_1 = -0.5419107f;
-				t_3 = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
-				t_3.y = _bs = new_y_1;
-				self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = t_3;
+				var privacy_position = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
+				privacy_position.x = -0.2528508f;
+				self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = privacy_position;
+				privacy_position = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
+				privacy_position.y = -0.5419107f;
+				self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = privacy_position;
 			}
 			UnityEngine.MonoBehaviour.Destroy(self_.OBJ_B_FACEBOOK);
 		}
-		if (((liked_on_facebook > 0) && (GameState.game_types[liked_on_facebook - 1] == GameState.game_type) && !(CoreTechJavascriptProxy.get_instance() == null))) {
+		if ((liked_on_facebook > 0) && (GameState.game_types[liked_on_facebook - 1] == GameState.game_type) && !(CoreTechJavascriptProxy.get_instance() == null)) {
 			CoreTechJavascriptProxy.get_instance().purchase_coins(10);
 			PlayerPrefs.SetInt("liked_on_facebook", -1);
 		}

@@ -1,6 +1,4 @@
 using System;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -45,9 +43,9 @@ public class UnlockGeneralPopupDialogueBehavior : MonoBehaviour
 	}
 	public virtual void  UpdateUIStatsOnDialogue()
 	{
-		((TextMesh)((TextMesh)luggageAmount.GetComponent(typeof(TextMesh)))).text = RuntimeServices.op_Addition(HasLuggage().ToString(), "/1");
-		((TextMesh)((TextMesh)passportAmount.GetComponent(typeof(TextMesh)))).text = RuntimeServices.op_Addition(HasPassport().ToString(), "/1");
-		((TextMesh)((TextMesh)ticketAmount.GetComponent(typeof(TextMesh)))).text = RuntimeServices.op_Addition(HasTicket().ToString(), "/1");
+		((TextMesh)luggageAmount.GetComponent(typeof(TextMesh))).text = HasLuggage().ToString() + "/1";
+		((TextMesh)passportAmount.GetComponent(typeof(TextMesh))).text = HasPassport().ToString() + "/1";
+		((TextMesh)ticketAmount.GetComponent(typeof(TextMesh))).text = HasTicket().ToString() + "/1";
 	}
 	public virtual void  UpdateUIElements()
 	{
@@ -74,7 +72,7 @@ public class UnlockGeneralPopupDialogueBehavior : MonoBehaviour
 		}
 		else
 		{
-			Debug.LogError(RuntimeServices.op_Addition("No matching game type for: ", GameState.game_type));
+			Debug.LogError("No matching game type for: " + GameState.game_type);
 			return 0;
 		}
 	}
@@ -94,7 +92,7 @@ public class UnlockGeneralPopupDialogueBehavior : MonoBehaviour
 		}
 		else
 		{
-			Debug.LogError(RuntimeServices.op_Addition("No matching game type for: ", GameState.game_type));
+			Debug.LogError("No matching game type for: " + GameState.game_type);
 			return 0;
 		}
 	}
@@ -108,7 +106,6 @@ public class UnlockGeneralPopupDialogueBehavior : MonoBehaviour
 				touch = Input.GetTouch(0);
 			}
 			Ray ray = Camera.main.ScreenPointToRay(InputTools.Get_Position(touch));
-			RaycastHit hit = new RaycastHit();
 			if (InputTools.Phase_is_Began(touch))
 			{
 				if (InputTools.Raycast_Hit_Something(touch))
@@ -184,23 +181,23 @@ public class UnlockGeneralPopupDialogueBehavior : MonoBehaviour
 		}
 		else if (touched_object == luggageButton)
 		{
-			((UnlockSpecificItemPopupDialogueBehavior)((UnlockSpecificItemPopupDialogueBehavior)unlockSpecificItemPopupDialogue.GetComponent(typeof(UnlockSpecificItemPopupDialogueBehavior)))).ShowInfo("luggage");
+			((UnlockSpecificItemPopupDialogueBehavior)unlockSpecificItemPopupDialogue.GetComponent(typeof(UnlockSpecificItemPopupDialogueBehavior))).ShowInfo("luggage");
 		}
 		else if (touched_object == ticketButton)
 		{
-			((UnlockSpecificItemPopupDialogueBehavior)((UnlockSpecificItemPopupDialogueBehavior)unlockSpecificItemPopupDialogue.GetComponent(typeof(UnlockSpecificItemPopupDialogueBehavior)))).ShowInfo("ticket");
+			((UnlockSpecificItemPopupDialogueBehavior)unlockSpecificItemPopupDialogue.GetComponent(typeof(UnlockSpecificItemPopupDialogueBehavior))).ShowInfo("ticket");
 		}
 		else if (touched_object == passportButton)
 		{
-			((UnlockSpecificItemPopupDialogueBehavior)((UnlockSpecificItemPopupDialogueBehavior)unlockSpecificItemPopupDialogue.GetComponent(typeof(UnlockSpecificItemPopupDialogueBehavior)))).ShowInfo("passport");
+			((UnlockSpecificItemPopupDialogueBehavior)unlockSpecificItemPopupDialogue.GetComponent(typeof(UnlockSpecificItemPopupDialogueBehavior))).ShowInfo("passport");
 		}
 		else if (touched_object == backpackButton)
 		{
-			((UnlockSpecificItemPopupDialogueBehavior)((UnlockSpecificItemPopupDialogueBehavior)unlockSpecificItemPopupDialogue.GetComponent(typeof(UnlockSpecificItemPopupDialogueBehavior)))).ShowInfo("backpack");
+			((UnlockSpecificItemPopupDialogueBehavior)unlockSpecificItemPopupDialogue.GetComponent(typeof(UnlockSpecificItemPopupDialogueBehavior))).ShowInfo("backpack");
 		}
 		else if (touched_object == ticketEuropeButton)
 		{
-			((UnlockSpecificItemPopupDialogueBehavior)((UnlockSpecificItemPopupDialogueBehavior)unlockSpecificItemPopupDialogue.GetComponent(typeof(UnlockSpecificItemPopupDialogueBehavior)))).ShowInfo("ticket_europe");
+			((UnlockSpecificItemPopupDialogueBehavior)unlockSpecificItemPopupDialogue.GetComponent(typeof(UnlockSpecificItemPopupDialogueBehavior))).ShowInfo("ticket_europe");
 		}
 	}
 	public virtual void  Button_Cancel(GameObject touched_object)
