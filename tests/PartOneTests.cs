@@ -5,7 +5,7 @@ using SdkStandIns;
 using UnityEngine;
 using Xunit;
 
-/// <summary>P1-P3: 001's layout fit, Flurry session and cross promotion, on the selection screen that holds them.</summary>
+/// <summary>P1-P3: Assembly-CSharp's layout fit, Flurry session and cross promotion, on the selection screen that holds them.</summary>
 public class PartOneTests : IDisposable {
   public void Dispose() {
     Screen.width = 480;

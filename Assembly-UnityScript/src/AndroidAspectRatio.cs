@@ -1,6 +1,6 @@
 /*
- * The aspect ratio that an AndroidResize twin is set for; the values are those of 001's
- * AndroidResize.AspectRatio, so gett_aspect_ratio returns the same integers.
+ * The aspect ratio that an AndroidResize twin is set for; the values are those of Assembly-CSharp's
+ * AndroidResize.AspectRatio, so get_aspect_ratio returns the same integers.
  */
 public enum AndroidAspectRatio {
 	NexusOne_480x800,

@@ -13,12 +13,12 @@ public class AndroidResize : MonoBehaviour
     [SerializeField]
     private AndroidResizeItem[] m_resize_item_list;
     
-    public virtual AndroidResizeItem[] gett_resize_item_list()
+    public virtual AndroidResizeItem[] get_resize_item_list()
     {
         return m_resize_item_list;
     }
     
-    public virtual int gett_aspect_ratio()
+    public virtual int get_aspect_ratio()
     {
         return (int)(m_aspect_ratio);
     }

@@ -15,17 +15,17 @@ public class AndroidResizeChange : MonoBehaviour
     [SerializeField]
     private float m_start_later_seconds;
     
-    public virtual ChangeType gett_change_type()
+    public virtual ChangeType get_change_type()
     {
         return m_change_type;
     }
     
-    public virtual Vector3 gett_change_values()
+    public virtual Vector3 get_change_values()
     {
         return m_change_values;
     }
     
-    public virtual float gett_start_later()
+    public virtual float get_start_later()
     {
         return m_start_later_seconds;
     }

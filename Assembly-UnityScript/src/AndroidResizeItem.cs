@@ -14,12 +14,12 @@ public class AndroidResizeItem : MonoBehaviour
     [SerializeField]
     private AndroidResizeChange[] m_change_list;
     
-    public virtual GameObject gett_game_object()
+    public virtual GameObject get_game_object()
     {
         return m_game_object;
     }
     
-    public virtual AndroidResizeChange[] gett_change_list()
+    public virtual AndroidResizeChange[] get_change_list()
     {
         return m_change_list;
     }
@@ -31,7 +31,7 @@ public class AndroidResizeItem : MonoBehaviour
         if (m_game_object && !(m_change_list == null) && (m_change_list.Length == 1) && m_change_list[0])
         {
             var main_menu = m_game_object.GetComponent(typeof(InGameUserInterfaceBehavior)) as InGameUserInterfaceBehavior;
-            main_menu.override_camera_transition(m_change_list[0].gett_change_values());
+            main_menu.override_camera_transition(m_change_list[0].get_change_values());
         }
         else
             Debug.LogWarning("camera_transition_point has a null refrence");
@@ -43,7 +43,7 @@ public class AndroidResizeItem : MonoBehaviour
         if (m_game_object && !(m_change_list == null) && (m_change_list.Length > 0) && m_change_list[0])
         {
             var main_menu = m_game_object.GetComponent(typeof(InGameUserInterfaceBehavior)) as InGameUserInterfaceBehavior;
-            main_menu.override_more_games_transition(m_change_list[0].gett_change_values().x);
+            main_menu.override_more_games_transition(m_change_list[0].get_change_values().x);
         }
         else
             Debug.LogWarning("more_games_button_transition_point has a null refrence");
@@ -56,7 +56,7 @@ public class AndroidResizeItem : MonoBehaviour
         if (m_game_object && !(m_change_list == null) && (m_change_list.Length == 1) && m_change_list[0])
         {
             var progression = m_game_object.GetComponent(typeof(Progression)) as Progression;
-            progression.override_level_up_coin_icon_default_position(m_change_list[0].gett_change_values());
+            progression.override_level_up_coin_icon_default_position(m_change_list[0].get_change_values());
         }
         else
             Debug.LogWarning("leve_up_transition_points has a null refrence");

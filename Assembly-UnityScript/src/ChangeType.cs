@@ -1,5 +1,5 @@
 /*
- * The kind of change an AndroidResizeChange twin holds; the values are those of 001's
+ * The kind of change an AndroidResizeChange twin holds; the values are those of Assembly-CSharp's
  * AndroidResizeChange.ChangeType.
  */
 public enum ChangeType {

@@ -7,7 +7,7 @@
  * machine panels with their lock icons and item counts, and the stats texts. Taps are raycast from
  * the camera (at most 100 units), so every button has a box collider in front of it. The two
  * prefabs that the GUI makes once and keeps: PersistentGameSelected and AndroidHelper; the latter
- * also holds the 001 session scripts: Flurry, and a child "CrossPromoManager" with its
+ * also holds Assembly-CSharp's session scripts: Flurry, and a child "CrossPromoManager" with its
  * CrossPromoPointHandler (a child, since CrossPromoManager renames its object, which would hide
  * the helper from the GUI's Find("AndroidHelper(Clone)") and make a second one). The scene's
  * AndroidResizeManager refits the map for the screen's aspect ratio.
@@ -112,7 +112,7 @@ public static partial class Scenes {
       "Droid_480x854", map, "LocalPosition", new Vector3(0f, 1.7f, 0f), 0f));
   }
 
-  /// <summary>001's AndroidResize list, one AndroidResize a ratio, each with one item of one change (ratio, target, change, value, delay...).</summary>
+  /// <summary>Assembly-CSharp's AndroidResize list, one AndroidResize a ratio, each with one item of one change (ratio, target, change, value, delay...).</summary>
   private static Array resizes(GameObject parent, string prefix, params object[] rows) {
     Type resize = typeof(AndroidResizeManager).Assembly.GetType("AndroidResize");
     Type item = typeof(AndroidResizeManager).Assembly.GetType("AndroidResizeItem");
