@@ -175,14 +175,14 @@ public class Spawner : MonoBehaviour
 
     public virtual int GetIndexOfSpecialCoinPrefabFromCoinName(string coinName)
     {
-        int num = 0;
-        while (num < SPECIAL_COIN_PREFABS.Length)
+        int index = 0;
+        while (index < SPECIAL_COIN_PREFABS.Length)
         {
-            if (SPECIAL_COIN_PREFABS[num].name == coinName)
+            if (SPECIAL_COIN_PREFABS[index].name == coinName)
             {
-                return num;
+                return index;
             }
-            num++;
+            index++;
         }
         Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Could not find coin type: ", coinName), " in the list of prefabs."));
         return -1;
@@ -202,20 +202,20 @@ public class Spawner : MonoBehaviour
 
     public virtual void Start_Spawner()
     {
-        bool flag = false;
+        bool should_spawn_coins = false;
         if (sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_"), SAVED_ALL_COINS_PLAYER_PREF_KEY), 0) == 1)
         {
             Load_All_Coins();
             if (m_gold_coins_using_box_in_game.length + m_gold_coins_in_game.length <= 5)
             {
-                flag = true;
+                should_spawn_coins = true;
             }
         }
         else
         {
-            flag = true;
+            should_spawn_coins = true;
         }
-        if (flag)
+        if (should_spawn_coins)
         {
             Spawn_Coins();
         }
@@ -243,19 +243,19 @@ public class Spawner : MonoBehaviour
             }
             else if (GameState.game_type == "Europe")
             {
-                GameState gameState2 = Camera.main.GetComponent(typeof(GameState)) as GameState;
-                if ((bool)gameState2)
+                GameState gameState = Camera.main.GetComponent(typeof(GameState)) as GameState;
+                if ((bool)gameState)
                 {
                     if (!GameState.m_machine_is_locked)
                     {
                         return;
                     }
-                    float z2 = gameState2.HOLE_FILLERS_ACTIVE_POSITION_Z;
-                    Vector3 localPosition2 = gameState2.TRANS_HOLE_FILLERS.localPosition;
-                    localPosition2.x = z2;
-                    gameState2.TRANS_HOLE_FILLERS.localPosition = localPosition2;
-                    gameState2.leftWall.SetActiveRecursively(true);
-                    (gameState2.leftWall.GetComponent(typeof(GondolaBehavior)) as GondolaBehavior).StartAnimation();
+                    float z = gameState.HOLE_FILLERS_ACTIVE_POSITION_Z;
+                    Vector3 localPosition = gameState.TRANS_HOLE_FILLERS.localPosition;
+                    localPosition.x = z;
+                    gameState.TRANS_HOLE_FILLERS.localPosition = localPosition;
+                    gameState.leftWall.SetActiveRecursively(true);
+                    (gameState.leftWall.GetComponent(typeof(GondolaBehavior)) as GondolaBehavior).StartAnimation();
                 }
             }
         }
@@ -318,17 +318,17 @@ public class Spawner : MonoBehaviour
         GameState.spawner_script.Add_New_Special_Coin(gameObject);
         m_loaded_special_coins = true;
         GameState.spawner_script.Save_Special_Coins_In_Game();
-        GameObject gameObject2 = GameState.collections_manager_script.COLLECTIONS_ARRAY[STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB].A_TRINKET_PREFABS[STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB];
-        GameObject gameObject3 = (GameObject)Instantiate(gameObject2, STARTUP_LOCATION_OF_GIFT.position, STARTUP_LOCATION_OF_GIFT.rotation);
-        gameObject3.rigidbody.mass = 0.05f;
-        gameObject3.rigidbody.drag = 3f;
-        GameState.collections_manager_script.a_obj_trinkets_in_play_area.Push(gameObject3);
+        GameObject trinket_prefab = GameState.collections_manager_script.COLLECTIONS_ARRAY[STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB].A_TRINKET_PREFABS[STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB];
+        GameObject trinket = (GameObject)Instantiate(trinket_prefab, STARTUP_LOCATION_OF_GIFT.position, STARTUP_LOCATION_OF_GIFT.rotation);
+        trinket.rigidbody.mass = 0.05f;
+        trinket.rigidbody.drag = 3f;
+        GameState.collections_manager_script.a_obj_trinkets_in_play_area.Push(trinket);
         GameState.collections_manager_script.a_indices_trinkets_in_play_area.Push(new Vector2(STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB, STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB));
-        gameObject2 = GameState.collections_manager_script.COLLECTIONS_ARRAY[STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB_02].A_TRINKET_PREFABS[STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB_02];
-        gameObject3 = (GameObject)Instantiate(gameObject2, STARTUP_LOCATION_OF_GIFT_02.position, STARTUP_LOCATION_OF_GIFT_02.rotation);
-        gameObject3.rigidbody.mass = 0.05f;
-        gameObject3.rigidbody.drag = 3f;
-        GameState.collections_manager_script.a_obj_trinkets_in_play_area.Push(gameObject3);
+        trinket_prefab = GameState.collections_manager_script.COLLECTIONS_ARRAY[STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB_02].A_TRINKET_PREFABS[STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB_02];
+        trinket = (GameObject)Instantiate(trinket_prefab, STARTUP_LOCATION_OF_GIFT_02.position, STARTUP_LOCATION_OF_GIFT_02.rotation);
+        trinket.rigidbody.mass = 0.05f;
+        trinket.rigidbody.drag = 3f;
+        GameState.collections_manager_script.a_obj_trinkets_in_play_area.Push(trinket);
         GameState.collections_manager_script.a_indices_trinkets_in_play_area.Push(new Vector2(STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB_02, STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB_02));
         GameState.collections_manager_script.m_loaded_saved_trinkets = true;
         GameState.collections_manager_script.Save_Trinkets_In_Game();
@@ -371,17 +371,17 @@ public class Spawner : MonoBehaviour
         GameState.spawner_script.Add_New_Special_Coin(gameObject);
         m_loaded_special_coins = true;
         GameState.spawner_script.Save_Special_Coins_In_Game();
-        GameObject gameObject2 = GameState.collections_manager_script.COLLECTIONS_ARRAY[STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB].A_TRINKET_PREFABS[STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB];
-        GameObject gameObject3 = (GameObject)Instantiate(gameObject2, STARTUP_LOCATION_OF_GIFT.position, STARTUP_LOCATION_OF_GIFT.rotation);
-        gameObject3.rigidbody.mass = 0.05f;
-        gameObject3.rigidbody.drag = 3f;
-        GameState.collections_manager_script.a_obj_trinkets_in_play_area.Push(gameObject3);
+        GameObject trinket_prefab = GameState.collections_manager_script.COLLECTIONS_ARRAY[STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB].A_TRINKET_PREFABS[STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB];
+        GameObject trinket = (GameObject)Instantiate(trinket_prefab, STARTUP_LOCATION_OF_GIFT.position, STARTUP_LOCATION_OF_GIFT.rotation);
+        trinket.rigidbody.mass = 0.05f;
+        trinket.rigidbody.drag = 3f;
+        GameState.collections_manager_script.a_obj_trinkets_in_play_area.Push(trinket);
         GameState.collections_manager_script.a_indices_trinkets_in_play_area.Push(new Vector2(STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB, STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB));
-        gameObject2 = GameState.collections_manager_script.COLLECTIONS_ARRAY[STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB_02].A_TRINKET_PREFABS[STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB_02];
-        gameObject3 = (GameObject)Instantiate(gameObject2, STARTUP_LOCATION_OF_GIFT_02.position, STARTUP_LOCATION_OF_GIFT_02.rotation);
-        gameObject3.rigidbody.mass = 0.05f;
-        gameObject3.rigidbody.drag = 3f;
-        GameState.collections_manager_script.a_obj_trinkets_in_play_area.Push(gameObject3);
+        trinket_prefab = GameState.collections_manager_script.COLLECTIONS_ARRAY[STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB_02].A_TRINKET_PREFABS[STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB_02];
+        trinket = (GameObject)Instantiate(trinket_prefab, STARTUP_LOCATION_OF_GIFT_02.position, STARTUP_LOCATION_OF_GIFT_02.rotation);
+        trinket.rigidbody.mass = 0.05f;
+        trinket.rigidbody.drag = 3f;
+        GameState.collections_manager_script.a_obj_trinkets_in_play_area.Push(trinket);
         GameState.collections_manager_script.a_indices_trinkets_in_play_area.Push(new Vector2(STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB_02, STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB_02));
         GameState.collections_manager_script.m_loaded_saved_trinkets = true;
         GameState.collections_manager_script.Save_Trinkets_In_Game();
@@ -408,11 +408,11 @@ public class Spawner : MonoBehaviour
         GameState.spawner_script.Add_New_Special_Coin(gameObject);
         m_loaded_special_coins = true;
         GameState.spawner_script.Save_Special_Coins_In_Game();
-        GameObject gameObject2 = GameState.collections_manager_script.COLLECTIONS_ARRAY[STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB].A_TRINKET_PREFABS[STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB];
-        GameObject gameObject3 = (GameObject)Instantiate(gameObject2, STARTUP_LOCATION_OF_GIFT.position, STARTUP_LOCATION_OF_GIFT.rotation);
-        gameObject3.rigidbody.mass = 0.05f;
-        gameObject3.rigidbody.drag = 3f;
-        GameState.collections_manager_script.a_obj_trinkets_in_play_area.Push(gameObject3);
+        GameObject trinket_prefab = GameState.collections_manager_script.COLLECTIONS_ARRAY[STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB].A_TRINKET_PREFABS[STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB];
+        GameObject trinket = (GameObject)Instantiate(trinket_prefab, STARTUP_LOCATION_OF_GIFT.position, STARTUP_LOCATION_OF_GIFT.rotation);
+        trinket.rigidbody.mass = 0.05f;
+        trinket.rigidbody.drag = 3f;
+        GameState.collections_manager_script.a_obj_trinkets_in_play_area.Push(trinket);
         GameState.collections_manager_script.a_indices_trinkets_in_play_area.Push(new Vector2(STARTUP_COLLECTIONS_ARRAY_INDEX_OF_PREFAB, STARTUP_TRINKET_ARRAY_INDEX_OF_PREFAB));
         GameState.collections_manager_script.m_loaded_saved_trinkets = true;
         GameState.collections_manager_script.Save_Trinkets_In_Game();
@@ -421,40 +421,40 @@ public class Spawner : MonoBehaviour
 
     public virtual void Coin_Gift()
     {
-        int num = 4;
-        for (int i = 0; i < num; i++)
+        int gift_coin_count = 4;
+        for (int i = 0; i < gift_coin_count; i++)
         {
-            int num2 = Random.Range(1, COIN_PREFAB_INDEX_75XP);
-            while (num2 == COIN_PREFAB_INDEX_GC)
+            int coin_type = Random.Range(1, COIN_PREFAB_INDEX_75XP);
+            while (coin_type == COIN_PREFAB_INDEX_GC)
             {
-                num2 = Random.Range(1, COIN_PREFAB_INDEX_75XP);
+                coin_type = Random.Range(1, COIN_PREFAB_INDEX_75XP);
             }
-            if (num2 == COIN_PREFAB_INDEX_TEAL)
+            if (coin_type == COIN_PREFAB_INDEX_TEAL)
             {
-                num2 = COIN_PREFAB_INDEX_SILVER;
+                coin_type = COIN_PREFAB_INDEX_SILVER;
             }
-            num2 = Convert_XP_Coin_Index_Based_On_Level(num2);
-            GameObject gameObject = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[num2], TRANS_GIANT_COIN_SPAWN.position, TRANS_COIN_SPAWN.rotation);
+            coin_type = Convert_XP_Coin_Index_Based_On_Level(coin_type);
+            GameObject gift_coin = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[coin_type], TRANS_GIANT_COIN_SPAWN.position, TRANS_COIN_SPAWN.rotation);
             float x = SCE_Offsets[i].x;
-            Vector3 position = gameObject.transform.position;
+            Vector3 position = gift_coin.transform.position;
             position.x = x;
-            gameObject.transform.position = position;
+            gift_coin.transform.position = position;
             float y = SCE_Offsets[i].y;
-            Vector3 position2 = gameObject.transform.position;
+            Vector3 position2 = gift_coin.transform.position;
             position2.z = y;
-            gameObject.transform.position = position2;
-            Vector3 localScale = gameObject.transform.localScale;
-            localScale.x = gameObject.transform.localScale.x * SPECIAL_COIN_FINAL_SCALE;
-            gameObject.transform.localScale = localScale;
-            Vector3 localScale2 = gameObject.transform.localScale;
-            localScale2.y = gameObject.transform.localScale.y * SPECIAL_COIN_FINAL_SCALE;
-            gameObject.transform.localScale = localScale2;
-            Vector3 localScale3 = gameObject.transform.localScale;
-            localScale3.z = gameObject.transform.localScale.z * SPECIAL_COIN_FINAL_SCALE;
-            gameObject.transform.localScale = localScale3;
-            Add_New_Special_Coin(gameObject);
-            Coin coin = (Coin)gameObject.GetComponent(typeof(Coin));
-            coin.Set_Coin_Type(num2);
+            gift_coin.transform.position = position2;
+            Vector3 localScale = gift_coin.transform.localScale;
+            localScale.x = gift_coin.transform.localScale.x * SPECIAL_COIN_FINAL_SCALE;
+            gift_coin.transform.localScale = localScale;
+            Vector3 localScale2 = gift_coin.transform.localScale;
+            localScale2.y = gift_coin.transform.localScale.y * SPECIAL_COIN_FINAL_SCALE;
+            gift_coin.transform.localScale = localScale2;
+            Vector3 localScale3 = gift_coin.transform.localScale;
+            localScale3.z = gift_coin.transform.localScale.z * SPECIAL_COIN_FINAL_SCALE;
+            gift_coin.transform.localScale = localScale3;
+            Add_New_Special_Coin(gift_coin);
+            Coin coin = (Coin)gift_coin.GetComponent(typeof(Coin));
+            coin.Set_Coin_Type(coin_type);
             StartCoroutine_Auto(coin.Sparkle());
             coin.touched_down = 0;
         }
@@ -462,14 +462,14 @@ public class Spawner : MonoBehaviour
 
     public virtual IEnumerator Spawn_Giant_Coin()
     {
-        bool flag = true;
+        bool expected_active = true;
         int giant_coin_drop_count_for_dragon_fall = sTools.Get_Pref(RuntimeServices.op_Addition(GameState.game_type, "_giant_coin_drop_count_for_dragon_fall"), 0);
         giant_coin_drop_count_for_dragon_fall++;
         sTools.Set_Pref(RuntimeServices.op_Addition(GameState.game_type, "_giant_coin_drop_count_for_dragon_fall"), giant_coin_drop_count_for_dragon_fall);
         if ((bool)StaticDragon)
         {
             DragonStaticBehavior dsb = (DragonStaticBehavior)StaticDragon.GetComponent(typeof(DragonStaticBehavior));
-            if (GameState.game_type == "China" && StaticDragon.active == flag && (bool)dsb && Mathf.Approximately(dsb.my_alpha(), 1f) && (giant_coin_drop_count_for_dragon_fall - 2) % ABTestFunctions.m_giant_coin_dragon_frequency == 0)
+            if (GameState.game_type == "China" && StaticDragon.active == expected_active && (bool)dsb && Mathf.Approximately(dsb.my_alpha(), 1f) && (giant_coin_drop_count_for_dragon_fall - 2) % ABTestFunctions.m_giant_coin_dragon_frequency == 0)
             {
                 giantCoinAnimationComponent.StartAnimation();
                 yield break;
@@ -499,17 +499,17 @@ public class Spawner : MonoBehaviour
         while (enumerator2.MoveNext())
         {
             object obj = enumerator2.Current;
-            GameObject coin2 = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
-            StartCoroutine_Auto(Apply_Earthquake_Velocity(coin2));
-            UnityRuntimeServices.Update(enumerator2, coin2);
+            GameObject coin = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+            StartCoroutine_Auto(Apply_Earthquake_Velocity(coin));
+            UnityRuntimeServices.Update(enumerator2, coin);
         }
         IEnumerator enumerator3 = UnityRuntimeServices.GetEnumerator(m_special_coins_in_game);
         while (enumerator3.MoveNext())
         {
             object obj = enumerator3.Current;
-            GameObject coin3 = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
-            StartCoroutine_Auto(Apply_Earthquake_Velocity(coin3));
-            UnityRuntimeServices.Update(enumerator3, coin3);
+            GameObject coin = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+            StartCoroutine_Auto(Apply_Earthquake_Velocity(coin));
+            UnityRuntimeServices.Update(enumerator3, coin);
         }
         IEnumerator enumerator4 = UnityRuntimeServices.GetEnumerator(GameState.collections_manager_script.a_obj_trinkets_in_play_area);
         while (enumerator4.MoveNext())
@@ -630,12 +630,12 @@ public class Spawner : MonoBehaviour
 
     public virtual GameObject Spawn_Coin(Vector3 location, Quaternion rotation_to_use)
     {
-        GameObject gameObject = null;
-        int lowerBoundInclusive = Random.Range(-1, GameState.device_generation);
-        gameObject = ((lowerBoundInclusive != -1) ? PREFAB_GOLD_COIN : PREFAB_GOLD_COIN_W_BOX);
-        GameObject gameObject2 = (GameObject)Instantiate(gameObject, location, rotation_to_use);
-        Add_New_Gold_Coin(gameObject2, lowerBoundInclusive == -1);
-        return gameObject2;
+        GameObject coin_prefab = null;
+        int prefab_roll = Random.Range(-1, GameState.device_generation);
+        coin_prefab = ((prefab_roll != -1) ? PREFAB_GOLD_COIN : PREFAB_GOLD_COIN_W_BOX);
+        GameObject new_coin = (GameObject)Instantiate(coin_prefab, location, rotation_to_use);
+        Add_New_Gold_Coin(new_coin, prefab_roll == -1);
+        return new_coin;
     }
 
     public virtual IEnumerator Apply_Earthquake_Velocity(GameObject coin)
@@ -681,51 +681,51 @@ public class Spawner : MonoBehaviour
 
     public virtual void Remove_Coin(GameObject coin)
     {
-        Coin coin2 = (Coin)coin.GetComponent(typeof(Coin));
-        int num;
-        if (coin2.m_coin_type == 0)
+        Coin coin_script = (Coin)coin.GetComponent(typeof(Coin));
+        int index;
+        if (coin_script.m_coin_type == 0)
         {
             if ((bool)(BoxCollider)coin.GetComponent(typeof(BoxCollider)))
             {
-                num = 0;
-                while (num < m_gold_coins_using_box_in_game.length)
+                index = 0;
+                while (index < m_gold_coins_using_box_in_game.length)
                 {
-                    if (RuntimeServices.EqualityOperator(m_gold_coins_using_box_in_game[num], coin))
+                    if (RuntimeServices.EqualityOperator(m_gold_coins_using_box_in_game[index], coin))
                     {
-                        m_gold_coins_using_box_in_game.RemoveAt(num);
+                        m_gold_coins_using_box_in_game.RemoveAt(index);
                         Destroy(coin);
                         return;
                     }
-                    num++;
+                    index++;
                 }
             }
             else
             {
-                num = 0;
-                while (num < m_gold_coins_in_game.length)
+                index = 0;
+                while (index < m_gold_coins_in_game.length)
                 {
-                    if (RuntimeServices.EqualityOperator(m_gold_coins_in_game[num], coin))
+                    if (RuntimeServices.EqualityOperator(m_gold_coins_in_game[index], coin))
                     {
-                        m_gold_coins_in_game.RemoveAt(num);
+                        m_gold_coins_in_game.RemoveAt(index);
                         Destroy(coin);
                         return;
                     }
-                    num++;
+                    index++;
                 }
             }
         }
         else
         {
-            num = 0;
-            while (num < m_special_coins_in_game.length)
+            index = 0;
+            while (index < m_special_coins_in_game.length)
             {
-                if (RuntimeServices.EqualityOperator(m_special_coins_in_game[num], coin))
+                if (RuntimeServices.EqualityOperator(m_special_coins_in_game[index], coin))
                 {
-                    m_special_coins_in_game.RemoveAt(num);
+                    m_special_coins_in_game.RemoveAt(index);
                     Destroy(coin);
                     return;
                 }
-                num++;
+                index++;
             }
         }
         Destroy(coin);
@@ -734,19 +734,19 @@ public class Spawner : MonoBehaviour
 
     public virtual void Setup_Gold_Coin_Friction()
     {
-        int num = 0;
+        int extra_coins = 0;
         if (GameState.device_generation == 2)
         {
-            num = 10;
+            extra_coins = 10;
         }
         if (GameState.device_generation == 1)
         {
-            num = 16;
+            extra_coins = 16;
         }
-        int num2 = GameState.spawner_script.Get_Total_Coins() + num;
+        int coin_count = GameState.spawner_script.Get_Total_Coins() + extra_coins;
         for (int i = 0; i < m_friction_levels.Length; i++)
         {
-            if (num2 < m_friction_levels[i])
+            if (coin_count < m_friction_levels[i])
             {
                 if (i == m_friction_level)
                 {
@@ -759,26 +759,26 @@ public class Spawner : MonoBehaviour
                     while (enumerator.MoveNext())
                     {
                         object obj = enumerator.Current;
-                        GameObject gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
-                        if (!gameObject)
+                        GameObject gold_coin = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+                        if (!gold_coin)
                         {
                             continue;
                         }
-                        coin = (Coin)gameObject.GetComponent(typeof(Coin));
-                        UnityRuntimeServices.Update(enumerator, gameObject);
+                        coin = (Coin)gold_coin.GetComponent(typeof(Coin));
+                        UnityRuntimeServices.Update(enumerator, gold_coin);
                         coin.Set_Coin_Dynamic_Friction(m_friction_values[i]);
                     }
                     IEnumerator enumerator2 = UnityRuntimeServices.GetEnumerator(m_gold_coins_in_game);
                     while (enumerator2.MoveNext())
                     {
                         object obj2 = enumerator2.Current;
-                        GameObject gameObject2 = (GameObject)((!(obj2 is GameObject)) ? RuntimeServices.Coerce(obj2, typeof(GameObject)) : obj2);
-                        if (!gameObject2)
+                        GameObject gold_coin = (GameObject)((!(obj2 is GameObject)) ? RuntimeServices.Coerce(obj2, typeof(GameObject)) : obj2);
+                        if (!gold_coin)
                         {
                             continue;
                         }
-                        coin = (Coin)gameObject2.GetComponent(typeof(Coin));
-                        UnityRuntimeServices.Update(enumerator2, gameObject2);
+                        coin = (Coin)gold_coin.GetComponent(typeof(Coin));
+                        UnityRuntimeServices.Update(enumerator2, gold_coin);
                         coin.Set_Coin_Dynamic_Friction(m_friction_values[i]);
                     }
                     m_friction_level = i;
@@ -825,30 +825,30 @@ public class Spawner : MonoBehaviour
 
     public virtual GameObject Get_Random_Coin_To_Convert()
     {
-        GameObject gameObject = null;
+        GameObject coin = null;
         if (m_gold_coins_in_game.length > 0)
         {
-            int lowerBoundInclusive = Random.Range(0, m_gold_coins_in_game.length);
-            object obj = m_gold_coins_in_game[lowerBoundInclusive];
-            gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
-            if (Mathf.Abs(gameObject.transform.position.x) > 0.75f)
+            int random_index = Random.Range(0, m_gold_coins_in_game.length);
+            object obj = m_gold_coins_in_game[random_index];
+            coin = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+            if (Mathf.Abs(coin.transform.position.x) > 0.75f)
             {
-                object obj2 = Find_Coin_Not_On_Edge(lowerBoundInclusive, true);
-                gameObject = (GameObject)((!(obj2 is GameObject)) ? RuntimeServices.Coerce(obj2, typeof(GameObject)) : obj2);
+                object obj2 = Find_Coin_Not_On_Edge(random_index, true);
+                coin = (GameObject)((!(obj2 is GameObject)) ? RuntimeServices.Coerce(obj2, typeof(GameObject)) : obj2);
             }
         }
         else if (m_gold_coins_using_box_in_game.length > 0)
         {
-            int lowerBoundInclusive2 = Random.Range(0, m_gold_coins_using_box_in_game.length);
-            object obj3 = m_gold_coins_using_box_in_game[lowerBoundInclusive2];
-            gameObject = (GameObject)((!(obj3 is GameObject)) ? RuntimeServices.Coerce(obj3, typeof(GameObject)) : obj3);
-            if (Mathf.Abs(gameObject.transform.position.x) > 0.75f)
+            int random_index = Random.Range(0, m_gold_coins_using_box_in_game.length);
+            object obj3 = m_gold_coins_using_box_in_game[random_index];
+            coin = (GameObject)((!(obj3 is GameObject)) ? RuntimeServices.Coerce(obj3, typeof(GameObject)) : obj3);
+            if (Mathf.Abs(coin.transform.position.x) > 0.75f)
             {
-                object obj4 = Find_Coin_Not_On_Edge(lowerBoundInclusive2, false);
-                gameObject = (GameObject)((!(obj4 is GameObject)) ? RuntimeServices.Coerce(obj4, typeof(GameObject)) : obj4);
+                object obj4 = Find_Coin_Not_On_Edge(random_index, false);
+                coin = (GameObject)((!(obj4 is GameObject)) ? RuntimeServices.Coerce(obj4, typeof(GameObject)) : obj4);
             }
         }
-        return gameObject;
+        return coin;
     }
 
     public virtual IEnumerator Convert_Coin_To_Special(GameObject coin_to_convert, int coin_type, bool play_SFX)
@@ -897,72 +897,72 @@ public class Spawner : MonoBehaviour
 
     public virtual void Convert_Random_Coin_To_Random_Special()
     {
-        int num = COIN_PREFAB_INDEX_GC;
+        int coin_type_count = COIN_PREFAB_INDEX_GC;
         if (Progression.current_level >= Progression.min_level_50_xp_coin)
         {
-            num += 4;
+            coin_type_count += 4;
         }
         else if (Progression.current_level >= Progression.min_level_30_xp_coin)
         {
-            num += 3;
+            coin_type_count += 3;
         }
         else if (Progression.current_level >= Progression.min_level_15_xp_coin)
         {
-            num += 2;
+            coin_type_count += 2;
         }
-        Array array;
+        Array coin_types;
         if (GameState.game_type == "Europe")
         {
-            array = new Array(num + 1);
-            for (int i = 0; i < num; i++)
+            coin_types = new Array(coin_type_count + 1);
+            for (int i = 0; i < coin_type_count; i++)
             {
-                array[i] = (object)(i + 1);
+                coin_types[i] = (object)(i + 1);
             }
-            array[num] = (object)COIN_PREFAB_INDEX_BRONZE;
+            coin_types[coin_type_count] = (object)COIN_PREFAB_INDEX_BRONZE;
         }
         else
         {
-            array = new Array(num);
-            for (int j = 0; j < num; j++)
+            coin_types = new Array(coin_type_count);
+            for (int j = 0; j < coin_type_count; j++)
             {
-                array[j] = (object)(j + 1);
+                coin_types[j] = (object)(j + 1);
             }
         }
-        int indexToSpawnSpecialCoin = Random.Range(0, array.length);
+        int indexToSpawnSpecialCoin = Random.Range(0, coin_types.length);
         indexToSpawnSpecialCoin = Get_New_Index_To_Reduce_Coin_Wall_Stacking(indexToSpawnSpecialCoin);
         while (indexToSpawnSpecialCoin == COIN_PREFAB_INDEX_GC - 1)
         {
-            indexToSpawnSpecialCoin = Random.Range(0, array.length);
+            indexToSpawnSpecialCoin = Random.Range(0, coin_types.length);
             indexToSpawnSpecialCoin = Get_New_Index_To_Reduce_Coin_Wall_Stacking(indexToSpawnSpecialCoin);
         }
-        indexToSpawnSpecialCoin = Convert_XP_Coin_Index_Based_On_Level(RuntimeServices.UnboxInt32(array[indexToSpawnSpecialCoin]));
-        GameObject gameObject = Get_Random_Coin_To_Convert();
-        if (!gameObject)
+        indexToSpawnSpecialCoin = Convert_XP_Coin_Index_Based_On_Level(RuntimeServices.UnboxInt32(coin_types[indexToSpawnSpecialCoin]));
+        GameObject coin_to_convert = Get_Random_Coin_To_Convert();
+        if (!coin_to_convert)
         {
             return;
         }
-        StartCoroutine_Auto(Convert_Coin_To_Special(gameObject, indexToSpawnSpecialCoin, true));
+        StartCoroutine_Auto(Convert_Coin_To_Special(coin_to_convert, indexToSpawnSpecialCoin, true));
     }
 
     public virtual int Get_New_Index_To_Reduce_Coin_Wall_Stacking(int coin_prefab_index)
     {
         if (coin_prefab_index == COIN_PREFAB_INDEX_TEAL - 1)
         {
-            bool flag = false;
+            bool teal_coin_in_game = false;
             for (int i = 0; i < m_special_coins_in_game.length; i++)
             {
                 object obj = m_special_coins_in_game[i];
-                GameObject gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
-                if ((bool)gameObject)
+                GameObject special_coin = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+                if ((bool)special_coin)
                 {
-                    Coin coin = (Coin)gameObject.GetComponent(typeof(Coin));
+                    Coin coin = (Coin)special_coin.GetComponent(typeof(Coin));
                     if ((bool)coin && coin.m_coin_type == COIN_PREFAB_INDEX_TEAL)
                     {
-                        flag = true;
+                        teal_coin_in_game = true;
                     }
                 }
             }
-            if (GameState.game_script.Get_Are_Coin_Walls_Up() || flag)
+            if (GameState.game_script.Get_Are_Coin_Walls_Up() || teal_coin_in_game)
             {
                 coin_prefab_index = ((Random.Range(0, 2) != 1) ? (COIN_PREFAB_INDEX_ORANGE - 1) : (COIN_PREFAB_INDEX_BLUE - 1));
             }
@@ -977,68 +977,68 @@ public class Spawner : MonoBehaviour
 
     public virtual void Convert_Random_Coin_To_Specific_Special(int coin_type, bool play_SFX)
     {
-        GameObject gameObject = Get_Random_Coin_To_Convert();
-        if (!gameObject)
+        GameObject coin_to_convert = Get_Random_Coin_To_Convert();
+        if (!coin_to_convert)
         {
             return;
         }
-        StartCoroutine_Auto(Convert_Coin_To_Special(gameObject, coin_type, play_SFX));
+        StartCoroutine_Auto(Convert_Coin_To_Special(coin_to_convert, coin_type, play_SFX));
     }
 
     public virtual object Find_Coin_Not_On_Edge(int original_index, bool pentagon_list)
     {
-        int num = original_index;
-        int num2 = 0;
+        int index = original_index;
+        int tries = 0;
         if (pentagon_list)
         {
-            while (num2 < 20)
+            while (tries < 20)
             {
-                num2++;
-                num++;
-                if (num >= m_gold_coins_in_game.length)
+                tries++;
+                index++;
+                if (index >= m_gold_coins_in_game.length)
                 {
-                    num = 0;
+                    index = 0;
                 }
-                if (num == original_index)
+                if (index == original_index)
                 {
                     break;
                 }
-                object obj = m_gold_coins_in_game[num];
-                GameObject gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
-                if (!(Mathf.Abs(gameObject.transform.position.x) <= 0.75f))
+                object obj = m_gold_coins_in_game[index];
+                GameObject coin = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+                if (!(Mathf.Abs(coin.transform.position.x) <= 0.75f))
                 {
                     continue;
                 }
-                return m_gold_coins_in_game[num];
+                return m_gold_coins_in_game[index];
             }
         }
-        num2 = 0;
+        tries = 0;
         if (m_gold_coins_using_box_in_game.length > 0)
         {
-            num = original_index;
-            while (num2 < 20)
+            index = original_index;
+            while (tries < 20)
             {
-                num2++;
-                num++;
-                if (num >= m_gold_coins_using_box_in_game.length)
+                tries++;
+                index++;
+                if (index >= m_gold_coins_using_box_in_game.length)
                 {
-                    num = 0;
+                    index = 0;
                 }
                 if (m_gold_coins_using_box_in_game.length == 0)
                 {
                     break;
                 }
-                if (num == original_index)
+                if (index == original_index)
                 {
                     break;
                 }
-                object obj2 = m_gold_coins_using_box_in_game[num];
-                GameObject gameObject2 = (GameObject)((!(obj2 is GameObject)) ? RuntimeServices.Coerce(obj2, typeof(GameObject)) : obj2);
-                if (!(Mathf.Abs(gameObject2.transform.position.x) <= 0.75f))
+                object obj2 = m_gold_coins_using_box_in_game[index];
+                GameObject coin = (GameObject)((!(obj2 is GameObject)) ? RuntimeServices.Coerce(obj2, typeof(GameObject)) : obj2);
+                if (!(Mathf.Abs(coin.transform.position.x) <= 0.75f))
                 {
                     continue;
                 }
-                return m_gold_coins_using_box_in_game[num];
+                return m_gold_coins_using_box_in_game[index];
             }
         }
         return null;
@@ -1046,71 +1046,71 @@ public class Spawner : MonoBehaviour
 
     public virtual GameObject Get_Random_Gold_Coin_Index()
     {
-        int lowerBoundInclusive = Random.Range(0, m_gold_coins_in_game.length);
-        object obj = m_gold_coins_in_game[lowerBoundInclusive];
+        int random_index = Random.Range(0, m_gold_coins_in_game.length);
+        object obj = m_gold_coins_in_game[random_index];
         return (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
     }
 
     public virtual void Spawn_Coins()
     {
-        Transform trans_COIN_SPAWN = TRANS_COIN_SPAWN;
-        int num = 45;
+        Transform spawn_trans = TRANS_COIN_SPAWN;
+        int coin_count = 45;
         if (GameState.game_type == "Japan" || GameState.game_type == "Europe")
         {
-            num = 42;
+            coin_count = 42;
         }
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < coin_count; i++)
         {
-            GameObject gameObject = null;
-            bool flag = false;
+            GameObject coin_prefab = null;
+            bool using_box = false;
             if ((i + i / 6 % 2) % 2 == 0)
             {
-                gameObject = PREFAB_GOLD_COIN_W_BOX;
-                flag = true;
+                coin_prefab = PREFAB_GOLD_COIN_W_BOX;
+                using_box = true;
             }
             else
             {
-                gameObject = PREFAB_GOLD_COIN;
+                coin_prefab = PREFAB_GOLD_COIN;
             }
-            GameObject gameObject2 = (GameObject)Instantiate(gameObject, trans_COIN_SPAWN.position, trans_COIN_SPAWN.rotation);
-            Add_New_Gold_Coin(gameObject2, flag);
-            Transform coin_trans = gameObject2.transform;
-            float num2 = -0.2f;
-            float num3 = -0.05f;
-            float num4 = 0.35f;
+            GameObject new_coin = (GameObject)Instantiate(coin_prefab, spawn_trans.position, spawn_trans.rotation);
+            Add_New_Gold_Coin(new_coin, using_box);
+            Transform coin_trans = new_coin.transform;
+            float z_offset = -0.2f;
+            float x_offset = -0.05f;
+            float spacing = 0.35f;
             if (GameState.game_type == "China")
             {
                 if (i < 36)
                 {
-                    float x = coin_trans.position.x + ((float)(i % 6) * num4 + num3);
+                    float x = coin_trans.position.x + ((float)(i % 6) * spacing + x_offset);
                     Vector3 position = coin_trans.position;
                     position.x = x;
                     coin_trans.position = position;
-                    float z = coin_trans.position.z + ((float)(i / 6) * num4 + num2);
+                    float z = coin_trans.position.z + ((float)(i / 6) * spacing + z_offset);
                     Vector3 position2 = coin_trans.position;
                     position2.z = z;
                     coin_trans.position = position2;
                 }
                 else if (i < 41)
                 {
-                    int num5 = i - 36;
-                    float x2 = coin_trans.position.x + ((float)(num5 % 6) * num4 + 0.5f * num4 + num3);
+                    int row_index = i - 36;
+                    float x2 = coin_trans.position.x + ((float)(row_index % 6) * spacing + 0.5f * spacing + x_offset);
                     Vector3 position3 = coin_trans.position;
                     position3.x = x2;
                     coin_trans.position = position3;
-                    float z2 = coin_trans.position.z + (6f * num4 - num4 * 0.2f + num2);
+                    float z2 = coin_trans.position.z + (6f * spacing - spacing * 0.2f + z_offset);
                     Vector3 position4 = coin_trans.position;
                     position4.z = z2;
                     coin_trans.position = position4;
                 }
                 else if (i < 45)
                 {
-                    int num6 = i - 41;
-                    float x3 = coin_trans.position.x + ((float)(num6 % 5) * num4 + num4 + num3);
+                    int row_index = i - 41;
+                    float x3 = coin_trans.position.x + ((float)(row_index % 5) * spacing + spacing + x_offset);
                     Vector3 position5 = coin_trans.position;
                     position5.x = x3;
                     coin_trans.position = position5;
-                    float z3 = coin_trans.position.z + (7f * num4 - num4 * 0.2f + num2);
+                    float z3 = coin_trans.position.z + (7f * spacing - spacing * 0.2f + z_offset);
                     Vector3 position6 = coin_trans.position;
                     position6.z = z3;
                     coin_trans.position = position6;
@@ -1118,56 +1118,56 @@ public class Spawner : MonoBehaviour
             }
             else if (i < 30)
             {
-                float x4 = coin_trans.position.x + ((float)(i % 6) * num4 + num3);
+                float x4 = coin_trans.position.x + ((float)(i % 6) * spacing + x_offset);
                 Vector3 position7 = coin_trans.position;
                 position7.x = x4;
                 coin_trans.position = position7;
-                float z4 = coin_trans.position.z + ((float)(i / 6) * num4 + num2);
+                float z4 = coin_trans.position.z + ((float)(i / 6) * spacing + z_offset);
                 Vector3 position8 = coin_trans.position;
                 position8.z = z4;
                 coin_trans.position = position8;
             }
             else if (i < 35)
             {
-                int num7 = i - 30;
-                float x5 = coin_trans.position.x + ((float)(num7 % 5) * num4 + 0.5f * num4 + num3);
+                int row_index = i - 30;
+                float x5 = coin_trans.position.x + ((float)(row_index % 5) * spacing + 0.5f * spacing + x_offset);
                 Vector3 position9 = coin_trans.position;
                 position9.x = x5;
                 coin_trans.position = position9;
-                float z5 = coin_trans.position.z + (5f * num4 - num4 * 0.2f + num2);
+                float z5 = coin_trans.position.z + (5f * spacing - spacing * 0.2f + z_offset);
                 Vector3 position10 = coin_trans.position;
                 position10.z = z5;
                 coin_trans.position = position10;
             }
             else if (i < 39)
             {
-                int num8 = i - 35;
-                float x6 = coin_trans.position.x + ((float)(num8 % 4) * num4 + num4 + num3);
+                int row_index = i - 35;
+                float x6 = coin_trans.position.x + ((float)(row_index % 4) * spacing + spacing + x_offset);
                 Vector3 position11 = coin_trans.position;
                 position11.x = x6;
                 coin_trans.position = position11;
-                float z6 = coin_trans.position.z + (6f * num4 - num4 * 0.3f + num2);
+                float z6 = coin_trans.position.z + (6f * spacing - spacing * 0.3f + z_offset);
                 Vector3 position12 = coin_trans.position;
                 position12.z = z6;
                 coin_trans.position = position12;
             }
             else if (i < 42)
             {
-                int num9 = i - 39;
-                float x7 = coin_trans.position.x + ((float)(num9 % 3) * num4 + 1.5f * num4 + num3);
+                int row_index = i - 39;
+                float x7 = coin_trans.position.x + ((float)(row_index % 3) * spacing + 1.5f * spacing + x_offset);
                 Vector3 position13 = coin_trans.position;
                 position13.x = x7;
                 coin_trans.position = position13;
-                float z7 = coin_trans.position.z + (7f * num4 - num4 * 0.4f + num2);
+                float z7 = coin_trans.position.z + (7f * spacing - spacing * 0.4f + z_offset);
                 Vector3 position14 = coin_trans.position;
                 position14.z = z7;
                 coin_trans.position = position14;
             }
-            int lowerBoundInclusive2 = Random.Range(0, 360);
+            int z_angle = Random.Range(0, 360);
             Vector3 eulerAngles = coin_trans.eulerAngles;
-            eulerAngles.z = lowerBoundInclusive2;
+            eulerAngles.z = z_angle;
             coin_trans.eulerAngles = eulerAngles;
-            Coin coin = (Coin)gameObject2.GetComponent(typeof(Coin));
+            Coin coin = (Coin)new_coin.GetComponent(typeof(Coin));
             StartCoroutine_Auto(coin.Temporary_Drag_Increase());
             coin.touched_down = 1;
         }
@@ -1175,35 +1175,35 @@ public class Spawner : MonoBehaviour
 
     public virtual void Spawn_Coins_For_3G()
     {
-        Transform trans_COIN_SPAWN = TRANS_COIN_SPAWN;
-        int num = 25;
-        trans_COIN_SPAWN.position = trans_COIN_SPAWN.position + Vector3.up * 0.02f;
+        Transform spawn_trans = TRANS_COIN_SPAWN;
+        int box_coin_count = 25;
+        spawn_trans.position = spawn_trans.position + Vector3.up * 0.02f;
         for (int i = 0; i < 32; i++)
         {
-            GameObject gameObject = null;
-            bool flag = false;
-            if (i < num)
+            GameObject coin_prefab = null;
+            bool using_box = false;
+            if (i < box_coin_count)
             {
-                gameObject = PREFAB_GOLD_COIN_W_BOX;
-                flag = true;
+                coin_prefab = PREFAB_GOLD_COIN_W_BOX;
+                using_box = true;
             }
             else
             {
-                gameObject = PREFAB_GOLD_COIN;
+                coin_prefab = PREFAB_GOLD_COIN;
             }
-            GameObject gameObject2 = (GameObject)Instantiate(gameObject, trans_COIN_SPAWN.position, trans_COIN_SPAWN.rotation);
-            Add_New_Gold_Coin(gameObject2, flag);
-            Transform coin_trans = gameObject2.transform;
-            float num2 = 0.41f;
-            float num3 = 0.4f;
-            float num4 = -0.1f;
+            GameObject new_coin = (GameObject)Instantiate(coin_prefab, spawn_trans.position, spawn_trans.rotation);
+            Add_New_Gold_Coin(new_coin, using_box);
+            Transform coin_trans = new_coin.transform;
+            float spacing = 0.41f;
+            float row_spacing = 0.4f;
+            float z_offset = -0.1f;
             if (i < 20)
             {
-                float x = coin_trans.position.x + (float)(i % 5) * num2;
+                float x = coin_trans.position.x + (float)(i % 5) * spacing;
                 Vector3 position = coin_trans.position;
                 position.x = x;
                 coin_trans.position = position;
-                float z = coin_trans.position.z + ((float)(i / 5) * num2 + num4);
+                float z = coin_trans.position.z + ((float)(i / 5) * spacing + z_offset);
                 Vector3 position2 = coin_trans.position;
                 position2.z = z;
                 coin_trans.position = position2;
@@ -1212,13 +1212,13 @@ public class Spawner : MonoBehaviour
                 eulerAngles.z = lowerBoundInclusive2;
                 coin_trans.eulerAngles = eulerAngles;
             }
-            else if (i < num)
+            else if (i < box_coin_count)
             {
-                float x2 = coin_trans.position.x + (float)(i % 5) * num2;
+                float x2 = coin_trans.position.x + (float)(i % 5) * spacing;
                 Vector3 position3 = coin_trans.position;
                 position3.x = x2;
                 coin_trans.position = position3;
-                float z2 = coin_trans.position.z + ((float)(i / 5) * num3 + num4);
+                float z2 = coin_trans.position.z + ((float)(i / 5) * row_spacing + z_offset);
                 Vector3 position4 = coin_trans.position;
                 position4.z = z2;
                 coin_trans.position = position4;
@@ -1237,12 +1237,12 @@ public class Spawner : MonoBehaviour
             }
             else if (i < 29)
             {
-                int num5 = i - num;
-                float x4 = coin_trans.position.x + ((float)(num5 % 5) * num2 + 0.5f * num2);
+                int row_index = i - box_coin_count;
+                float x4 = coin_trans.position.x + ((float)(row_index % 5) * spacing + 0.5f * spacing);
                 Vector3 position5 = coin_trans.position;
                 position5.x = x4;
                 coin_trans.position = position5;
-                float z3 = coin_trans.position.z + (5f * num3 - num3 * 0.2f + num4);
+                float z3 = coin_trans.position.z + (5f * row_spacing - row_spacing * 0.2f + z_offset);
                 Vector3 position6 = coin_trans.position;
                 position6.z = z3;
                 coin_trans.position = position6;
@@ -1261,12 +1261,12 @@ public class Spawner : MonoBehaviour
             }
             else if (i < 32)
             {
-                int num6 = i - 29;
-                float x6 = coin_trans.position.x + ((float)(num6 % 4) * num2 + num2);
+                int row_index = i - 29;
+                float x6 = coin_trans.position.x + ((float)(row_index % 4) * spacing + spacing);
                 Vector3 position7 = coin_trans.position;
                 position7.x = x6;
                 coin_trans.position = position7;
-                float z4 = coin_trans.position.z + (6f * num3 - num3 * 0.4f + num4);
+                float z4 = coin_trans.position.z + (6f * row_spacing - row_spacing * 0.4f + z_offset);
                 Vector3 position8 = coin_trans.position;
                 position8.z = z4;
                 coin_trans.position = position8;
@@ -1283,7 +1283,7 @@ public class Spawner : MonoBehaviour
                 localScale6.y = y3;
                 coin_trans.localScale = localScale6;
             }
-            Coin coin = (Coin)gameObject2.GetComponent(typeof(Coin));
+            Coin coin = (Coin)new_coin.GetComponent(typeof(Coin));
             coin.touched_down = 1;
         }
     }
@@ -1295,87 +1295,87 @@ public class Spawner : MonoBehaviour
             return;
         }
         PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_"), SAVED_ALL_COINS_PLAYER_PREF_KEY), 1);
-        int num = 0;
+        int saved_count = 0;
         for (int i = 0; i < m_gold_coins_in_game.length; i++)
         {
             object obj = m_gold_coins_in_game[i];
-            GameObject gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
-            if (!gameObject)
+            GameObject coin_object = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+            if (!coin_object)
             {
                 m_gold_coins_in_game.RemoveAt(i--);
                 continue;
             }
-            num++;
-            float value = gameObject.transform.position.x;
+            saved_count++;
+            float value = coin_object.transform.position.x;
             PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinx"), i), value);
-            float value2 = gameObject.transform.position.y;
+            float value2 = coin_object.transform.position.y;
             PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoiny"), i), value2);
-            float value3 = gameObject.transform.position.z;
+            float value3 = coin_object.transform.position.z;
             PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinz"), i), value3);
-            float value4 = gameObject.transform.eulerAngles.x;
+            float value4 = coin_object.transform.eulerAngles.x;
             PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinax"), i), value4);
-            float value5 = gameObject.transform.eulerAngles.y;
+            float value5 = coin_object.transform.eulerAngles.y;
             PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinay"), i), value5);
-            float value6 = gameObject.transform.eulerAngles.z;
+            float value6 = coin_object.transform.eulerAngles.z;
             PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinaz"), i), value6);
         }
-        PlayerPrefs.SetInt(RuntimeServices.op_Addition(GameState.game_type, "_s_nb_coins_saved"), num);
-        num = 0;
+        PlayerPrefs.SetInt(RuntimeServices.op_Addition(GameState.game_type, "_s_nb_coins_saved"), saved_count);
+        saved_count = 0;
         for (int i = 0; i < m_gold_coins_using_box_in_game.length; i++)
         {
             object obj = m_gold_coins_using_box_in_game[i];
-            GameObject gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
-            if (!gameObject)
+            GameObject coin_object = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+            if (!coin_object)
             {
                 m_gold_coins_using_box_in_game.RemoveAt(i--);
                 continue;
             }
-            num++;
-            float value = gameObject.transform.position.x;
+            saved_count++;
+            float value = coin_object.transform.position.x;
             PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinx"), i), value);
-            float value2 = gameObject.transform.position.y;
+            float value2 = coin_object.transform.position.y;
             PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoiny"), i), value2);
-            float value3 = gameObject.transform.position.z;
+            float value3 = coin_object.transform.position.z;
             PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinz"), i), value3);
-            float value4 = gameObject.transform.eulerAngles.x;
+            float value4 = coin_object.transform.eulerAngles.x;
             PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinax"), i), value4);
-            float value5 = gameObject.transform.eulerAngles.y;
+            float value5 = coin_object.transform.eulerAngles.y;
             PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinay"), i), value5);
-            float value6 = gameObject.transform.eulerAngles.z;
+            float value6 = coin_object.transform.eulerAngles.z;
             PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinaz"), i), value6);
         }
-        PlayerPrefs.SetInt(RuntimeServices.op_Addition(GameState.game_type, "_s_b_coins_saved"), num);
+        PlayerPrefs.SetInt(RuntimeServices.op_Addition(GameState.game_type, "_s_b_coins_saved"), saved_count);
         if (!m_loaded_special_coins)
         {
             return;
         }
-        num = 0;
+        saved_count = 0;
         for (int i = 0; i < m_special_coins_in_game.length; i++)
         {
             object obj = m_special_coins_in_game[i];
-            GameObject gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
-            if (!gameObject)
+            GameObject coin_object = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+            if (!coin_object)
             {
                 m_special_coins_in_game.RemoveAt(i--);
                 continue;
             }
-            num++;
-            Coin coin = (Coin)gameObject.GetComponent(typeof(Coin));
+            saved_count++;
+            Coin coin = (Coin)coin_object.GetComponent(typeof(Coin));
             PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_type"), i), coin.m_coin_type);
-            float value7 = gameObject.transform.position.x;
+            float value7 = coin_object.transform.position.x;
             PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_x"), i), value7);
-            float value8 = gameObject.transform.position.y;
+            float value8 = coin_object.transform.position.y;
             PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_y"), i), value8);
-            float value9 = gameObject.transform.position.z;
+            float value9 = coin_object.transform.position.z;
             PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_z"), i), value9);
-            float value10 = gameObject.transform.eulerAngles.x;
+            float value10 = coin_object.transform.eulerAngles.x;
             PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_ax"), i), value10);
-            float value11 = gameObject.transform.eulerAngles.y;
+            float value11 = coin_object.transform.eulerAngles.y;
             PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_ay"), i), value11);
-            float value12 = gameObject.transform.eulerAngles.z;
+            float value12 = coin_object.transform.eulerAngles.z;
             PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_az"), i), value12);
         }
-        PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_"), SP_COINS_SAVED_PLAYER_PREF_KEY), num);
+        PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_"), SP_COINS_SAVED_PLAYER_PREF_KEY), saved_count);
     }
 
     public virtual void Save_Special_Coins_In_Game()
@@ -1384,19 +1384,19 @@ public class Spawner : MonoBehaviour
         {
             return;
         }
-        int num = 0;
+        int saved_count = 0;
         for (int i = 0; i < m_special_coins_in_game.length; i++)
         {
             object obj = m_special_coins_in_game[i];
-            GameObject gameObject = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
-            if (!gameObject)
+            GameObject coin_object = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
+            if (!coin_object)
             {
                 m_special_coins_in_game.RemoveAt(i--);
                 continue;
             }
-            num++;
-            Coin coin = (Coin)gameObject.GetComponent(typeof(Coin));
-            Transform coin_trans = gameObject.transform;
+            saved_count++;
+            Coin coin = (Coin)coin_object.GetComponent(typeof(Coin));
+            Transform coin_trans = coin_object.transform;
             PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_type"), i), coin.m_coin_type);
             float value = coin_trans.position.x;
             PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_x"), i), value);
@@ -1405,7 +1405,7 @@ public class Spawner : MonoBehaviour
             float value3 = coin_trans.position.z;
             PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_z"), i), value3);
         }
-        PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_"), SP_COINS_SAVED_PLAYER_PREF_KEY), num);
+        PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_"), SP_COINS_SAVED_PLAYER_PREF_KEY), saved_count);
     }
 
     public virtual void OnApplicationPause(bool paused)
@@ -1424,13 +1424,13 @@ public class Spawner : MonoBehaviour
 
     public virtual void Load_All_Coins()
     {
-        int num = sTools.Get_Pref(RuntimeServices.op_Addition(GameState.game_type, "_s_nb_coins_saved"), 0);
-        for (int i = 0; i < num; i++)
+        int gold_coin_count = sTools.Get_Pref(RuntimeServices.op_Addition(GameState.game_type, "_s_nb_coins_saved"), 0);
+        for (int i = 0; i < gold_coin_count; i++)
         {
-            GameObject gameObject = (GameObject)Instantiate(PREFAB_GOLD_COIN, TRANS_COIN_SPAWN.position, TRANS_COIN_SPAWN.rotation);
-            Coin coin = (Coin)gameObject.GetComponent(typeof(Coin));
+            GameObject new_coin = (GameObject)Instantiate(PREFAB_GOLD_COIN, TRANS_COIN_SPAWN.position, TRANS_COIN_SPAWN.rotation);
+            Coin coin = (Coin)new_coin.GetComponent(typeof(Coin));
             coin.touched_down = 1;
-            Transform coin_trans = gameObject.transform;
+            Transform coin_trans = new_coin.transform;
             float pref = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinx"), i), 0f);
             Vector3 position = coin_trans.position;
             position.x = pref;
@@ -1455,16 +1455,16 @@ public class Spawner : MonoBehaviour
             Vector3 eulerAngles3 = coin_trans.eulerAngles;
             eulerAngles3.z = pref6;
             coin_trans.eulerAngles = eulerAngles3;
-            Add_New_Gold_Coin(gameObject, false);
+            Add_New_Gold_Coin(new_coin, false);
             Destroy_If_Out_Of_Bounds(coin_trans);
         }
-        int num2 = sTools.Get_Pref(RuntimeServices.op_Addition(GameState.game_type, "_s_b_coins_saved"), 0);
-        for (int i = 0; i < num2; i++)
+        int box_coin_count = sTools.Get_Pref(RuntimeServices.op_Addition(GameState.game_type, "_s_b_coins_saved"), 0);
+        for (int i = 0; i < box_coin_count; i++)
         {
-            GameObject gameObject = (GameObject)Instantiate(PREFAB_GOLD_COIN_W_BOX, TRANS_COIN_SPAWN.position, TRANS_COIN_SPAWN.rotation);
-            Coin coin = (Coin)gameObject.GetComponent(typeof(Coin));
+            GameObject new_coin = (GameObject)Instantiate(PREFAB_GOLD_COIN_W_BOX, TRANS_COIN_SPAWN.position, TRANS_COIN_SPAWN.rotation);
+            Coin coin = (Coin)new_coin.GetComponent(typeof(Coin));
             coin.touched_down = 1;
-            Transform coin_trans = gameObject.transform;
+            Transform coin_trans = new_coin.transform;
             float pref7 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinx"), i), 0f);
             Vector3 position4 = coin_trans.position;
             position4.x = pref7;
@@ -1489,22 +1489,22 @@ public class Spawner : MonoBehaviour
             Vector3 eulerAngles6 = coin_trans.eulerAngles;
             eulerAngles6.z = pref12;
             coin_trans.eulerAngles = eulerAngles6;
-            Add_New_Gold_Coin(gameObject, true);
+            Add_New_Gold_Coin(new_coin, true);
             Destroy_If_Out_Of_Bounds(coin_trans);
         }
-        int pref13 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_"), SP_COINS_SAVED_PLAYER_PREF_KEY), 0);
-        if (pref13 > 10)
+        int special_coin_count = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_"), SP_COINS_SAVED_PLAYER_PREF_KEY), 0);
+        if (special_coin_count > 10)
         {
-            pref13 = 10;
+            special_coin_count = 10;
         }
-        for (int i = 0; i < pref13; i++)
+        for (int i = 0; i < special_coin_count; i++)
         {
-            int pref14 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_type"), i), 1);
-            GameObject gameObject2 = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[pref14], TRANS_COIN_SPAWN.position, TRANS_COIN_SPAWN.rotation);
-            Transform transform2 = gameObject2.transform;
-            Coin coin = (Coin)gameObject2.GetComponent(typeof(Coin));
-            coin.Set_Coin_Type(pref14);
-            Add_New_Special_Coin(gameObject2);
+            int coin_type = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_type"), i), 1);
+            GameObject new_coin = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[coin_type], TRANS_COIN_SPAWN.position, TRANS_COIN_SPAWN.rotation);
+            Transform transform2 = new_coin.transform;
+            Coin coin = (Coin)new_coin.GetComponent(typeof(Coin));
+            coin.Set_Coin_Type(coin_type);
+            Add_New_Special_Coin(new_coin);
             if (coin.Is_Giant_Coin())
             {
                 coin.touched_down = 1;
@@ -1551,20 +1551,20 @@ public class Spawner : MonoBehaviour
 
     public virtual void Destroy_If_Out_Of_Bounds(Transform coin_transform)
     {
-        bool flag = false;
+        bool out_of_bounds = false;
         if (coin_transform.position.x < LOAD_MIN_X || !(coin_transform.position.x <= LOAD_MAX_X))
         {
-            flag = true;
+            out_of_bounds = true;
         }
         if (coin_transform.position.y < LOAD_MIN_Y || !(coin_transform.position.y <= LOAD_MAX_Y))
         {
-            flag = true;
+            out_of_bounds = true;
         }
         if (coin_transform.position.z < LOAD_MIN_Z || !(coin_transform.position.z <= LOAD_MAX_Z))
         {
-            flag = true;
+            out_of_bounds = true;
         }
-        if (flag)
+        if (out_of_bounds)
         {
             Remove_Coin(((Component)coin_transform).gameObject);
         }
@@ -1572,9 +1572,9 @@ public class Spawner : MonoBehaviour
 
     public virtual GameObject SpawnSpecialCoin(int coinType, float posXWorld, float posYWorld, float posZWorld, float rotationX, float rotationY, float rotationZ, bool play_SFX, bool play_sparkle)
     {
-        GameObject gameObject = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[coinType], new Vector3(posXWorld, posYWorld, posZWorld), Quaternion.Euler(rotationX, rotationY, rotationZ));
-        Add_New_Special_Coin(gameObject);
-        Coin coin = (Coin)gameObject.GetComponent(typeof(Coin));
+        GameObject new_coin = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[coinType], new Vector3(posXWorld, posYWorld, posZWorld), Quaternion.Euler(rotationX, rotationY, rotationZ));
+        Add_New_Special_Coin(new_coin);
+        Coin coin = (Coin)new_coin.GetComponent(typeof(Coin));
         coin.Set_Coin_Type(coinType);
         if (play_sparkle)
         {
@@ -1591,9 +1591,9 @@ public class Spawner : MonoBehaviour
                 GameState.sound_script.play_character_sfx("create_ninja_coin");
             }
         }
-        StartCoroutine_Auto(scale_special_coin(gameObject));
+        StartCoroutine_Auto(scale_special_coin(new_coin));
         Save_Special_Coins_In_Game();
-        return gameObject;
+        return new_coin;
     }
 
     public virtual IEnumerator scale_special_coin(GameObject coin)
@@ -1622,16 +1622,16 @@ public class Spawner : MonoBehaviour
 
     public virtual void SpawnNinjaCoin()
     {
-        float num = Random.Range(-0.4f, 0.4f);
-        SpawnSpecialCoin(COIN_PREFAB_INDEX_PURPLE, num, 0.3f, 0.6f, 90f, 0f, 0f, true, true);
+        float pos_x = Random.Range(-0.4f, 0.4f);
+        SpawnSpecialCoin(COIN_PREFAB_INDEX_PURPLE, pos_x, 0.3f, 0.6f, 90f, 0f, 0f, true, true);
         if (!NINJA_COIN_POOF_PARTICLE_FX)
         {
             return;
         }
-        GameObject gameObject = (GameObject)Instantiate(NINJA_COIN_POOF_PARTICLE_FX, new Vector3(num, 0f, 0.6f), Quaternion.identity);
-        if ((bool)gameObject)
+        GameObject poof_fx = (GameObject)Instantiate(NINJA_COIN_POOF_PARTICLE_FX, new Vector3(pos_x, 0f, 0.6f), Quaternion.identity);
+        if ((bool)poof_fx)
         {
-            ParticleEmitter particleEmitter = gameObject.GetComponent(typeof(ParticleEmitter)) as ParticleEmitter;
+            ParticleEmitter particleEmitter = poof_fx.GetComponent(typeof(ParticleEmitter)) as ParticleEmitter;
             if ((bool)particleEmitter)
             {
                 particleEmitter.emit = true;
@@ -1641,14 +1641,14 @@ public class Spawner : MonoBehaviour
 
     public virtual void spawn_trap_reward_coins(float height)
     {
-        GameObject gameObject = GameObject.Find("Trap_Door");
-        GameObject gameObject2 = null;
+        GameObject trap_door = GameObject.Find("Trap_Door");
+        GameObject reward_coin = null;
         height += 1.26f;
-        gameObject2 = SpawnSpecialCoin(COIN_PREFAB_INDEX_SILVER, 0.25f, height, -1.2f, 90f, 0f, 0f, false, false);
-        gameObject2.transform.parent = gameObject.transform;
-        gameObject2 = SpawnSpecialCoin(COIN_PREFAB_INDEX_SILVER, -0.25f, height, -1.2f, 90f, 0f, 0f, false, false);
-        gameObject2.transform.parent = gameObject.transform;
-        gameObject2 = SpawnSpecialCoin(COIN_PREFAB_INDEX_SILVER, 0f, height, -0.8f, 90f, 0f, 0f, false, false);
-        gameObject2.transform.parent = gameObject.transform;
+        reward_coin = SpawnSpecialCoin(COIN_PREFAB_INDEX_SILVER, 0.25f, height, -1.2f, 90f, 0f, 0f, false, false);
+        reward_coin.transform.parent = trap_door.transform;
+        reward_coin = SpawnSpecialCoin(COIN_PREFAB_INDEX_SILVER, -0.25f, height, -1.2f, 90f, 0f, 0f, false, false);
+        reward_coin.transform.parent = trap_door.transform;
+        reward_coin = SpawnSpecialCoin(COIN_PREFAB_INDEX_SILVER, 0f, height, -0.8f, 90f, 0f, 0f, false, false);
+        reward_coin.transform.parent = trap_door.transform;
     }
 }
