@@ -167,7 +167,7 @@ public class Spawner : MonoBehaviour
         int indexOfSpecialCoinPrefabFromCoinName = GetIndexOfSpecialCoinPrefabFromCoinName(coinName);
         if (indexOfSpecialCoinPrefabFromCoinName == -1)
         {
-            Debug.Log(RuntimeServices.op_Addition("Could not retrieve prefab: ", coinName));
+            Debug.Log("Could not retrieve prefab: " + coinName);
             return null;
         }
         return SPECIAL_COIN_PREFABS[indexOfSpecialCoinPrefabFromCoinName];
@@ -184,7 +184,7 @@ public class Spawner : MonoBehaviour
             }
             index++;
         }
-        Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Could not find coin type: ", coinName), " in the list of prefabs."));
+        Debug.Log("Could not find coin type: " + coinName + " in the list of prefabs.");
         return -1;
     }
 
@@ -203,7 +203,7 @@ public class Spawner : MonoBehaviour
     public virtual void Start_Spawner()
     {
         bool should_spawn_coins = false;
-        if (sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_"), SAVED_ALL_COINS_PLAYER_PREF_KEY), 0) == 1)
+        if (sTools.Get_Pref(GameState.game_type + "_" + SAVED_ALL_COINS_PLAYER_PREF_KEY, 0) == 1)
         {
             Load_All_Coins();
             if (m_gold_coins_using_box_in_game.length + m_gold_coins_in_game.length <= 5)
@@ -259,11 +259,11 @@ public class Spawner : MonoBehaviour
                 }
             }
         }
-        if (1 == sTools.Get_Pref(RuntimeServices.op_Addition(GameState.game_type, "_not_a_fresh_install"), 0))
+        if (1 == sTools.Get_Pref(GameState.game_type + "_not_a_fresh_install", 0))
         {
             return;
         }
-        sTools.Set_Pref(RuntimeServices.op_Addition(GameState.game_type, "_not_a_fresh_install"), 1);
+        sTools.Set_Pref(GameState.game_type + "_not_a_fresh_install", 1);
         if (GameState.game_type == "China")
         {
             SpawnStartupObjectsForChina();
@@ -278,7 +278,7 @@ public class Spawner : MonoBehaviour
         }
         else
         {
-            Debug.Log(RuntimeServices.op_Addition("Unknown game type: ", GameState.game_type));
+            Debug.Log("Unknown game type: " + GameState.game_type);
         }
     }
 
@@ -463,9 +463,9 @@ public class Spawner : MonoBehaviour
     public virtual IEnumerator Spawn_Giant_Coin()
     {
         bool expected_active = true;
-        int giant_coin_drop_count_for_dragon_fall = sTools.Get_Pref(RuntimeServices.op_Addition(GameState.game_type, "_giant_coin_drop_count_for_dragon_fall"), 0);
+        int giant_coin_drop_count_for_dragon_fall = sTools.Get_Pref(GameState.game_type + "_giant_coin_drop_count_for_dragon_fall", 0);
         giant_coin_drop_count_for_dragon_fall++;
-        sTools.Set_Pref(RuntimeServices.op_Addition(GameState.game_type, "_giant_coin_drop_count_for_dragon_fall"), giant_coin_drop_count_for_dragon_fall);
+        sTools.Set_Pref(GameState.game_type + "_giant_coin_drop_count_for_dragon_fall", giant_coin_drop_count_for_dragon_fall);
         if ((bool)StaticDragon)
         {
             DragonStaticBehavior dsb = (DragonStaticBehavior)StaticDragon.GetComponent(typeof(DragonStaticBehavior));
@@ -729,7 +729,7 @@ public class Spawner : MonoBehaviour
             }
         }
         Destroy(coin);
-        Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Warning: Could not find ", coin.name), " in m_coins_in_game"));
+        Debug.Log("Warning: Could not find " + coin.name + " in m_coins_in_game");
     }
 
     public virtual void Setup_Gold_Coin_Friction()
@@ -1294,7 +1294,7 @@ public class Spawner : MonoBehaviour
         {
             return;
         }
-        PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_"), SAVED_ALL_COINS_PLAYER_PREF_KEY), 1);
+        PlayerPrefs.SetInt(GameState.game_type + "_" + SAVED_ALL_COINS_PLAYER_PREF_KEY, 1);
         int saved_count = 0;
         for (int i = 0; i < m_gold_coins_in_game.length; i++)
         {
@@ -1307,19 +1307,19 @@ public class Spawner : MonoBehaviour
             }
             saved_count++;
             float value = coin_object.transform.position.x;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinx"), i), value);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_nbCoinx" + i, value);
             float value2 = coin_object.transform.position.y;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoiny"), i), value2);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_nbCoiny" + i, value2);
             float value3 = coin_object.transform.position.z;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinz"), i), value3);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_nbCoinz" + i, value3);
             float value4 = coin_object.transform.eulerAngles.x;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinax"), i), value4);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_nbCoinax" + i, value4);
             float value5 = coin_object.transform.eulerAngles.y;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinay"), i), value5);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_nbCoinay" + i, value5);
             float value6 = coin_object.transform.eulerAngles.z;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinaz"), i), value6);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_nbCoinaz" + i, value6);
         }
-        PlayerPrefs.SetInt(RuntimeServices.op_Addition(GameState.game_type, "_s_nb_coins_saved"), saved_count);
+        PlayerPrefs.SetInt(GameState.game_type + "_s_nb_coins_saved", saved_count);
         saved_count = 0;
         for (int i = 0; i < m_gold_coins_using_box_in_game.length; i++)
         {
@@ -1332,19 +1332,19 @@ public class Spawner : MonoBehaviour
             }
             saved_count++;
             float value = coin_object.transform.position.x;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinx"), i), value);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_bCoinx" + i, value);
             float value2 = coin_object.transform.position.y;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoiny"), i), value2);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_bCoiny" + i, value2);
             float value3 = coin_object.transform.position.z;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinz"), i), value3);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_bCoinz" + i, value3);
             float value4 = coin_object.transform.eulerAngles.x;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinax"), i), value4);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_bCoinax" + i, value4);
             float value5 = coin_object.transform.eulerAngles.y;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinay"), i), value5);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_bCoinay" + i, value5);
             float value6 = coin_object.transform.eulerAngles.z;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinaz"), i), value6);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_bCoinaz" + i, value6);
         }
-        PlayerPrefs.SetInt(RuntimeServices.op_Addition(GameState.game_type, "_s_b_coins_saved"), saved_count);
+        PlayerPrefs.SetInt(GameState.game_type + "_s_b_coins_saved", saved_count);
         if (!m_loaded_special_coins)
         {
             return;
@@ -1361,21 +1361,21 @@ public class Spawner : MonoBehaviour
             }
             saved_count++;
             Coin coin = (Coin)coin_object.GetComponent(typeof(Coin));
-            PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_type"), i), coin.m_coin_type);
+            PlayerPrefs.SetInt(GameState.game_type + "_s_sp_coin_type" + i, coin.m_coin_type);
             float value7 = coin_object.transform.position.x;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_x"), i), value7);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_sp_coin_x" + i, value7);
             float value8 = coin_object.transform.position.y;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_y"), i), value8);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_sp_coin_y" + i, value8);
             float value9 = coin_object.transform.position.z;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_z"), i), value9);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_sp_coin_z" + i, value9);
             float value10 = coin_object.transform.eulerAngles.x;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_ax"), i), value10);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_sp_coin_ax" + i, value10);
             float value11 = coin_object.transform.eulerAngles.y;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_ay"), i), value11);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_sp_coin_ay" + i, value11);
             float value12 = coin_object.transform.eulerAngles.z;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_az"), i), value12);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_sp_coin_az" + i, value12);
         }
-        PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_"), SP_COINS_SAVED_PLAYER_PREF_KEY), saved_count);
+        PlayerPrefs.SetInt(GameState.game_type + "_" + SP_COINS_SAVED_PLAYER_PREF_KEY, saved_count);
     }
 
     public virtual void Save_Special_Coins_In_Game()
@@ -1397,22 +1397,22 @@ public class Spawner : MonoBehaviour
             saved_count++;
             Coin coin = (Coin)coin_object.GetComponent(typeof(Coin));
             Transform coin_trans = coin_object.transform;
-            PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_type"), i), coin.m_coin_type);
+            PlayerPrefs.SetInt(GameState.game_type + "_s_sp_coin_type" + i, coin.m_coin_type);
             float value = coin_trans.position.x;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_x"), i), value);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_sp_coin_x" + i, value);
             float value2 = coin_trans.position.y;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_y"), i), value2);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_sp_coin_y" + i, value2);
             float value3 = coin_trans.position.z;
-            PlayerPrefs.SetFloat(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_z"), i), value3);
+            PlayerPrefs.SetFloat(GameState.game_type + "_s_sp_coin_z" + i, value3);
         }
-        PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_"), SP_COINS_SAVED_PLAYER_PREF_KEY), saved_count);
+        PlayerPrefs.SetInt(GameState.game_type + "_" + SP_COINS_SAVED_PLAYER_PREF_KEY, saved_count);
     }
 
     public virtual void OnApplicationPause(bool paused)
     {
         if (paused)
         {
-            PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_"), TOTAL_COINS_PLAYER_PREF_KEY), GameState.player_coins);
+            PlayerPrefs.SetInt(GameState.game_type + "_" + TOTAL_COINS_PLAYER_PREF_KEY, GameState.player_coins);
             Save_All_Coins();
         }
     }
@@ -1424,82 +1424,82 @@ public class Spawner : MonoBehaviour
 
     public virtual void Load_All_Coins()
     {
-        int gold_coin_count = sTools.Get_Pref(RuntimeServices.op_Addition(GameState.game_type, "_s_nb_coins_saved"), 0);
+        int gold_coin_count = sTools.Get_Pref(GameState.game_type + "_s_nb_coins_saved", 0);
         for (int i = 0; i < gold_coin_count; i++)
         {
             GameObject new_coin = (GameObject)Instantiate(PREFAB_GOLD_COIN, TRANS_COIN_SPAWN.position, TRANS_COIN_SPAWN.rotation);
             Coin coin = (Coin)new_coin.GetComponent(typeof(Coin));
             coin.touched_down = 1;
             Transform coin_trans = new_coin.transform;
-            float pref = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinx"), i), 0f);
+            float pref = sTools.Get_Pref(GameState.game_type + "_s_nbCoinx" + i, 0f);
             Vector3 position = coin_trans.position;
             position.x = pref;
             coin_trans.position = position;
-            float pref2 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoiny"), i), 0f);
+            float pref2 = sTools.Get_Pref(GameState.game_type + "_s_nbCoiny" + i, 0f);
             Vector3 position2 = coin_trans.position;
             position2.y = pref2;
             coin_trans.position = position2;
-            float pref3 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinz"), i), 0f);
+            float pref3 = sTools.Get_Pref(GameState.game_type + "_s_nbCoinz" + i, 0f);
             Vector3 position3 = coin_trans.position;
             position3.z = pref3;
             coin_trans.position = position3;
-            float pref4 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinax"), i), 0f);
+            float pref4 = sTools.Get_Pref(GameState.game_type + "_s_nbCoinax" + i, 0f);
             Vector3 eulerAngles = coin_trans.eulerAngles;
             eulerAngles.x = pref4;
             coin_trans.eulerAngles = eulerAngles;
-            float pref5 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinay"), i), 0f);
+            float pref5 = sTools.Get_Pref(GameState.game_type + "_s_nbCoinay" + i, 0f);
             Vector3 eulerAngles2 = coin_trans.eulerAngles;
             eulerAngles2.y = pref5;
             coin_trans.eulerAngles = eulerAngles2;
-            float pref6 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_nbCoinaz"), i), 0f);
+            float pref6 = sTools.Get_Pref(GameState.game_type + "_s_nbCoinaz" + i, 0f);
             Vector3 eulerAngles3 = coin_trans.eulerAngles;
             eulerAngles3.z = pref6;
             coin_trans.eulerAngles = eulerAngles3;
             Add_New_Gold_Coin(new_coin, false);
             Destroy_If_Out_Of_Bounds(coin_trans);
         }
-        int box_coin_count = sTools.Get_Pref(RuntimeServices.op_Addition(GameState.game_type, "_s_b_coins_saved"), 0);
+        int box_coin_count = sTools.Get_Pref(GameState.game_type + "_s_b_coins_saved", 0);
         for (int i = 0; i < box_coin_count; i++)
         {
             GameObject new_coin = (GameObject)Instantiate(PREFAB_GOLD_COIN_W_BOX, TRANS_COIN_SPAWN.position, TRANS_COIN_SPAWN.rotation);
             Coin coin = (Coin)new_coin.GetComponent(typeof(Coin));
             coin.touched_down = 1;
             Transform coin_trans = new_coin.transform;
-            float pref7 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinx"), i), 0f);
+            float pref7 = sTools.Get_Pref(GameState.game_type + "_s_bCoinx" + i, 0f);
             Vector3 position4 = coin_trans.position;
             position4.x = pref7;
             coin_trans.position = position4;
-            float pref8 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoiny"), i), 0f);
+            float pref8 = sTools.Get_Pref(GameState.game_type + "_s_bCoiny" + i, 0f);
             Vector3 position5 = coin_trans.position;
             position5.y = pref8;
             coin_trans.position = position5;
-            float pref9 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinz"), i), 0f);
+            float pref9 = sTools.Get_Pref(GameState.game_type + "_s_bCoinz" + i, 0f);
             Vector3 position6 = coin_trans.position;
             position6.z = pref9;
             coin_trans.position = position6;
-            float pref10 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinax"), i), 0f);
+            float pref10 = sTools.Get_Pref(GameState.game_type + "_s_bCoinax" + i, 0f);
             Vector3 eulerAngles4 = coin_trans.eulerAngles;
             eulerAngles4.x = pref10;
             coin_trans.eulerAngles = eulerAngles4;
-            float pref11 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinay"), i), 0f);
+            float pref11 = sTools.Get_Pref(GameState.game_type + "_s_bCoinay" + i, 0f);
             Vector3 eulerAngles5 = coin_trans.eulerAngles;
             eulerAngles5.y = pref11;
             coin_trans.eulerAngles = eulerAngles5;
-            float pref12 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_bCoinaz"), i), 0f);
+            float pref12 = sTools.Get_Pref(GameState.game_type + "_s_bCoinaz" + i, 0f);
             Vector3 eulerAngles6 = coin_trans.eulerAngles;
             eulerAngles6.z = pref12;
             coin_trans.eulerAngles = eulerAngles6;
             Add_New_Gold_Coin(new_coin, true);
             Destroy_If_Out_Of_Bounds(coin_trans);
         }
-        int special_coin_count = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_"), SP_COINS_SAVED_PLAYER_PREF_KEY), 0);
+        int special_coin_count = sTools.Get_Pref(GameState.game_type + "_" + SP_COINS_SAVED_PLAYER_PREF_KEY, 0);
         if (special_coin_count > 10)
         {
             special_coin_count = 10;
         }
         for (int i = 0; i < special_coin_count; i++)
         {
-            int coin_type = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_type"), i), 1);
+            int coin_type = sTools.Get_Pref(GameState.game_type + "_s_sp_coin_type" + i, 1);
             GameObject new_coin = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[coin_type], TRANS_COIN_SPAWN.position, TRANS_COIN_SPAWN.rotation);
             Transform transform2 = new_coin.transform;
             Coin coin = (Coin)new_coin.GetComponent(typeof(Coin));
@@ -1520,27 +1520,27 @@ public class Spawner : MonoBehaviour
                 localScale2.y = y;
                 transform2.localScale = localScale2;
             }
-            float pref15 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_x"), i), 0f);
+            float pref15 = sTools.Get_Pref(GameState.game_type + "_s_sp_coin_x" + i, 0f);
             Vector3 position7 = transform2.position;
             position7.x = pref15;
             transform2.position = position7;
-            float pref16 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_y"), i), 0f);
+            float pref16 = sTools.Get_Pref(GameState.game_type + "_s_sp_coin_y" + i, 0f);
             Vector3 position8 = transform2.position;
             position8.y = pref16;
             transform2.position = position8;
-            float pref17 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_z"), i), 0f);
+            float pref17 = sTools.Get_Pref(GameState.game_type + "_s_sp_coin_z" + i, 0f);
             Vector3 position9 = transform2.position;
             position9.z = pref17;
             transform2.position = position9;
-            float pref18 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_ax"), i), 0f);
+            float pref18 = sTools.Get_Pref(GameState.game_type + "_s_sp_coin_ax" + i, 0f);
             Vector3 eulerAngles7 = transform2.eulerAngles;
             eulerAngles7.x = pref18;
             transform2.eulerAngles = eulerAngles7;
-            float pref19 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_ay"), i), 0f);
+            float pref19 = sTools.Get_Pref(GameState.game_type + "_s_sp_coin_ay" + i, 0f);
             Vector3 eulerAngles8 = transform2.eulerAngles;
             eulerAngles8.y = pref19;
             transform2.eulerAngles = eulerAngles8;
-            float pref20 = sTools.Get_Pref(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameState.game_type, "_s_sp_coin_az"), i), 0f);
+            float pref20 = sTools.Get_Pref(GameState.game_type + "_s_sp_coin_az" + i, 0f);
             Vector3 eulerAngles9 = transform2.eulerAngles;
             eulerAngles9.z = pref20;
             transform2.eulerAngles = eulerAngles9;
