@@ -225,7 +225,7 @@ public class Spawner : MonoBehaviour
             if (GameState.game_type == "Japan")
             {
                 GameState gameState = Camera.main.GetComponent(typeof(GameState)) as GameState;
-                if ((bool)gameState)
+                if (gameState)
                 {
                     if (!GameState.m_machine_is_locked)
                     {
@@ -244,7 +244,7 @@ public class Spawner : MonoBehaviour
             else if (GameState.game_type == "Europe")
             {
                 GameState gameState = Camera.main.GetComponent(typeof(GameState)) as GameState;
-                if ((bool)gameState)
+                if (gameState)
                 {
                     if (!GameState.m_machine_is_locked)
                     {
@@ -466,10 +466,10 @@ public class Spawner : MonoBehaviour
         int giant_coin_drop_count_for_dragon_fall = sTools.Get_Pref(GameState.game_type + "_giant_coin_drop_count_for_dragon_fall", 0);
         giant_coin_drop_count_for_dragon_fall++;
         sTools.Set_Pref(GameState.game_type + "_giant_coin_drop_count_for_dragon_fall", giant_coin_drop_count_for_dragon_fall);
-        if ((bool)StaticDragon)
+        if (StaticDragon)
         {
             DragonStaticBehavior dsb = (DragonStaticBehavior)StaticDragon.GetComponent(typeof(DragonStaticBehavior));
-            if (GameState.game_type == "China" && StaticDragon.active == expected_active && (bool)dsb && Mathf.Approximately(dsb.my_alpha(), 1f) && (giant_coin_drop_count_for_dragon_fall - 2) % ABTestFunctions.m_giant_coin_dragon_frequency == 0)
+            if (GameState.game_type == "China" && StaticDragon.active == expected_active && dsb && Mathf.Approximately(dsb.my_alpha(), 1f) && (giant_coin_drop_count_for_dragon_fall - 2) % ABTestFunctions.m_giant_coin_dragon_frequency == 0)
             {
                 giantCoinAnimationComponent.StartAnimation();
                 yield break;
@@ -648,7 +648,7 @@ public class Spawner : MonoBehaviour
         if (!(coin.transform.position.z - MIN_Z_FOR_QUAKE <= 0f))
         {
             yield return new WaitForSeconds(distance_from_coin_drop_area * 0.15f);
-            if ((bool)coin && !(coin.transform.position.z - MIN_Z_FOR_QUAKE <= 0f))
+            if (coin && !(coin.transform.position.z - MIN_Z_FOR_QUAKE <= 0f))
             {
                 coin.rigidbody.velocity = coin.rigidbody.velocity + EARTH_QUAKE_VELOCITY;
             }
@@ -685,7 +685,7 @@ public class Spawner : MonoBehaviour
         int index;
         if (coin_script.m_coin_type == 0)
         {
-            if ((bool)(BoxCollider)coin.GetComponent(typeof(BoxCollider)))
+            if (coin.GetComponent(typeof(BoxCollider)))
             {
                 index = 0;
                 while (index < m_gold_coins_using_box_in_game.length)
@@ -878,7 +878,7 @@ public class Spawner : MonoBehaviour
         }
         for (int i = 0; i < 3; i++)
         {
-            if ((bool)new_special_coin)
+            if (new_special_coin)
             {
                 float x = new_special_coin.transform.localScale.x * scale_multiplier;
                 Vector3 localScale = new_special_coin.transform.localScale;
@@ -916,16 +916,16 @@ public class Spawner : MonoBehaviour
             coin_types = new Array(coin_type_count + 1);
             for (int i = 0; i < coin_type_count; i++)
             {
-                coin_types[i] = (object)(i + 1);
+                coin_types[i] = i + 1;
             }
-            coin_types[coin_type_count] = (object)COIN_PREFAB_INDEX_BRONZE;
+            coin_types[coin_type_count] = COIN_PREFAB_INDEX_BRONZE;
         }
         else
         {
             coin_types = new Array(coin_type_count);
             for (int j = 0; j < coin_type_count; j++)
             {
-                coin_types[j] = (object)(j + 1);
+                coin_types[j] = j + 1;
             }
         }
         int indexToSpawnSpecialCoin = Random.Range(0, coin_types.length);
@@ -953,10 +953,10 @@ public class Spawner : MonoBehaviour
             {
                 object obj = m_special_coins_in_game[i];
                 GameObject special_coin = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
-                if ((bool)special_coin)
+                if (special_coin)
                 {
                     Coin coin = (Coin)special_coin.GetComponent(typeof(Coin));
-                    if ((bool)coin && coin.m_coin_type == COIN_PREFAB_INDEX_TEAL)
+                    if (coin && coin.m_coin_type == COIN_PREFAB_INDEX_TEAL)
                     {
                         teal_coin_in_game = true;
                     }
@@ -1566,7 +1566,7 @@ public class Spawner : MonoBehaviour
         }
         if (out_of_bounds)
         {
-            Remove_Coin(((Component)coin_transform).gameObject);
+            Remove_Coin(coin_transform.gameObject);
         }
     }
 
@@ -1605,7 +1605,7 @@ public class Spawner : MonoBehaviour
         }
         for (int i = 0; i < 3; i++)
         {
-            if ((bool)coin)
+            if (coin)
             {
                 float x = coin.transform.localScale.x * scale_multiplier;
                 Vector3 localScale = coin.transform.localScale;
@@ -1629,10 +1629,10 @@ public class Spawner : MonoBehaviour
             return;
         }
         GameObject poof_fx = (GameObject)Instantiate(NINJA_COIN_POOF_PARTICLE_FX, new Vector3(pos_x, 0f, 0.6f), Quaternion.identity);
-        if ((bool)poof_fx)
+        if (poof_fx)
         {
             ParticleEmitter particleEmitter = poof_fx.GetComponent(typeof(ParticleEmitter)) as ParticleEmitter;
-            if ((bool)particleEmitter)
+            if (particleEmitter)
             {
                 particleEmitter.emit = true;
             }
