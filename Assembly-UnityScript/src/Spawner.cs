@@ -1082,90 +1082,75 @@ public class Spawner : MonoBehaviour
             {
                 if (i < 36)
                 {
-                    float x = coin_trans.position.x + ((float)(i % 6) * spacing + x_offset);
                     Vector3 position = coin_trans.position;
-                    position.x = x;
+                    position.x = coin_trans.position.x + ((float)(i % 6) * spacing + x_offset);
                     coin_trans.position = position;
-                    float z = coin_trans.position.z + ((float)(i / 6) * spacing + z_offset);
                     Vector3 position2 = coin_trans.position;
-                    position2.z = z;
+                    position2.z = coin_trans.position.z + ((float)(i / 6) * spacing + z_offset);
                     coin_trans.position = position2;
                 }
                 else if (i < 41)
                 {
                     int row_index = i - 36;
-                    float x2 = coin_trans.position.x + ((float)(row_index % 6) * spacing + 0.5f * spacing + x_offset);
                     Vector3 position3 = coin_trans.position;
-                    position3.x = x2;
+                    position3.x = coin_trans.position.x + ((float)(row_index % 6) * spacing + 0.5f * spacing + x_offset);
                     coin_trans.position = position3;
-                    float z2 = coin_trans.position.z + (6f * spacing - spacing * 0.2f + z_offset);
                     Vector3 position4 = coin_trans.position;
-                    position4.z = z2;
+                    position4.z = coin_trans.position.z + (6f * spacing - spacing * 0.2f + z_offset);
                     coin_trans.position = position4;
                 }
                 else if (i < 45)
                 {
                     int row_index = i - 41;
-                    float x3 = coin_trans.position.x + ((float)(row_index % 5) * spacing + spacing + x_offset);
                     Vector3 position5 = coin_trans.position;
-                    position5.x = x3;
+                    position5.x = coin_trans.position.x + ((float)(row_index % 5) * spacing + spacing + x_offset);
                     coin_trans.position = position5;
-                    float z3 = coin_trans.position.z + (7f * spacing - spacing * 0.2f + z_offset);
                     Vector3 position6 = coin_trans.position;
-                    position6.z = z3;
+                    position6.z = coin_trans.position.z + (7f * spacing - spacing * 0.2f + z_offset);
                     coin_trans.position = position6;
                 }
             }
             else if (i < 30)
             {
-                float x4 = coin_trans.position.x + ((float)(i % 6) * spacing + x_offset);
                 Vector3 position7 = coin_trans.position;
-                position7.x = x4;
+                position7.x = coin_trans.position.x + ((float)(i % 6) * spacing + x_offset);
                 coin_trans.position = position7;
-                float z4 = coin_trans.position.z + ((float)(i / 6) * spacing + z_offset);
                 Vector3 position8 = coin_trans.position;
-                position8.z = z4;
+                position8.z = coin_trans.position.z + ((float)(i / 6) * spacing + z_offset);
                 coin_trans.position = position8;
             }
             else if (i < 35)
             {
                 int row_index = i - 30;
-                float x5 = coin_trans.position.x + ((float)(row_index % 5) * spacing + 0.5f * spacing + x_offset);
                 Vector3 position9 = coin_trans.position;
-                position9.x = x5;
+                position9.x = coin_trans.position.x + ((float)(row_index % 5) * spacing + 0.5f * spacing + x_offset);
                 coin_trans.position = position9;
-                float z5 = coin_trans.position.z + (5f * spacing - spacing * 0.2f + z_offset);
                 Vector3 position10 = coin_trans.position;
-                position10.z = z5;
+                position10.z = coin_trans.position.z + (5f * spacing - spacing * 0.2f + z_offset);
                 coin_trans.position = position10;
             }
             else if (i < 39)
             {
                 int row_index = i - 35;
-                float x6 = coin_trans.position.x + ((float)(row_index % 4) * spacing + spacing + x_offset);
                 Vector3 position11 = coin_trans.position;
-                position11.x = x6;
+                position11.x = coin_trans.position.x + ((float)(row_index % 4) * spacing + spacing + x_offset);
                 coin_trans.position = position11;
-                float z6 = coin_trans.position.z + (6f * spacing - spacing * 0.3f + z_offset);
                 Vector3 position12 = coin_trans.position;
-                position12.z = z6;
+                position12.z = coin_trans.position.z + (6f * spacing - spacing * 0.3f + z_offset);
                 coin_trans.position = position12;
             }
             else if (i < 42)
             {
                 int row_index = i - 39;
-                float x7 = coin_trans.position.x + ((float)(row_index % 3) * spacing + 1.5f * spacing + x_offset);
                 Vector3 position13 = coin_trans.position;
-                position13.x = x7;
+                position13.x = coin_trans.position.x + ((float)(row_index % 3) * spacing + 1.5f * spacing + x_offset);
                 coin_trans.position = position13;
-                float z7 = coin_trans.position.z + (7f * spacing - spacing * 0.4f + z_offset);
                 Vector3 position14 = coin_trans.position;
-                position14.z = z7;
+                position14.z = coin_trans.position.z + (7f * spacing - spacing * 0.4f + z_offset);
                 coin_trans.position = position14;
             }
-            int z_angle = Random.Range(0, 360);
             Vector3 eulerAngles = coin_trans.eulerAngles;
-            eulerAngles.z = z_angle;
+            eulerAngles.z = Random.Range(0, 360);
             coin_trans.eulerAngles = eulerAngles;
             Coin coin = (Coin)new_coin.GetComponent(typeof(Coin));
             StartCoroutine_Auto(coin.Temporary_Drag_Increase());
@@ -1199,32 +1184,26 @@ public class Spawner : MonoBehaviour
             float z_offset = -0.1f;
             if (i < 20)
             {
-                float x = coin_trans.position.x + (float)(i % 5) * spacing;
                 Vector3 position = coin_trans.position;
-                position.x = x;
+                position.x = coin_trans.position.x + (float)(i % 5) * spacing;
                 coin_trans.position = position;
-                float z = coin_trans.position.z + ((float)(i / 5) * spacing + z_offset);
                 Vector3 position2 = coin_trans.position;
-                position2.z = z;
+                position2.z = coin_trans.position.z + ((float)(i / 5) * spacing + z_offset);
                 coin_trans.position = position2;
-                int lowerBoundInclusive2 = Random.Range(0, 360);
                 Vector3 eulerAngles = coin_trans.eulerAngles;
-                eulerAngles.z = lowerBoundInclusive2;
+                eulerAngles.z = Random.Range(0, 360);
                 coin_trans.eulerAngles = eulerAngles;
             }
             else if (i < box_coin_count)
             {
-                float x2 = coin_trans.position.x + (float)(i % 5) * spacing;
                 Vector3 position3 = coin_trans.position;
-                position3.x = x2;
+                position3.x = coin_trans.position.x + (float)(i % 5) * spacing;
                 coin_trans.position = position3;
-                float z2 = coin_trans.position.z + ((float)(i / 5) * row_spacing + z_offset);
                 Vector3 position4 = coin_trans.position;
-                position4.z = z2;
+                position4.z = coin_trans.position.z + ((float)(i / 5) * row_spacing + z_offset);
                 coin_trans.position = position4;
-                int lowerBoundInclusive3 = Random.Range(0, 360);
                 Vector3 eulerAngles2 = coin_trans.eulerAngles;
-                eulerAngles2.z = lowerBoundInclusive3;
+                eulerAngles2.z = Random.Range(0, 360);
                 coin_trans.eulerAngles = eulerAngles2;
                 float x3 = coin_trans.localScale.x * 0.94f;
                 Vector3 localScale = coin_trans.localScale;
@@ -1238,17 +1217,14 @@ public class Spawner : MonoBehaviour
             else if (i < 29)
             {
                 int row_index = i - box_coin_count;
-                float x4 = coin_trans.position.x + ((float)(row_index % 5) * spacing + 0.5f * spacing);
                 Vector3 position5 = coin_trans.position;
-                position5.x = x4;
+                position5.x = coin_trans.position.x + ((float)(row_index % 5) * spacing + 0.5f * spacing);
                 coin_trans.position = position5;
-                float z3 = coin_trans.position.z + (5f * row_spacing - row_spacing * 0.2f + z_offset);
                 Vector3 position6 = coin_trans.position;
-                position6.z = z3;
+                position6.z = coin_trans.position.z + (5f * row_spacing - row_spacing * 0.2f + z_offset);
                 coin_trans.position = position6;
-                int lowerBoundInclusive4 = Random.Range(0, 360);
                 Vector3 eulerAngles3 = coin_trans.eulerAngles;
-                eulerAngles3.z = lowerBoundInclusive4;
+                eulerAngles3.z = Random.Range(0, 360);
                 coin_trans.eulerAngles = eulerAngles3;
                 float x5 = coin_trans.localScale.x * 0.94f;
                 Vector3 localScale3 = coin_trans.localScale;
@@ -1262,17 +1238,14 @@ public class Spawner : MonoBehaviour
             else if (i < 32)
             {
                 int row_index = i - 29;
-                float x6 = coin_trans.position.x + ((float)(row_index % 4) * spacing + spacing);
                 Vector3 position7 = coin_trans.position;
-                position7.x = x6;
+                position7.x = coin_trans.position.x + ((float)(row_index % 4) * spacing + spacing);
                 coin_trans.position = position7;
-                float z4 = coin_trans.position.z + (6f * row_spacing - row_spacing * 0.4f + z_offset);
                 Vector3 position8 = coin_trans.position;
-                position8.z = z4;
+                position8.z = coin_trans.position.z + (6f * row_spacing - row_spacing * 0.4f + z_offset);
                 coin_trans.position = position8;
-                int lowerBoundInclusive5 = Random.Range(0, 360);
                 Vector3 eulerAngles4 = coin_trans.eulerAngles;
-                eulerAngles4.z = lowerBoundInclusive5;
+                eulerAngles4.z = Random.Range(0, 360);
                 coin_trans.eulerAngles = eulerAngles4;
                 float x7 = coin_trans.localScale.x * 0.94f;
                 Vector3 localScale5 = coin_trans.localScale;
