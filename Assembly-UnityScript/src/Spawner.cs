@@ -231,9 +231,8 @@ public class Spawner : MonoBehaviour
                     {
                         return;
                     }
-                    float z = gameState.HOLE_FILLERS_ACTIVE_POSITION_Z;
                     Vector3 localPosition = gameState.TRANS_HOLE_FILLERS.localPosition;
-                    localPosition.z = z;
+                    localPosition.z = gameState.HOLE_FILLERS_ACTIVE_POSITION_Z;
                     gameState.TRANS_HOLE_FILLERS.localPosition = localPosition;
                     gameState.leftWall.SetActiveRecursively(true);
                     gameState.rightWall.SetActiveRecursively(true);
@@ -250,9 +249,8 @@ public class Spawner : MonoBehaviour
                     {
                         return;
                     }
-                    float z = gameState.HOLE_FILLERS_ACTIVE_POSITION_Z;
                     Vector3 localPosition = gameState.TRANS_HOLE_FILLERS.localPosition;
-                    localPosition.x = z;
+                    localPosition.x = gameState.HOLE_FILLERS_ACTIVE_POSITION_Z;
                     gameState.TRANS_HOLE_FILLERS.localPosition = localPosition;
                     gameState.leftWall.SetActiveRecursively(true);
                     (gameState.leftWall.GetComponent(typeof(GondolaBehavior)) as GondolaBehavior).StartAnimation();
@@ -478,9 +476,8 @@ public class Spawner : MonoBehaviour
         GameState.sound_script.play_character_sfx("giant_coin_falling");
         yield return new WaitForSeconds(1.8f);
         GameObject giant_coin = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[COIN_PREFAB_INDEX_GIANT], TRANS_GIANT_COIN_SPAWN.position, TRANS_GIANT_COIN_SPAWN.rotation);
-        float z = 1.1f;
         Vector3 velocity = giant_coin.rigidbody.velocity;
-        velocity.z = z;
+        velocity.z = 1.1f;
         giant_coin.rigidbody.velocity = velocity;
         Add_New_Special_Coin(giant_coin);
     }
@@ -880,13 +877,11 @@ public class Spawner : MonoBehaviour
         {
             if (new_special_coin)
             {
-                float x = new_special_coin.transform.localScale.x * scale_multiplier;
                 Vector3 localScale = new_special_coin.transform.localScale;
-                localScale.x = x;
+                localScale.x = new_special_coin.transform.localScale.x * scale_multiplier;
                 new_special_coin.transform.localScale = localScale;
-                float y = new_special_coin.transform.localScale.y * scale_multiplier;
                 Vector3 localScale2 = new_special_coin.transform.localScale;
-                localScale2.y = y;
+                localScale2.y = new_special_coin.transform.localScale.y * scale_multiplier;
                 new_special_coin.transform.localScale = localScale2;
                 yield return new WaitForSeconds(0.01f);
             }
