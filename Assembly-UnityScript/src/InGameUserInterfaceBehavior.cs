@@ -80,45 +80,40 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 	
 	public virtual void Awake()
 	{
-		var self_ = this;
-		GameState.ingameui_script = self_;
+		GameState.ingameui_script = this;
 	}
 	
 	public virtual void More_Games_Enabled_Setup()
 	{
-		var self_ = this;
-		if (self_.OBJ_B_MORE_GAMES) {
+		if (OBJ_B_MORE_GAMES) {
 			var time_played = System.DateTime.Now.Subtract(TimeUtility.get_install_datetime("install_time", System.DateTime.Now));
 			if (!(time_played.TotalHours >= ABVariables.HOURS_UNTIL_MORE_GAMES.Value)) {
-				var new_more_games_position = self_.OBJ_B_MORE_GAMES.transform.localPosition.y + 20;
-				var more_games_position = self_.OBJ_B_MORE_GAMES.transform.localPosition;
+				var new_more_games_position = OBJ_B_MORE_GAMES.transform.localPosition.y + 20;
+				var more_games_position = OBJ_B_MORE_GAMES.transform.localPosition;
 				more_games_position.y = new_more_games_position;
-				self_.OBJ_B_MORE_GAMES.transform.localPosition = more_games_position;
+				OBJ_B_MORE_GAMES.transform.localPosition = more_games_position;
 			}
 		}
 	}
 	
 	public virtual void override_camera_transition(Vector3 machine_position)
 	{
-		var self_ = this;
-		self_.CAMERA_POS_MACHINE = machine_position;
+		CAMERA_POS_MACHINE = machine_position;
 	}
 	
 	public virtual void override_more_games_transition(float final_position)
 	{
-		var self_ = this;
-		self_.MORE_GAMES_FINAL_POSITION = final_position;
-		self_.More_Games_Enabled_Setup();
+		MORE_GAMES_FINAL_POSITION = final_position;
+		More_Games_Enabled_Setup();
 	}
 
 	public virtual IEnumerator Start()
 	{
-		var self_ = this;
-		if (GameState.game_type == "China") self_.game_type = 0; else if ((GameState.game_type == "Japan") || (GameState.game_type == "Europe")) self_.game_type = 1; else {
+		if (GameState.game_type == "China") game_type = 0; else if ((GameState.game_type == "Japan") || (GameState.game_type == "Europe")) game_type = 1; else {
 			Debug.Log("Unknown game type.");
-			self_.game_type = -1;
+			game_type = -1;
 		}
-		self_.More_Games_Enabled_Setup();
+		More_Games_Enabled_Setup();
 		yield return new WaitForSeconds(0.50f);
 		var ChildrenCombiner = GameObject.Find("CombineChildrenObject");
 		if (Boo.Lang.Runtime.RuntimeServices.ToBool(ChildrenCombiner)) ChildrenCombiner.SendMessage("ActivateCombineChildren", SendMessageOptions.RequireReceiver);
@@ -134,67 +129,61 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 	
 	public virtual void Set_Position_To_Collections_Active()
 	{
-		var self_ = this;
 		MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + "CollectionsScreen");
-		self_.Reset_Camera_To_Menu();
-		var camera_position = self_.TRANS_CAMERA.position;
+		Reset_Camera_To_Menu();
+		var camera_position = TRANS_CAMERA.position;
 		camera_position.x = 5;
-		self_.TRANS_CAMERA.position = camera_position;
+		TRANS_CAMERA.position = camera_position;
 	}
 	
 	public virtual void Set_Position_To_Options_Menu()
 	{
-		var self_ = this;
 		MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + "Options");
-		if (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.TRANS_CAMERA)) {
-			self_.Reset_Camera_To_Menu();
-			var camera_position = self_.TRANS_CAMERA.position;
+		if (Boo.Lang.Runtime.RuntimeServices.ToBool(TRANS_CAMERA)) {
+			Reset_Camera_To_Menu();
+			var camera_position = TRANS_CAMERA.position;
 			camera_position.x = 10;
-			self_.TRANS_CAMERA.position = camera_position;
+			TRANS_CAMERA.position = camera_position;
 		}
 	}
 	
 	public virtual void Reset_Camera_To_Menu()
 	{
-		var self_ = this;
-		var camera_position = self_.TRANS_CAMERA.position;
+		var camera_position = TRANS_CAMERA.position;
 		camera_position.x = -5;
-		self_.TRANS_CAMERA.position = camera_position;
+		TRANS_CAMERA.position = camera_position;
 	}
 	
 	public virtual void Reset_Camera_To_Machine()
 	{
-		var self_ = this;
 		MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + "Machine");
-		var camera_position = self_.TRANS_CAMERA.position;
+		var camera_position = TRANS_CAMERA.position;
 		camera_position.x = 0;
-		self_.TRANS_CAMERA.position = camera_position;
+		TRANS_CAMERA.position = camera_position;
 	}
 
 	public virtual void OnApplicationPause(bool paused)
 	{
-		var self_ = this;
 		if (!paused) {
-			if (self_.was_new_player) self_.was_new_player = false;
-			self_.Check_Liked_On_Facebook();
+			if (was_new_player) was_new_player = false;
+			Check_Liked_On_Facebook();
 		}
 	}
 
 	public virtual IEnumerator Offline_Multasking_Coin_Regeneration()
 	{
-		var self_ = this;
 		float minutes_passed;
 		int coins_gained;
 		int regen_limit;
 		while (true) {
-			if (!((Time.realtimeSinceStartup - self_.m_time_of_last_check) <= 4)) {
+			if (!((Time.realtimeSinceStartup - m_time_of_last_check) <= 4)) {
 				minutes_passed = (float)GameState.time_script.Get_Minutes_Passed();
 				coins_gained = (int)(minutes_passed / CollectionBonus.Get_Offline_Coin_Regen_Rate());
 				regen_limit = GameState.Get_Coin_Regen_Limit();
 				if (coins_gained > 0) GameState.welcome_screen_script.Show_Welcome_Screen(coins_gained);
-				if ((coins_gained > 0) && (GameState.player_coins < regen_limit)) if ((GameState.player_coins + coins_gained) > regen_limit) self_.StartCoroutine_Auto(GameState.pan_player_script.Add_Coin_To_Player(regen_limit - GameState.player_coins, true)); else self_.StartCoroutine_Auto(GameState.pan_player_script.Add_Coin_To_Player(coins_gained, true));
+				if ((coins_gained > 0) && (GameState.player_coins < regen_limit)) if ((GameState.player_coins + coins_gained) > regen_limit) StartCoroutine_Auto(GameState.pan_player_script.Add_Coin_To_Player(regen_limit - GameState.player_coins, true)); else StartCoroutine_Auto(GameState.pan_player_script.Add_Coin_To_Player(coins_gained, true));
 			}
-			self_.m_time_of_last_check = Time.realtimeSinceStartup;
+			m_time_of_last_check = Time.realtimeSinceStartup;
 			if (Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.welcome_screen_script.regen_coins_added)) GameState.time_script.Set_Logoff_Date_And_Time(); else Debug.LogWarning("Warning: tried to save Logoff Time before award regened coins in InGameUserInterface");
 			yield return new WaitForSeconds(1);
 		}
@@ -202,7 +191,6 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 
 	public virtual void Update()
 	{
-		var self_ = this;
 		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(typeof(GameState), null) == false) {
 			if (Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.game_script)) GameState.game_script.Game_Script_Tapping();
 		}
@@ -213,114 +201,112 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 			var ray = Camera.main.ScreenPointToRay(InputTools.Get_Position(touch));
 			if (InputTools.Phase_is_Began(touch)) {
 				if (InputTools.Raycast_Hit_Something(touch)) {
-					self_.m_down_button = InputTools.hit_object;
-					self_.Button_Down(InputTools.hit_object);
-				} else self_.m_down_button = null;
+					m_down_button = InputTools.hit_object;
+					Button_Down(InputTools.hit_object);
+				} else m_down_button = null;
 			} else if (InputTools.Phase_is_Ended(touch)) {
-				if (InputTools.Raycast_Hit_Something(touch) && InputTools.hit_object == self_.m_down_button) self_.Button_Up(InputTools.hit_object); else self_.Button_Cancel(self_.m_down_button);
-			} else if (InputTools.Raycast_Hit_Something(touch)) if (InputTools.hit_object != self_.m_down_button) {
-				if (!self_.m_original_button_cancelled) self_.Button_Cancel(self_.m_down_button);
-			} else if (self_.m_original_button_cancelled) self_.Button_Down(InputTools.hit_object);
+				if (InputTools.Raycast_Hit_Something(touch) && InputTools.hit_object == m_down_button) Button_Up(InputTools.hit_object); else Button_Cancel(m_down_button);
+			} else if (InputTools.Raycast_Hit_Something(touch)) if (InputTools.hit_object != m_down_button) {
+				if (!m_original_button_cancelled) Button_Cancel(m_down_button);
+			} else if (m_original_button_cancelled) Button_Down(InputTools.hit_object);
 		}
 	}
 
 	public virtual void Button_Down(GameObject touched_object)
 	{
-		var self_ = this;
-		self_.m_original_button_cancelled = false;
+		m_original_button_cancelled = false;
 		if (!(IAPManager.Instance.ReadyForPurchases && !(IAPManager.Instance.PurchaseInProgress))) return;
-		if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_1) touched_object.transform.localScale = self_.m_pressed_iap_scale; else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_2) touched_object.transform.localScale = self_.m_pressed_iap_scale; else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_3) touched_object.transform.localScale = self_.m_pressed_iap_scale; else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_4) touched_object.transform.localScale = self_.m_pressed_iap_scale;
+		if (touched_object == OBJ_B_IAP_GET_COINS_LVL_1) touched_object.transform.localScale = m_pressed_iap_scale; else if (touched_object == OBJ_B_IAP_GET_COINS_LVL_2) touched_object.transform.localScale = m_pressed_iap_scale; else if (touched_object == OBJ_B_IAP_GET_COINS_LVL_3) touched_object.transform.localScale = m_pressed_iap_scale; else if (touched_object == OBJ_B_IAP_GET_COINS_LVL_4) touched_object.transform.localScale = m_pressed_iap_scale;
 	}
 	
 	public virtual void Button_Up(GameObject touched_object)
 	{
-		var self_ = this;
 		if (!Boo.Lang.Runtime.RuntimeServices.ToBool(touched_object)) return;
-		self_.Button_Cancel(touched_object);
+		Button_Cancel(touched_object);
 		if (GameState.paused) return;
 		if (AdSystem.is_interstitial_active()) if (ABTestFunctions.dont_disable_UI_while_interstitial_is_active) {
-			if (!((Time.time - self_.m_exit_or_tapjoy_last_pressed_time) >= 5)) return;
+			if (!((Time.time - m_exit_or_tapjoy_last_pressed_time) >= 5)) return;
 		} else return;
 		var known_button = true;
-		if (touched_object == self_.OBJ_B_PRIZES) {
+		if (touched_object == OBJ_B_PRIZES) {
 			if (!Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.collections_manager_script)) return;
 			GameState.collections_manager_script.enabled = true;
 			GameState.collections_manager_script.Set_Collectable_Counts_Display();
-			self_.Set_Position_To_Collections_Active();
-			if ((GameState.game_type == "China") && (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.COLLECTIONS_MANAGER))) self_.COLLECTIONS_MANAGER.SendMessage("Update_Unlocking_Display_Values");
-		} else if (touched_object == self_.PRIZE_COLLECTION_BACK_BUTTON) {
+			Set_Position_To_Collections_Active();
+			if ((GameState.game_type == "China") && (Boo.Lang.Runtime.RuntimeServices.ToBool(COLLECTIONS_MANAGER))) COLLECTIONS_MANAGER.SendMessage("Update_Unlocking_Display_Values");
+		} else if (touched_object == PRIZE_COLLECTION_BACK_BUTTON) {
 			if (!Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.collections_manager_script)) return;
 			GameState.collections_manager_script.Exit_Collections_Screen();
-			self_.Reset_Camera_To_Machine();
-		} else if (touched_object == self_.BUTTON_MENU) self_.Set_Position_To_Options_Menu(); else if (touched_object == self_.BUTTON_MENU_RESUME_GAME) self_.Reset_Camera_To_Machine(); else if (touched_object == self_.OBJ_FREE_COINS) {
+			Reset_Camera_To_Machine();
+		} else if (touched_object == BUTTON_MENU) Set_Position_To_Options_Menu(); else if (touched_object == BUTTON_MENU_RESUME_GAME) Reset_Camera_To_Machine(); else if (touched_object == OBJ_FREE_COINS) {
 			if (!Boo.Lang.Runtime.RuntimeServices.ToBool(InGameUserInterfaceBehavior.internet_available())) return;
 			AdSystem.show_interstitial("default_incentivized");
-			self_.m_exit_or_tapjoy_last_pressed_time = Time.time;
+			m_exit_or_tapjoy_last_pressed_time = Time.time;
 		} else {
-			if (touched_object == self_.OBJ_B_IAP_OPEN_SHOP) {
-				self_.Reset_Camera_To_Menu();
-				if (!Boo.Lang.Runtime.RuntimeServices.ToBool(self_.TRANS_CAMERA)) return;
+			if (touched_object == OBJ_B_IAP_OPEN_SHOP) {
+				Reset_Camera_To_Menu();
+				if (!Boo.Lang.Runtime.RuntimeServices.ToBool(TRANS_CAMERA)) return;
 				MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + "CoinShop");
-				var camera_position = self_.TRANS_CAMERA.localPosition;
+				var camera_position = TRANS_CAMERA.localPosition;
 				camera_position.x = -10;
-				self_.TRANS_CAMERA.localPosition = camera_position;
-			} else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_1) {
+				TRANS_CAMERA.localPosition = camera_position;
+			} else if (touched_object == OBJ_B_IAP_GET_COINS_LVL_1) {
 				if ((InGameUserInterfaceBehavior.internet_available())) GameState.IAB_script.purchase_product(InAppBilling.IAB_Level_1_Coins_Free);
-			} else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_2) {
+			} else if (touched_object == OBJ_B_IAP_GET_COINS_LVL_2) {
 				if ((InGameUserInterfaceBehavior.internet_available())) GameState.IAB_script.purchase_product(InAppBilling.IAB_Level_2_Coins_Free);
-			} else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_3) {
+			} else if (touched_object == OBJ_B_IAP_GET_COINS_LVL_3) {
 				if ((InGameUserInterfaceBehavior.internet_available())) GameState.IAB_script.purchase_product(InAppBilling.IAB_Level_3_Coins_Free);
-			} else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_4) {
+			} else if (touched_object == OBJ_B_IAP_GET_COINS_LVL_4) {
 				if ((InGameUserInterfaceBehavior.internet_available())) GameState.IAB_script.purchase_product(InAppBilling.IAB_Level_4_Coins_Free);
-			} else if (touched_object == self_.OBJ_B_IAP_BACK) self_.Reset_Camera_To_Machine(); else if (touched_object == self_.OBJ_B_MORE_GAMES_BACK) self_.Reset_Camera_To_Machine(); else if (touched_object == self_.OBJ_B_MORE_GAMES) {
+			} else if (touched_object == OBJ_B_IAP_BACK) Reset_Camera_To_Machine(); else if (touched_object == OBJ_B_MORE_GAMES_BACK) Reset_Camera_To_Machine(); else if (touched_object == OBJ_B_MORE_GAMES) {
 				AdSystem.show_interstitial("more_games_main");
 				MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + "MoreGames");
-				var camera_position = self_.TRANS_CAMERA.position;
+				var camera_position = TRANS_CAMERA.position;
 				camera_position.x = -15;
-				self_.TRANS_CAMERA.position = camera_position;
-			} else if (touched_object == self_.OBJ_B_QUIT_YES) {
+				TRANS_CAMERA.position = camera_position;
+			} else if (touched_object == OBJ_B_QUIT_YES) {
 				AdSystem.quit_game();
-				self_.m_exit_or_tapjoy_last_pressed_time = Time.time;
-			} else if (touched_object == self_.OBJ_B_QUIT_NO) self_.Reset_Camera_To_Machine(); else if (touched_object == self_.OBJ_B_MG_COIN_DOZER) {
+				m_exit_or_tapjoy_last_pressed_time = Time.time;
+			} else if (touched_object == OBJ_B_QUIT_NO) Reset_Camera_To_Machine(); else if (touched_object == OBJ_B_MG_COIN_DOZER) {
 				if (InGameUserInterfaceBehavior.internet_available()) UtilityToolsAndroid.openMarket(URLData.CoinDozerMarketplaceURL, Platforms.IsAmazon);
-			} else if (touched_object == self_.OBJ_B_MG_COOKIE_DOZER) {
+			} else if (touched_object == OBJ_B_MG_COOKIE_DOZER) {
 				if (InGameUserInterfaceBehavior.internet_available()) UtilityToolsAndroid.openMarket(URLData.CookieDozerURL, Platforms.IsAmazon);
-			} else if (touched_object == self_.OBJ_B_MG_PRIZE_CLAW) {
+			} else if (touched_object == OBJ_B_MG_PRIZE_CLAW) {
 				if (InGameUserInterfaceBehavior.internet_available()) UtilityToolsAndroid.openMarket(URLData.PrizeClawURL, Platforms.IsAmazon);
-			} else if (touched_object == self_.OBJ_B_MG_COIN_DOZER_SEASONS) {
+			} else if (touched_object == OBJ_B_MG_COIN_DOZER_SEASONS) {
 				if (InGameUserInterfaceBehavior.internet_available()) UtilityToolsAndroid.openMarket(URLData.CoinDozerSeasonsURL, Platforms.IsAmazon);
-			} else if (touched_object == self_.OBJ_B_MG_HORSE_FRENZY) {
+			} else if (touched_object == OBJ_B_MG_HORSE_FRENZY) {
 				if (InGameUserInterfaceBehavior.internet_available()) UtilityToolsAndroid.openMarket(URLData.HorseFrenzyURL, Platforms.IsAmazon);
-			} else if (touched_object == self_.OBJ_B_MG_DALRATEC) {
+			} else if (touched_object == OBJ_B_MG_DALRATEC) {
 				if (InGameUserInterfaceBehavior.internet_available()) Application.OpenURL("http://studio.example/");
-			} else if (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.OBJ_B_FACEBOOK) && (touched_object == self_.OBJ_B_FACEBOOK)) {
+			} else if (Boo.Lang.Runtime.RuntimeServices.ToBool(OBJ_B_FACEBOOK) && (touched_object == OBJ_B_FACEBOOK)) {
 				if (InGameUserInterfaceBehavior.internet_available()) {
 					var game_type_value = 1;
 					int j;
 					for (j = 0; j < UnityScript.Lang.Extensions.get_length(((System.Array)(GameState.game_types))); j++) if (GameState.game_type == GameState.game_types[j]) game_type_value = j + 1;
 					PlayerPrefs.SetInt("liked_on_facebook", game_type_value);
-					UnityEngine.MonoBehaviour.Destroy(self_.OBJ_B_FACEBOOK);
-					if (!(self_.OBJ_B_TERMS_OF_SERVICE == null)) {
-						var terms_position = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
+					UnityEngine.MonoBehaviour.Destroy(OBJ_B_FACEBOOK);
+					if (!(OBJ_B_TERMS_OF_SERVICE == null)) {
+						var terms_position = OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
 						terms_position.x = 0.2528508f;
-						self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = terms_position;
-						terms_position = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
+						OBJ_B_TERMS_OF_SERVICE.transform.localPosition = terms_position;
+						terms_position = OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
 						terms_position.y = -0.5419107f;
-						self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = terms_position;
+						OBJ_B_TERMS_OF_SERVICE.transform.localPosition = terms_position;
 					}
-					if (!(self_.OBJ_B_PRIVACY_POLICY == null)) {
-						var privacy_position = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
+					if (!(OBJ_B_PRIVACY_POLICY == null)) {
+						var privacy_position = OBJ_B_PRIVACY_POLICY.transform.localPosition;
 						privacy_position.x = -0.2528508f;
-						self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = privacy_position;
-						privacy_position = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
+						OBJ_B_PRIVACY_POLICY.transform.localPosition = privacy_position;
+						privacy_position = OBJ_B_PRIVACY_POLICY.transform.localPosition;
 						privacy_position.y = -0.5419107f;
-						self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = privacy_position;
+						OBJ_B_PRIVACY_POLICY.transform.localPosition = privacy_position;
 					}
-					Application.OpenURL(self_.m_facebook_url);
+					Application.OpenURL(m_facebook_url);
 				}
-			} else if (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.OBJ_B_TERMS_OF_SERVICE) && (touched_object == self_.OBJ_B_TERMS_OF_SERVICE)) {
+			} else if (Boo.Lang.Runtime.RuntimeServices.ToBool(OBJ_B_TERMS_OF_SERVICE) && (touched_object == OBJ_B_TERMS_OF_SERVICE)) {
 				if (InGameUserInterfaceBehavior.internet_available()) Application.OpenURL(URLData.TermsOfServiceURL);
-			} else if (Boo.Lang.Runtime.RuntimeServices.ToBool(self_.OBJ_B_PRIVACY_POLICY) && (touched_object == self_.OBJ_B_PRIVACY_POLICY)) {
+			} else if (Boo.Lang.Runtime.RuntimeServices.ToBool(OBJ_B_PRIVACY_POLICY) && (touched_object == OBJ_B_PRIVACY_POLICY)) {
 				if (InGameUserInterfaceBehavior.internet_available()) Application.OpenURL(URLData.PrivacyPolicyURL);
 			} else if ((Application.loadedLevelName == "China") || (Application.loadedLevelName == "Japan")) {
 				if (!Boo.Lang.Runtime.RuntimeServices.ToBool(GameState.unlock_machine_collection_script)) return;
@@ -339,55 +325,51 @@ public class InGameUserInterfaceBehavior : MonoBehaviour
 	
 	public virtual void Button_Cancel(GameObject touched_object)
 	{
-		var self_ = this;
 		if (!Boo.Lang.Runtime.RuntimeServices.ToBool(touched_object)) return;
-		self_.m_original_button_cancelled = true;
-		if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_1) touched_object.transform.localScale = self_.m_original_iap_scale; else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_2) touched_object.transform.localScale = self_.m_original_iap_scale; else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_3) touched_object.transform.localScale = self_.m_original_iap_scale; else if (touched_object == self_.OBJ_B_IAP_GET_COINS_LVL_4) touched_object.transform.localScale = self_.m_original_iap_scale;
+		m_original_button_cancelled = true;
+		if (touched_object == OBJ_B_IAP_GET_COINS_LVL_1) touched_object.transform.localScale = m_original_iap_scale; else if (touched_object == OBJ_B_IAP_GET_COINS_LVL_2) touched_object.transform.localScale = m_original_iap_scale; else if (touched_object == OBJ_B_IAP_GET_COINS_LVL_3) touched_object.transform.localScale = m_original_iap_scale; else if (touched_object == OBJ_B_IAP_GET_COINS_LVL_4) touched_object.transform.localScale = m_original_iap_scale;
 	}
 	
 	public virtual void hardware_button_pressed(float pos)
 	{
-		var self_ = this;
-		self_.Reset_Camera_To_Menu();
+		Reset_Camera_To_Menu();
 		if (pos == 0) {
 			MetricsJavascriptInformationConverter.advance_state(Application.loadedLevelName + ":" + "QuitScreen");
-			var camera_position = self_.TRANS_CAMERA.localPosition;
+			var camera_position = TRANS_CAMERA.localPosition;
 			camera_position.x = -20;
-			self_.TRANS_CAMERA.localPosition = camera_position;
+			TRANS_CAMERA.localPosition = camera_position;
 		} else if (pos == 5) {
 			GameState.collections_manager_script.Exit_Collections_Screen();
-			self_.Reset_Camera_To_Machine();
-		} else self_.Reset_Camera_To_Machine();
+			Reset_Camera_To_Machine();
+		} else Reset_Camera_To_Machine();
 	}
 	
 	public virtual float current_position()
 	{
-		var self_ = this;
-		return self_.TRANS_CAMERA.position.x;
+		return TRANS_CAMERA.position.x;
 	}
 
 	public virtual void Check_Liked_On_Facebook()
 	{
-		var self_ = this;
 		var liked_on_facebook = PlayerPrefs.GetInt("liked_on_facebook", 0);
 		if ((liked_on_facebook != 0) || (GameState.m_machine_is_locked || (Application.internetReachability == NetworkReachability.NotReachable))) {
-			if (!(self_.OBJ_B_TERMS_OF_SERVICE == null)) {
-				var terms_position = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
+			if (!(OBJ_B_TERMS_OF_SERVICE == null)) {
+				var terms_position = OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
 				terms_position.x = 0.2528508f;
-				self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = terms_position;
-				terms_position = self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
+				OBJ_B_TERMS_OF_SERVICE.transform.localPosition = terms_position;
+				terms_position = OBJ_B_TERMS_OF_SERVICE.transform.localPosition;
 				terms_position.y = -0.5419107f;
-				self_.OBJ_B_TERMS_OF_SERVICE.transform.localPosition = terms_position;
+				OBJ_B_TERMS_OF_SERVICE.transform.localPosition = terms_position;
 			}
-			if (!(self_.OBJ_B_PRIVACY_POLICY == null)) {
-				var privacy_position = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
+			if (!(OBJ_B_PRIVACY_POLICY == null)) {
+				var privacy_position = OBJ_B_PRIVACY_POLICY.transform.localPosition;
 				privacy_position.x = -0.2528508f;
-				self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = privacy_position;
-				privacy_position = self_.OBJ_B_PRIVACY_POLICY.transform.localPosition;
+				OBJ_B_PRIVACY_POLICY.transform.localPosition = privacy_position;
+				privacy_position = OBJ_B_PRIVACY_POLICY.transform.localPosition;
 				privacy_position.y = -0.5419107f;
-				self_.OBJ_B_PRIVACY_POLICY.transform.localPosition = privacy_position;
+				OBJ_B_PRIVACY_POLICY.transform.localPosition = privacy_position;
 			}
-			UnityEngine.MonoBehaviour.Destroy(self_.OBJ_B_FACEBOOK);
+			UnityEngine.MonoBehaviour.Destroy(OBJ_B_FACEBOOK);
 		}
 		if ((liked_on_facebook > 0) && (GameState.game_types[liked_on_facebook - 1] == GameState.game_type) && !(CoreTechJavascriptProxy.get_instance() == null)) {
 			CoreTechJavascriptProxy.get_instance().purchase_coins(10);
