@@ -433,13 +433,11 @@ public class Spawner : MonoBehaviour
             }
             coin_type = Convert_XP_Coin_Index_Based_On_Level(coin_type);
             GameObject gift_coin = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[coin_type], TRANS_GIANT_COIN_SPAWN.position, TRANS_COIN_SPAWN.rotation);
-            float x = SCE_Offsets[i].x;
             Vector3 position = gift_coin.transform.position;
-            position.x = x;
+            position.x = SCE_Offsets[i].x;
             gift_coin.transform.position = position;
-            float y = SCE_Offsets[i].y;
             Vector3 position2 = gift_coin.transform.position;
-            position2.z = y;
+            position2.z = SCE_Offsets[i].y;
             gift_coin.transform.position = position2;
             Vector3 localScale = gift_coin.transform.localScale;
             localScale.x = gift_coin.transform.localScale.x * SPECIAL_COIN_FINAL_SCALE;
@@ -568,35 +566,30 @@ public class Spawner : MonoBehaviour
                 GameObject new_coin = Spawn_Coin(offset_location, spawn_trans.rotation);
                 Coin coin_script = (Coin)new_coin.GetComponent(typeof(Coin));
                 StartCoroutine_Auto(coin_script.Arrive_From_Shower(false));
-                float z = new_coin.rigidbody.velocity.z + 0.1f;
                 Vector3 velocity = new_coin.rigidbody.velocity;
-                velocity.z = z;
+                velocity.z = new_coin.rigidbody.velocity.z + 0.1f;
                 new_coin.rigidbody.velocity = velocity;
                 Transform coin_trans = new_coin.transform;
-                float x = coin_trans.position.x + (float)j * 0.46f;
                 Vector3 position = coin_trans.position;
-                position.x = x;
+                position.x = coin_trans.position.x + (float)j * 0.46f;
                 coin_trans.position = position;
                 if (i == 1)
                 {
                     if (j == 0)
                     {
-                        float x2 = coin_trans.position.x + 0.25f;
                         Vector3 position2 = coin_trans.position;
-                        position2.x = x2;
+                        position2.x = coin_trans.position.x + 0.25f;
                         coin_trans.position = position2;
                     }
                     else if (j == 2)
                     {
-                        float x3 = coin_trans.position.x - 0.25f;
                         Vector3 position3 = coin_trans.position;
-                        position3.x = x3;
+                        position3.x = coin_trans.position.x - 0.25f;
                         coin_trans.position = position3;
                     }
                 }
-                float z2 = coin_trans.position.z + (float)i * 0.25f;
                 Vector3 position4 = coin_trans.position;
-                position4.z = z2;
+                position4.z = coin_trans.position.z + (float)i * 0.25f;
                 coin_trans.position = position4;
                 yield return new WaitForSeconds(0.1f);
             }
@@ -609,13 +602,11 @@ public class Spawner : MonoBehaviour
             Coin coin_script = (Coin)new_coin.GetComponent(typeof(Coin));
             StartCoroutine_Auto(coin_script.Arrive_From_Shower(true));
             Transform coin_trans = new_coin.transform;
-            float x3 = coin_trans.position.x + Random.Range(0f, 0.92f);
             Vector3 position5 = coin_trans.position;
-            position5.x = x3;
+            position5.x = coin_trans.position.x + Random.Range(0f, 0.92f);
             coin_trans.position = position5;
-            float z3 = coin_trans.position.z + Random.Range(0f, 0.5f);
             Vector3 position6 = coin_trans.position;
-            position6.z = z3;
+            position6.z = coin_trans.position.z + Random.Range(0f, 0.5f);
             coin_trans.position = position6;
         }
     }
@@ -1200,13 +1191,11 @@ public class Spawner : MonoBehaviour
                 Vector3 eulerAngles2 = coin_trans.eulerAngles;
                 eulerAngles2.z = Random.Range(0, 360);
                 coin_trans.eulerAngles = eulerAngles2;
-                float x3 = coin_trans.localScale.x * 0.94f;
                 Vector3 localScale = coin_trans.localScale;
-                localScale.x = x3;
+                localScale.x = coin_trans.localScale.x * 0.94f;
                 coin_trans.localScale = localScale;
-                float y = coin_trans.localScale.y * 0.94f;
                 Vector3 localScale2 = coin_trans.localScale;
-                localScale2.y = y;
+                localScale2.y = coin_trans.localScale.y * 0.94f;
                 coin_trans.localScale = localScale2;
             }
             else if (i < 29)
@@ -1221,13 +1210,11 @@ public class Spawner : MonoBehaviour
                 Vector3 eulerAngles3 = coin_trans.eulerAngles;
                 eulerAngles3.z = Random.Range(0, 360);
                 coin_trans.eulerAngles = eulerAngles3;
-                float x5 = coin_trans.localScale.x * 0.94f;
                 Vector3 localScale3 = coin_trans.localScale;
-                localScale3.x = x5;
+                localScale3.x = coin_trans.localScale.x * 0.94f;
                 coin_trans.localScale = localScale3;
-                float y2 = coin_trans.localScale.y * 0.94f;
                 Vector3 localScale4 = coin_trans.localScale;
-                localScale4.y = y2;
+                localScale4.y = coin_trans.localScale.y * 0.94f;
                 coin_trans.localScale = localScale4;
             }
             else if (i < 32)
@@ -1242,13 +1229,11 @@ public class Spawner : MonoBehaviour
                 Vector3 eulerAngles4 = coin_trans.eulerAngles;
                 eulerAngles4.z = Random.Range(0, 360);
                 coin_trans.eulerAngles = eulerAngles4;
-                float x7 = coin_trans.localScale.x * 0.94f;
                 Vector3 localScale5 = coin_trans.localScale;
-                localScale5.x = x7;
+                localScale5.x = coin_trans.localScale.x * 0.94f;
                 coin_trans.localScale = localScale5;
-                float y3 = coin_trans.localScale.y * 0.94f;
                 Vector3 localScale6 = coin_trans.localScale;
-                localScale6.y = y3;
+                localScale6.y = coin_trans.localScale.y * 0.94f;
                 coin_trans.localScale = localScale6;
             }
             Coin coin = (Coin)new_coin.GetComponent(typeof(Coin));
@@ -1436,7 +1421,7 @@ public class Spawner : MonoBehaviour
         {
             int coin_type = sTools.Get_Pref(GameState.game_type + "_s_sp_coin_type" + i, 1);
             GameObject new_coin = (GameObject)Instantiate(SPECIAL_COIN_PREFABS[coin_type], TRANS_COIN_SPAWN.position, TRANS_COIN_SPAWN.rotation);
-            Transform transform2 = new_coin.transform;
+            Transform coin_transform = new_coin.transform;
             Coin coin = (Coin)new_coin.GetComponent(typeof(Coin));
             coin.Set_Coin_Type(coin_type);
             Add_New_Special_Coin(new_coin);
@@ -1446,34 +1431,32 @@ public class Spawner : MonoBehaviour
             }
             else
             {
-                float x = transform2.localScale.x * SPECIAL_COIN_FINAL_SCALE;
-                Vector3 localScale = transform2.localScale;
-                localScale.x = x;
-                transform2.localScale = localScale;
-                float y = transform2.localScale.y * SPECIAL_COIN_FINAL_SCALE;
-                Vector3 localScale2 = transform2.localScale;
-                localScale2.y = y;
-                transform2.localScale = localScale2;
+                Vector3 localScale = coin_transform.localScale;
+                localScale.x = coin_transform.localScale.x * SPECIAL_COIN_FINAL_SCALE;
+                coin_transform.localScale = localScale;
+                Vector3 localScale2 = coin_transform.localScale;
+                localScale2.y = coin_transform.localScale.y * SPECIAL_COIN_FINAL_SCALE;
+                coin_transform.localScale = localScale2;
             }
-            Vector3 position7 = transform2.position;
+            Vector3 position7 = coin_transform.position;
             position7.x = sTools.Get_Pref(GameState.game_type + "_s_sp_coin_x" + i, 0f);
-            transform2.position = position7;
-            Vector3 position8 = transform2.position;
+            coin_transform.position = position7;
+            Vector3 position8 = coin_transform.position;
             position8.y = sTools.Get_Pref(GameState.game_type + "_s_sp_coin_y" + i, 0f);
-            transform2.position = position8;
-            Vector3 position9 = transform2.position;
+            coin_transform.position = position8;
+            Vector3 position9 = coin_transform.position;
             position9.z = sTools.Get_Pref(GameState.game_type + "_s_sp_coin_z" + i, 0f);
-            transform2.position = position9;
-            Vector3 eulerAngles7 = transform2.eulerAngles;
+            coin_transform.position = position9;
+            Vector3 eulerAngles7 = coin_transform.eulerAngles;
             eulerAngles7.x = sTools.Get_Pref(GameState.game_type + "_s_sp_coin_ax" + i, 0f);
-            transform2.eulerAngles = eulerAngles7;
-            Vector3 eulerAngles8 = transform2.eulerAngles;
+            coin_transform.eulerAngles = eulerAngles7;
+            Vector3 eulerAngles8 = coin_transform.eulerAngles;
             eulerAngles8.y = sTools.Get_Pref(GameState.game_type + "_s_sp_coin_ay" + i, 0f);
-            transform2.eulerAngles = eulerAngles8;
-            Vector3 eulerAngles9 = transform2.eulerAngles;
+            coin_transform.eulerAngles = eulerAngles8;
+            Vector3 eulerAngles9 = coin_transform.eulerAngles;
             eulerAngles9.z = sTools.Get_Pref(GameState.game_type + "_s_sp_coin_az" + i, 0f);
-            transform2.eulerAngles = eulerAngles9;
-            Destroy_If_Out_Of_Bounds(transform2);
+            coin_transform.eulerAngles = eulerAngles9;
+            Destroy_If_Out_Of_Bounds(coin_transform);
         }
         m_loaded_special_coins = true;
     }
@@ -1536,13 +1519,11 @@ public class Spawner : MonoBehaviour
         {
             if (coin)
             {
-                float x = coin.transform.localScale.x * scale_multiplier;
                 Vector3 localScale = coin.transform.localScale;
-                localScale.x = x;
+                localScale.x = coin.transform.localScale.x * scale_multiplier;
                 coin.transform.localScale = localScale;
-                float y = coin.transform.localScale.y * scale_multiplier;
                 Vector3 localScale2 = coin.transform.localScale;
-                localScale2.y = y;
+                localScale2.y = coin.transform.localScale.y * scale_multiplier;
                 coin.transform.localScale = localScale2;
                 yield return new WaitForSeconds(0.01f);
             }
